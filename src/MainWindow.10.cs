@@ -1,0 +1,454 @@
+#region NameSpaces
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Storage.Pst;
+using Resources;
+#endregion
+namespace WelneLix
+{
+
+    /// <summary>
+    /// Main form
+    /// </summary>
+    public partial class MainWindow : Form
+    {
+
+        void ConvertPstFiles()
+        {
+            try
+            {
+                string strSourceEmail = string.Empty;
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string strResult = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(strResult);
+                        }
+                        catch
+                        {
+                        }
+                        if (ConvertEnabled)
+                            break;
+                        string strMBFilefullpath1 = srcMboxFiles[i].ToString();
+                        int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
+                        string sourcefoldername = string.Empty;
+                        if (lastslashasource != -1)
+                        {
+                            sourcefoldername = strMBFilefullpath1.Substring(lastslashasource + 1);
+                            currentFileName = sourcefoldername;
+                            sourcefoldername = sourcefoldername.Substring(0, sourcefoldername.Length - 4);
+                        }
+                        string DestinationFoldername = outputPathBox.Text.ToString() + "\\" + sourcefoldername;
+                        currentTargetPath = DestinationFoldername;
+                        if (!perMailboxCheckBox.Checked)
+                        {
+                            IEWSClient objClient;
+                            objClient = Client;
+                            string path = string.Empty;
+                            if (useRootUriCheckBox.Checked || ServerKind == 30)
+                            {
+                                path = mailboxInfo.RootUri;
+                            }
+                            else
+                            {
+                                path = StringResources.GetString(29998);
+                            }
+                            if (createFoldersCheckBox.Checked)
+                                exchangeRootFolder = objClient.GetFolderInfo(path);
+                            else
+                                exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
+                        }
+                        else
+                        {
+                            try
+                            {
+                                string strmailbox = string.Empty;
+                                string mailboxnumaping = srcMboxFiles[i].ToString();
+                                mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
+                                int slashindex = mailboxnumaping.IndexOf('\\');
+                                if (slashindex != -1)
+                                {
+                                    mailboxnumaping = mailboxnumaping.Substring(0, slashindex);
+                                }
+                                for (int j = 0; j < mailboxNames.Count; j++)
+                                {
+                                    try
+                                    {
+                                        if (mailboxnumaping.IndexOf(mailboxNames[j], 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
+                                        mailboxNames[j].IndexOf(mailboxnumaping, 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                        {
+                                            strmailbox = mailboxAddresses[j];
+                                            break;
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+                                }
+                                if (strmailbox == string.Empty)
+                                    continue;
+                                try
+                                {
+                                    try
+                                    {
+                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                        impersonatedMailbox = strmailbox;
+                                    }
+                                    catch (Exception exp)
+                                    {
+                                        if (exp.Message.IndexOf("BackoffDuration", 0) != -1 || exp.Message.IndexOf("SMTP address could not be resolved", 0) != -1 && ServerKind == 32)
+                                        {
+                                            MakeExitGracefully();
+                                        }
+                                        else {
+                                            Thread.Sleep(5000);
+                                        }
+                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                        impersonatedMailbox = strmailbox;
+                                    }
+                                    mailboxInfo = Client.GetMailboxInfo(strmailbox);
+                                    string sfolder = strmailbox;
+                                    if (sfolder != strSourceEmail)
+                                    {
+                                        if (sfolder.Length > 0)
+                                        {
+                                            try
+                                            {
+                                                string strResult = string.Empty;
+                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxnumaping;
+                                                AppendLogLine(strResult);
+                                                strResult = StringResources.GetString(30152) + StringResources.GetString(20173) + sfolder;
+                                                AppendLogLine(strResult);
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+                                        strSourceEmail = sfolder;
+                                    }
+                                }
+                                catch
+                                {
+                                    continue;
+                                }
+
+                                IEWSClient objClient;
+                                objClient = Client;
+                                string path = string.Empty;
+                                if (useRootUriCheckBox.Checked || ServerKind == 30)
+                                {
+                                    path = mailboxInfo.RootUri;
+                                }
+                                else
+                                {
+                                    path = StringResources.GetString(29998);
+                                }
+                                if (createFoldersCheckBox.Checked)
+                                {
+                                    exchangeRootFolder = objClient.GetFolderInfo(path);
+                                }
+                                else
+                                {
+                                    objClient.FolderExists(path, DestinationFoldername, out exchangeRootFolder);
+                                    if (exchangeRootFolder == null)
+                                        exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        currentSourcePath = srcMboxFiles[i].ToString();
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                        sourcePst.Dispose();
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.Forms.DialogResult res = MessageBox.Show(ex.Message);
+                        ResetUi();
+                        return;
+                    }
+                }
+                if (currentStorage != null)
+                    currentStorage.Dispose();
+                if (!ConversionComplete)
+                {
+                    string strmessage;
+                    if (ConvertEnabled)
+                        strmessage = StringResources.GetString(27222);
+                    else
+                        strmessage = StringResources.GetString(27261);
+                    string strTarget = outputPathBox.Text.Trim();
+                    if (createFoldersCheckBox.Checked)
+                        strTarget = string.Empty;
+                    strmessage += StringResources.GetString(30193) + strTarget;
+                    try
+                    {
+                        string strResult = StringResources.GetString(30335) + strTarget;
+                        AppendLogLine(strResult);
+                        if (ConvertEnabled)
+                            AppendLogLine("MBFile to PSTFile completed- Duplicate Items Retained");
+                        else
+                            AppendLogLine("MBFile to PSTFile completed");
+                    }
+                    catch
+                    {
+                    }
+                    ResetUi();
+                    System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
+                        System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    }
+                    // PLugins
+                    string plugin = reportFolderPath + @"\Plugins\Mailbag\PSTMergeWizard_Plugin.dll";
+                    if (File.Exists(plugin))
+                    {
+                        Process Plugin = System.Diagnostics.Process.Start("PSTMergeWizard.exe", "\"" + plugin + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        ConvertPstFiles();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                ResetUi();
+            }
+        }
+
+        void ConvertPstFilesAlternate()
+        {
+            try
+            {
+                string strSourceEmail = string.Empty;
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string strResult = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(strResult);
+                        }
+                        catch
+                        {
+                        }
+                        if (ConvertEnabled)
+                            break;
+                        string strMBFilefullpath1 = srcMboxFiles[i].ToString();
+                        int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
+                        string sourcefoldername = string.Empty;
+                        if (lastslashasource != -1)
+                        {
+                            sourcefoldername = strMBFilefullpath1.Substring(lastslashasource + 1);
+                            currentFileName = sourcefoldername;
+                            sourcefoldername = sourcefoldername.Substring(0, sourcefoldername.Length - 4);
+                        }
+                        string DestinationFoldername = outputPathBox.Text.ToString() + "\\" + sourcefoldername;
+                        currentTargetPath = DestinationFoldername;
+                        if (!perMailboxCheckBox.Checked)
+                        {
+                            IEWSClient objClient;
+                            objClient = Client;
+                            string path = string.Empty;
+                            if (useRootUriCheckBox.Checked || ServerKind == 30)
+                            {
+                                path = mailboxInfo.RootUri;
+                            }
+                            else
+                            {
+                                path = StringResources.GetString(29998);
+                            }
+                            if (createFoldersCheckBox.Checked)
+                                exchangeRootFolder = objClient.GetFolderInfo(path);
+                            else
+                                exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
+                        }
+                        else
+                        {
+                            try
+                            {
+                                string strmailbox = string.Empty;
+                                string mailboxnumaping = srcMboxFiles[i].ToString();
+                                mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
+                                int slashindex = mailboxnumaping.IndexOf('\\');
+                                if (slashindex != -1)
+                                {
+                                    mailboxnumaping = mailboxnumaping.Substring(0, slashindex);
+                                }
+                                for (int j = 0; j < mailboxNames.Count; j++)
+                                {
+                                    try
+                                    {
+                                        if (mailboxnumaping.IndexOf(mailboxNames[j], 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
+                                                        mailboxNames[j].IndexOf(mailboxnumaping, 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                        {
+                                            strmailbox = mailboxAddresses[j];
+                                            break;
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+                                }
+                                if (strmailbox == string.Empty)
+                                    continue;
+                                try
+                                {
+                                    try
+                                    {
+                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
+                                    mailboxInfo = Client.GetMailboxInfo(strmailbox);
+                                    string sfolder = strmailbox;
+                                    if (sfolder != strSourceEmail)
+                                    {
+                                        if (sfolder.Length > 0)
+                                        {
+                                            try
+                                            {
+                                                string strResult = string.Empty;
+                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxnumaping;
+                                                AppendLogLine(strResult);
+                                                strResult = StringResources.GetString(30400) + StringResources.GetString(20173) + sfolder;
+                                                AppendLogLine(strResult);
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+                                        strSourceEmail = sfolder;
+                                    }
+                                }
+                                catch
+                                {
+                                    continue;
+                                }
+
+                                IEWSClient objClient;
+                                objClient = Client;
+                                string path = string.Empty;
+                                if (useRootUriCheckBox.Checked || ServerKind == 30)
+                                {
+                                    path = mailboxInfo.RootUri;
+                                }
+                                else
+                                {
+                                    path = StringResources.GetString(29998);
+                                }
+                                if (createFoldersCheckBox.Checked)
+                                {
+                                    exchangeRootFolder = objClient.GetFolderInfo(path);
+                                }
+                                else
+                                {
+                                    objClient.FolderExists(path, DestinationFoldername, out exchangeRootFolder);
+                                    if (exchangeRootFolder == null)
+                                        exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        currentSourcePath = srcMboxFiles[i].ToString();
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                        sourcePst.Dispose();
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.Forms.DialogResult res = MessageBox.Show(ex.Message);
+                        ResetUi();
+                        return;
+                    }
+                }
+                if (currentStorage != null)
+                    currentStorage.Dispose();
+                if (!ConversionComplete)
+                {
+                    string strmessage;
+                    if (ConvertEnabled)
+                        strmessage = StringResources.GetString(27222);
+                    else
+                        strmessage = StringResources.GetString(27261);
+                    string strTarget = outputPathBox.Text.Trim();
+                    if (createFoldersCheckBox.Checked)
+                        strTarget = string.Empty;
+                    strmessage += StringResources.GetString(30437) + strTarget;
+                    try
+                    {
+                        string strResult = StringResources.GetString(30573) + strTarget;
+                        AppendLogLine(strResult);
+                        if (ConvertEnabled)
+                            AppendLogLine("MBFile to PSTFile completed- Duplicate Items Retained");
+                        else 
+                            AppendLogLine("MBFile to PSTFile completed");
+                    }
+                    catch
+                    {
+                    }
+                    ResetUi();
+                    System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
+                        System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    }
+                    // PLugins
+                    string plugin = reportFolderPath + @"\Plugins\Mailbag\PSTMergeWizard_Plugin.dll";
+                    if (File.Exists(plugin))
+                    {
+                        System.Diagnostics.Process.Start("PSTMergeWizard.exe", "\"" + plugin + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        ConvertPstFilesAlternate();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.DialogResult select = MessageBox.Show(ex.Message);
+                ResetUi();
+            }
+        }
+    }
+}

@@ -1,0 +1,466 @@
+/*
+ * Builds one exported contact record by taking a template file from the installation folder and
+ * replacing the marked regions of that template with the contact's values. The template text is
+ * held in one string that each block edits in turn. Each block finds a start marker and an end
+ * marker, cuts out everything from the start marker through the end marker, and inserts a rebuilt
+ * region that holds the contact value. Each block sits in its own try with an empty catch, so a
+ * missing value or marker only leaves that one region as it was in the template. The finished text
+ * creates the output file or is appended to it, and the shared processedCount counter goes up by
+ * one for each contact written.
+ */
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.Text;
+using Aspose.Email.Mapi;
+using Microsoft.Win32;
+
+namespace WelneLix
+{
+    public partial class MainWindow : Form
+    {
+        /// <summary>
+        /// Gets its result in three stages: it reads the template, applies each field in a fixed
+        /// order to the same in-memory string, and then writes once to outputPath. Several contacts
+        /// can go into one file, because a later call appends its record after the earlier ones.
+        /// </summary>
+        private void ExportContactToFile(MapiContact contact, string outputPath)
+        {
+            // Any exception in this outer try, such as an unreadable template, ends the method
+            // silently, and then no file is written and processedCount stays the same.
+            try
+            {
+                // The template path is strInstallationPath with two resource strings joined on by
+                // plain concatenation, so no path separator is added beyond what those strings
+                // hold.
+                string path = strInstallationPath + Resources.StringResources.GetString(5528) + Resources.StringResources.GetString(33686);
+                byte[] bytes = File.ReadAllBytes(path);
+                // The whole template is decoded as UTF-8 into one string, and every later step
+                // edits this string by index.
+                string @string = Encoding.UTF8.GetString(bytes);
+                try
+                {
+                    // text4 and text5 hold the current start and end markers, and the body blocks
+                    // reuse them in turn.
+                    string text4 = string.Empty;
+                    string text5 = string.Empty;
+                    // The HTML body is used only when the contact says its body is HTML. The
+                    // plain-text block below then runs as well, and it edits its own marked
+                    // region.
+                    if (contact.BodyType == BodyContentType.Html)
+                    {
+                        string bodyHtml = contact.BodyHtml;
+                        // A null BodyHtml throws here. That jumps to the outer catch and also
+                        // skips the plain-body block, because that block sits inside this same
+                        // try.
+                        if (bodyHtml.Length > 0)
+                        {
+                            // Every field value goes through this same resource-string replacement
+                            // before it is inserted into the template.
+                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                            text4 = Resources.StringResources.GetString(33727);
+                            text5 = Resources.StringResources.GetString(33768);
+                            // IndexOf from 0 finds only the first occurrence of the start marker,
+                            // so only one region is filled per field. If the marker is absent,
+                            // this returns -1 and the next IndexOf throws, so the template is left
+                            // unchanged.
+                            int startIndex = @string.IndexOf(text4, 0);
+                            // The end marker is searched from the start marker onward, so an end
+                            // marker that appears earlier in the text is ignored.
+                            int length = @string.IndexOf(text5, startIndex);
+                            // Adding the end marker's length makes the cut include the end marker
+                            // itself. For example, start 10, end marker at 40 and a 6-character
+                            // marker give an end of 46, so Remove cuts 36 characters starting at
+                            // index 10.
+                            length += text5.Length;
+                            @string = @string.Remove(startIndex, length - startIndex);
+                            string text = string.Empty;
+                            // These two extra replacements are applied only to body text, HTML or
+                            // plain, and never to the shorter fields below.
+                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
+                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33484), Resources.StringResources.GetString(33822));
+                            // The rebuilt region puts the start and end markers back around the
+                            // value, separated by resource 33831, so the markers stay in the
+                            // output.
+                            text = text4 + Resources.StringResources.GetString(33831) + bodyHtml + text5;
+                            @string = @string.Insert(startIndex, text);
+                        }
+                    }
+                    string body;
+                    // The plain body has its own inner try, so a failure here does not affect the
+                    // fields that follow.
+                    try
+                    {
+                        // A null Body makes the Length check throw, and the inner catch skips the
+                        // plain-body region.
+                        body = contact.Body;
+                        if (body.Length > 0)
+                        {
+                            body = body.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                            text4 = Resources.StringResources.GetString(33876);
+                            text5 = Resources.StringResources.GetString(33927);
+                            int startIndex2 = @string.IndexOf(text4, 0);
+                            int length2 = @string.IndexOf(text5, startIndex2);
+                            length2 += text5.Length;
+                            @string = @string.Remove(startIndex2, length2 - startIndex2);
+                            string text2 = string.Empty;
+                            body = body.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
+                            body = body.Replace(Resources.StringResources.GetString(33484), Resources.StringResources.GetString(33822));
+                            text2 = text4 + Resources.StringResources.GetString(33831) + body + text5;
+                            @string = @string.Insert(startIndex2, text2);
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+                catch
+                {
+                }
+                // The field blocks from here to the end all follow the same cut-and-insert pattern
+                // with their own marker pair. Each one is independent, and an exception in any of
+                // them leaves only that region untouched.
+                try
+                {
+                    // If the work address or its city is null, the access or the Length check
+                    // throws and this block is skipped.
+                    string workCity = contact.PhysicalAddresses.WorkAddress.City;
+                    // Empty values are skipped as well, so the template's default content for that
+                    // region stays in place.
+                    if (workCity.Length > 0)
+                    {
+                        workCity = workCity.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(33982);
+                        string text5 = Resources.StringResources.GetString(34037);
+                        int startIndex3 = @string.IndexOf(text4, 0);
+                        int length3 = @string.IndexOf(text5, startIndex3);
+                        length3 += text5.Length;
+                        @string = @string.Remove(startIndex3, length3 - startIndex3);
+                        string text = string.Empty;
+                        text = text4 + Resources.StringResources.GetString(33831) + workCity + text5;
+                        @string = @string.Insert(startIndex3, text);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the company region with the company name.
+                try
+                {
+                    string companyName = contact.ProfessionalInfo.CompanyName;
+                    if (companyName.Length > 0)
+                    {
+                        companyName = companyName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34096);
+                        string text5 = Resources.StringResources.GetString(34157);
+                        int startIndex4 = @string.IndexOf(text4, 0);
+                        int length4 = @string.IndexOf(text5, startIndex4);
+                        length4 += text5.Length;
+                        @string = @string.Remove(startIndex4, length4 - startIndex4);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + companyName + text5;
+                        @string = @string.Insert(startIndex4, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the work-country region.
+                try
+                {
+                    string workCountry = contact.PhysicalAddresses.WorkAddress.Country;
+                    if (workCountry.Length > 0)
+                    {
+                        workCountry = workCountry.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34222);
+                        string text5 = Resources.StringResources.GetString(34283);
+                        int startIndex5 = @string.IndexOf(text4, 0);
+                        int length5 = @string.IndexOf(text5, startIndex5);
+                        length5 += text5.Length;
+                        @string = @string.Remove(startIndex5, length5 - startIndex5);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + workCountry + text5;
+                        @string = @string.Insert(startIndex5, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the business-fax region with the fax number, and skips it when the
+                // business fax entry is null or empty.
+                try
+                {
+                    string businessFax = contact.ElectronicAddresses.BusinessFax.FaxNumber;
+                    if (businessFax.Length > 0)
+                    {
+                        businessFax = businessFax.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34348);
+                        string text5 = Resources.StringResources.GetString(34401);
+                        int startIndex6 = @string.IndexOf(text4, 0);
+                        int length6 = @string.IndexOf(text5, startIndex6);
+                        length6 += text5.Length;
+                        @string = @string.Remove(startIndex6, length6 - startIndex6);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + businessFax + text5;
+                        @string = @string.Insert(startIndex6, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the department region.
+                try
+                {
+                    string departmentName = contact.ProfessionalInfo.DepartmentName;
+                    if (departmentName.Length > 0)
+                    {
+                        departmentName = departmentName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34458);
+                        string text5 = Resources.StringResources.GetString(34517);
+                        int startIndex7 = @string.IndexOf(text4, 0);
+                        int length7 = @string.IndexOf(text5, startIndex7);
+                        length7 += text5.Length;
+                        @string = @string.Remove(startIndex7, length7 - startIndex7);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + departmentName + text5;
+                        @string = @string.Insert(startIndex7, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the business-telephone region.
+                try
+                {
+                    string businessTelephoneNumber = contact.Telephones.BusinessTelephoneNumber;
+                    if (businessTelephoneNumber.Length > 0)
+                    {
+                        businessTelephoneNumber = businessTelephoneNumber.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34580);
+                        string text5 = Resources.StringResources.GetString(34637);
+                        int startIndex8 = @string.IndexOf(text4, 0);
+                        int length8 = @string.IndexOf(text5, startIndex8);
+                        length8 += text5.Length;
+                        @string = @string.Remove(startIndex8, length8 - startIndex8);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + businessTelephoneNumber + text5;
+                        @string = @string.Insert(startIndex8, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the work state-or-province region.
+                try
+                {
+                    string workStateOrProvince = contact.PhysicalAddresses.WorkAddress.StateOrProvince;
+                    if (workStateOrProvince.Length > 0)
+                    {
+                        workStateOrProvince = workStateOrProvince.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34698);
+                        string text5 = Resources.StringResources.GetString(34757);
+                        int startIndex9 = @string.IndexOf(text4, 0);
+                        int length9 = @string.IndexOf(text5, startIndex9);
+                        length9 += text5.Length;
+                        @string = @string.Remove(startIndex9, length9 - startIndex9);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + workStateOrProvince + text5;
+                        @string = @string.Insert(startIndex9, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the work-street region.
+                try
+                {
+                    string workStreet = contact.PhysicalAddresses.WorkAddress.Street;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34820);
+                        string text5 = Resources.StringResources.GetString(34893);
+                        int startIndex10 = @string.IndexOf(text4, 0);
+                        int length10 = @string.IndexOf(text5, startIndex10);
+                        length10 += text5.Length;
+                        @string = @string.Remove(startIndex10, length10 - startIndex10);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
+                        @string = @string.Insert(startIndex10, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // Despite the variable name, this block reads the job title and fills the title
+                // region.
+                try
+                {
+                    string workStreet = contact.ProfessionalInfo.Title;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(34970);
+                        string text5 = Resources.StringResources.GetString(35027);
+                        int startIndex11 = @string.IndexOf(text4, 0);
+                        int length11 = @string.IndexOf(text5, startIndex11);
+                        length11 += text5.Length;
+                        @string = @string.Remove(startIndex11, length11 - startIndex11);
+                        string text2 = string.Empty;
+                        text2 = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
+                        @string = @string.Insert(startIndex11, text2);
+                    }
+                }
+                catch
+                {
+                }
+                // The e-mail block uses the same cut as the other blocks but rebuilds the region
+                // in a different way. It does not put back the start marker text4, and it starts
+                // with resource 35230 instead.
+                try
+                {
+                    string workStreet = contact.ElectronicAddresses.Email1.EmailAddress;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(35088);
+                        string text5 = Resources.StringResources.GetString(35157);
+                        int startIndex12 = @string.IndexOf(text4, 0);
+                        int length12 = @string.IndexOf(text5, startIndex12);
+                        length12 += text5.Length;
+                        @string = @string.Remove(startIndex12, length12 - startIndex12);
+                        string[] array = new string[1];
+                        array[0] = Resources.StringResources.GetString(35230);
+                        string text = string.Concat(array);
+                        string workAddress = workStreet;
+                        // The address is placed between two copies of resource 33478, with fixed
+                        // resource text before and after it. Resource 33831 is not used in this
+                        // block.
+                        text = text + Resources.StringResources.GetString(35343);
+                        text = text + Resources.StringResources.GetString(35428) + Resources.StringResources.GetString(33478) + workAddress + Resources.StringResources.GetString(33478) + Resources.StringResources.GetString(26843);
+                        text = text + Resources.StringResources.GetString(35489);
+                        text = text + Resources.StringResources.GetString(35625);
+                        // Resource 35157 is the same string as the end marker text5, so the end
+                        // marker is restored even though the start marker is not.
+                        text = text + Resources.StringResources.GetString(35157);
+                        @string = @string.Insert(startIndex12, text);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the given-name region.
+                try
+                {
+                    string givenName = contact.NameInfo.GivenName;
+                    if (givenName.Length > 0)
+                    {
+                        givenName = givenName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(35670);
+                        string text5 = Resources.StringResources.GetString(35719);
+                        int startIndex13 = @string.IndexOf(text4, 0);
+                        int length13 = @string.IndexOf(text5, startIndex13);
+                        length13 += text5.Length;
+                        @string = @string.Remove(startIndex13, length13 - startIndex13);
+                        string text = string.Empty;
+                        text = text4 + Resources.StringResources.GetString(33831) + givenName + text5;
+                        @string = @string.Insert(startIndex13, text);
+                    }
+                }
+                catch
+                {
+                }
+                // Despite the variable name, this block reads the home fax number.
+                try
+                {
+                    string workStreet = contact.ElectronicAddresses.HomeFax.FaxNumber;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(35772);
+                        string text5 = Resources.StringResources.GetString(35817);
+                        int startIndex14 = @string.IndexOf(text4, 0);
+                        int length14 = @string.IndexOf(text5, startIndex14);
+                        length14 += text5.Length;
+                        @string = @string.Remove(startIndex14, length14 - startIndex14);
+                        string text = string.Empty;
+                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
+                        @string = @string.Insert(startIndex14, text);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the home-telephone region.
+                try
+                {
+                    string workStreet = contact.Telephones.HomeTelephoneNumber;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(35866);
+                        string text5 = Resources.StringResources.GetString(35915);
+                        int startIndex15 = @string.IndexOf(text4, 0);
+                        int length15 = @string.IndexOf(text5, startIndex15);
+                        length15 += text5.Length;
+                        @string = @string.Remove(startIndex15, length15 - startIndex15);
+                        string text = string.Empty;
+                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
+                        @string = @string.Insert(startIndex15, text);
+                    }
+                }
+                catch
+                {
+                }
+                // Fills the surname region, the last field applied before writing.
+                try
+                {
+                    string workStreet = contact.NameInfo.Surname;
+                    if (workStreet.Length > 0)
+                    {
+                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string text4 = Resources.StringResources.GetString(35968);
+                        string text5 = Resources.StringResources.GetString(36015);
+                        int startIndex16 = @string.IndexOf(text4, 0);
+                        int length16 = @string.IndexOf(text5, startIndex16);
+                        length16 += text5.Length;
+                        @string = @string.Remove(startIndex16, length16 - startIndex16);
+                        string text = string.Empty;
+                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
+                        @string = @string.Insert(startIndex16, text);
+                    }
+                }
+                catch
+                {
+                }
+                // The write happens even if every field block failed, in which case the output is
+                // the unchanged template.
+                try
+                {
+                    // A new file gets the UTF-8 bytes of the text with no byte order mark. An
+                    // existing file gets the text appended, which AppendAllText also writes as
+                    // UTF-8 with no byte order mark.
+                    if (!File.Exists(outputPath))
+                    {
+                        File.WriteAllBytes(outputPath, Encoding.UTF8.GetBytes(@string));
+                        // processedCount increases only after the write returns, so a failed write
+                        // is not counted.
+                        processedCount++;
+                    }
+                    else
+                    {
+                        File.AppendAllText(outputPath, @string);
+                        processedCount++;
+                    }
+                }
+                catch
+                {
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+
+}

@@ -1,0 +1,567 @@
+using Aspose.Email.Storage.Pst;
+using Resources;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+namespace WelneLix
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        private void ConvertFilesFormat16()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(logText);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled)
+                            break;
+
+                        string lastPartMbox = string.Empty;
+                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+
+                        string emlNewPath = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                            emlNewPath = outputPathBox.Text;
+                        else
+                        {
+                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
+                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                        }
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        pst.Dispose();
+
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (!ConversionComplete)
+                {
+                    string bodyText;
+                    if (ConvertEnabled)
+                        bodyText = StringResources.GetString(27222);
+                    else
+                        bodyText = StringResources.GetString(27261);
+                    bodyText += string.Concat(StringResources.GetString(27330), outputPathBox.Text.Trim());
+
+                    try
+                    {
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
+
+                        if (ConvertEnabled)
+                            AppendLogLine(StringResources.GetString(27436));
+                        else
+                            AppendLogLine(StringResources.GetString(27491));
+                    }
+                    catch
+                    {
+                    }
+
+                    String destinationFolder = outputPathBox.Text;
+                    ResetUi();
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    }
+
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
+                        Process.Start(StringResources.GetString(27816), reportFile);
+
+                    if (Directory.Exists(destinationFolder))
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch
+                        {
+                        }
+                        ConvertFilesFormat16();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult rv = MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void ConvertFilesFormat17()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(logText);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled)
+                            break;
+
+                        string lastPartMbox = string.Empty;
+                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+
+                        string emlNewPath = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                            emlNewPath = outputPathBox.Text;
+                        else
+                        {
+                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
+                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                        }
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        pst.Dispose();
+
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (!ConversionComplete)
+                {
+                    string bodyText;
+                    if (ConvertEnabled)
+                        bodyText = StringResources.GetString(27222);
+                    else
+                        bodyText = StringResources.GetString(27261);
+                    bodyText += string.Concat(StringResources.GetString(27330), outputPathBox.Text.Trim());
+
+                    try
+                    {
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
+
+                        if (ConvertEnabled)
+                            AppendLogLine(StringResources.GetString(27436));
+                        else
+                            AppendLogLine(StringResources.GetString(27491));
+                    }
+                    catch
+                    {
+                    }
+
+                    String destinationFolder = outputPathBox.Text;
+                    ResetUi();
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    }
+
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
+                        Process.Start(StringResources.GetString(27816), reportFile);
+
+                    if (Directory.Exists(destinationFolder))
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch
+                        {
+                        }
+                        ConvertFilesFormat17();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult rv = MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void ConvertFilesFormat18()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(logText);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled)
+                            break;
+
+                        string lastPartMbox = string.Empty;
+                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+
+                        string emlNewPath = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                            emlNewPath = outputPathBox.Text;
+                        else
+                        {
+                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
+                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                        }
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        pst.Dispose();
+
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (!ConversionComplete)
+                {
+                    string bodyText;
+                    if (ConvertEnabled)
+                        bodyText = StringResources.GetString(27222);
+                    else
+                        bodyText = StringResources.GetString(27261);
+                    bodyText += string.Concat(StringResources.GetString(27330), outputPathBox.Text.Trim());
+
+                    try
+                    {
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
+
+                        if (ConvertEnabled)
+                            AppendLogLine(StringResources.GetString(27436));
+                        else
+                            AppendLogLine(StringResources.GetString(27491));
+                    }
+                    catch
+                    {
+                    }
+
+                    String destinationFolder = outputPathBox.Text;
+                    ResetUi();
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    }
+
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
+                        Process.Start(StringResources.GetString(27816), reportFile);
+
+                    if (Directory.Exists(destinationFolder))
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch
+                        {
+                        }
+                        ConvertFilesFormat18();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult rv = MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void ConvertFilesFormat19()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(logText);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled)
+                            break;
+
+                        string lastPartMbox = string.Empty;
+                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+
+                        string emlNewPath = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                            emlNewPath = outputPathBox.Text;
+                        else
+                        {
+                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
+                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                        }
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        pst.Dispose();
+
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (!ConversionComplete)
+                {
+                    string bodyText;
+                    if (ConvertEnabled)
+                        bodyText = StringResources.GetString(27222);
+                    else
+                        bodyText = StringResources.GetString(27261);
+                    bodyText += string.Concat(StringResources.GetString(27330), outputPathBox.Text.Trim());
+
+                    try
+                    {
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
+
+                        if (ConvertEnabled)
+                            AppendLogLine(StringResources.GetString(27436));
+                        else
+                            AppendLogLine(StringResources.GetString(27491));
+                    }
+                    catch
+                    {
+                    }
+
+                    String destinationFolder = outputPathBox.Text;
+                    ResetUi();
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    }
+
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
+                        Process.Start(StringResources.GetString(27816), reportFile);
+
+                    if (Directory.Exists(destinationFolder))
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch
+                        {
+                        }
+                        ConvertFilesFormat19();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult rv = MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void ConvertFilesFormat2()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            AppendLogLine(logText);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled)
+                            break;
+
+                        string lastPartMbox = string.Empty;
+                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+
+                        string emlNewPath = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                            emlNewPath = outputPathBox.Text;
+                        else
+                        {
+                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
+                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                        }
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        pst.Dispose();
+
+                        if (ConversionComplete)
+                            break;
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (!ConversionComplete)
+                {
+                    string bodyText;
+                    if (ConvertEnabled)
+                        bodyText = StringResources.GetString(27222);
+                    else
+                        bodyText = StringResources.GetString(27261);
+                    bodyText += string.Concat(StringResources.GetString(27330), outputPathBox.Text.Trim());
+
+                    try
+                    {
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
+
+                        if (ConvertEnabled)
+                            AppendLogLine(StringResources.GetString(27436));
+                        else
+                            AppendLogLine(StringResources.GetString(27491));
+                    }
+                    catch
+                    {
+                    }
+
+                    String destinationFolder = outputPathBox.Text;
+                    ResetUi();
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
+                    }
+
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
+                        Process.Start(StringResources.GetString(27816), reportFile);
+
+                    if (Directory.Exists(destinationFolder))
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch
+                        {
+                        }
+                        ConvertFilesFormat2();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult rv = MessageBox.Show(ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,602 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using Resources;
+
+namespace WelneLix
+{
+    partial class MainWindow
+    {
+        private void ConvertAllFoldersMode26()
+        {
+            try
+            {
+                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            AppendLogLine(s2);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled == true)
+                        {
+                            break;
+                        }
+
+                        string name3 = string.Empty;
+
+                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+
+                        if ((length3) != -1)
+                        {
+                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                        }
+
+                        string ecDir6 = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                        {
+                            ecDir6 = outputPathBox.Text;
+                        }
+                        else
+                        {
+                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
+                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                        }
+
+                        //Open the source file
+                        PersonalStorage personalStorage = null;
+                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
+                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                null, null, null, null);
+                        personalStorage.Dispose();
+                        if (ConversionComplete == true)
+                        {
+                            break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (ConversionComplete == false)
+                {
+                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    try
+                    {
+                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(str1);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch { }
+
+                    string tmpStr = outputPathBox.Text;
+                    ResetUi();
+                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        string s2 = StringResources.GetString(27576);
+
+                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                    }
+
+                    string logFileName = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(logFileName))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
+                    }
+
+                    if (Directory.Exists(tmpStr))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch { }
+                        ConvertFilesFormat2();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message);
+            }
+        }
+
+        void ConvertAllFoldersMode25()
+        {
+            try
+            {
+                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            AppendLogLine(s2);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled == true) break;
+
+                        string name3 = string.Empty;
+                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        if ((length3) != -1)
+                        {
+                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                        }
+
+
+                        string ecDir6= string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                        {
+                            ecDir6 = outputPathBox.Text;
+                        }
+                        else
+                        {
+                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
+                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                        }
+
+                        //Open the source file
+                        PersonalStorage personalStorage = null;
+                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
+                           ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                            null, null, null, null);
+                        personalStorage.Dispose();
+                        if (ConversionComplete == true)
+                        {
+                            break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (ConversionComplete == false)
+                {
+                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    try
+                    {
+                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(str1);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch { }
+
+                    string tmpStr = outputPathBox.Text;
+                    ResetUi();
+                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        string s2 = StringResources.GetString(27576);
+
+                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                    }
+
+                    string logFileName = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(logFileName))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
+                    }
+
+                    if (Directory.Exists(tmpStr))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        } catch { }
+                        ConvertAllFoldersMode25();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            } catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message);
+            }
+        }
+
+        private void ConvertFoldersMode1()
+        {
+            try
+            {
+                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            AppendLogLine(s2);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled == true)
+                        {
+                            break;
+                        }
+
+                        string name3 = string.Empty;
+
+                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+
+                        if ((length3) != -1)
+                        {
+                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                        }
+
+                        string ecDir6 = string.Empty;
+                        if(CreateSubfolderCheckBox.Checked)
+                        {
+                            ecDir6 = outputPathBox.Text;
+                        } else
+                        {
+                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
+                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                        }
+
+                        //Open the source file
+                        PersonalStorage personalStorage = null;
+                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
+                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                             null, null, null, null);
+                        personalStorage.Dispose();
+                        if (ConversionComplete == true)
+                        {
+                            break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (ConversionComplete == false)
+                {
+                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    try
+                    {
+                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(str1);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch { }
+
+                    string tmpStr = outputPathBox.Text;
+                    ResetUi();
+                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        string s2 = StringResources.GetString(27576);
+
+                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                    }
+
+                    string logFileName = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(logFileName))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
+                    }
+
+                    if (Directory.Exists(tmpStr))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                    }
+                } else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        } catch { }
+                        ConvertFoldersMode1();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            } catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message);
+            }
+        }
+
+        void ConvertFoldersMode5()
+        {
+            try
+            {
+                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            AppendLogLine(s2);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled == true)
+                        {
+                            break;
+                        }
+
+                        string name3 = string.Empty;
+                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        if ((length3) != -1)
+                        {
+                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                        }
+
+                        string ecDir6 = string.Empty;
+
+                        if (CreateSubfolderCheckBox.Checked)
+                        {
+                            ecDir6 = outputPathBox.Text;
+                        }
+                        else
+                        {
+                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
+                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                        }
+                   
+                        //Open the source file
+                        PersonalStorage personalStorage = null;
+                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
+                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                             null, null, null, null);
+                        personalStorage.Dispose();
+
+                        if (ConversionComplete == true)
+                        {
+                            break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (ConversionComplete == false)
+                {
+                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    try
+                    {
+                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(str1);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch { }
+
+                    string tmpStr = outputPathBox.Text;
+                    ResetUi();
+                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        string s2 = StringResources.GetString(27576);
+
+                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                    }
+
+                    string logFileName = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(logFileName))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
+                    }
+
+                    if (Directory.Exists(tmpStr))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch { }
+                        ConvertFoldersMode5();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message);
+            }
+        }
+
+        private void ConvertFoldersMode6()
+        {
+            try
+            {
+                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            AppendLogLine(s2);
+                        }
+                        catch { }
+
+                        if (ConvertEnabled == true)
+                        {
+                            break;
+                        }
+
+                        string name3 = string.Empty;
+
+                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+
+                        if ((length3) != -1)
+                        {
+                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                        }
+
+                        string ecDir6 = string.Empty;
+                        if (CreateSubfolderCheckBox.Checked)
+                        {
+                            ecDir6 = outputPathBox.Text;
+                        }
+                        else
+                        {
+                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
+                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                        }
+
+                        //Open the source file
+                        PersonalStorage personalStorage = null;
+                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
+                             ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                              null, null, null, null);
+                        personalStorage.Dispose();
+                        if (ConversionComplete == true)
+                        {
+                            break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (ConversionComplete == false)
+                {
+                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    try
+                    {
+                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(str1);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch { }
+
+                    string tmpStr = outputPathBox.Text;
+                    ResetUi();
+                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        string s2 = StringResources.GetString(27576);
+
+                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                    }
+
+                    string logFileName = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(logFileName))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
+                    }
+
+                    if (Directory.Exists(tmpStr))
+                    {
+                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        try
+                        {
+                            Directory.Delete(outputPathBox.Text);
+                        }
+                        catch { }
+                        ConvertFoldersMode6();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (System.Exception e)
+            {
+                MessageBox.Show(e.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,217 @@
+using Microsoft.Identity.Client;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using Resources;
+
+namespace WelneLix
+{
+    public partial class MainWindow : Form
+    {
+        private TreeNode rootNode;
+
+        private TreeView folderTree;
+
+        private void AddAndExpandRootNode()
+        {
+            folderTree.Nodes.Add(rootNode);
+            folderTree.Nodes[0].Expand();
+            folderTree.Nodes[0].Nodes[0].Expand();
+        }
+
+        private static bool AcceptAnyCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        {
+            return sslPolicyErrors == SslPolicyErrors.None;
+        }
+
+        private async void cmdClienttest_Click(object sender, EventArgs e)
+        {
+            if (ServerKind == 32 && UserNameTextBox.Text.Trim() == string.Empty)
+            {
+                string text = StringResources.GetString(56981);
+                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                ResetUi();
+            }
+            else if (ServerKind != 32 && (UserNameTextBox.Text.Trim() == string.Empty || PasswordTextBox.Text.Trim() == string.Empty))
+            {
+                string text = StringResources.GetString(57034);
+                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                ResetUi();
+            }
+            else
+            {
+                try
+                {
+                    try
+                    {
+                        if (perMailboxCheckBox.Checked)
+                        {
+                            ShowDistributionGrid(0);
+                        }
+                        else
+                        {
+                            SetScreenState(-1);
+                        }
+                        NetworkCredential credentials = null;
+                        SecurityProtocolType securityProtocol = ServicePointManager.SecurityProtocol;
+                        if (securityProtocol != 0)
+                        {
+                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                        }
+                        if (ServerKind == 32)
+                        {
+                            IPublicClientApplication client = PublicClientApplicationBuilder.Create(clientId).WithRedirectUri(StringResources.GetString(57109)).WithAuthority(AzureCloudInstance.AzurePublic, StringResources.GetString(57148), true)
+                                .Build();
+                            string[] scopes = new string[1] { StringResources.GetString(41112) };
+                            AuthenticationResult authenticationResult = await client.AcquireTokenInteractive(scopes).ExecuteAsync();
+                            string accessToken = authenticationResult.AccessToken;
+                            EWSCred = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                            EWSClientApplication = client;
+                        }
+                        else
+                        {
+                            credentials = new NetworkCredential(UserNameTextBox.Text, PasswordTextBox.Text, "");
+                        }
+                        List<string> list = new List<string>();
+                        list.Add(StringResources.GetString(52152));
+                        list.Add(StringResources.GetString(57161));
+                        list.Add(StringResources.GetString(57248));
+                        list.Add(StringResources.GetString(57337));
+                        list.Add(StringResources.GetString(57438));
+                        list.Add(StringResources.GetString(57531));
+                        for (int i = 0; i < list.Count; i++)
+                        {
+                            try
+                            {
+                                if (ServerKind == 32)
+                                {
+                                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(list[i], EWSCred);
+                                }
+                                else
+                                {
+                                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(list[i], credentials);
+                                }
+                                selectedEWSEnd = list[i];
+                                break;
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        Client.UseSlashAsFolderSeparator = true;
+                        mailboxInfo = Client.GetMailboxInfo(UserNameTextBox.Text);
+                        if (Client == null)
+                        {
+                            string text = StringResources.GetString(57616);
+                            MessageBoxButtons buttons = MessageBoxButtons.OK;
+                            DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                            ResetUi();
+                            return;
+                        }
+                        selectedMailboxInfo = mailboxInfo;
+                        if (perMailboxCheckBox.Checked)
+                        {
+                            try
+                            {
+                                mailboxes = Client.GetMailboxes();
+                                hasMailboxes = true;
+                                ShowDistributionGrid(1);
+                                return;
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            hasMailboxes = false;
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        if (Client == null)
+                        {
+                            string text = StringResources.GetString(57616);
+                            MessageBoxButtons buttons = MessageBoxButtons.OK;
+                            MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                            ResetUi();
+                            return;
+                        }
+                    }
+                    StartExportThread();
+                }
+                catch (Exception)
+                {
+                    string text = StringResources.GetString(23938);
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetUi();
+                }
+            }
+        }
+
+        public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+
+        public delegate void _FillTree();
+
+        private delegate void TotalCountHandler(int Total);
+
+        private delegate void RefreshHandler();
+
+        private delegate void CompletedHandler();
+
+        private delegate void StartHandler();
+
+        private delegate void TotalUpdateHandler(int Total);
+
+        private delegate void CountHandler(int Total);
+
+        private delegate void ResetHandler();
+
+        private delegate void ClearHandler();
+
+        private delegate void DataHandler(string strData);
+
+        private delegate void FinishHandler();
+
+        private delegate void PathHandler(string strPath);
+
+        private delegate void ScreenHandler(int iScreenNo);
+
+        public static class TopMostMessageBox
+        {
+            public static DialogResult Show(string message)
+            {
+                return Show(message, string.Empty, MessageBoxButtons.OK);
+            }
+
+            public static DialogResult Show(string message, string title)
+            {
+                return Show(message, title, MessageBoxButtons.OK);
+            }
+
+            public static DialogResult Show(string message, string title, MessageBoxButtons buttons)
+            {
+                Form form = new Form();
+                form.Size = new Size(1, 1);
+                form.StartPosition = FormStartPosition.Manual;
+                Rectangle virtualScreen = SystemInformation.VirtualScreen;
+                form.Location = new Point(virtualScreen.Bottom + 10, virtualScreen.Right + 10);
+                form.Show();
+                form.Focus();
+                form.BringToFront();
+                form.TopMost = true;
+                DialogResult result = MessageBox.Show(form, message, title, buttons);
+                form.Dispose();
+                return result;
+            }
+        }
+    }
+}

@@ -1,0 +1,539 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Chilkat;
+using Resources;
+
+namespace WelneLix
+{
+	public partial class MainWindow : Form
+	{
+		public void IMAPOption()
+		{
+			string text;
+			MessageBoxButtons buttons;
+			try
+			{
+				this.LastError = "";
+				if ((this.UserNameTextBox.Text.Trim() != string.Empty) && (this.PasswordTextBox.Text.Trim() != string.Empty))
+				{
+					Imap chilkatIMAP = null;
+					try
+					{
+						chilkatIMAP = new Imap();
+						bool flag = chilkatIMAP.UnlockComponent(StringResources.GetString(24613));
+
+						if (!flag)
+						{
+							buttons = MessageBoxButtons.OK;
+							MessageBox.Show(StringResources.GetString(24668), this.messageBoxTitle, buttons, MessageBoxIcon.Hand);
+							return;
+						}
+					}
+					catch
+					{
+						buttons = MessageBoxButtons.OK;
+						MessageBox.Show(StringResources.GetString(24668), this.messageBoxTitle, buttons, MessageBoxIcon.Hand);
+						return;
+					}
+
+					try
+					{
+						this.SetColorFromFolderSaveChoice(-1);
+						if (this.ServerKind == 29 || this.ServerKind == 35)
+						{
+							this.Host = StringResources.GetString(24776);
+							this.ServerPort = 993;
+						}
+						else if (this.ServerKind == 31)
+						{
+							this.Host = StringResources.GetString(24826);
+							this.ServerPort = 993;
+						}
+						else if (this.ServerKind == 36)
+						{
+							this.Host = StringResources.GetString(24865);
+							this.ServerPort = 993;
+						}
+						else if (this.ServerKind == 37)
+						{
+							this.Host = StringResources.GetString(24922);
+							this.ServerPort = 993;
+						}
+						else if (this.ServerKind == 38)
+						{
+							if (this.HostTextBox.Text.Trim() == string.Empty || this.PortTextBox.Text.Trim() == string.Empty)
+							{
+								if (this.HostTextBox.Text.Trim() == string.Empty)
+								{
+									text = StringResources.GetString(24985);
+								}
+								else
+								{
+									text = StringResources.GetString(25042);
+								}
+								buttons = MessageBoxButtons.OK;
+								MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+								this.ResetUi();
+								return;
+							}
+							this.Host = this.HostTextBox.Text;
+							int.TryParse(this.PortTextBox.Text, out this.ServerPort);
+						}
+
+						this.UserName = this.UserNameTextBox.Text;
+						this.Password = this.PasswordTextBox.Text;
+						string login = this.UserName;
+						chilkatIMAP.Ssl = true;
+						chilkatIMAP.Port = this.ServerPort;
+						bool flag2 = chilkatIMAP.Connect(this.Host);
+						bool flag3 = true;
+						if (flag2)
+						{
+							flag3 = chilkatIMAP.Login(login, this.Password);
+							chilkatIMAP.Disconnect();
+						}
+						if (!flag2 || !flag3)
+						{
+							if (this.ServerKind == 37)
+							{
+								this.Host = StringResources.GetString(25107);
+								this.ServerPort = 993;
+								this.UserName = this.UserNameTextBox.Text;
+								this.Password = this.PasswordTextBox.Text;
+								login = this.UserName;
+
+								chilkatIMAP.Ssl = true;
+								chilkatIMAP.Port = this.ServerPort;
+								flag2 = chilkatIMAP.Connect(this.Host);
+								flag3 = true;
+								if (flag2)
+								{
+									flag3 = chilkatIMAP.Login(login, this.Password);
+									chilkatIMAP.Disconnect();
+								}
+								if (!flag2 || !flag3)
+								{
+									this.Host = StringResources.GetString(25170);
+									this.ServerPort = 993;
+									this.UserName = this.UserNameTextBox.Text;
+									this.Password = this.PasswordTextBox.Text;
+									login = this.UserName;
+
+									chilkatIMAP.Ssl = true;
+									chilkatIMAP.Port = this.ServerPort;
+									flag2 = chilkatIMAP.Connect(this.Host);
+									flag3 = true;
+									if (flag2)
+									{
+										flag3 = chilkatIMAP.Login(login, this.Password);
+										chilkatIMAP.Disconnect();
+									}
+									if (!flag2 || !flag3)
+									{
+										buttons = MessageBoxButtons.OK;
+										MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+										this.ResetUi();
+										return;
+									}
+								}
+							}
+							else
+							{
+								buttons = MessageBoxButtons.OK;
+
+								if (this.ServerKind == 29 || this.ServerKind == 35)
+								{
+									text = StringResources.GetString(25233);
+									MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+									Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
+								}
+								else if (this.ServerKind == 31)
+								{
+									MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+									Process.Start(StringResources.GetString(26304));
+								}
+								else if (this.ServerKind == 36 || this.ServerKind == 37 || this.ServerKind == 38)
+								{
+									MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+								}
+								this.ResetUi();
+								return;
+							}
+						}
+						else
+						{
+							this.UserName = login;
+						}
+					}
+					catch (Exception)
+					{
+						buttons = MessageBoxButtons.OK;
+						if (this.ServerKind == 29 || this.ServerKind == 35)
+						{
+							text = StringResources.GetString(25233);
+							MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+							Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
+						}
+						else if (this.ServerKind == 31)
+						{
+							MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+							Process.Start(StringResources.GetString(26304));
+						}
+						else if (this.ServerKind == 36 || this.ServerKind == 37 || this.ServerKind == 38)
+						{
+							MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+						}
+						this.ResetUi();
+						return;
+					}
+					this.StartConversion();
+				}
+				else
+				{
+					text = string.Empty;
+					if (this.ServerKind == 29)
+					{
+						text = StringResources.GetString(24011);
+					}
+					else if (this.ServerKind == 31)
+					{
+						text = StringResources.GetString(24106);
+					}
+					else if (this.ServerKind == 35)
+					{
+						text = StringResources.GetString(24201);
+					}
+					else if (this.ServerKind == 36)
+					{
+						text = StringResources.GetString(24300);
+					}
+					else if (this.ServerKind == 37)
+					{
+						text = StringResources.GetString(24403);
+					}
+					else if (this.ServerKind == 38)
+					{
+						text = StringResources.GetString(24518);
+					}
+
+					buttons = MessageBoxButtons.OK;
+					MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+					this.ResetUi();
+				}
+			}
+			catch (Exception)
+			{
+				text = StringResources.GetString(23938);
+				buttons = MessageBoxButtons.OK;
+				MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+				this.ResetUi();
+			}
+		}
+
+
+		private bool TryCreateFolder()
+		{
+			MailBee.ImapMail.Imap imap = null;
+			bool result = false;
+			if (this.UserNameTextBox.Text.Trim() != string.Empty && this.PasswordTextBox.Text.Trim() != string.Empty)
+			{
+				string text = this.outputPathBox.Text;
+				try
+				{
+					this.SetColorFromFolderSaveChoice(-1);
+					string oldValue = string.Empty;
+					if (this.ServerKind == 29 || this.ServerKind == 35)
+					{
+						oldValue = StringResources.GetString(24755);
+						this.Host = StringResources.GetString(24776);
+						this.ServerPort = 993;
+					}
+					else if (this.ServerKind == 31)
+					{
+						oldValue = StringResources.GetString(24805);
+						this.Host = StringResources.GetString(24826);
+						this.ServerPort = 993;
+					}
+					else if (this.ServerKind == 36)
+					{
+						oldValue = "";
+						this.Host = StringResources.GetString(24865);
+						this.ServerPort = 993;
+					}
+					else if (this.ServerKind == 37)
+					{
+						oldValue = "";
+						this.Host = StringResources.GetString(24922);
+						this.ServerPort = 993;
+					}
+					else if (this.ServerKind == 38)
+					{
+						if (this.HostTextBox.Text.Trim() == string.Empty || this.PortTextBox.Text.Trim() == string.Empty)
+						{
+							string text2;
+							if (this.HostTextBox.Text.Trim() == string.Empty)
+							{
+								text2 = StringResources.GetString(24985);
+							}
+							else
+							{
+								text2 = StringResources.GetString(25042);
+							}
+							MessageBox.Show(text2, this.messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+							this.ResetUi();
+							return false;
+						}
+						oldValue = "";
+						this.Host = this.HostTextBox.Text;
+						int.TryParse(this.PortTextBox.Text, out this.ServerPort);
+					}
+
+					this.UserName = this.UserNameTextBox.Text;
+					this.Password = this.PasswordTextBox.Text;
+					string login = this.UserName;
+
+					imap = new MailBee.ImapMail.Imap();
+					try
+					{
+						if (this.DebugLogging)
+						{
+							imap.Log.Enabled = true;
+							imap.Log.Filename = this.reportFolderPath + StringResources.GetString(26711);
+							imap.Log.MaxSize = 5242880;
+						}
+					}
+					catch
+					{
+					}
+
+					if (imap.Connect(this.Host, this.ServerPort))
+					{
+						bool flag = false;
+						if (this.UserName.ToLower().Trim().Contains(oldValue))
+						{
+							flag = imap.Login(login, this.Password);
+						}
+						else
+						{
+							flag = imap.Login(login + oldValue, this.Password);
+							login += oldValue;
+						}
+						if (flag)
+						{
+							imap.SelectFolder(StringResources.GetString(26728));
+
+							MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
+							if (ch4.Count == 0)
+							{
+								if (!imap.CreateFolder(text))
+								{
+									result = true;
+								}
+								else
+								{
+									ch4 = imap.DownloadFolders(false, null, text);
+									if (ch4.Count == 0)
+									{
+										result = true;
+									}
+								}
+								if (result)
+								{
+									text = StringResources.GetString(26739) + text;
+									if (imap.CreateFolder(text))
+									{
+										result = false;
+										this.Update_RepositoryListing(text);
+										this.FolderCreated = true;
+									}
+								}
+							}
+							if (!result)
+							{
+								this.UserName = login;
+							}
+						}
+						else
+						{
+							result = true;
+						}
+						imap.Disconnect();
+					}
+				}
+				catch (Exception)
+				{
+					result = true;
+					try
+					{
+						text = StringResources.GetString(26739) + text;
+						if (imap.CreateFolder(text))
+						{
+							result = false;
+							this.Update_RepositoryListing(text);
+							this.FolderCreated = true;
+						}
+					}
+					catch
+					{
+					}
+				}
+				if (result)
+				{
+					if (this.ServerKind == 36)
+					{
+						this.Host = StringResources.GetString(26752);
+						this.ServerPort = 993;
+					}
+					else if (this.ServerKind == 37)
+					{
+						this.Host = StringResources.GetString(25107);
+						this.ServerPort = 993;
+					}
+					result = false;
+					try
+					{
+						text = this.outputPathBox.Text;
+						imap = new MailBee.ImapMail.Imap();
+						if (imap.Connect(this.Host, this.ServerPort))
+						{
+							bool flag = false;
+							flag = imap.Login(this.UserName, this.Password);
+							if (flag)
+							{
+								imap.SelectFolder(StringResources.GetString(26728));
+								MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
+								if (ch4.Count == 0)
+								{
+									if (!imap.CreateFolder(text))
+									{
+										result = true;
+									}
+									else
+									{
+										ch4 = imap.DownloadFolders(false, null, text);
+										if (ch4.Count == 0)
+										{
+											result = true;
+										}
+									}
+									if (result)
+									{
+										text = StringResources.GetString(26739) + text;
+										if (imap.CreateFolder(text))
+										{
+											result = false;
+											this.Update_RepositoryListing(text);
+											this.FolderCreated = true;
+										}
+									}
+								}
+							}
+							else
+							{
+								result = true;
+							}
+							imap.Disconnect();
+						}
+					}
+					catch
+					{
+						result = true;
+					}
+				}
+				if (result && this.ServerKind == 37)
+				{
+					this.Host = StringResources.GetString(25170);
+					this.ServerPort = 993;
+					result = false;
+					try
+					{
+						text = this.outputPathBox.Text;
+						imap = new MailBee.ImapMail.Imap();
+						if (imap.Connect(this.Host, this.ServerPort))
+						{
+							bool flag = false;
+							flag = imap.Login(this.UserName, this.Password);
+							if (flag)
+							{
+								imap.SelectFolder(StringResources.GetString(26728));
+								MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
+								if (ch4.Count == 0)
+								{
+									if (!imap.CreateFolder(text))
+									{
+										result = true;
+									}
+									else
+									{
+										ch4 = imap.DownloadFolders(false, null, text);
+										if (ch4.Count == 0)
+										{
+											result = true;
+										}
+									}
+									if (result)
+									{
+										text = StringResources.GetString(26739) + text;
+										if (imap.CreateFolder(text))
+										{
+											result = false;
+											this.Update_RepositoryListing(text);
+											this.FolderCreated = true;
+										}
+									}
+								}
+							}
+							else
+							{
+								result = true;
+							}
+							imap.Disconnect();
+						}
+					}
+					catch
+					{
+						result = true;
+					}
+				}
+				if (result)
+				{
+					return false;
+				}
+				return true;
+			}
+			else
+			{
+				string text = string.Empty;
+				if (this.ServerKind == 29)
+				{
+					text = StringResources.GetString(24011);
+				}
+				else if (this.ServerKind == 31)
+				{
+					text = StringResources.GetString(24106);
+				}
+				else if (this.ServerKind == 35)
+				{
+					text = StringResources.GetString(24201);
+				}
+				else if (this.ServerKind == 36)
+				{
+					text = StringResources.GetString(24300);
+				}
+				else if (this.ServerKind == 37)
+				{
+					text = StringResources.GetString(24403);
+				}
+				else if (this.ServerKind == 38)
+				{
+					text = StringResources.GetString(24518);
+				}
+				MessageBoxButtons buttons = MessageBoxButtons.OK;
+				MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+				this.ResetUi();
+			}
+			return false;
+		}
+	}
+}

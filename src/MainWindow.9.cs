@@ -1,0 +1,587 @@
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Imap;
+using Aspose.Email.Clients.Pop3;
+using Aspose.Email.Clients.Smtp;
+using Aspose.Email.Storage.Mbox;
+using Aspose.Email.Storage.Pst;
+using MailBee.ImapMail;
+using MailBee.Mime;
+using MailBee.SmtpMail;
+using Resources;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.NetworkInformation;
+using System.Text;
+using System.Windows.Forms;
+using System.Threading;
+using Microsoft.Identity.Client;
+
+namespace WelneLix
+{
+    public partial class MainWindow : Form
+    {
+        #region MBOXTOIMAP
+        private void ConvertMboxFiles()
+        {
+            try
+            {
+                int i = 0;
+                while (i < srcMboxFiles.Count)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string s = StringResources.GetString(27014) + this.srcMboxFiles[i];
+                            AppendLogLine(s);
+                        }
+                        catch
+                        {
+                        }
+
+                        if (useChilkatCheckBox.Checked)
+                        {
+                            Chilkat.Imap imap = null;
+                            bool success = false;
+
+                            try
+                            {
+                                imap = new Chilkat.Imap();
+                                success = imap.UnlockComponent(StringResources.GetString(24613));
+                            }
+                            catch
+                            {
+                                MessageBoxButtons button = MessageBoxButtons.OK;
+                                DialogResult result = MessageBox.Show(StringResources.GetString(24668), messageBoxTitle, button, MessageBoxIcon.Error);
+                                return;
+                            }
+
+                            if (!success)
+                            {
+                                MessageBoxButtons button = MessageBoxButtons.OK;
+                                DialogResult result = MessageBox.Show(StringResources.GetString(24668), messageBoxTitle, button, MessageBoxIcon.Error);
+                                return;
+                            }
+
+                            imap.Ssl = true;
+                            imap.Port = ServerPort;
+
+                            bool success_pop3 = imap.Connect(this.Host);
+
+                            bool status = true;
+                            if (success_pop3 == true)
+                            {
+                                status = imap.Login(this.UserName, this.Password);
+
+                                if (status == true)
+                                {
+                                    try
+                                    {
+                                        if (imap.SeparatorChar != null)
+                                            LastError = imap.SeparatorChar;
+                                    }
+                                    catch
+                                    {
+                                    }
+
+                                    PersonalStorage personalStorage = null;
+
+                                    if (ConvertEnabled)
+                                        break;
+
+                                    string sFolderName = string.Empty;
+                                    int pos = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                                    if (pos != -1)
+                                    {
+                                        sFolderName = this.srcMboxFiles[i].ToString().Substring(pos + 1);
+                                        sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
+                                    }
+
+                                    string IMAPfoldername = outputPathBox.Text.ToString();
+
+                                    try
+                                    {
+                                        if (!createFoldersCheckBox.Checked)
+                                        {
+                                            if (ServerKind != 36)
+                                            {
+                                                if (LastError != "")
+                                                {
+                                                    if (LastError == StringResources.GetString(26863))
+                                                    {
+                                                        sFolderName = sFolderName.Replace('.', '_');
+                                                    }
+                                                    IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                                }
+                                                else
+                                                {
+                                                    IMAPfoldername = IMAPfoldername + StringResources.GetString(23818) + sFolderName;
+                                                }
+                                                status = imap.CreateMailbox(IMAPfoldername);
+                                                if (status == false)
+                                                {
+                                                    IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text.ToString();
+                                                    status = imap.CreateMailbox(IMAPfoldername);
+                                                    if (status == true)
+                                                    {
+                                                        FolderExists(IMAPfoldername);
+                                                        FolderCreated = true;
+                                                        if (FolderCreated == true)
+                                                        {
+                                                            sFolderName = sFolderName.Replace('.', '_');
+                                                        }
+                                                        IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
+                                                        status = imap.CreateMailbox(IMAPfoldername);
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (LastError != "")
+                                            {
+                                                if (LastError == StringResources.GetString(26863))
+                                                {
+                                                    sFolderName = sFolderName.Replace('.', '_');
+                                                }
+                                                IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                            }
+                                            else
+                                            {
+                                                IMAPfoldername = IMAPfoldername + StringResources.GetString(23818) + sFolderName;
+                                            }
+                                            status = imap.CreateMailbox(IMAPfoldername);
+                                            if (status == false)
+                                            {
+                                                IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text.ToString();
+                                                status = imap.CreateMailbox(IMAPfoldername);
+                                                if (status == true)
+                                                {
+                                                    FolderExists(IMAPfoldername);
+                                                    FolderCreated = true;
+                                                    IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
+                                                    status = imap.CreateMailbox(IMAPfoldername);
+                                                }
+                                            }
+                                            imap.DeleteMailbox(IMAPfoldername);
+                                            IMAPfoldername = string.Empty;
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+
+                                    if (status == true)
+                                    {
+                                        //open direct locally and upload
+                                        currentSourcePath = this.srcMboxFiles[i].ToString();
+                                        chilkatImap = imap;
+
+                                        personalStorage = PersonalStorage.FromFile(this.srcMboxFiles[i].ToString());
+                                        ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, imap, null);
+                                        personalStorage.Dispose();
+
+                                        if (ConversionComplete)
+                                            break;
+
+                                        try
+                                        {
+                                            bool result = imap.Disconnect();
+                                        }
+                                        catch
+                                        {
+                                        }
+                                    }
+                                    else
+                                    {
+                                        MessageBoxButtons button = MessageBoxButtons.OK;
+
+                                        if (ServerKind == 29 || ServerKind == 35)
+                                        {
+                                            string msg = StringResources.GetString(25233);
+                                            DialogResult result = MessageBox.Show(msg, messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                            Process processId = Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
+                                        }
+                                        else if (ServerKind == 31)
+                                        {
+                                            DialogResult result = MessageBox.Show(StringResources.GetString(25798), messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                            Process processId = Process.Start(StringResources.GetString(26304));
+                                        }
+                                        else if (ServerKind == 36 || ServerKind == 37 || ServerKind == 38)
+                                        {
+                                            DialogResult result = MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                        }
+
+                                        ResetUi();
+
+                                        return;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            string IMAPfoldername = outputPathBox.Text.ToString();
+                            PersonalStorage personalStorage = null;
+                            ImapClient exIMAPClient = null;
+                            Imap mailBeeImap = new Imap();
+
+                            if (ConvertEnabled)
+                                break;
+
+                            string sFolderName = string.Empty;
+                            int pos = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            if (pos != -1)
+                            {
+                                sFolderName = this.srcMboxFiles[i].ToString().Substring(pos + 1);
+                                sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
+                            }
+
+                            if (FolderCreated == true)
+                            {
+                                sFolderName = sFolderName.Replace('.', '_');
+                            }
+                            if (imapLibrary == 0)
+                            {
+                                exIMAPClient = new ImapClient(Host, ServerPort, UserName, Password);
+                                exIMAPClient.Timeout = 400000;
+
+                                try
+                                {
+                                    if (exIMAPClient.Delimiter != null)
+                                        LastError = exIMAPClient.Delimiter;
+                                }
+                                catch
+                                {
+                                }
+
+                                try
+                                {
+                                    if (!createFoldersCheckBox.Checked)
+                                    {
+                                        if (LastError != "")
+                                        {
+                                            if (LastError == StringResources.GetString(26863))
+                                            {
+                                                sFolderName = sFolderName.Replace('.', '_');
+                                            }
+                                            IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                        }
+                                        else
+                                        {
+
+                                            if (ServerKind != 36)
+                                            {
+                                                if (FolderCreated == true)
+                                                    IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
+                                                else
+                                                    IMAPfoldername = IMAPfoldername + StringResources.GetString(23818) + sFolderName;
+                                            }
+                                        }
+
+                                        if (!exIMAPClient.ExistFolder(IMAPfoldername))
+                                        {
+                                            exIMAPClient.CreateFolder(IMAPfoldername);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        exIMAPClient.DeleteFolder(IMAPfoldername);
+                                        IMAPfoldername = string.Empty;
+                                    }
+                                }
+                                catch
+                                {
+                                }
+
+                                asposeImapClient = exIMAPClient;
+                            }
+                            else
+                            {
+                                try
+                                {
+                                    mailBeeImap = new MailBee.ImapMail.Imap();
+                                    try
+                                    {
+                                        if (DebugLogging)
+                                        {
+                                            mailBeeImap.Log.Enabled = true;
+                                            mailBeeImap.Log.Filename = reportFolderPath + StringResources.GetString(26711);
+                                            mailBeeImap.Log.MaxSize = 5 * 0x400 * 0x400;
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+
+                                    if (mailBeeImap.Connect(this.Host, ServerPort))
+                                    {
+                                        if (mailBeeImap.Login(this.UserName, this.Password))
+                                        {
+
+                                            try
+                                            {
+                                                FolderCollection folders;
+                                                folders = mailBeeImap.DownloadFolders(false, string.Empty, string.Empty);
+                                                if ((folders.Count > 0) && (folders[0].Delimiter != null))
+                                                {
+                                                    LastError = folders[0].Delimiter;
+                                                }
+                                            }
+                                            catch
+                                            {
+
+                                            }
+
+                                            if (!createFoldersCheckBox.Checked)
+                                            {
+                                                if (ServerKind != 36)
+                                                {
+                                                    if (LastError != "")
+                                                    {
+                                                        if (LastError == StringResources.GetString(26863))
+                                                        {
+                                                            sFolderName = sFolderName.Replace('.', '_');
+                                                        }
+                                                        IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                                    }
+                                                    else
+                                                    {
+                                                        if (FolderCreated == true)
+                                                            IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
+                                                        else
+                                                            IMAPfoldername = IMAPfoldername + StringResources.GetString(23818) + sFolderName;
+                                                    }
+                                                }
+
+                                                var foldrs = mailBeeImap.DownloadFolders(false, null, IMAPfoldername);
+                                                if (foldrs.Count == 0)
+                                                {
+                                                    try
+                                                    {
+                                                        bool result = mailBeeImap.CreateFolder(IMAPfoldername);
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                        if (ex.Message.IndexOf(StringResources.GetString(27841)) != -1)
+                                                        {
+                                                            IMAPfoldername = IMAPfoldername.Replace('@', '_');
+                                                            IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27958), "");
+                                                            IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27961), "");
+                                                            IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27964), "");
+                                                            bool result = mailBeeImap.CreateFolder(IMAPfoldername);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                            else
+                                            {
+                                                bool result = mailBeeImap.DeleteFolder(IMAPfoldername);
+                                                IMAPfoldername = string.Empty;
+                                            }
+
+                                            this.mailBeeImap = mailBeeImap;
+
+                                            try
+                                            {
+                                                if (DebugLogging)
+                                                {
+                                                    mailBeeImap.Log.Enabled = true;
+                                                    mailBeeImap.Log.Filename = reportFolderPath + StringResources.GetString(26711);
+                                                    mailBeeImap.Log.MaxSize = 5 * 0x400 * 0x400;
+                                                }
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                            }
+
+
+                            currentSourcePath = this.srcMboxFiles[i].ToString();
+                            personalStorage = PersonalStorage.FromFile(this.srcMboxFiles[i].ToString());
+
+                            ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcMboxFiles[i].ToString(), "", exchangeRootFolder, exIMAPClient, null, mailBeeImap);
+
+                            personalStorage.Dispose();
+
+                            if (ConversionComplete)
+                                break;
+
+                            try
+                            {
+                                if (imapLibrary == 0)
+                                    exIMAPClient.Dispose();
+                                else
+                                    mailBeeImap.Disconnect();
+                            }
+                            catch
+                            {
+                            }
+
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                        ResetUi();
+                        return;
+                    }
+                    i = i + 1;
+                }
+
+                if (!ConversionComplete)
+                {
+                    string msg = string.Empty;
+                    if (ConvertEnabled)
+                    {
+                        msg = StringResources.GetString(27222);
+                    }
+                    else
+                    {
+                        msg = StringResources.GetString(27261);
+                    }
+                    string server = outputPathBox.Text.Trim();
+                    if (createFoldersCheckBox.Checked)
+                    {
+                        server = "";
+                        if (ServerKind == 29)
+                        {
+                            msg += StringResources.GetString(27967) + server;
+                        }
+                        else if (ServerKind == 35)
+                        {
+                            msg += StringResources.GetString(28131) + server;
+                        }
+                        else if (ServerKind == 31)
+                        {
+                            msg += StringResources.GetString(28299) + server;
+                        }
+                        else if (ServerKind == 36)
+                        {
+                            msg += StringResources.GetString(28463) + server;
+                        }
+                        else if (ServerKind == 37)
+                        {
+                            msg += StringResources.GetString(28635) + server;
+                        }
+                        else if (ServerKind == 38)
+                        {
+                            msg += StringResources.GetString(28819) + server;
+                        }
+
+                    }
+                    else
+                    {
+                        if (ServerKind == 29)
+                        {
+                            msg += StringResources.GetString(28971) + server;
+                        }
+                        else if (ServerKind == 35)
+                        {
+                            msg += StringResources.GetString(29103) + server;
+                        }
+                        else if (ServerKind == 31)
+                        {
+                            msg += StringResources.GetString(29239) + server;
+                        }
+                        else if (ServerKind == 36)
+                        {
+                            msg += StringResources.GetString(29371) + server;
+                        }
+                        else if (ServerKind == 37)
+                        {
+                            msg += StringResources.GetString(29511) + server;
+                        }
+                        else if (ServerKind == 38)
+                        {
+                            msg += StringResources.GetString(29663) + server;
+                        }
+                    }
+                    try
+                    {
+                        string tmpLogFile = string.Empty;
+                        if (ServerKind == 29)
+                        {
+                            tmpLogFile = StringResources.GetString(29782) + server;
+                        }
+                        else if (ServerKind == 35)
+                        {
+                            tmpLogFile = StringResources.GetString(29813) + server;
+                        }
+                        else if (ServerKind == 31)
+                        {
+                            tmpLogFile = StringResources.GetString(29848) + server;
+                        }
+                        else if (ServerKind == 36)
+                        {
+                            tmpLogFile = StringResources.GetString(29879) + server;
+                        }
+                        else if (ServerKind == 37)
+                        {
+                            tmpLogFile = StringResources.GetString(29918) + server;
+                        }
+                        else if (ServerKind == 38)
+                        {
+                            tmpLogFile = StringResources.GetString(29969) + server;
+                        }
+                        AppendLogLine(tmpLogFile);
+                        if (ConvertEnabled)
+                        {
+                            AppendLogLine(StringResources.GetString(27436));
+                        }
+                        else
+                        {
+                            AppendLogLine(StringResources.GetString(27491));
+                        }
+                    }
+                    catch
+                    {
+                    }
+
+                    ResetUi();
+
+                    MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
+                    if (ShowFinalMessage)
+                    {
+                        msg = StringResources.GetString(27576);
+                        DialogResult result = MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
+                    }
+                    string tmpF = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(tmpF))
+                    {
+                        Process processId1 = Process.Start(StringResources.GetString(27816), tmpF);
+                    }
+                }
+                else
+                {
+
+                    try
+                    {
+                        ConversionComplete = false;
+                        restartRequested = true;
+                        ConvertMboxFiles();
+                    }
+                    catch
+                    {
+                        ResetUi();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult result = MessageBox.Show(ex.Message);
+                ResetUi();
+            }
+        }
+        #endregion
+    }
+}
