@@ -9,7 +9,7 @@ namespace WelneLix
         private string ResolveOutputExtension(ref string orgValue)
         {
             string toreturn = string.Empty;
-            if (global == 1)
+            if (stepIndex == 1)
             {
                 if (orgValue.EndsWith(StringResources.GetString(30648)))
                     orgValue = StringResources.GetString(31945);
@@ -49,7 +49,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32075);
             }
-            else if (global == 2)
+            else if (stepIndex == 2)
             {
                 if (orgValue.EndsWith(StringResources.GetString(30821)))
                     orgValue = StringResources.GetString(31945);
@@ -89,7 +89,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32158);
             }
-            else if (global == 3)
+            else if (stepIndex == 3)
             {
                 if (orgValue.EndsWith(StringResources.GetString(32169)))
                     orgValue = StringResources.GetString(31945);
@@ -139,7 +139,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32260);
             }
-            else if (global == 4)
+            else if (stepIndex == 4)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31096)))
                     orgValue = StringResources.GetString(31945);
@@ -178,7 +178,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32363);
             }
-            else if (global == 5)
+            else if (stepIndex == 5)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31266)))
                     orgValue = StringResources.GetString(31945);
@@ -218,7 +218,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32408);
             }
-            else if (global == 6)
+            else if (stepIndex == 6)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31347)))
                     orgValue = StringResources.GetString(31945);
@@ -257,7 +257,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32483);
             }
-            else if (global == 7)
+            else if (stepIndex == 7)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31423)))
                     orgValue = StringResources.GetString(31945);
@@ -297,7 +297,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32542);
             }
-            else if (global == 8)
+            else if (stepIndex == 8)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31528)))
                     orgValue = StringResources.GetString(31945);
@@ -337,7 +337,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32587);
             }
-            else if (global == 9)
+            else if (stepIndex == 9)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31648)))
                     orgValue = StringResources.GetString(31945);
@@ -377,7 +377,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32645);
             }
-            else if (global == 10)
+            else if (stepIndex == 10)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31820)))
                     orgValue = StringResources.GetString(31945);

@@ -30,7 +30,7 @@ namespace WelneLix
 
             try
             {
-                lastError = string.Empty;
+                LastError = string.Empty;
                 string strFilename;
 
                 if (!splitCheckBox.Checked)

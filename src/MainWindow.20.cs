@@ -298,26 +298,26 @@ namespace WelneLix
                 scopes[0] = "https://outlook.office365.com/.default";
                 // Result blocks the calling thread until MSAL answers, and only the first cached
                 // account is used; an empty cache passes null as the account.
-                IEnumerable<IAccount> accounts = this.clientApplication.GetAccountsAsync().Result;
+                IEnumerable<IAccount> accounts = this.EWSClientApplication.GetAccountsAsync().Result;
                 // WithForceRefresh(true) makes MSAL fetch a new token instead of returning a
                 // cached one. Any failure from here on ends the method in the empty catch.
-                AuthenticationResult result = this.clientApplication.AcquireTokenSilent(scopes,
+                AuthenticationResult result = this.EWSClientApplication.AcquireTokenSilent(scopes,
                     accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
 
 
                 string accessToken = result.AccessToken;
 
-                this.credential = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                this.EWSCred = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
 
 
-                if (this.credential != null)
+                if (this.EWSCred != null)
                 {
-                    this.Client = EWSClient.GetEWSClient(ewsUrl, this.credential);
+                    this.Client = EWSClient.GetEWSClient(selectedEWSEnd, this.EWSCred);
                 }
                 else
                 {
 
-                    this.Client = EWSClient.GetEWSClient(ewsUrl, UserNameTextBox.Text, PasswordTextBox.Text);
+                    this.Client = EWSClient.GetEWSClient(selectedEWSEnd, UserNameTextBox.Text, PasswordTextBox.Text);
                 }
 
                 // Later folder paths on this client are written with '/' between folder names.

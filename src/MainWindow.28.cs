@@ -59,7 +59,7 @@ namespace WelneLix
         /// </summary>
         private void StoreSelectedIndex(object sender, EventArgs e)
         {
-            stepIndex = stepComboBox.SelectedIndex;
+            stepIndex = cbFilesMissing.SelectedIndex;
         }
 
         /// <summary>

@@ -53,11 +53,11 @@ namespace WelneLix
                     {
                         if (perMailboxCheckBox.Checked)
                         {
-                            ShowDistributionGrid(0);
+                            UpdateSearchProgress(0);
                         }
                         else
                         {
-                            SetScreenState(-1);
+                            ShowStatusMessage(-1);
                         }
                         NetworkCredential credentials = null;
                         SecurityProtocolType securityProtocol = ServicePointManager.SecurityProtocol;
@@ -122,7 +122,7 @@ namespace WelneLix
                             {
                                 mailboxes = Client.GetMailboxes();
                                 hasMailboxes = true;
-                                ShowDistributionGrid(1);
+                                UpdateSearchProgress(1);
                                 return;
                             }
                             catch

@@ -28,7 +28,7 @@ namespace WelneLix
             createFoldersCheckBox.Visible = false;
             useChilkatCheckBox.Visible = false;
             useRootUriCheckBox.Visible = false;
-            useCustomUriCheckBox.Visible = false;
+            linkedOptionCheckBox.Visible = false;
             helpLinkLabel.Visible = false;
             helpTextLabel.Visible = false;
             helpTextLabel.Text = StringResources.GetString(7264);
@@ -128,9 +128,9 @@ namespace WelneLix
                             actionButton.Text = StringResources.GetString(2755);
 
                         useRootUriCheckBox.Visible = true;
-                        useCustomUriCheckBox.Visible = true;
+                        linkedOptionCheckBox.Visible = true;
                         useRootUriCheckBox.Checked = true;
-                        useCustomUriCheckBox.Checked = false;
+                        linkedOptionCheckBox.Checked = false;
                         break;
                     case 35:
                         helpLinkLabel.Visible = true;
@@ -420,8 +420,8 @@ namespace WelneLix
             ccCheckBox.Visible = state;
             bccCheckBox.Visible = state;
             bodyCheckBox.Visible = state;
-            subjectCheckBox.Visible = state;
-            attachmentCheckBox.Visible = state;
+            extraFieldCheckBox1.Visible = state;
+            extraFieldCheckBox2.Visible = state;
 
             headerCheckBox.Checked = state;
             senderCheckBox.Checked = state;
@@ -429,8 +429,8 @@ namespace WelneLix
             ccCheckBox.Checked = state;
             bccCheckBox.Checked = state;
             bodyCheckBox.Checked = state;
-            subjectCheckBox.Checked = state;
-            attachmentCheckBox.Checked = state;
+            extraFieldCheckBox1.Checked = state;
+            extraFieldCheckBox2.Checked = state;
         }
 
         private void ShowFilterOptions()

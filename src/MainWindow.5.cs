@@ -156,8 +156,8 @@ namespace WelneLix
             {
                 try
                 {
-                    if (perMailboxCheckBox.Checked) ShowMailboxSelection(0);
-                    else SetMailboxSelection(-1);
+                    if (perMailboxCheckBox.Checked) UpdateSearchProgress(0);
+                    else ShowStatusMessage(-1);
 
                     
                     int sp = (int)ServicePointManager.SecurityProtocol;
@@ -224,7 +224,7 @@ namespace WelneLix
                         {
                             mailboxes = this.Client.GetMailboxes();
                             this.hasMailboxes = true;
-                            ShowMailboxSelection(1);
+                            UpdateSearchProgress(1);
                             return;
                         }
                         catch

@@ -39,7 +39,7 @@ namespace WelneLix
 
 					try
 					{
-						this.SetColorFromFolderSaveChoice(-1);
+						this.ShowStatusMessage(-1);
 						if (this.ServerKind == 29 || this.ServerKind == 35)
 						{
 							this.Host = StringResources.GetString(24776);
@@ -241,7 +241,7 @@ namespace WelneLix
 				string text = this.outputPathBox.Text;
 				try
 				{
-					this.SetColorFromFolderSaveChoice(-1);
+					this.ShowStatusMessage(-1);
 					string oldValue = string.Empty;
 					if (this.ServerKind == 29 || this.ServerKind == 35)
 					{
@@ -344,7 +344,7 @@ namespace WelneLix
 									if (imap.CreateFolder(text))
 									{
 										result = false;
-										this.Update_RepositoryListing(text);
+										this.SetStatusText(text);
 										this.FolderCreated = true;
 									}
 								}
@@ -370,7 +370,7 @@ namespace WelneLix
 						if (imap.CreateFolder(text))
 						{
 							result = false;
-							this.Update_RepositoryListing(text);
+							this.SetStatusText(text);
 							this.FolderCreated = true;
 						}
 					}
@@ -423,7 +423,7 @@ namespace WelneLix
 										if (imap.CreateFolder(text))
 										{
 											result = false;
-											this.Update_RepositoryListing(text);
+											this.SetStatusText(text);
 											this.FolderCreated = true;
 										}
 									}
@@ -478,7 +478,7 @@ namespace WelneLix
 										if (imap.CreateFolder(text))
 										{
 											result = false;
-											this.Update_RepositoryListing(text);
+											this.SetStatusText(text);
 											this.FolderCreated = true;
 										}
 									}

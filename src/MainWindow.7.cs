@@ -37,7 +37,7 @@ namespace WelneLix
                         string mailBox = outputPathBox.Text;
                         try
                         {
-                            SetExpectedCount(-1);
+                            ShowStatusMessage(-1);
                             string domain = string.Empty;
                             #region gsuit
                             if ((ServerKind == 29) || (ServerKind == 35))
@@ -144,7 +144,7 @@ namespace WelneLix
                                 {
                                     mailBox = StringResources.GetString(26739) + mailBox;
                                     client.CreateFolder(mailBox);
-                                    RegisterCreatedFolder(mailBox);
+                                    SetStatusText(mailBox);
                                     FolderCreated = true;
                                 }
                             }
@@ -186,7 +186,7 @@ namespace WelneLix
                                     {
                                         mailBox = StringResources.GetString(26739) + mailBox;
                                         client.CreateFolder(mailBox);
-                                        RegisterCreatedFolder(mailBox);
+                                        SetStatusText(mailBox);
                                         FolderCreated = true;
                                     }
                                 }
@@ -240,7 +240,7 @@ namespace WelneLix
                                         {
                                             mailBox = StringResources.GetString(26739) + mailBox;
                                             client.CreateFolder(mailBox);
-                                            RegisterCreatedFolder(mailBox);
+                                            SetStatusText(mailBox);
                                             FolderCreated = true;
                                         }
                                     }
@@ -414,7 +414,7 @@ namespace WelneLix
                 {
                     if (ServerKind == 30 || ServerKind == 32)
                     {
-                        Office365Option();
+                        cmdClienttest_Click(this, EventArgs.Empty);
                     }
                     else if (ServerKind == 33 || ServerKind == 34)
                     {

@@ -235,7 +235,7 @@ namespace WelneLix
                 try
                 {
                     // Begin Process
-                    WriteLogFile(-1);
+                    WriteToMainLog(-1);
 
                     // Create the session
                     notesSession = new Domino.NotesSessionClass();

@@ -480,8 +480,8 @@ namespace WelneLix
                 remainingAttempts++;
                 UpdateWizardStep(remainingAttempts);
                 // On reaching step 3, skipPstSearch is reset, and both the tree and mailboxNames
-                // are emptied so the scan fills them from nothing. The options and search panels
-                // are shown and nextButton is disabled before scanWorker starts in the background.
+                // are emptied so the scan fills them from nothing. The options group and scan indicator
+                // are shown and scanButton is disabled before scanWorker starts in the background.
                 if (remainingAttempts == 3)
                 {
                     skipPstSearch = false;
@@ -493,8 +493,8 @@ namespace WelneLix
                     mailboxNames.Clear();
 
                     optionsGroupBox.Visible = true;
-                    searchPanel.Visible = true;
-                    nextButton.Enabled = false;
+                    scanIndicator.Visible = true;
+                    scanButton.Enabled = false;
                     scanWorker.RunWorkerAsync();
                 }
             }

@@ -18,16 +18,16 @@ namespace WelneLix
                 }
                 catch { }
                 string[] scopes = new string[] { StringResources.GetString(41112) };
-                IEnumerable<IAccount> accounts = msalClientApp.GetAccountsAsync().Result;
-                AuthenticationResult authResult = msalClientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
+                IEnumerable<IAccount> accounts = EWSClientApplication.GetAccountsAsync().Result;
+                AuthenticationResult authResult = EWSClientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
                 string accessToken = authResult.AccessToken;
-                this.oauthCredential = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
-                if (this.oauthCredential != null)
+                this.EWSCred = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                if (this.EWSCred != null)
                 {
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.ewsServiceUrl, this.oauthCredential);
+                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.EWSCred);
                 }
                 else
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.ewsServiceUrl, this.UserNameTextBox.Text, this.PasswordTextBox.Text);
+                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.UserNameTextBox.Text, this.PasswordTextBox.Text);
                 Client.UseSlashAsFolderSeparator = true;
                 mailboxInfo = Client.GetMailboxInfo(this.UserNameTextBox.Text);
                 if (this.perMailboxCheckBox.Checked && (exportKind == 11 || exportKind == 23))
@@ -71,14 +71,14 @@ namespace WelneLix
                         string sentItemsName = StringResources.GetString(31998);
                         string calendarName = StringResources.GetString(32036);
                         string contactsName = StringResources.GetString(32019);
-                        if (this.localizeFolderNamesCheckBox.Checked)
+                        if (this.ckFilterPST.Checked)
                         {
-                            this.LocalizeStandardFolderNames(ref deletedItemsName, ref inboxName, ref outboxName, ref draftsName, ref sentItemsName, ref calendarName, ref contactsName);
+                            this.LoadCaptions(ref deletedItemsName, ref inboxName, ref outboxName, ref draftsName, ref sentItemsName, ref calendarName, ref contactsName);
                         }
                         try
                         {
                             string resolvedName = string.Empty;
-                            if (this.localizeFolderNamesCheckBox.Checked)
+                            if (this.ckFilterPST.Checked)
                             {
                                 resolvedName = ResolveOutputExtension(ref folderName);
                             }
@@ -298,7 +298,7 @@ namespace WelneLix
                     }
                     else
                     {
-                        if (this.localizeFolderNamesCheckBox.Checked)
+                        if (this.ckFilterPST.Checked)
                         {
                             int separatorIndex = 0;
                             int level = 0;
@@ -317,7 +317,7 @@ namespace WelneLix
                                             segment = segment.Replace(StringResources.GetString(41646), "");
                                     }
                                     string resolvedSegment = string.Empty;
-                                    if (this.localizeFolderNamesCheckBox.Checked)
+                                    if (this.ckFilterPST.Checked)
                                     {
                                         resolvedSegment = ResolveOutputExtension(ref segment);
                                     }
@@ -341,7 +341,7 @@ namespace WelneLix
                                 else
                                 {
                                     string resolvedLeaf = string.Empty;
-                                    if (this.localizeFolderNamesCheckBox.Checked)
+                                    if (this.ckFilterPST.Checked)
                                     {
                                         resolvedLeaf = ResolveOutputExtension(ref remainingPath);
                                     }
