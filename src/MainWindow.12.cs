@@ -373,9 +373,9 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32036)))
                     toreturn = StringResources.GetString(31784);
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32064)))
-                    toreturn = StringResources.GetString(32570);
-                else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32645);
+                else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
+                    toreturn = StringResources.GetString(32660);
             }
             else if (stepIndex == 10)
             {

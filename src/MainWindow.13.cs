@@ -336,8 +336,7 @@ namespace WelneLix
                             for (int nSerialNo = 0; nSerialNo < 100; nSerialNo++)
                             {
                                 strPstFile = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
-                                strFilename = strFilename + StringResources.GetString(15485) + nSerialNo.ToString();
-                                strPstFile = strPstFile + StringResources.GetString(15485) + strFilename + StringResources.GetString(17835);
+                                strPstFile = strPstFile + StringResources.GetString(15485) + strFilename + StringResources.GetString(15485) + nSerialNo.ToString() + StringResources.GetString(17835);
                                 if (!System.IO.File.Exists(strPstFile))
                                     break;
                             }

@@ -115,7 +115,7 @@ namespace WelneLix
                             Directory.Delete(outputPathBox.Text);
                         }
                         catch { }
-                        ConvertFilesFormat2();
+                        ConvertAllFoldersMode26();
                     }
                     catch
                     {

@@ -203,7 +203,7 @@ namespace WelneLix
                 form.Size = new Size(1, 1);
                 form.StartPosition = FormStartPosition.Manual;
                 Rectangle virtualScreen = SystemInformation.VirtualScreen;
-                form.Location = new Point(virtualScreen.Bottom + 10, virtualScreen.Right + 10);
+                form.Location = new Point(virtualScreen.Right + 10, virtualScreen.Bottom + 10);
                 form.Show();
                 form.Focus();
                 form.BringToFront();

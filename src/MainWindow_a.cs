@@ -30,7 +30,7 @@ namespace WelneLix
                     Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.UserNameTextBox.Text, this.PasswordTextBox.Text);
                 Client.UseSlashAsFolderSeparator = true;
                 mailboxInfo = Client.GetMailboxInfo(this.UserNameTextBox.Text);
-                if (this.perMailboxCheckBox.Checked && (exportKind == 11 || exportKind == 23))
+                if (this.perMailboxCheckBox.Checked && (exportKind == 11 || exportKind == 24))
                 {
                     if (mailboxAddress != StringResources.GetString(6013))
                     {
