@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace WelneLix.Tests
+{
+    /// <summary>
+    /// Reaches the form's private members, pumps the message loop while the form's workers run,
+    /// and answers the modal boxes the code shows, from outside the code.
+    /// </summary>
+    internal static class Ui
+    {
+        private const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public static T Get<T>(object target, string name)
+        {
+            FieldInfo field = target.GetType().GetField(name, All);
+            if (field != null)
+                return (T)field.GetValue(target);
+            return (T)target.GetType().GetProperty(name, All).GetValue(target);
+        }
+
+        public static void Set(object target, string name, object value)
+        {
+            target.GetType().GetField(name, All).SetValue(target, value);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            MethodInfo method = target.GetType().GetMethods(All).Single(m => m.Name == name && m.GetParameters().Length == args.Length);
+            try
+            {
+                return method.Invoke(target, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
+        /// <summary>Pumps messages until the condition holds or the time runs out.</summary>
+        public static bool WaitFor(Func<bool> condition, int milliseconds = 20000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                if (condition())
+                    return true;
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        /// <summary>A new main window, created and shown as Program.Main does.</summary>
+        public static MainWindow Open()
+        {
+            MainWindow window = new MainWindow();
+            window.Show();
+            Application.DoEvents();
+            return window;
+        }
+
+        /// <summary>A new empty folder under the system's temporary folder.</summary>
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wl" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+
+    /// <summary>
+    /// While alive, closes every modal window the code opens (message boxes, on any thread) with
+    /// the given answer, and counts them.
+    /// </summary>
+    internal sealed class Modals : IDisposable
+    {
+        private readonly System.Threading.Timer timer;
+        private readonly HashSet<Form> seen = new HashSet<Form>();
+        public DialogResult Answer;
+        // The text typed into file dialogs and the folder chosen in folder dialogs (null: they
+        // are closed with Answer like any other box).
+        public string FileName;
+        public int Count;
+        public readonly List<string> Captions = new List<string>();
+
+        public Modals(DialogResult answer = DialogResult.OK)
+        {
+            Answer = answer;
+            timer = new System.Threading.Timer(_ => Sweep(), null, 200, 200);
+        }
+
+        private void Sweep()
+        {
+            Form[] open;
+            try
+            {
+                open = Application.OpenForms.Cast<Form>().ToArray();
+            }
+            catch
+            {
+                return;
+            }
+            foreach (Form form in open)
+            {
+                if (!form.Modal || !form.IsHandleCreated)
+                    continue;
+                lock (seen)
+                {
+                    if (!seen.Add(form))
+                        continue;
+                    Count++;
+                    Captions.Add(form.Text);
+                }
+                try
+                {
+                    form.BeginInvoke(new MethodInvoker(() => Respond(form)));
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// A file dialog gets FileName typed into its name box and its Open or Save button
+        /// pressed; a folder dialog gets FileName as its selected folder and its OK button
+        /// pressed; any other box is closed with Answer.
+        /// </summary>
+        private void Respond(Form form)
+        {
+            FieldInfo ownerField = form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
+            object dialog = ownerField?.GetValue(form);
+            if (FileName != null && dialog is FileDialog)
+            {
+                Get(dialog, "fileNameComboBox").Text = FileName;
+                ((Button)Get(dialog, "openSaveButton")).PerformClick();
+            }
+            else if (FileName != null && dialog is FolderBrowserDialog)
+            {
+                ((FolderBrowserDialog)dialog).SelectedPath = FileName;
+                form.Controls.OfType<Button>().First(b => b.DialogResult == DialogResult.OK || b.Text == "OK").PerformClick();
+            }
+            else
+            {
+                form.DialogResult = Answer;
+                form.Close();
+            }
+        }
+
+        private static Control Get(object dialog, string name)
+        {
+            return (Control)typeof(FileDialog).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+}
