@@ -13,10 +13,11 @@
  *   10           mail as a document of the new Notes database;
  *   11, 24       mail uploaded into the Exchange folder;
  *   17, 23       one CSV line per item in one file per folder (23's file is wrapped up afterwards);
- *   18           contacts, and 19 appointments and tasks, appended in their own form, one file per folder;
+ *   18, 19       contacts (18), appointments and tasks (19) in their own form, one file per folder;
  *   21           mail uploaded to the IMAP folder through whichever client was passed;
  *   26           the addresses found in mail and tasks, one file per folder;
- *   all others   each mail item as its own message file, named by BuildOutputFileName.
+ *   all others   each mail item as its own message file, named by BuildOutputFileName (22 also
+ *                lists each folder and file in the package's index).
  * A folder's target travels down the walk in the parameters: the output folder of the storage
  * (mode 0 finds it again by path, since a split replaces the storage), the folder's output path
  * for the file modes, the IMAP folder name for mode 21, the Exchange folder for 11 and 24.
@@ -102,7 +103,8 @@ namespace WelneLix
                                 // kept out; the list is emptied per file when each source keeps
                                 // its own folder.
                                 CheckPstSize(ref targetFolder, strTreePath, strCurrentFolder, folderInfo);
-                                string strKey = strCurrentFolder + '\n' + mapiMessage.MessageClass + '\n' + mapiMessage.Subject + '\n' + mapiMessage.DeliveryTime.Ticks + '\n' + mapiMessage.SenderEmailAddress;
+                                string strKey = strCurrentFolder + '\n' + mapiMessage.MessageClass + '\n' + mapiMessage.Subject + '\n'
+                                    + mapiMessage.DeliveryTime.Ticks + '\n' + mapiMessage.SenderEmailAddress;
                                 if (convertedItems.Contains(strKey))
                                     continue;
                                 convertedItems.Add(strKey);
@@ -117,7 +119,8 @@ namespace WelneLix
                                 }
                                 if (!isMail)
                                     continue;
-                                ExportMessageToHtml(mailMessage, mapiMessage, UniqueFileName(strDestination, BuildOutputFileName(mapiMessage, mailMessage, processedCount), ".html"), strDestination);
+                                strFile = UniqueFileName(strDestination, BuildOutputFileName(mapiMessage, mailMessage, processedCount), ".html");
+                                ExportMessageToHtml(mailMessage, mapiMessage, strFile, strDestination);
                                 break;
                             case 4:
                             case 12:
