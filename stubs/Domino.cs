@@ -12,10 +12,7 @@ namespace Domino
 {
     public enum ACLLEVEL
     {
-        ACLLEVEL_NOACCESS,
-        ACLLEVEL_READER,
-        ACLLEVEL_EDITOR,
-        ACLLEVEL_MANAGER
+        ACLLEVEL_READER
     }
 
     public interface NotesSession
@@ -39,14 +36,13 @@ namespace Domino
 
     public class NotesDatabase
     {
+        private readonly string folder;
         private int documents;
 
         internal NotesDatabase(string filePath)
         {
-            FilePath = filePath;
+            folder = filePath;
         }
-
-        public string FilePath { get; private set; }
 
         /// <summary>Makes a new database at the path: a folder that will hold its documents.</summary>
         public NotesDatabase CreateFromTemplate(string server, string fileName, bool inherit, object maxSize)
@@ -57,12 +53,12 @@ namespace Domino
 
         public void GrantAccess(string name, ACLLEVEL level)
         {
-            File.AppendAllText(Path.Combine(FilePath, "acl.txt"), name + ": " + level + "\r\n");
+            File.AppendAllText(Path.Combine(folder, "acl.txt"), name + ": " + level + "\r\n");
         }
 
         public NotesDocument CreateDocument()
         {
-            return new NotesDocument(Path.Combine(FilePath, (++documents).ToString("D6") + ".txt"));
+            return new NotesDocument(Path.Combine(folder, (++documents).ToString("D6") + ".txt"));
         }
     }
 

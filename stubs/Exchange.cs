@@ -35,8 +35,7 @@ namespace Aspose.Email.Clients.Exchange
 
     public class ExchangeFolderInfo
     {
-        public string Uri { get; set; }
-        public string DisplayName { get; set; }
+        public string Uri { get; internal set; }
     }
 
     public class ExchangeMailboxInfo
@@ -161,7 +160,7 @@ namespace Aspose.Email.Clients.Exchange.WebService
         {
             if (!Directory.Exists(folderUri))
                 throw new DirectoryNotFoundException("The folder does not exist: " + folderUri);
-            return new ExchangeFolderInfo { Uri = folderUri, DisplayName = Path.GetFileName(folderUri) };
+            return new ExchangeFolderInfo { Uri = folderUri };
         }
 
         public ExchangeFolderInfo CreateFolder(string parentUri, string folderName)

@@ -26,7 +26,6 @@ namespace Aspose.Email.Clients.Imap
 {
     public class ImapFolderInfo
     {
-        public string Name { get; internal set; }
     }
 
     /// <summary>Connects and logs in on first use, so a Timeout set after construction applies.</summary>
@@ -61,7 +60,7 @@ namespace Aspose.Email.Clients.Imap
         public ImapFolderInfo GetFolderInfo(string folderName)
         {
             Open().Folder(folderName);
-            return new ImapFolderInfo { Name = folderName };
+            return new ImapFolderInfo();
         }
 
         public bool ExistFolder(string folderName) { return Open().Exists(folderName); }
@@ -110,6 +109,7 @@ namespace MailBee.Mime
         }
     }
 }
+
 namespace MailBee.SmtpMail { internal class Placeholder { } }
 namespace MailBee.Pop3Mail { internal class Placeholder { } }
 namespace MailBee.Outlook { internal class Placeholder { } }
@@ -119,7 +119,6 @@ namespace MailBee.ImapMail
 {
     public class Folder
     {
-        public string Name { get; internal set; }
         public string Delimiter { get; internal set; }
     }
 
@@ -164,7 +163,7 @@ namespace MailBee.ImapMail
             FolderCollection result = new FolderCollection();
             foreach (var folder in session.List())
                 if (string.IsNullOrEmpty(folderName) || folder.FullName == folderName)
-                    result.Add(new Folder { Name = folder.FullName, Delimiter = folder.DirectorySeparator.ToString() });
+                    result.Add(new Folder { Delimiter = folder.DirectorySeparator.ToString() });
             return result;
         }
 

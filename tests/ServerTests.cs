@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using MailKit;
+using MailKit.Security;
+using Xunit;
+
+namespace WelneLix.Tests
+{
+    /// <summary>
+    /// The server kinds, driven from the window: IMAP upload to the local dovecot that
+    /// tests/imap.sh starts (host and port from WELNELIX_IMAP_HOST and WELNELIX_IMAP_PORT,
+    /// user from tests/data/users), Exchange upload into the EWS stand-in's local store (a
+    /// temporary folder named by WELNELIX_EWS_STORE), and the Notes converter. What arrived is read
+    /// back with MailKit or from the store's folders.
+    /// </summary>
+    public class ServerTests : IDisposable
+    {
+        readonly string dir = Ui.TempDir();
+        readonly string ews;
+        readonly string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        readonly string ewsHome = Environment.GetEnvironmentVariable("WELNELIX_EWS_STORE");
+        readonly List<MainWindow> windows = new List<MainWindow>();
+        // Each test's storage file has a name of its own, which names its folder on the server.
+        readonly string name = "box" + Guid.NewGuid().ToString("N").Substring(0, 6);
+
+        static readonly string Host = Environment.GetEnvironmentVariable("WELNELIX_IMAP_HOST") ?? "127.0.0.1";
+        static readonly string Port = Environment.GetEnvironmentVariable("WELNELIX_IMAP_PORT") ?? "10143";
+        const string User = "tester@example.com", Secret = "secret";
+
+        public ServerTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "data"));
+            ews = Path.Combine(dir, "ews");
+            Directory.CreateDirectory(ews);
+            File.WriteAllText(Path.Combine(ews, "users"), User + ":" + Secret + "\n");
+            Environment.SetEnvironmentVariable("WELNELIX_EWS_STORE", ews);
+        }
+
+        public void Dispose()
+        {
+            // Closing asks the blank exit question, and a Yes ends the process: dispose instead.
+            foreach (MainWindow window in windows)
+                window.Dispose();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            Environment.SetEnvironmentVariable("WELNELIX_EWS_STORE", ewsHome);
+        }
+
+        static string Mail(string subject) => "From: alice@example.com\r\nTo: tester@example.com\r\nSubject: " + subject + "\r\n\r\nText\r\n";
+
+        /// <summary>A storage file: Inbox (two messages) with Work (one), and Archive (one).</summary>
+        string Store(string file)
+        {
+            string path = Path.Combine(dir, file + ".pst");
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+                foreach (var entry in new[] { ".store=Mail", "Inbox/1.eml=" + Mail("Budget"), "Inbox/2.eml=" + Mail("Lunch"), "Inbox/Work/1.eml=" + Mail("Plan"), "Archive/1.eml=" + Mail("Old") })
+                    using (var writer = new StreamWriter(zip.CreateEntry(entry.Split('=')[0]).Open()))
+                        writer.Write(entry.Split('=')[1]);
+            return path.Replace('/', '\\');
+        }
+
+        static TreeNode Node(TreeNodeCollection nodes, string tag)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = tag.Equals(node.Tag) ? node : Node(node.Nodes, tag);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Picks the storage files in the open-file dialog, scans them, checks the given tree
+        /// paths and confirms the source step; then chooses the kind and comes back to the start
+        /// caption that a finished run leaves (ResetUi), since the blank one asks to stop.
+        /// </summary>
+        MainWindow Select(int kind, string[] files, params string[] checkedPaths)
+        {
+            MainWindow window = Ui.Open();
+            windows.Add(window);
+            using (new Modals { FileName = string.Join(" ", files.Select(f => "\"" + f + "\"")) })
+                Ui.Get<Button>(window, "convertButton").PerformClick();
+            Ui.Get<Button>(window, "actionButton").PerformClick();
+            Assert.True(Ui.WaitFor(() => Ui.Get<Button>(window, "scanButton").Enabled && Node(Ui.Get<TreeView>(window, "folderTree").Nodes, checkedPaths[0]) != null));
+            foreach (string path in checkedPaths)
+                Node(Ui.Get<TreeView>(window, "folderTree").Nodes, path).Checked = true;
+            Ui.Get<Button>(window, "actionButton").PerformClick();
+            Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
+            Ui.Call(window, "ResetUi");
+            return window;
+        }
+
+        static void Type(MainWindow window, string user, string password, string host = "", string port = "")
+        {
+            Ui.Get<TextBox>(window, "UserNameTextBox").Text = user;
+            Ui.Get<TextBox>(window, "PasswordTextBox").Text = password;
+            Ui.Get<TextBox>(window, "HostTextBox").Text = host;
+            Ui.Get<TextBox>(window, "PortTextBox").Text = port;
+        }
+
+        /// <summary>Presses the action button and waits for the connection and the job's thread to end.</summary>
+        static void Start(MainWindow window, Func<bool> done)
+        {
+            Ui.Get<Button>(window, "actionButton").PerformClick();
+            Assert.True(Ui.WaitFor(() => !Ui.Get<BackgroundWorker>(window, "connectWorker").IsBusy, 60000));
+            Thread worker = Ui.Get<Thread>(window, "workerThread");
+            Assert.True(Ui.WaitFor(() => (worker == null || !worker.IsAlive) && done(), 60000));
+            Ui.WaitFor(() => false, 300);
+        }
+
+        /// <summary>The server's folders below the one named after the file, each with its messages' subjects.</summary>
+        Dictionary<string, string[]> Uploaded()
+        {
+            using (var client = new MailKit.Net.Imap.ImapClient())
+            {
+                client.Connect(Host, int.Parse(Port), SecureSocketOptions.None);
+                client.Authenticate(User, Secret);
+                var folders = new Dictionary<string, string[]>();
+                foreach (IMailFolder folder in client.GetFolders(client.PersonalNamespaces[0]))
+                {
+                    int at = (folder.FullName + "/").IndexOf("/" + name + "/");
+                    if (at == -1)
+                        continue;
+                    folder.Open(FolderAccess.ReadOnly);
+                    folders[folder.FullName.Substring(Math.Min(at + name.Length + 2, folder.FullName.Length))] =
+                        Enumerable.Range(0, folder.Count).Select(i => folder.GetMessage(i).Subject).OrderBy(s => s).ToArray();
+                }
+                return folders;
+            }
+        }
+
+        [Fact]
+        public void ImapUploadPutsTheCheckedFoldersIntoTheTargetTree()
+        {
+            string store = Store(name);
+            MainWindow window = Select(38, new[] { store }, store + "\\Mail\\Inbox");
+            Type(window, User, Secret, Host, Port);
+            using (var modals = new Modals())
+                Start(window, () => modals.Count > 0);
+            // The target is the timestamp folder (its slashes nest), then the file's folder, then
+            // the storage's folders; every folder is made, only checked ones get their messages.
+            Assert.Equal(new Dictionary<string, string[]>
+            {
+                [""] = new string[0],
+                ["Inbox"] = new[] { "Budget", "Lunch" },
+                ["Inbox/Work"] = new[] { "Plan" },
+                ["Archive"] = new string[0],
+            }, Uploaded());
+            Assert.Equal("Convert", Ui.Get<Button>(window, "actionButton").Text);
+        }
+
+        [Theory]
+        [InlineData("", true, Secret, false, 2)]   // empty host: the warning, once per library tried
+        [InlineData("host", true, "wrong", false, 1)] // refused login: the connection error
+        [InlineData("host", true, Secret, true, 1)]   // second library: its unlock is refused
+        public void ImapStartThatFailsShowsTheCodesMessages(string host, bool port, string password, bool chilkat, int boxes)
+        {
+            string store = Store(name);
+            MainWindow window = Select(38, new[] { store }, store);
+            Type(window, User, password, host == "host" ? Host : host, port ? Port : "");
+            Ui.Get<CheckBox>(window, "useChilkatCheckBox").Checked = chilkat;
+            using (var modals = new Modals())
+            {
+                Start(window, () => modals.Count >= boxes);
+                Assert.Equal(boxes, modals.Count);
+            }
+            Assert.Null(Ui.Get<Thread>(window, "workerThread"));
+            Assert.Empty(Uploaded());
+            // The refused unlock returns without ResetUi: the caption stays the blank one.
+            Assert.Equal(chilkat ? "" : "Convert", Ui.Get<Button>(window, "actionButton").Text);
+        }
+
+        [Theory]
+        [InlineData(29, 2)] // the connection box, then the help link (a blank path) fails into the outer box
+        [InlineData(31, 2)]
+        [InlineData(35, 2)]
+        [InlineData(36, 1)]
+        [InlineData(37, 1)] // after both fallback hosts
+        public void HiddenHostKindsEndInTheConnectionError(int kind, int boxes)
+        {
+            string store = Store(name);
+            MainWindow window = Select(kind, new[] { store }, store);
+            Type(window, User, Secret);
+            using (var modals = new Modals())
+            {
+                Start(window, () => modals.Count >= boxes);
+                Assert.Equal(boxes, modals.Count);
+            }
+            Assert.Null(Ui.Get<Thread>(window, "workerThread"));
+            Assert.Equal("Convert", Ui.Get<Button>(window, "actionButton").Text);
+        }
+
+        /// <summary>Every item file in the store, as its path below the mailbox's folder.</summary>
+        string[] Arrived(string mailbox) => Directory.Exists(Path.Combine(ews, mailbox))
+            ? Directory.GetFiles(Path.Combine(ews, mailbox), "*.eml", SearchOption.AllDirectories).Select(f => f.Substring(ews.Length + mailbox.Length + 2)).OrderBy(f => f).ToArray()
+            : new string[0];
+
+        [Theory]
+        [InlineData(30)] // the sign-in routine with a password, then ConvertPstFiles (mode 11)
+        [InlineData(33)] // the Exchange server login, then ConvertPstFilesAlternate (mode 24)
+        public void ExchangeUploadPutsTheFileIntoTheMailbox(int kind)
+        {
+            string store = Store(name);
+            MainWindow window = Select(kind, new[] { store }, store);
+            Type(window, User, Secret, Host);
+            using (var modals = new Modals())
+                Start(window, () => modals.Count > 0);
+            // The file's folder is made under the mailbox root, below the timestamp (its slashes
+            // nest). The subfolders' targets come from EnsureExchangeFolders, which fails at its
+            // token refresh (no sign-in application) and leaves each on its parent's: so every
+            // message lands in the file's folder.
+            string[] items = Arrived(User);
+            Assert.Equal(4, items.Length);
+            Assert.All(items, item => Assert.Matches("^[0-9/: APM]+/" + name + "/[0-9]{6}\\.eml$", item));
+            Assert.Equal(new[] { "Budget", "Lunch", "Old", "Plan" }, items.Select(i => MimeKit.MimeMessage.Load(Path.Combine(ews, User, i)).Subject).OrderBy(s => s));
+            Assert.True(Directory.Exists(Path.Combine(ews, User, "Inbox")));
+        }
+
+        [Theory]
+        [InlineData(33, "wrong")] // the store refuses the login
+        [InlineData(32, Secret)]  // the sign-in service can't be reached, and its application id is blank
+        public void ExchangeLoginThatFailsShowsTheCodesMessage(int kind, string password)
+        {
+            string store = Store(name);
+            MainWindow window = Select(kind, new[] { store }, store);
+            Type(window, User, password, Host);
+            using (var modals = new Modals())
+            {
+                Start(window, () => modals.Count > 0);
+                Assert.Equal(1, modals.Count);
+            }
+            Assert.Null(Ui.Get<Thread>(window, "workerThread"));
+            Assert.Empty(Arrived(User));
+        }
+
+        [Fact]
+        public void PerMailboxMappingSkipsFilesWhoseMailboxIsUnknown()
+        {
+            // With 100 mailboxes or more the picker opens; closed without a choice, it lists all.
+            foreach (string mailbox in new[] { "alice", "bob", "carol" }.Concat(Enumerable.Range(0, 100).Select(i => "user" + i)))
+                Directory.CreateDirectory(Path.Combine(ews, mailbox + "@example.com"));
+            string alice = Store("alice"), bob = Store("bob");
+            MainWindow window = Select(33, new[] { alice, bob }, alice, bob);
+            // Checking the box blanks the caption again; after a run, ResetUi gives "Upload".
+            Ui.Get<CheckBox>(window, "perMailboxCheckBox").Checked = true;
+            Ui.Call(window, "ResetUi");
+            Type(window, User, Secret, Host);
+            DataGridView grid = Ui.Get<DataGridView>(window, "resultsGrid");
+            ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(window, "rowMenuStrip");
+            using (var modals = new Modals())
+            {
+                Start(window, () => grid.Rows.Count == 2);
+                Assert.Equal(new[] { "Pick mailboxes" }, modals.Captions);
+                Assert.Equal(104, menu.Items.Count);
+                // Each file is mapped to the mailbox whose name its own name starts with.
+                Assert.Equal(new[] { "alice.pst", "alice (alice@example.com)", "bob.pst", "bob (bob@example.com)" },
+                    grid.Rows.Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells[0].Value, r.Cells[1].Value }));
+                // The row menu (a click in the third column) maps bob's file to carol instead.
+                Ui.Call(window, "ShowRowContextMenu", grid, new DataGridViewCellEventArgs(2, 1));
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "carol (carol@example.com)").PerformClick();
+                menu.Close();
+                Assert.Equal("carol (carol@example.com)", grid.Rows[1].Cells[1].Value);
+
+                Ui.Get<Button>(window, "actionButton2").PerformClick();
+                Thread worker = Ui.Get<Thread>(window, "workerThread");
+                Assert.True(Ui.WaitFor(() => !worker.IsAlive && modals.Count > 1, 60000));
+            }
+            // Reading an address out of "name (address)" cuts at a blank marker: the first
+            // character goes, no mailbox has that address, and each file is skipped.
+            Assert.Equal(new[] { "lice (alice@example.com)", "arol (carol@example.com)" }, Ui.Get<List<string>>(window, "mailboxAddresses"));
+            Assert.Empty(new[] { "alice", "bob", "carol" }.SelectMany(m => Arrived(m + "@example.com")));
+        }
+
+        [Fact]
+        public void NotesConverterWritesEachMessageAsADocument()
+        {
+            // The window can't start kind 22 (its group value is blank), so the test starts the
+            // converter the way the window's start would.
+            string store = Store(name);
+            MainWindow window = Select(22, new[] { store }, store + "\\Mail\\Inbox");
+            string output = Path.Combine(dir, "out");
+            Ui.Get<TextBox>(window, "outputPathBox").Text = output.Replace('/', '\\');
+            using (var modals = new Modals())
+            {
+                Thread worker = new Thread(() => Ui.Call(window, "ConvertMailboxes2"));
+                worker.Start();
+                Assert.True(Ui.WaitFor(() => !worker.IsAlive, 60000));
+                Assert.NotEqual(0, modals.Count);
+            }
+            // The new database is made from the template as <file>.ntf in the output folder.
+            string database = Path.Combine(output, name + ".ntf");
+            Assert.Equal("System Administrator: ACLLEVEL_READER", File.ReadAllText(Path.Combine(database, "acl.txt")).Trim());
+            string[] documents = Directory.GetFiles(database, "0*.txt").OrderBy(f => f).ToArray();
+            Assert.Equal(new[] { "Budget", "Lunch", "Plan" }, documents.Select(d => File.ReadAllLines(d).Single(l => l.StartsWith("Subject: ")).Substring(9)).OrderBy(s => s));
+            Assert.All(documents, d => Assert.Contains("Form: Memo", File.ReadAllLines(d)));
+            Assert.Equal(new[] { "Inbox", "Inbox", "Inbox\\Work" }, File.ReadAllLines(Path.Combine(database, "folders.txt")).Select(l => l.Split('\t')[0]).OrderBy(f => f));
+        }
+    }
+}
