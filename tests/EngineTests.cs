@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -137,7 +138,12 @@ namespace WelneLix.Tests
         {
             MainWindow window = Select(MakeStore());
             using (var modals = new Modals())
+            {
                 Run(window, 5, modals); // ConvertPstFilesDepth4
+                // The end message's owner stands just past the screen's right and bottom edges.
+                Rectangle screen = SystemInformation.VirtualScreen;
+                Assert.Contains(new Point(screen.Right + 10, screen.Bottom + 10), modals.Owners);
+            }
             Assert.Equal(new[] { "outInbox.mbox", "outSent Items.mbox" }, Written("*.mbox"));
             string mbox = File.ReadAllText(Path.Combine(dir, "outInbox.mbox"));
             Assert.Equal(2, mbox.Split('\n').Count(l => l.StartsWith("From ")));

@@ -88,6 +88,8 @@ namespace WelneLix.Tests
         public string FileName;
         public int Count;
         public readonly List<string> Captions = new List<string>();
+        /// <summary>Where the owner windows of the boxes stood.</summary>
+        public readonly List<System.Drawing.Point> Owners = new List<System.Drawing.Point>();
 
         public Modals(DialogResult answer = DialogResult.OK)
         {
@@ -116,6 +118,8 @@ namespace WelneLix.Tests
                         continue;
                     Count++;
                     Captions.Add(form.Text);
+                    if (form.Owner != null)
+                        Owners.Add(form.Owner.Location);
                 }
                 try
                 {
