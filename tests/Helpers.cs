@@ -81,10 +81,10 @@ namespace WelneLix.Tests
     internal sealed class Modals : IDisposable
     {
         private readonly System.Threading.Timer timer;
-        private readonly HashSet<Form> seen = new HashSet<Form>();
+        private readonly Dictionary<Form, DateTime> seen = new Dictionary<Form, DateTime>();
         public DialogResult Answer;
-        // The text typed into file dialogs and the folder chosen in folder dialogs (null: they
-        // are closed with Answer like any other box).
+        // The file names a file dialog returns (one, or several each in quotes) and the folder a
+        // folder dialog returns (null: they are closed with Answer like any other box).
         public string FileName;
         public int Count;
         public readonly List<string> Captions = new List<string>();
@@ -110,20 +110,27 @@ namespace WelneLix.Tests
             }
             foreach (Form form in open)
             {
-                if (!form.Modal || !form.IsHandleCreated)
+                if (!form.Modal || !form.IsHandleCreated || !form.Visible)
                     continue;
+                // A box still open a second after its answer (a dialog not ready yet) is
+                // answered again; it is counted once.
                 lock (seen)
                 {
-                    if (!seen.Add(form))
+                    DateTime last;
+                    if (seen.TryGetValue(form, out last) && DateTime.Now - last < TimeSpan.FromSeconds(1))
                         continue;
-                    Count++;
-                    Captions.Add(form.Text);
-                    if (form.Owner != null)
-                        Owners.Add(form.Owner.Location);
+                    if (!seen.ContainsKey(form))
+                    {
+                        Count++;
+                        Captions.Add(form.Text);
+                        if (form.Owner != null)
+                            Owners.Add(form.Owner.Location);
+                    }
+                    seen[form] = DateTime.Now;
                 }
                 try
                 {
-                    form.BeginInvoke(new MethodInvoker(() => Respond(form)));
+                    form.BeginInvoke(new MethodInvoker(() => { try { if (!form.IsDisposed) Respond(form); } catch { } }));
                 }
                 catch
                 {
@@ -132,8 +139,7 @@ namespace WelneLix.Tests
         }
 
         /// <summary>
-        /// A file dialog gets FileName typed into its name box and its Open or Save button
-        /// pressed; a folder dialog gets FileName as its selected folder and its OK button
+        /// A file dialog returns the names in FileName; a folder dialog gets FileName as its selected folder and its OK button
         /// pressed; any other box is closed with Answer.
         /// </summary>
         private void Respond(Form form)
@@ -142,8 +148,12 @@ namespace WelneLix.Tests
             object dialog = ownerField?.GetValue(form);
             if (FileName != null && dialog is FileDialog)
             {
-                Get(dialog, "fileNameComboBox").Text = FileName;
-                ((Button)Get(dialog, "openSaveButton")).PerformClick();
+                // The dialog takes the chosen names as they are (Windows-style paths, which its
+                // own name box would join to its current folder) and ends with OK.
+                string[] names = FileName.Contains("\"") ? FileName.Split('"').Where((n, i) => i % 2 == 1).ToArray() : new[] { FileName };
+                typeof(FileDialog).GetField("fileNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, names);
+                typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, true);
+                form.DialogResult = DialogResult.OK;
             }
             else if (FileName != null && dialog is FolderBrowserDialog)
             {
@@ -155,11 +165,6 @@ namespace WelneLix.Tests
                 form.DialogResult = Answer;
                 form.Close();
             }
-        }
-
-        private static Control Get(object dialog, string name)
-        {
-            return (Control)typeof(FileDialog).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
         }
 
         public void Dispose()
