@@ -172,13 +172,10 @@ namespace WelneLix
                             case 21:
                                 if (!isMail)
                                     continue;
+                                // The Chilkat client never gets here: its unlock refuses
+                                // before the job starts.
                                 if (imapClient != null)
                                     imapClient.AppendMessage(strDestination, mailMessage);
-                                else if (chilkatClient != null)
-                                {
-                                    if (!chilkatClient.AppendMime(strDestination, MessageSource(mapiMessage)))
-                                        throw new IOException(chilkatClient.LastErrorText);
-                                }
                                 else
                                 {
                                     MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();

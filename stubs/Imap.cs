@@ -197,25 +197,21 @@ namespace Chilkat
 {
     /// <summary>
     /// The licence check refuses every key; the rest hands on to MailKit. A failed call answers
-    /// false and leaves its reason in LastErrorText.
+    /// false.
     /// </summary>
     public class Imap
     {
         private readonly ImapSession session = new ImapSession();
-
-        public string LastErrorText { get; private set; } = string.Empty;
 
         private bool Run(Action action)
         {
             try
             {
                 action();
-                LastErrorText = string.Empty;
                 return true;
             }
-            catch (Exception ex)
+            catch
             {
-                LastErrorText = ex.Message;
                 return false;
             }
         }
@@ -234,16 +230,6 @@ namespace Chilkat
         public bool CreateMailbox(string name) { return Run(() => session.Create(name)); }
 
         public bool DeleteMailbox(string name) { return Run(() => session.Delete(name)); }
-
-        /// <summary>Appends a message given as its MIME text (one character per byte).</summary>
-        public bool AppendMime(string mailbox, string mimeText)
-        {
-            return Run(() =>
-            {
-                using (MemoryStream stream = new MemoryStream(System.Text.Encoding.GetEncoding(28591).GetBytes(mimeText)))
-                    session.Append(mailbox, MimeKit.MimeMessage.Load(stream));
-            });
-        }
 
         public bool Disconnect() { session.Disconnect(); return true; }
     }
