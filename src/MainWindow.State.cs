@@ -189,8 +189,8 @@ namespace WelneLix
         }
 
         /// <summary>
-        /// Writes a stage of the packing and moving steps into the log: -1 when packing starts,
-        /// -2 when a step has finished, -3 when the converted files are moved.
+        /// Writes a job's stage into the log: -1 when packing (or the Notes job) starts, -2 when
+        /// a step has finished, -3 when the converted files are moved.
         /// </summary>
         private void WriteToMainLog(int code)
         {

@@ -80,16 +80,6 @@ namespace Aspose.Email.Mapi
             return new MapiMessage(new MimeMessage(), new Card(new StreamReader(stream).ReadToEnd()));
         }
 
-        internal static MapiMessage Of(IMapiMessageItem item)
-        {
-            return item as MapiMessage ?? new MapiMessage(new MimeMessage(), ((MapiCardItem)item).Card);
-        }
-
-        public static MapiMessage FromMailMessage(MailMessage message)
-        {
-            return new MapiMessage(message.Mime, null);
-        }
-
         public MailMessage ToMailMessage()
         {
             return new MailMessage(mime);

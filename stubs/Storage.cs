@@ -203,9 +203,6 @@ namespace Aspose.Email.Storage.Pst
                 message.WriteTo(stream);
             Items.Add(entry);
         }
-
-        // Adds a MapiMessage, MapiContact, MapiCalendar or MapiTask.
-        public void AddMapiMessageItem(IMapiMessageItem item) => AddMessage(MapiMessage.Of(item));
     }
 
     /// <summary>One item of a folder, as listed by GetContents; PersonalStorage.ExtractMessage reads it.</summary>
