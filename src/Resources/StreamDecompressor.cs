@@ -1,15 +1,73 @@
 /*
  * Stand-in for the string-table decoder. The program's own string table (an embedded resource)
- * is not part of this source tree, so this decodes nothing: it returns a zero-filled table large
- * enough for every offset the code reads, and so every StringResources.GetString call gives "".
+ * is not part of this source tree, so this decodes nothing. It returns a table in the format that
+ * StringResources.GetString reads (a length byte, then the UTF-16 characters) in which each offset
+ * the code reads holds a distinct marker of box-drawing characters (U+2500 to U+257F), which is no
+ * text. Where the room before the next listed offset allows two characters, the marker is a lead
+ * (U+2500 plus the offset's position in the list divided by 32) and a tail (U+2520 plus the
+ * position modulo 32); where it doesn't, one character from U+2540 on, counted up. Leads, tails
+ * and single characters come from separate ranges, so no marker turns up inside another or across
+ * two that stand side by side, and strings read at different offsets differ as in a real table.
  */
 namespace Resources
 {
     internal static class StreamDecompressor
     {
+        // Every offset the code reads: the StringResources.GetString calls in src/ and the
+        // kind labels of the log header (MainWindow.cs), in ascending order.
+        private static readonly int[] Offsets =
+        {
+            1155, 2640, 2698, 2713, 2742, 2755, 2772, 2863, 3031, 3040, 3103, 3156, 3177, 3252,
+            3321, 3386, 3479, 3508, 3541, 3582, 3740, 3775, 3810, 3847, 3882, 3917, 3954, 3991,
+            4026, 4061, 4096, 4131, 4194, 4229, 4268, 4303, 4340, 4375, 4410, 4447, 4482, 4553,
+            4588, 4639, 4680, 4723, 4774, 4861, 4920, 4991, 5030, 5081, 5120, 5169, 5228, 5301,
+            5344, 5391, 5450, 5487, 5490, 5507, 5528, 5531, 5540, 5555, 5574, 5583, 5596, 5926,
+            6013, 6020, 6086, 6093, 6100, 6107, 6114, 6943, 7264, 7597, 9321, 15273, 15485, 16427,
+            17364, 17776, 17835, 17844, 17893, 18000, 18470, 18577, 18622, 18653, 18702, 18747, 18881, 18918,
+            18965, 19018, 19129, 19174, 19211, 19254, 19281, 19312, 19343, 19352, 19395, 19535, 19586, 19621,
+            19638, 19677, 19821, 19830, 19839, 19932, 19937, 20173, 20180, 20217, 21025, 23459, 23538, 23818,
+            23938, 24011, 24106, 24201, 24300, 24403, 24518, 24613, 24668, 24755, 24776, 24805, 24826, 24865,
+            24922, 24985, 25042, 25107, 25170, 25233, 25699, 25798, 26304, 26425, 26711, 26728, 26739, 26752,
+            26809, 26820, 26843, 26863, 27014, 27064, 27073, 27222, 27261, 27330, 27397, 27436, 27491, 27576,
+            27816, 27841, 27958, 27961, 27964, 27967, 28131, 28299, 28463, 28635, 28819, 28971, 29103, 29239,
+            29371, 29511, 29663, 29782, 29813, 29848, 29879, 29918, 29969, 29998, 30125, 30152, 30193, 30335,
+            30400, 30437, 30573, 30648, 30683, 30704, 30727, 30746, 30777, 30790, 30821, 30858, 30895, 30922,
+            30943, 30964, 30999, 31022, 31045, 31062, 31079, 31096, 31137, 31174, 31209, 31226, 31247, 31266,
+            31289, 31302, 31315, 31328, 31347, 31384, 31399, 31412, 31423, 31438, 31469, 31500, 31511, 31528,
+            31547, 31566, 31583, 31604, 31623, 31648, 31683, 31720, 31755, 31784, 31803, 31820, 31853, 31882,
+            31911, 31928, 31945, 31972, 31985, 31998, 32019, 32036, 32053, 32064, 32075, 32092, 32103, 32112,
+            32145, 32158, 32169, 32206, 32243, 32260, 32275, 32296, 32313, 32350, 32363, 32374, 32389, 32408,
+            32433, 32466, 32483, 32498, 32525, 32542, 32551, 32570, 32587, 32612, 32645, 32660, 32675, 32692,
+            32703, 32718, 32739, 32758, 32831, 32934, 32949, 33038, 33157, 33417, 33440, 33478, 33481, 33484,
+            33490, 33529, 33686, 33713, 33716, 33727, 33768, 33813, 33822, 33831, 33876, 33927, 33982, 34037,
+            34096, 34157, 34222, 34283, 34348, 34401, 34458, 34517, 34580, 34637, 34698, 34757, 34820, 34893,
+            34970, 35027, 35088, 35157, 35230, 35343, 35428, 35489, 35625, 35670, 35719, 35772, 35817, 35866,
+            35915, 35968, 36015, 36066, 36271, 36350, 36411, 37036, 37241, 37412, 37570, 41112, 41207, 41230,
+            41245, 41264, 41283, 41296, 41309, 41322, 41335, 41348, 41361, 41390, 41419, 41434, 41449, 41472,
+            41483, 41506, 41521, 41536, 41553, 41570, 41589, 41608, 41627, 41646, 41657, 41734, 41739, 41748,
+            41757, 41766, 41777, 41782, 41791, 41800, 41829, 41852, 41879, 41910, 41941, 41978, 42025, 42074,
+            42123, 42204, 42239, 42264, 42279, 42292, 42319, 42342, 42361, 42969, 49580, 49627, 49652, 49671,
+            49692, 49715, 49732, 49743, 49752, 49757, 50069, 50130, 50193, 50262, 50325, 50374, 50383, 50394,
+            50401, 50470, 50595, 50708, 50884, 50925, 50950, 50995, 51197, 51222, 51241, 51260, 51267, 51346,
+            51349, 51643, 51672, 51727, 51736, 51829, 51858, 51869, 51962, 52047, 52152, 56981, 57034, 57109,
+            57148, 57161, 57248, 57337, 57438, 57531, 57616
+        };
+
         internal static byte[] Decompress(long key, System.IO.Stream stream)
         {
-            return new byte[65536];
+            byte[] table = new byte[65536];
+            char single = '\u2540';
+            for (int i = 0; i < Offsets.Length; i++)
+            {
+                int offset = Offsets[i];
+                string marker = i + 1 == Offsets.Length || Offsets[i + 1] - offset >= 5
+                    ? new string(new[] { (char)(0x2500 + i / 32), (char)(0x2520 + i % 32) })
+                    : new string(single++, 1);
+                byte[] chars = System.Text.Encoding.Unicode.GetBytes(marker);
+                table[offset] = (byte)chars.Length;
+                chars.CopyTo(table, offset + 1);
+            }
+            return table;
         }
     }
 }
