@@ -17,7 +17,8 @@ namespace FolderSelect
             {
                 if (dialog.ShowDialog(Control.FromHandle(owner)) != DialogResult.OK)
                     return false;
-                FileName = dialog.SelectedPath;
+                // Mono's dialog gives a '/' path: it becomes a '\' path (a no-op on Windows).
+                FileName = dialog.SelectedPath.Replace('/', '\\');
                 return true;
             }
         }

@@ -88,8 +88,9 @@ namespace WelneLix
                     string FilePath = string.Empty;
                     // The files come from the last result of the open dialog in
                     // BrowseSourceFolder; with no files picked nothing is added and FinishLoading
-                    // is not called.
-                    String[] strFiles = openFileDialog1.FileNames;
+                    // is not called. Mono's dialog gives '/' paths: they become '\' paths here
+                    // (a no-op on Windows).
+                    String[] strFiles = Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
                     int flCount = strFiles.Length;
                     if (strFiles.Length > 0)
                     {
@@ -498,7 +499,8 @@ namespace WelneLix
                 {
                     //Assigned a value to a variable
                     isPathDirty = true;
-                    String[] strFiles = openFileDialog1.FileNames;
+                    // Mono's dialog gives '/' paths: they become '\' paths here (a no-op on Windows).
+                    String[] strFiles = Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
                     int flCount = strFiles.Length;
                     if (flCount > 0)
                     {
