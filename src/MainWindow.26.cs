@@ -315,13 +315,7 @@ namespace WelneLix
             {
                 if (useSourceFolderCheckBox.Checked)
                 {
-                    int intFilepos = strSourceDirectory.ToString().LastIndexOf('\\');
-                    if (-1 != intFilepos)
-                    {
-                        outputPathBox.Text = strSourceDirectory.Substring(0, intFilepos); //gets rid off the file name so this is just the path
-                    }
-                    else
-                        outputPathBox.Text = strSourceDirectory;
+                    outputPathBox.Text = strSourceDirectory;
                     infoText = StringResources.GetString(5490);
                     browseButton.Enabled = false;
 

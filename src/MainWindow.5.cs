@@ -26,6 +26,7 @@ namespace WelneLix
                     ConvertEnabled = false;
                     this.sourceComboBox.Enabled = true;
                     convertedItems.Clear();
+                    seenAddresses.Clear();
                     isExporting = false;
                     progressValue = 0;
                     if (ServerKind == 32 || ServerKind == 33 || ServerKind == 34)

@@ -731,6 +731,24 @@ namespace WelneLix
             // messageFilterTabPage
             this.messageFilterTabPage.Controls.Add(this.filterCheckBox);
             this.messageFilterTabPage.Controls.Add(this.filterPanel);
+            this.messageFilterTabPage.Controls.Add(this.filterHeader);
+            this.messageFilterTabPage.Controls.Add(this.dateCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.dateFromPicker);
+            this.messageFilterTabPage.Controls.Add(this.dateRangeLabel);
+            this.messageFilterTabPage.Controls.Add(this.dateToPicker);
+            this.messageFilterTabPage.Controls.Add(this.senderCheckBox2);
+            this.messageFilterTabPage.Controls.Add(this.senderTextBox);
+            this.messageFilterTabPage.Controls.Add(this.recipientCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.recipientTextBox);
+            this.messageFilterTabPage.Controls.Add(this.subjectCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.subjectTextBox);
+            this.messageFilterTabPage.Controls.Add(this.keywordCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.keywordTextBox);
+            this.messageFilterTabPage.Controls.Add(this.folderCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.folderTextBox);
+            this.messageFilterTabPage.Controls.Add(this.filterOptionCheckBox);
+            this.messageFilterTabPage.Controls.Add(this.loadFiltersButton);
+            this.messageFilterTabPage.Controls.Add(this.saveFiltersButton);
             this.messageFilterTabPage.Name = "messageFilterTabPage";
             this.messageFilterTabPage.Text = "Filters";
             this.filterGroupBox.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -743,158 +761,140 @@ namespace WelneLix
             this.filterCheckBox.Text = "Convert only the messages that match";
             this.filterCheckBox.CheckedChanged += new System.EventHandler(this.SetOptionsVisibility);
             // filterPanel
-            this.filterPanel.Controls.Add(this.filterHeader);
-            this.filterPanel.Controls.Add(this.dateCheckBox);
-            this.filterPanel.Controls.Add(this.dateFromPicker);
-            this.filterPanel.Controls.Add(this.dateRangeLabel);
-            this.filterPanel.Controls.Add(this.dateToPicker);
-            this.filterPanel.Controls.Add(this.senderCheckBox2);
-            this.filterPanel.Controls.Add(this.senderTextBox);
-            this.filterPanel.Controls.Add(this.recipientCheckBox);
-            this.filterPanel.Controls.Add(this.recipientTextBox);
-            this.filterPanel.Controls.Add(this.subjectCheckBox);
-            this.filterPanel.Controls.Add(this.subjectTextBox);
-            this.filterPanel.Controls.Add(this.keywordCheckBox);
-            this.filterPanel.Controls.Add(this.keywordTextBox);
-            this.filterPanel.Controls.Add(this.folderCheckBox);
-            this.filterPanel.Controls.Add(this.folderTextBox);
-            this.filterPanel.Controls.Add(this.filterOptionCheckBox);
             this.filterPanel.Controls.Add(this.extraOptionsCheckBox);
             this.filterPanel.Controls.Add(this.extraOptionCheckBox1);
             this.filterPanel.Controls.Add(this.extraOptionCheckBox2);
             this.filterPanel.Controls.Add(this.extraOptionCheckBox3);
             this.filterPanel.Controls.Add(this.finalOptionCheckBox);
-            this.filterPanel.Controls.Add(this.loadFiltersButton);
-            this.filterPanel.Controls.Add(this.saveFiltersButton);
-            this.filterPanel.Location = new System.Drawing.Point(10, 46);
+            this.filterPanel.Location = new System.Drawing.Point(10, 266);
             this.filterPanel.Name = "filterPanel";
-            this.filterPanel.Size = new System.Drawing.Size(400, 374);
+            this.filterPanel.Size = new System.Drawing.Size(400, 118);
             // filterHeader
-            this.filterHeader.Location = new System.Drawing.Point(0, 0);
+            this.filterHeader.Location = new System.Drawing.Point(10, 46);
             this.filterHeader.Name = "filterHeader";
             this.filterHeader.Size = new System.Drawing.Size(390, 18);
             this.filterHeader.Text = "Keep the messages that match every checked field:";
             this.filterHeader.Visible = false;
             // dateCheckBox
-            this.dateCheckBox.Location = new System.Drawing.Point(0, 24);
+            this.dateCheckBox.Location = new System.Drawing.Point(10, 70);
             this.dateCheckBox.Name = "dateCheckBox";
             this.dateCheckBox.Size = new System.Drawing.Size(100, 20);
             this.dateCheckBox.Text = "Date from";
             this.dateCheckBox.Visible = false;
             // dateFromPicker
             this.dateFromPicker.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-            this.dateFromPicker.Location = new System.Drawing.Point(104, 22);
+            this.dateFromPicker.Location = new System.Drawing.Point(114, 68);
             this.dateFromPicker.Name = "dateFromPicker";
             this.dateFromPicker.Size = new System.Drawing.Size(120, 20);
             this.dateFromPicker.Visible = false;
             // dateRangeLabel
-            this.dateRangeLabel.Location = new System.Drawing.Point(230, 26);
+            this.dateRangeLabel.Location = new System.Drawing.Point(240, 72);
             this.dateRangeLabel.Name = "dateRangeLabel";
             this.dateRangeLabel.Size = new System.Drawing.Size(24, 18);
             this.dateRangeLabel.Text = "to";
             this.dateRangeLabel.Visible = false;
             // dateToPicker
             this.dateToPicker.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-            this.dateToPicker.Location = new System.Drawing.Point(258, 22);
+            this.dateToPicker.Location = new System.Drawing.Point(268, 68);
             this.dateToPicker.Name = "dateToPicker";
             this.dateToPicker.Size = new System.Drawing.Size(120, 20);
             this.dateToPicker.Visible = false;
             // senderCheckBox2
-            this.senderCheckBox2.Location = new System.Drawing.Point(0, 54);
+            this.senderCheckBox2.Location = new System.Drawing.Point(10, 100);
             this.senderCheckBox2.Name = "senderCheckBox2";
             this.senderCheckBox2.Size = new System.Drawing.Size(100, 20);
             this.senderCheckBox2.Text = "Sender";
             this.senderCheckBox2.Visible = false;
             // senderTextBox
-            this.senderTextBox.Location = new System.Drawing.Point(104, 52);
+            this.senderTextBox.Location = new System.Drawing.Point(114, 98);
             this.senderTextBox.Name = "senderTextBox";
             this.senderTextBox.Size = new System.Drawing.Size(274, 20);
             this.senderTextBox.Visible = false;
             // recipientCheckBox
-            this.recipientCheckBox.Location = new System.Drawing.Point(0, 82);
+            this.recipientCheckBox.Location = new System.Drawing.Point(10, 128);
             this.recipientCheckBox.Name = "recipientCheckBox";
             this.recipientCheckBox.Size = new System.Drawing.Size(100, 20);
             this.recipientCheckBox.Text = "Recipient";
             this.recipientCheckBox.Visible = false;
             // recipientTextBox
-            this.recipientTextBox.Location = new System.Drawing.Point(104, 80);
+            this.recipientTextBox.Location = new System.Drawing.Point(114, 126);
             this.recipientTextBox.Name = "recipientTextBox";
             this.recipientTextBox.Size = new System.Drawing.Size(274, 20);
             this.recipientTextBox.Visible = false;
             // subjectCheckBox
-            this.subjectCheckBox.Location = new System.Drawing.Point(0, 110);
+            this.subjectCheckBox.Location = new System.Drawing.Point(10, 156);
             this.subjectCheckBox.Name = "subjectCheckBox";
             this.subjectCheckBox.Size = new System.Drawing.Size(100, 20);
             this.subjectCheckBox.Text = "Subject";
             this.subjectCheckBox.Visible = false;
             // subjectTextBox
-            this.subjectTextBox.Location = new System.Drawing.Point(104, 108);
+            this.subjectTextBox.Location = new System.Drawing.Point(114, 154);
             this.subjectTextBox.Name = "subjectTextBox";
             this.subjectTextBox.Size = new System.Drawing.Size(274, 20);
             this.subjectTextBox.Visible = false;
             // keywordCheckBox
-            this.keywordCheckBox.Location = new System.Drawing.Point(0, 138);
+            this.keywordCheckBox.Location = new System.Drawing.Point(10, 184);
             this.keywordCheckBox.Name = "keywordCheckBox";
             this.keywordCheckBox.Size = new System.Drawing.Size(100, 20);
             this.keywordCheckBox.Text = "Keyword";
             this.keywordCheckBox.Visible = false;
             // keywordTextBox
-            this.keywordTextBox.Location = new System.Drawing.Point(104, 136);
+            this.keywordTextBox.Location = new System.Drawing.Point(114, 182);
             this.keywordTextBox.Name = "keywordTextBox";
             this.keywordTextBox.Size = new System.Drawing.Size(274, 20);
             this.keywordTextBox.Visible = false;
             // folderCheckBox
-            this.folderCheckBox.Location = new System.Drawing.Point(0, 166);
+            this.folderCheckBox.Location = new System.Drawing.Point(10, 212);
             this.folderCheckBox.Name = "folderCheckBox";
             this.folderCheckBox.Size = new System.Drawing.Size(100, 20);
             this.folderCheckBox.Text = "Folder name";
             // folderTextBox
-            this.folderTextBox.Location = new System.Drawing.Point(104, 164);
+            this.folderTextBox.Location = new System.Drawing.Point(114, 210);
             this.folderTextBox.Name = "folderTextBox";
             this.folderTextBox.Size = new System.Drawing.Size(274, 20);
             // filterOptionCheckBox
-            this.filterOptionCheckBox.Location = new System.Drawing.Point(0, 196);
+            this.filterOptionCheckBox.Location = new System.Drawing.Point(10, 242);
             this.filterOptionCheckBox.Name = "filterOptionCheckBox";
             this.filterOptionCheckBox.Size = new System.Drawing.Size(380, 20);
             this.filterOptionCheckBox.Text = "Filter option";
             this.filterOptionCheckBox.Visible = false;
             // extraOptionsCheckBox
-            this.extraOptionsCheckBox.Location = new System.Drawing.Point(0, 220);
+            this.extraOptionsCheckBox.Location = new System.Drawing.Point(0, 0);
             this.extraOptionsCheckBox.Name = "extraOptionsCheckBox";
             this.extraOptionsCheckBox.Size = new System.Drawing.Size(380, 20);
             this.extraOptionsCheckBox.Text = "More options";
             this.extraOptionsCheckBox.CheckedChanged += new System.EventHandler(this.SetExtraOptionsVisibility);
             // extraOptionCheckBox1
-            this.extraOptionCheckBox1.Location = new System.Drawing.Point(16, 244);
+            this.extraOptionCheckBox1.Location = new System.Drawing.Point(16, 24);
             this.extraOptionCheckBox1.Name = "extraOptionCheckBox1";
             this.extraOptionCheckBox1.Size = new System.Drawing.Size(364, 20);
             this.extraOptionCheckBox1.Text = "Option 1";
             this.extraOptionCheckBox1.Visible = false;
             // extraOptionCheckBox2
-            this.extraOptionCheckBox2.Location = new System.Drawing.Point(16, 268);
+            this.extraOptionCheckBox2.Location = new System.Drawing.Point(16, 48);
             this.extraOptionCheckBox2.Name = "extraOptionCheckBox2";
             this.extraOptionCheckBox2.Size = new System.Drawing.Size(364, 20);
             this.extraOptionCheckBox2.Text = "Option 2";
             this.extraOptionCheckBox2.Visible = false;
             // extraOptionCheckBox3
-            this.extraOptionCheckBox3.Location = new System.Drawing.Point(16, 292);
+            this.extraOptionCheckBox3.Location = new System.Drawing.Point(16, 72);
             this.extraOptionCheckBox3.Name = "extraOptionCheckBox3";
             this.extraOptionCheckBox3.Size = new System.Drawing.Size(364, 20);
             this.extraOptionCheckBox3.Text = "Option 3";
             this.extraOptionCheckBox3.Visible = false;
             // finalOptionCheckBox
-            this.finalOptionCheckBox.Location = new System.Drawing.Point(0, 316);
+            this.finalOptionCheckBox.Location = new System.Drawing.Point(0, 96);
             this.finalOptionCheckBox.Name = "finalOptionCheckBox";
             this.finalOptionCheckBox.Size = new System.Drawing.Size(380, 20);
             this.finalOptionCheckBox.Text = "Final option";
             // loadFiltersButton
-            this.loadFiltersButton.Location = new System.Drawing.Point(0, 342);
+            this.loadFiltersButton.Location = new System.Drawing.Point(10, 388);
             this.loadFiltersButton.Name = "loadFiltersButton";
             this.loadFiltersButton.Size = new System.Drawing.Size(120, 25);
             this.loadFiltersButton.Text = "Load filters...";
             this.loadFiltersButton.Click += new System.EventHandler(this.LoadSettingsFromFile);
             // saveFiltersButton
-            this.saveFiltersButton.Location = new System.Drawing.Point(126, 342);
+            this.saveFiltersButton.Location = new System.Drawing.Point(136, 388);
             this.saveFiltersButton.Name = "saveFiltersButton";
             this.saveFiltersButton.Size = new System.Drawing.Size(120, 25);
             this.saveFiltersButton.Text = "Save filters...";

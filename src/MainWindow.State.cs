@@ -84,7 +84,6 @@ namespace WelneLix
         private string defaultFolderName;
         private string defaultOutputPath;
         private string deleteTargetPath;
-        private string exportRootPath;
         private string outputPath;
         private string lastOutputPath;
         private string storeDisplayName;
@@ -113,8 +112,8 @@ namespace WelneLix
         {
             InitializeComponent();
             messageBoxTitle = Text;
-            // The program's own folder holds its data files; reports, the tree's work folder and
-            // the profile export live in a folder of its own under the user's data folder. The
+            // The program's own folder holds its data files; reports and the tree's work folder
+            // live in a folder of its own under the user's data folder. The
             // report path is a name prefix inside the report folder, since the log and result
             // file names are appended to it directly.
             strInstallationPath = Application.StartupPath;
@@ -122,7 +121,6 @@ namespace WelneLix
             Directory.CreateDirectory(Path.Combine(dataFolder, "Reports"));
             reportFolderPath = Path.Combine(dataFolder, "Reports", "Report");
             deleteTargetPath = Path.Combine(dataFolder, "Work");
-            exportRootPath = Path.Combine(dataFolder, "Export");
             scanWorker.RunWorkerCompleted += OnScanCompleted;
             RegisterLicenses();
             InitializeDefaults();
@@ -183,9 +181,19 @@ namespace WelneLix
             UpdateWizardStep(remainingAttempts);
         }
 
+        /// <summary>
+        /// Copies a folder with its files and subfolders, as they stand before the copy, to the
+        /// destination (which may lie inside it).
+        /// </summary>
         private void CopyFile(string source, string destination)
         {
-            File.Copy(source, destination, true);
+            string[] directories = Directory.GetDirectories(source, "*", SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(source, "*", SearchOption.AllDirectories);
+            Directory.CreateDirectory(destination);
+            foreach (string directory in directories)
+                Directory.CreateDirectory(destination + directory.Substring(source.Length));
+            foreach (string file in files)
+                File.Copy(file, destination + file.Substring(source.Length), true);
         }
 
         /// <summary>

@@ -325,7 +325,7 @@ namespace WelneLix
                                     {
                                         // The output folder is created if it is missing. Kinds 25
                                         // and 26 are excluded because they build their own folder
-                                        // under exportRootPath below.
+                                        // under profileFolderPath below.
                                         if (!IO.Directory.Exists(outputPathBox.Text) && ServerKind != 25 && ServerKind != 26)
                                         {
                                             DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(outputPathBox.Text);
@@ -388,16 +388,17 @@ namespace WelneLix
                                             workerThread = new Thread(new ThreadStart(ConvertFilesFormat16));
                                         else if (ServerKind == 25 || ServerKind == 26)
                                         {
-                                            // The export root is created if it is missing, and a
+                                            // The profile folder found for the kind is the export
+                                            // root. It is created if it is missing, and a
                                             // failure is ignored. If the root still does not
                                             // exist, the File.Create below throws and the outer
                                             // handler shows the error.
                                             folderComboBox.Enabled = false;
-                                            if (!IO.Directory.Exists(exportRootPath))
+                                            if (!IO.Directory.Exists(profileFolderPath))
                                             {
                                                 try
                                                 {
-                                                    DirectoryInfo rootInfo = IO.Directory.CreateDirectory(exportRootPath);
+                                                    DirectoryInfo rootInfo = IO.Directory.CreateDirectory(profileFolderPath);
                                                 }
                                                 catch
                                                 {
@@ -411,9 +412,9 @@ namespace WelneLix
                                             // File.Create truncates a file that already has that
                                             // name. The working folder is the same name plus a
                                             // suffix, and it becomes the displayed output path.
-                                            currentOutputPath = exportRootPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate;
+                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate;
                                             IO.File.Create(currentOutputPath).Dispose();
-                                            currentOutputPath = exportRootPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate + StringResources.GetString(5574);
+                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate + StringResources.GetString(5574);
                                             DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(currentOutputPath);
                                             outputPathBox.Text = currentOutputPath;
                                             workerThread = new Thread(new ThreadStart(ConvertMailboxFolders));
