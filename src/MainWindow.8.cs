@@ -377,7 +377,7 @@ namespace WelneLix
                 {
                     // Build message
                     string strMsg = string.Empty;
-                    if (ConvertEnabled)
+                    if (!ConvertEnabled)
                     {
                         strMsg = "Conversion Process Complete. " + Environment.NewLine +
                             "All E-Mail Messages were converted." + Environment.NewLine + Environment.NewLine;

@@ -12,22 +12,27 @@ namespace WelneLix
         {
             try
             {
-                try
+                // Only a sign-in (Office 365) has a token to refresh; the password logins keep
+                // their Client.
+                if (EWSClientApplication != null)
                 {
-                    (Client as IDisposable).Dispose();
+                    try
+                    {
+                        (Client as IDisposable).Dispose();
+                    }
+                    catch { }
+                    string[] scopes = new string[] { StringResources.GetString(41112) };
+                    IEnumerable<IAccount> accounts = EWSClientApplication.GetAccountsAsync().Result;
+                    AuthenticationResult authResult = EWSClientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
+                    string accessToken = authResult.AccessToken;
+                    this.EWSCred = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                    if (this.EWSCred != null)
+                    {
+                        Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.EWSCred);
+                    }
+                    else
+                        Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.UserNameTextBox.Text, this.PasswordTextBox.Text);
                 }
-                catch { }
-                string[] scopes = new string[] { StringResources.GetString(41112) };
-                IEnumerable<IAccount> accounts = EWSClientApplication.GetAccountsAsync().Result;
-                AuthenticationResult authResult = EWSClientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
-                string accessToken = authResult.AccessToken;
-                this.EWSCred = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
-                if (this.EWSCred != null)
-                {
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.EWSCred);
-                }
-                else
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(this.selectedEWSEnd, this.UserNameTextBox.Text, this.PasswordTextBox.Text);
                 Client.UseSlashAsFolderSeparator = true;
                 mailboxInfo = Client.GetMailboxInfo(this.UserNameTextBox.Text);
                 if (this.perMailboxCheckBox.Checked && (exportKind == 11 || exportKind == 24))
