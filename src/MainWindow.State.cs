@@ -31,8 +31,8 @@ namespace WelneLix
         private IPublicClientApplication EWSClientApplication;
         private Aspose.Email.Clients.OAuthNetworkCredential EWSCred;
         private string selectedEWSEnd;
-        // The sign-in application id lives in the hidden table like the other fixed values, so
-        // it is empty here and MSAL refuses it.
+        // The sign-in application id is a fixed value of the program that this tree does not
+        // hold, so it is empty here and MSAL refuses it.
         private string clientId = string.Empty;
         private string Host;
         private int ServerPort;
