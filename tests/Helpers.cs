@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -29,19 +30,6 @@ namespace WelneLix.Tests
             target.GetType().GetField(name, All).SetValue(target, value);
         }
 
-        public static object Call(object target, string name, params object[] args)
-        {
-            MethodInfo method = target.GetType().GetMethods(All).Single(m => m.Name == name && m.GetParameters().Length == args.Length);
-            try
-            {
-                return method.Invoke(target, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                throw ex.InnerException;
-            }
-        }
-
         /// <summary>Pumps messages until the condition holds or the time runs out.</summary>
         public static bool WaitFor(Func<bool> condition, int milliseconds = 20000)
         {
@@ -64,6 +52,88 @@ namespace WelneLix.Tests
             Application.DoEvents();
             return window;
         }
+
+        /// <summary>
+        /// Writes a storage file in the stand-in's form (a ZIP archive); each entry is "path" for
+        /// a folder or "path=text" for a file. Returns its path as Mono's file dialog gives it.
+        /// </summary>
+        public static string Store(string path, params string[] entries)
+        {
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+                foreach (string entry in entries)
+                {
+                    string[] parts = entry.Split(new[] { '=' }, 2);
+                    ZipArchiveEntry zipEntry = zip.CreateEntry(parts[0]);
+                    if (parts.Length == 2)
+                        using (var writer = new StreamWriter(zipEntry.Open()))
+                            writer.Write(parts[1]);
+                }
+            return path;
+        }
+
+        /// <summary>The form the program keeps a path in: Windows-style, at backslashes.</summary>
+        public static string Win(string path) => path.Replace('/', '\\');
+
+        /// <summary>Picks the files in the open-file dialog ("Browse files..."), as '/' paths.</summary>
+        public static void Pick(MainWindow window, params string[] files)
+        {
+            using (new Modals { FileName = string.Join(" ", files.Select(f => "\"" + f + "\"")) })
+                Get<Button>(window, "convertButton").PerformClick();
+        }
+
+        /// <summary>Presses Next on the source step and waits for the scan's end.</summary>
+        public static void Scan(MainWindow window)
+        {
+            Get<Button>(window, "actionButton").PerformClick();
+            if (!WaitFor(() => !Get<System.ComponentModel.BackgroundWorker>(window, "scanWorker").IsBusy && Get<Button>(window, "scanButton").Enabled))
+                throw new TimeoutException("scan");
+        }
+
+        /// <summary>The tree node whose tag is the given path (Windows-style), or null.</summary>
+        public static TreeNode Node(MainWindow window, string tag) => Node(Get<TreeView>(window, "folderTree").Nodes, tag);
+
+        static TreeNode Node(TreeNodeCollection nodes, string tag)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = tag.Equals(node.Tag) ? node : Node(node.Nodes, tag);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// On a fresh window: picks the files, scans them, checks the nodes of the given paths
+        /// (the picked files' own paths by default) and presses Next to the options page.
+        /// </summary>
+        public static MainWindow Select(string[] files, params string[] checkedPaths)
+        {
+            MainWindow window = Open();
+            Pick(window, files);
+            Scan(window);
+            foreach (string path in checkedPaths.Length == 0 ? files : checkedPaths)
+                Node(window, Win(path)).Checked = true;
+            Get<Button>(window, "actionButton").PerformClick();
+            if (Get<int>(window, "remainingAttempts") != 4)
+                throw new InvalidOperationException("the source step was not confirmed");
+            return window;
+        }
+
+        /// <summary>
+        /// Presses the action button and waits until the connection and the job's thread have
+        /// ended and the condition holds.
+        /// </summary>
+        public static void Start(MainWindow window, Func<bool> done)
+        {
+            Get<Button>(window, "actionButton").PerformClick();
+            WaitFor(() => !Get<System.ComponentModel.BackgroundWorker>(window, "connectWorker").IsBusy, 60000);
+            WaitFor(() => { Thread worker = Get<Thread>(window, "workerThread"); return (worker == null || !worker.IsAlive) && done(); }, 60000);
+            WaitFor(() => false, 300);
+        }
+
+        /// <summary>The string the program's table gives at the offset (to compare, never to spell out).</summary>
+        public static string Table(int offset) => (string)typeof(MainWindow).Assembly.GetType("Resources.StringResources").GetMethod("GetString", All).Invoke(null, new object[] { offset });
 
         /// <summary>A new empty folder under the system's temporary folder.</summary>
         public static string TempDir()
@@ -88,6 +158,8 @@ namespace WelneLix.Tests
         public string FileName;
         public int Count;
         public readonly List<string> Captions = new List<string>();
+        /// <summary>The message boxes' texts.</summary>
+        public readonly List<string> Texts = new List<string>();
         /// <summary>Where the owner windows of the boxes stood.</summary>
         public readonly List<System.Drawing.Point> Owners = new List<System.Drawing.Point>();
 
@@ -123,6 +195,7 @@ namespace WelneLix.Tests
                     {
                         Count++;
                         Captions.Add(form.Text);
+                        Texts.Add(form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string);
                         if (form.Owner != null)
                             Owners.Add(form.Owner.Location);
                     }
@@ -148,8 +221,8 @@ namespace WelneLix.Tests
             object dialog = ownerField?.GetValue(form);
             if (FileName != null && dialog is FileDialog)
             {
-                // The dialog takes the chosen names as they are (Windows-style paths, which its
-                // own name box would join to its current folder) and ends with OK.
+                // The dialog takes the chosen names as Mono's dialog gives them ('/' paths) and
+                // ends with OK.
                 string[] names = FileName.Contains("\"") ? FileName.Split('"').Where((n, i) => i % 2 == 1).ToArray() : new[] { FileName };
                 typeof(FileDialog).GetField("fileNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, names);
                 typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, true);

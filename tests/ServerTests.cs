@@ -44,7 +44,7 @@ namespace WelneLix.Tests
 
         public void Dispose()
         {
-            // Closing asks the blank exit question, and a Yes ends the process: dispose instead.
+            // Closing asks the exit question, and a Yes ends the process: dispose instead.
             foreach (MainWindow window in windows)
                 window.Dispose();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
@@ -61,38 +61,18 @@ namespace WelneLix.Tests
                 foreach (var entry in new[] { ".store=Mail", "Inbox/1.eml=" + Mail("Budget"), "Inbox/2.eml=" + Mail("Lunch"), "Inbox/Work/1.eml=" + Mail("Plan"), "Archive/1.eml=" + Mail("Old") })
                     using (var writer = new StreamWriter(zip.CreateEntry(entry.Split('=')[0]).Open()))
                         writer.Write(entry.Split('=')[1]);
-            return path.Replace('/', '\\');
-        }
-
-        static TreeNode Node(TreeNodeCollection nodes, string tag)
-        {
-            foreach (TreeNode node in nodes)
-            {
-                TreeNode found = tag.Equals(node.Tag) ? node : Node(node.Nodes, tag);
-                if (found != null)
-                    return found;
-            }
-            return null;
+            return path;
         }
 
         /// <summary>
-        /// Picks the storage files in the open-file dialog, scans them, checks the given tree
-        /// paths and confirms the source step; then chooses the kind and comes back to the start
-        /// caption that a finished run leaves (ResetUi), since the blank one asks to stop.
+        /// On a fresh window: picks the storage files, scans them, checks the given paths (the
+        /// files by default), goes on to the options and chooses the kind.
         /// </summary>
         MainWindow Select(int kind, string[] files, params string[] checkedPaths)
         {
-            MainWindow window = Ui.Open();
+            MainWindow window = Ui.Select(files, checkedPaths);
             windows.Add(window);
-            using (new Modals { FileName = string.Join(" ", files.Select(f => "\"" + f + "\"")) })
-                Ui.Get<Button>(window, "convertButton").PerformClick();
-            Ui.Get<Button>(window, "actionButton").PerformClick();
-            Assert.True(Ui.WaitFor(() => Ui.Get<Button>(window, "scanButton").Enabled && Node(Ui.Get<TreeView>(window, "folderTree").Nodes, checkedPaths[0]) != null));
-            foreach (string path in checkedPaths)
-                Node(Ui.Get<TreeView>(window, "folderTree").Nodes, path).Checked = true;
-            Ui.Get<Button>(window, "actionButton").PerformClick();
             Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
-            Ui.Call(window, "ResetUi");
             return window;
         }
 
@@ -102,16 +82,6 @@ namespace WelneLix.Tests
             Ui.Get<TextBox>(window, "PasswordTextBox").Text = password;
             Ui.Get<TextBox>(window, "HostTextBox").Text = host;
             Ui.Get<TextBox>(window, "PortTextBox").Text = port;
-        }
-
-        /// <summary>Presses the action button and waits for the connection and the job's thread to end.</summary>
-        static void Start(MainWindow window, Func<bool> done)
-        {
-            Ui.Get<Button>(window, "actionButton").PerformClick();
-            Assert.True(Ui.WaitFor(() => !Ui.Get<BackgroundWorker>(window, "connectWorker").IsBusy, 60000));
-            Thread worker = Ui.Get<Thread>(window, "workerThread");
-            Assert.True(Ui.WaitFor(() => (worker == null || !worker.IsAlive) && done(), 60000));
-            Ui.WaitFor(() => false, 300);
         }
 
         /// <summary>The server's folders below the one named after the file, each with its messages' subjects.</summary>
@@ -142,8 +112,8 @@ namespace WelneLix.Tests
             MainWindow window = Select(38, new[] { store }, store + "\\Mail\\Inbox");
             Type(window, User, Secret, Host, Port);
             using (var modals = new Modals())
-                Start(window, () => modals.Count > 0);
-            // The target is the timestamp folder (its slashes nest), then the file's folder, then
+                Ui.Start(window, () => modals.Count > 0);
+            // The target is the output name folder, then the file's folder, then
             // the storage's folders; every folder is made, only checked ones get their messages.
             Assert.Equal(new Dictionary<string, string[]>
             {
@@ -167,17 +137,17 @@ namespace WelneLix.Tests
             Ui.Get<CheckBox>(window, "useChilkatCheckBox").Checked = chilkat;
             using (var modals = new Modals())
             {
-                Start(window, () => modals.Count >= boxes);
+                Ui.Start(window, () => modals.Count >= boxes);
                 Assert.Equal(boxes, modals.Count);
             }
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
             Assert.Empty(Uploaded());
-            // The refused unlock returns without ResetUi: the caption stays the blank one.
-            Assert.Equal(chilkat ? "" : "Convert", Ui.Get<Button>(window, "actionButton").Text);
+            // The refused unlock returns without ResetUi: the caption stays the running one.
+            Assert.Equal(chilkat ? Ui.Table(3031) : "Convert", Ui.Get<Button>(window, "actionButton").Text);
         }
 
         [Theory]
-        [InlineData(29, 2)] // the connection box, then the help link (a blank path) fails into the outer box
+        [InlineData(29, 2)] // the connection box, then the help link (a hidden path) fails into the outer box
         [InlineData(31, 2)]
         [InlineData(35, 2)]
         [InlineData(36, 1)]
@@ -189,7 +159,7 @@ namespace WelneLix.Tests
             Type(window, User, Secret);
             using (var modals = new Modals())
             {
-                Start(window, () => modals.Count >= boxes);
+                Ui.Start(window, () => modals.Count >= boxes);
                 Assert.Equal(boxes, modals.Count);
             }
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
@@ -210,21 +180,19 @@ namespace WelneLix.Tests
             MainWindow window = Select(kind, new[] { store }, store);
             Type(window, User, Secret, Host);
             using (var modals = new Modals())
-                Start(window, () => modals.Count > 0);
-            // The file's folder is made under the mailbox root, below the timestamp (its slashes
-            // nest). The subfolders' targets come from EnsureExchangeFolders, which fails at its
-            // token refresh (no sign-in application) and leaves each on its parent's: so every
-            // message lands in the file's folder.
-            string[] items = Arrived(User);
-            Assert.Equal(4, items.Length);
-            Assert.All(items, item => Assert.Matches("^[0-9/: APM]+/" + name + "/[0-9]{6}\\.eml$", item));
-            Assert.Equal(new[] { "Budget", "Lunch", "Old", "Plan" }, items.Select(i => MimeKit.MimeMessage.Load(Path.Combine(ews, User, i)).Subject).OrderBy(s => s));
-            Assert.True(Directory.Exists(Path.Combine(ews, User, "Inbox")));
+                Ui.Start(window, () => modals.Count > 0);
+            // The file's folder is made under the mailbox root, below the output name (the
+            // default name and time, as the table gives them); the storage's folders follow as
+            // in the file, the first level joined to the file's folder with the table's
+            // separator.
+            string file = Ui.Table(3156) + Ui.Table(5487) + Ui.Table(3508) + "/" + name + Ui.Table(23818);
+            Assert.Equal(new[] { file + "Archive: Old", file + "Inbox: Budget", file + "Inbox: Lunch", file + "Inbox/Work: Plan" }.OrderBy(s => s, StringComparer.Ordinal),
+                Arrived(User).Select(i => Path.GetDirectoryName(i) + ": " + MimeKit.MimeMessage.Load(Path.Combine(ews, User, i)).Subject).OrderBy(s => s, StringComparer.Ordinal));
         }
 
         [Theory]
         [InlineData(33, "wrong")] // the store refuses the login
-        [InlineData(32, Secret)]  // the sign-in service can't be reached, and its application id is blank
+        [InlineData(32, Secret)]  // the sign-in service can't be reached, and its application id is hidden
         public void ExchangeLoginThatFailsShowsTheCodesMessage(int kind, string password)
         {
             string store = Store(name);
@@ -232,7 +200,7 @@ namespace WelneLix.Tests
             Type(window, User, password, Host);
             using (var modals = new Modals())
             {
-                Start(window, () => modals.Count > 0);
+                Ui.Start(window, () => modals.Count > 0);
                 Assert.Equal(1, modals.Count);
             }
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
@@ -247,22 +215,20 @@ namespace WelneLix.Tests
                 Directory.CreateDirectory(Path.Combine(ews, mailbox + "@example.com"));
             string alice = Store("alice"), bob = Store("bob");
             MainWindow window = Select(33, new[] { alice, bob }, alice, bob);
-            // Checking the box blanks the caption again; after a run, ResetUi gives "Upload".
             Ui.Get<CheckBox>(window, "perMailboxCheckBox").Checked = true;
-            Ui.Call(window, "ResetUi");
             Type(window, User, Secret, Host);
             DataGridView grid = Ui.Get<DataGridView>(window, "resultsGrid");
             ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(window, "rowMenuStrip");
             using (var modals = new Modals())
             {
-                Start(window, () => grid.Rows.Count == 2);
+                Ui.Start(window, () => grid.Rows.Count == 2);
                 Assert.Equal(new[] { "Pick mailboxes" }, modals.Captions);
                 Assert.Equal(104, menu.Items.Count);
                 // Each file is mapped to the mailbox whose name its own name starts with.
                 Assert.Equal(new[] { "alice.pst", "alice (alice@example.com)", "bob.pst", "bob (bob@example.com)" },
                     grid.Rows.Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells[0].Value, r.Cells[1].Value }));
                 // The row menu (a click in the third column) maps bob's file to carol instead.
-                Ui.Call(window, "ShowRowContextMenu", grid, new DataGridViewCellEventArgs(2, 1));
+                typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(2, 1) });
                 menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "carol (carol@example.com)").PerformClick();
                 menu.Close();
                 Assert.Equal("carol (carol@example.com)", grid.Rows[1].Cells[1].Value);
@@ -271,27 +237,27 @@ namespace WelneLix.Tests
                 Thread worker = Ui.Get<Thread>(window, "workerThread");
                 Assert.True(Ui.WaitFor(() => !worker.IsAlive && modals.Count > 1, 60000));
             }
-            // Reading an address out of "name (address)" cuts at a blank marker: the first
-            // character goes, no mailbox has that address, and each file is skipped.
-            Assert.Equal(new[] { "lice (alice@example.com)", "arol (carol@example.com)" }, Ui.Get<List<string>>(window, "mailboxAddresses"));
+            // The address is read out of "name (address)" at a table value that the label does
+            // not hold, so the whole label is taken: no mailbox has it, and each file is skipped.
+            Assert.Equal(new[] { "alice (alice@example.com)", "carol (carol@example.com)" }, Ui.Get<List<string>>(window, "mailboxAddresses"));
             Assert.Empty(new[] { "alice", "bob", "carol" }.SelectMany(m => Arrived(m + "@example.com")));
         }
 
         [Fact]
-        public void NotesConverterWritesEachMessageAsADocument()
+        public void NotesKindWritesEachMessageAsADocument()
         {
-            // The window can't start kind 22 (its group value is blank), so the test starts the
-            // converter the way the window's start would.
             string store = Store(name);
-            MainWindow window = Select(22, new[] { store }, store + "\\Mail\\Inbox");
+            MainWindow window = Ui.Select(new[] { store }, store + "\\Mail\\Inbox");
+            windows.Add(window);
+            // Choosing the kind ends in the save dialog's filter, a table value that is no valid
+            // filter (WinForms shows the error); the kind's start is set by then.
+            Assert.Throws<ArgumentException>(() => Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 22);
             string output = Path.Combine(dir, "out");
-            Ui.Get<TextBox>(window, "outputPathBox").Text = output.Replace('/', '\\');
+            Ui.Get<TextBox>(window, "outputPathBox").Text = output;
             using (var modals = new Modals())
             {
-                Thread worker = new Thread(() => Ui.Call(window, "ConvertMailboxes2"));
-                worker.Start();
-                Assert.True(Ui.WaitFor(() => !worker.IsAlive, 60000));
-                Assert.NotEqual(0, modals.Count);
+                Ui.Start(window, () => modals.Count > 0);
+                Assert.StartsWith("Conversion Process Complete. " + Environment.NewLine + "All E-Mail Messages were converted.", modals.Texts[0]);
             }
             // The new database is made from the template as <file>.ntf in the output folder.
             string database = Path.Combine(output, name + ".ntf");
