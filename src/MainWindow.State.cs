@@ -113,9 +113,9 @@ namespace WelneLix
             InitializeComponent();
             messageBoxTitle = Text;
             // The program's own folder holds its data files; reports and the tree's work folder
-            // live in a folder of its own under the user's data folder. The
-            // report path is a name prefix inside the report folder, since the log and result
-            // file names are appended to it directly.
+            // live in a folder of its own under the user's data folder. The report path is a
+            // name prefix inside the report folder, since the log and result file names are
+            // appended to it directly.
             strInstallationPath = Application.StartupPath;
             string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WelneLix");
             Directory.CreateDirectory(Path.Combine(dataFolder, "Reports"));
