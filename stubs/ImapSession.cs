@@ -1,7 +1,10 @@
 /*
  * Shared by the IMAP stand-ins (Aspose.Email.Clients.Imap.ImapClient, MailBee.ImapMail.Imap,
  * Chilkat.Imap): one MailKit connection to a real IMAP server, with folders addressed by their
- * full path and the server's own hierarchy delimiter.
+ * full path and the server's own hierarchy delimiter. The program fixes the server of several
+ * kinds itself (a host from its table, port 993); when the environment variable
+ * WELNELIX_IMAP_SERVER holds "host:port", every connection goes to that server instead, with
+ * SSL only where the server offers it (a local test server has none). Unset, nothing changes.
  */
 using System;
 using System.Linq;
@@ -21,6 +24,13 @@ namespace Stubs
 
         public void Connect(string host, int port, bool ssl)
         {
+            string server = Environment.GetEnvironmentVariable("WELNELIX_IMAP_SERVER");
+            if (!string.IsNullOrEmpty(server))
+            {
+                int colon = server.LastIndexOf(':');
+                client.Connect(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)), SecureSocketOptions.Auto);
+                return;
+            }
             client.Connect(host, port, ssl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.Auto);
         }
 

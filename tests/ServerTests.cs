@@ -84,9 +84,13 @@ namespace WelneLix.Tests
             Ui.Get<TextBox>(window, "PortTextBox").Text = port;
         }
 
-        /// <summary>The server's folders below the one named after the file, each with its messages' subjects.</summary>
-        Dictionary<string, string[]> Uploaded()
+        /// <summary>
+        /// The server's folders below the one named after the file (or the given top folder), each
+        /// with its messages' subjects.
+        /// </summary>
+        Dictionary<string, string[]> Uploaded(string top = null)
         {
+            top = top ?? name;
             using (var client = new MailKit.Net.Imap.ImapClient())
             {
                 client.Connect(Host, int.Parse(Port), SecureSocketOptions.None);
@@ -94,11 +98,11 @@ namespace WelneLix.Tests
                 var folders = new Dictionary<string, string[]>();
                 foreach (IMailFolder folder in client.GetFolders(client.PersonalNamespaces[0]))
                 {
-                    int at = (folder.FullName + "/").IndexOf("/" + name + "/");
+                    int at = (folder.FullName + "/").IndexOf(top + "/");
                     if (at == -1)
                         continue;
                     folder.Open(FolderAccess.ReadOnly);
-                    folders[folder.FullName.Substring(Math.Min(at + name.Length + 2, folder.FullName.Length))] =
+                    folders[folder.FullName.Substring(Math.Min(at + top.Length + 1, folder.FullName.Length))] =
                         Enumerable.Range(0, folder.Count).Select(i => folder.GetMessage(i).Subject).OrderBy(s => s).ToArray();
                 }
                 return folders;
@@ -164,6 +168,33 @@ namespace WelneLix.Tests
             }
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
             Assert.Equal("Convert", Ui.Get<Button>(window, "actionButton").Text);
+        }
+
+        [Fact]
+        public void FixedServerKindUploadsToTheServerTheSettingNames()
+        {
+            string store = Store(name);
+            MainWindow window = Select(36, new[] { store }, store + "\\Mail\\Inbox");
+            Type(window, User, Secret);
+            Environment.SetEnvironmentVariable("WELNELIX_IMAP_SERVER", Host + ":" + Port);
+            try
+            {
+                using (var modals = new Modals())
+                    Ui.Start(window, () => modals.Count > 0);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WELNELIX_IMAP_SERVER", null);
+            }
+            // This kind puts the storage's folders straight below its own target folder (a table
+            // prefix before the output name), without the file's folder.
+            Assert.Equal(new Dictionary<string, string[]>
+            {
+                [""] = new string[0],
+                ["Inbox"] = new[] { "Budget", "Lunch" },
+                ["Inbox/Work"] = new[] { "Plan" },
+                ["Archive"] = new string[0],
+            }, Uploaded(Ui.Table(26739) + Ui.Table(3156) + Ui.Table(5487) + Ui.Table(3508)));
         }
 
         /// <summary>Every item file in the store, as its path below the mailbox's folder.</summary>
