@@ -32,7 +32,7 @@ namespace WelneLix
         private Aspose.Email.Clients.OAuthNetworkCredential EWSCred;
         private string selectedEWSEnd;
         // The sign-in application id is a fixed value of the program that this tree does not
-        // hold, so it is empty here and MSAL refuses it.
+        // hold, so it is empty here; the sign-in stand-in checks no application id.
         private string clientId = string.Empty;
         private string Host;
         private int ServerPort;

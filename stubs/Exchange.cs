@@ -7,8 +7,9 @@
  *   <store>/<address>/        one folder per mailbox, named by its SMTP address, holding the
  *                             standard folders (Inbox, Drafts, Sent Items, ...) and any created;
  *   <folder>/<n>.eml          one file per item appended.
- * Folder URIs are the folders' full paths. The endpoint URL is ignored. A sign-in token can't be
- * checked here, so a client made from one is refused.
+ * Folder URIs are the folders' full paths. The endpoint URL is ignored. A client made from a
+ * sign-in token (stubs/SignIn.cs) opens the mailbox of the account that the token names, when that
+ * address has a line in the users file.
  */
 using System;
 using System.Collections.Generic;
@@ -87,8 +88,10 @@ namespace Aspose.Email.Clients.Exchange.WebService
         public static IEWSClient GetEWSClient(string url, ICredentials credentials)
         {
             NetworkCredential credential = credentials as NetworkCredential;
-            if (credential == null || credentials is OAuthNetworkCredential)
-                throw new InvalidOperationException("The sign-in could not be checked.");
+            if (credential == null)
+                throw new InvalidOperationException("No credentials were given.");
+            if (credentials is OAuthNetworkCredential)
+                return new LocalEwsClient(credential.Password.Split(' ')[0], null);
             return new LocalEwsClient(credential.UserName, credential.Password);
         }
 
@@ -110,13 +113,16 @@ namespace Aspose.Email.Clients.Exchange.WebService
         private readonly string store;
         private string mailbox;
 
+        /// <summary>A null password is a signed-in account: its address need only be a user.</summary>
         internal LocalEwsClient(string user, string password)
         {
             store = Environment.GetEnvironmentVariable("WELNELIX_EWS_STORE");
             if (string.IsNullOrEmpty(store) || !Directory.Exists(store))
                 throw new InvalidOperationException("The Exchange store is not reachable.");
             string usersFile = Path.Combine(store, "users");
-            if (!File.Exists(usersFile) || !File.ReadAllLines(usersFile).Any(l => string.Equals(l, user + ":" + password, StringComparison.OrdinalIgnoreCase) && l.EndsWith(":" + password)))
+            if (!File.Exists(usersFile) || !File.ReadAllLines(usersFile).Any(l => password == null
+                ? l.StartsWith(user + ":", StringComparison.OrdinalIgnoreCase)
+                : string.Equals(l, user + ":" + password, StringComparison.OrdinalIgnoreCase) && l.EndsWith(":" + password)))
                 throw new UnauthorizedAccessException("The login was refused.");
             mailbox = user;
         }

@@ -49,6 +49,7 @@ namespace WelneLix.Tests
                 window.Dispose();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             Environment.SetEnvironmentVariable("WELNELIX_EWS_STORE", ewsHome);
+            Environment.SetEnvironmentVariable("WELNELIX_SIGNIN_ACCOUNT", null);
         }
 
         static string Mail(string subject) => "From: alice@example.com\r\nTo: tester@example.com\r\nSubject: " + subject + "\r\n\r\nText\r\n";
@@ -204,12 +205,15 @@ namespace WelneLix.Tests
 
         [Theory]
         [InlineData(30)] // the sign-in routine with a password, then ConvertPstFiles (mode 11)
+        [InlineData(32)] // the Office 365 sign-in of the account the setting names, then the same
         [InlineData(33)] // the Exchange server login, then ConvertPstFilesAlternate (mode 24)
         public void ExchangeUploadPutsTheFileIntoTheMailbox(int kind)
         {
             string store = Store(name);
             MainWindow window = Select(kind, new[] { store }, store);
-            Type(window, User, Secret, Host);
+            // Kind 32 asks for the address only; its sign-in (the stand-in) gives the account.
+            Type(window, User, kind == 32 ? "" : Secret, Host);
+            Environment.SetEnvironmentVariable("WELNELIX_SIGNIN_ACCOUNT", User);
             using (var modals = new Modals())
                 Ui.Start(window, () => modals.Count > 0);
             // The file's folder is made under the mailbox root, below the output name (the
@@ -223,7 +227,7 @@ namespace WelneLix.Tests
 
         [Theory]
         [InlineData(33, "wrong")] // the store refuses the login
-        [InlineData(32, Secret)]  // the sign-in service can't be reached, and its application id is hidden
+        [InlineData(32, "")]      // no account signs in: the sign-in ends as a cancelled one
         public void ExchangeLoginThatFailsShowsTheCodesMessage(int kind, string password)
         {
             string store = Store(name);
@@ -232,7 +236,7 @@ namespace WelneLix.Tests
             using (var modals = new Modals())
             {
                 Ui.Start(window, () => modals.Count > 0);
-                Assert.Equal(1, modals.Count);
+                Assert.StartsWith(kind == 32 ? Ui.Table(57616) : "Please verify all data", Assert.Single(modals.Texts));
             }
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
             Assert.Empty(Arrived(User));
