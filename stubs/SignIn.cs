@@ -91,7 +91,7 @@ namespace Microsoft.Identity.Client
 
     internal sealed class PublicClientApplication : IPublicClientApplication
     {
-        private readonly List<IAccount> accounts = new List<IAccount>();
+        private readonly List<Account> accounts = new List<Account>();
 
         public AcquireTokenParameterBuilder AcquireTokenInteractive(IEnumerable<string> scopes)
         {
@@ -100,9 +100,8 @@ namespace Microsoft.Identity.Client
                 string address = Environment.GetEnvironmentVariable("WELNELIX_SIGNIN_ACCOUNT");
                 if (string.IsNullOrEmpty(address))
                     throw new OperationCanceledException("The user cancelled the sign-in.");
-                lock (accounts)
-                    if (!accounts.Exists(a => ((Account)a).Address == address))
-                        accounts.Add(new Account { Address = address });
+                if (!accounts.Exists(a => a.Address == address))
+                    accounts.Add(new Account { Address = address });
                 return new AuthenticationResult(address);
             });
         }
@@ -111,17 +110,16 @@ namespace Microsoft.Identity.Client
         {
             return new AcquireTokenParameterBuilder(() =>
             {
-                lock (accounts)
-                    if (account == null || !accounts.Contains(account))
-                        throw new InvalidOperationException("No account is signed in: an interactive sign-in is needed.");
-                return new AuthenticationResult(((Account)account).Address);
+                Account signedIn = account as Account;
+                if (signedIn == null || !accounts.Contains(signedIn))
+                    throw new InvalidOperationException("No account is signed in: an interactive sign-in is needed.");
+                return new AuthenticationResult(signedIn.Address);
             });
         }
 
         public Task<IEnumerable<IAccount>> GetAccountsAsync()
         {
-            lock (accounts)
-                return Task.FromResult<IEnumerable<IAccount>>(accounts.ToArray());
+            return Task.FromResult<IEnumerable<IAccount>>(accounts.ToArray());
         }
     }
 }
