@@ -108,7 +108,7 @@ namespace WelneLix.Tests
             }
             // One file per message, named subject-day-month-year with the table's separators;
             // mail only, so the contact, appointment and task folders stay empty.
-            string[] files = Directory.GetFiles(dir, "out*.eml").Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+            string[] files = Written("out*.eml");
             Assert.Equal(new[]
             {
                 P("out", "box.pst", "Inbox", "Budget plan-01" + D + "03" + D + "2024.eml"),

@@ -156,7 +156,7 @@ namespace WelneLix.Tests
         // The file names a file dialog returns (one, or several each in quotes) and the folder a
         // folder dialog returns (null: they are closed with Answer like any other box).
         public string FileName;
-        public int Count;
+        public int Count => Captions.Count;
         public readonly List<string> Captions = new List<string>();
         /// <summary>The message boxes' texts.</summary>
         public readonly List<string> Texts = new List<string>();
@@ -193,7 +193,6 @@ namespace WelneLix.Tests
                         continue;
                     if (!seen.ContainsKey(form))
                     {
-                        Count++;
                         Captions.Add(form.Text);
                         Texts.Add(form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string);
                         if (form.Owner != null)

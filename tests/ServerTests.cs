@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -50,20 +49,23 @@ namespace WelneLix.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             Environment.SetEnvironmentVariable("WELNELIX_EWS_STORE", ewsHome);
             Environment.SetEnvironmentVariable("WELNELIX_SIGNIN_ACCOUNT", null);
+            Environment.SetEnvironmentVariable("WELNELIX_IMAP_SERVER", null);
         }
 
         static string Mail(string subject) => "From: alice@example.com\r\nTo: tester@example.com\r\nSubject: " + subject + "\r\n\r\nText\r\n";
 
         /// <summary>A storage file: Inbox (two messages) with Work (one), and Archive (one).</summary>
-        string Store(string file)
+        string Store(string file) => Ui.Store(Path.Combine(dir, file + ".pst"), ".store=Mail", "Inbox/1.eml=" + Mail("Budget"),
+            "Inbox/2.eml=" + Mail("Lunch"), "Inbox/Work/1.eml=" + Mail("Plan"), "Archive/1.eml=" + Mail("Old"));
+
+        /// <summary>What arrives of that file with only its Inbox checked: every folder, and the checked ones' messages.</summary>
+        static readonly Dictionary<string, string[]> InboxTree = new Dictionary<string, string[]>
         {
-            string path = Path.Combine(dir, file + ".pst");
-            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
-                foreach (var entry in new[] { ".store=Mail", "Inbox/1.eml=" + Mail("Budget"), "Inbox/2.eml=" + Mail("Lunch"), "Inbox/Work/1.eml=" + Mail("Plan"), "Archive/1.eml=" + Mail("Old") })
-                    using (var writer = new StreamWriter(zip.CreateEntry(entry.Split('=')[0]).Open()))
-                        writer.Write(entry.Split('=')[1]);
-            return path;
-        }
+            [""] = new string[0],
+            ["Inbox"] = new[] { "Budget", "Lunch" },
+            ["Inbox/Work"] = new[] { "Plan" },
+            ["Archive"] = new string[0],
+        };
 
         /// <summary>
         /// On a fresh window: picks the storage files, scans them, checks the given paths (the
@@ -120,25 +122,19 @@ namespace WelneLix.Tests
                 Ui.Start(window, () => modals.Count > 0);
             // The target is the output name folder, then the file's folder, then
             // the storage's folders; every folder is made, only checked ones get their messages.
-            Assert.Equal(new Dictionary<string, string[]>
-            {
-                [""] = new string[0],
-                ["Inbox"] = new[] { "Budget", "Lunch" },
-                ["Inbox/Work"] = new[] { "Plan" },
-                ["Archive"] = new string[0],
-            }, Uploaded());
+            Assert.Equal(InboxTree, Uploaded());
             Assert.Equal("Convert", Ui.Get<Button>(window, "actionButton").Text);
         }
 
         [Theory]
-        [InlineData("", true, Secret, false, 2)]   // empty host: the warning, once per library tried
-        [InlineData("host", true, "wrong", false, 1)] // refused login: the connection error
-        [InlineData("host", true, Secret, true, 1)]   // second library: its unlock is refused
-        public void ImapStartThatFailsShowsTheCodesMessages(string host, bool port, string password, bool chilkat, int boxes)
+        [InlineData(false, Secret, false, 2)]  // empty host: the warning, once per library tried
+        [InlineData(true, "wrong", false, 1)]  // refused login: the connection error
+        [InlineData(true, Secret, true, 1)]    // second library: its unlock is refused
+        public void ImapStartThatFailsShowsTheCodesMessages(bool host, string password, bool chilkat, int boxes)
         {
             string store = Store(name);
             MainWindow window = Select(38, new[] { store }, store);
-            Type(window, User, password, host == "host" ? Host : host, port ? Port : "");
+            Type(window, User, password, host ? Host : "", Port);
             Ui.Get<CheckBox>(window, "useChilkatCheckBox").Checked = chilkat;
             using (var modals = new Modals())
             {
@@ -178,24 +174,11 @@ namespace WelneLix.Tests
             MainWindow window = Select(36, new[] { store }, store + "\\Mail\\Inbox");
             Type(window, User, Secret);
             Environment.SetEnvironmentVariable("WELNELIX_IMAP_SERVER", Host + ":" + Port);
-            try
-            {
-                using (var modals = new Modals())
-                    Ui.Start(window, () => modals.Count > 0);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WELNELIX_IMAP_SERVER", null);
-            }
+            using (var modals = new Modals())
+                Ui.Start(window, () => modals.Count > 0);
             // This kind puts the storage's folders straight below its own target folder (a table
             // prefix before the output name), without the file's folder.
-            Assert.Equal(new Dictionary<string, string[]>
-            {
-                [""] = new string[0],
-                ["Inbox"] = new[] { "Budget", "Lunch" },
-                ["Inbox/Work"] = new[] { "Plan" },
-                ["Archive"] = new string[0],
-            }, Uploaded(Ui.Table(26739) + Ui.Table(3156) + Ui.Table(5487) + Ui.Table(3508)));
+            Assert.Equal(InboxTree, Uploaded(Ui.Table(26739) + Ui.Table(3156) + Ui.Table(5487) + Ui.Table(3508)));
         }
 
         /// <summary>Every item file in the store, as its path below the mailbox's folder.</summary>
@@ -288,7 +271,7 @@ namespace WelneLix.Tests
             // filter (WinForms shows the error); the kind's start is set by then.
             Assert.Throws<ArgumentException>(() => Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 22);
             string output = Path.Combine(dir, "out");
-            Ui.Get<TextBox>(window, "outputPathBox").Text = output;
+            Ui.Get<TextBox>(window, "outputPathBox").Text = Ui.Win(output);
             using (var modals = new Modals())
             {
                 Ui.Start(window, () => modals.Count > 0);

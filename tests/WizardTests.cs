@@ -257,7 +257,7 @@ namespace WelneLix.Tests
         {
             MainWindow window = Select(StoreA());
             ChooseFilteredKind(window);
-            string log = Path.Combine(dir, "data", "WelneLix", "Reports", "Report");
+            string log = Path.Combine(dir, "data", "WelneLix", "Reports", "Report" + Ui.Table(3479));
             string[,] filters = { { "subjectCheckBox", "subjectTextBox" }, { "senderCheckBox2", "senderTextBox" }, { "recipientCheckBox", "recipientTextBox" }, { "folderCheckBox", "folderTextBox" } };
             using (var modals = new Modals())
             {
