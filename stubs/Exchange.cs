@@ -120,9 +120,8 @@ namespace Aspose.Email.Clients.Exchange.WebService
             if (string.IsNullOrEmpty(store) || !Directory.Exists(store))
                 throw new InvalidOperationException("The Exchange store is not reachable.");
             string usersFile = Path.Combine(store, "users");
-            if (!File.Exists(usersFile) || !File.ReadAllLines(usersFile).Any(l => password == null
-                ? l.StartsWith(user + ":", StringComparison.OrdinalIgnoreCase)
-                : string.Equals(l, user + ":" + password, StringComparison.OrdinalIgnoreCase) && l.EndsWith(":" + password)))
+            if (!File.Exists(usersFile) || !File.ReadAllLines(usersFile).Any(l => l.StartsWith(user + ":", StringComparison.OrdinalIgnoreCase)
+                && (password == null || l.Substring(user.Length + 1) == password)))
                 throw new UnauthorizedAccessException("The login was refused.");
             mailbox = user;
         }
@@ -169,9 +168,15 @@ namespace Aspose.Email.Clients.Exchange.WebService
             return new ExchangeFolderInfo { Uri = folderUri };
         }
 
+        /// <summary>The folder's path below its parent: a '/' in the name is a level only with UseSlashAsFolderSeparator.</summary>
+        private string PathOf(string parentUri, string folderName)
+        {
+            return Path.Combine(parentUri, folderName.Replace('/', UseSlashAsFolderSeparator ? Path.DirectorySeparatorChar : '_'));
+        }
+
         public ExchangeFolderInfo CreateFolder(string parentUri, string folderName)
         {
-            string path = Path.Combine(GetFolderInfo(parentUri).Uri, UseSlashAsFolderSeparator ? folderName.Replace('/', Path.DirectorySeparatorChar) : folderName.Replace('/', '_'));
+            string path = PathOf(GetFolderInfo(parentUri).Uri, folderName);
             if (Directory.Exists(path))
                 throw new InvalidOperationException("A folder with the specified name already exists.");
             Directory.CreateDirectory(path);
@@ -185,8 +190,8 @@ namespace Aspose.Email.Clients.Exchange.WebService
 
         public bool FolderExists(string parentUri, string folderName, out ExchangeFolderInfo folder)
         {
-            string path = Path.Combine(parentUri, UseSlashAsFolderSeparator ? folderName.Replace('/', Path.DirectorySeparatorChar) : folderName);
-            folder = Directory.Exists(path) ? GetFolderInfo(path) : null;
+            string path = PathOf(parentUri, folderName);
+            folder = Directory.Exists(path) ? new ExchangeFolderInfo { Uri = path } : null;
             return folder != null;
         }
 

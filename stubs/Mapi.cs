@@ -143,20 +143,9 @@ namespace Aspose.Email.Mapi
         // The extension of the item's file: .eml, .vcf or .ics.
         internal string Extension => Card == null ? ".eml" : Card.Kind == "VCARD" ? ".vcf" : ".ics";
 
-        // Writes the item in its own form: MIME for mail, vCard or iCalendar text otherwise.
-        public void Save(string path)
-        {
-            using (var stream = File.Create(path))
-                WriteTo(stream);
-        }
-
-        // The same into a stream (the engine reads a message's MIME text this way).
+        // Writes the item in its own form: MIME for mail, vCard or iCalendar text otherwise (the
+        // engine reads a message's MIME text this way).
         public void Save(Stream stream)
-        {
-            WriteTo(stream);
-        }
-
-        internal void WriteTo(Stream stream)
         {
             if (Card == null)
             {

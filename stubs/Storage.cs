@@ -192,7 +192,7 @@ namespace Aspose.Email.Storage.Pst
 
         string EntryPath => parent == null ? string.Empty : parent.EntryPath + name + "/";
 
-        // The folder's items in archive order, each with its subject and message class.
+        // The folder's items in archive order.
         public List<MessageInfo> GetContents() => Items.Select(e => new MessageInfo(e)).ToList();
 
         // Writes the item as the folder's next file: 000001.eml, 000002.vcf and so on.
@@ -200,7 +200,7 @@ namespace Aspose.Email.Storage.Pst
         {
             ZipArchiveEntry entry = storage.Zip.CreateEntry(EntryPath + (Items.Count + 1).ToString("D6") + message.Extension);
             using (Stream stream = entry.Open())
-                message.WriteTo(stream);
+                message.Save(stream);
             Items.Add(entry);
         }
     }
@@ -213,28 +213,7 @@ namespace Aspose.Email.Storage.Pst
         internal MessageInfo(ZipArchiveEntry entry)
         {
             Entry = entry;
-            string extension = Path.GetExtension(entry.Name).ToLowerInvariant();
-            using (Stream stream = entry.Open())
-            {
-                if (extension == ".eml")
-                {
-                    // Only the headers are read here.
-                    Subject = HeaderList.Load(stream)[HeaderId.Subject] ?? string.Empty;
-                    MessageClass = "IPM.Note";
-                }
-                else
-                {
-                    IMapiMessageItem item = MapiMessage.Load(stream, extension).ToMapiMessageItem();
-                    Subject = item.Subject;
-                    MessageClass = item.MessageClass;
-                }
-            }
         }
-
-        public string Subject { get; }
-
-        // IPM.Note, IPM.Contact, IPM.Appointment or IPM.Task.
-        public string MessageClass { get; }
     }
 }
 

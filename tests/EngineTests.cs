@@ -303,7 +303,7 @@ namespace WelneLix.Tests
             using (PersonalStorage merged = PersonalStorage.FromFile(Path.Combine(dir, P("out", "box" + Ui.Table(17835)))))
             {
                 FolderInfo box = merged.RootFolder.GetSubFolder("box");
-                Assert.Equal(new[] { "Budget plan", "Lunch" }, box.GetSubFolder("Inbox").GetContents().Select(m => m.Subject).ToArray());
+                Assert.Equal(new[] { "Budget plan", "Lunch" }, box.GetSubFolder("Inbox").GetContents().Select(m => merged.ExtractMessage(m).Subject).ToArray());
                 Assert.Single(box.GetSubFolder("Inbox").GetSubFolder("Work").GetContents());
                 Assert.Single(box.GetSubFolder("Sent Items").GetContents());
                 Assert.Equal("IPF.Contact", box.GetSubFolder("Contacts").ContainerClass);
@@ -328,7 +328,7 @@ namespace WelneLix.Tests
             using (PersonalStorage merged = PersonalStorage.FromFile(Path.Combine(dir, P("out", "box" + Ui.Table(17835)))))
             {
                 FolderInfo box = merged.RootFolder.GetSubFolder("box");
-                Assert.Equal(new[] { "Budget plan" }, box.GetSubFolder("Inbox").GetContents().Select(m => m.Subject).ToArray());
+                Assert.Equal(new[] { "Budget plan" }, box.GetSubFolder("Inbox").GetContents().Select(m => merged.ExtractMessage(m).Subject).ToArray());
                 Assert.Empty(box.GetSubFolder("Sent Items").GetContents());
             }
         }
