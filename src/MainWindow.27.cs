@@ -88,9 +88,8 @@ namespace WelneLix
                     string FilePath = string.Empty;
                     // The files come from the last result of the open dialog in
                     // BrowseSourceFolder; with no files picked nothing is added and FinishLoading
-                    // is not called. Mono's dialog gives '/' paths: they become '\' paths here
-                    // (a no-op on Windows).
-                    String[] strFiles = Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
+                    // is not called.
+                    String[] strFiles = PickedFiles();
                     int flCount = strFiles.Length;
                     if (strFiles.Length > 0)
                     {
@@ -482,6 +481,15 @@ namespace WelneLix
         }
 
         /// <summary>
+        /// The files picked in the open dialog. Mono's dialog gives '/' paths: they become '\'
+        /// paths here (a no-op on Windows).
+        /// </summary>
+        private string[] PickedFiles()
+        {
+            return Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
+        }
+
+        /// <summary>
         /// Opening the file dialog box to browse the pst file.
         /// </summary>
         private void BrowseSourceFolder(object sender, EventArgs e)
@@ -499,8 +507,7 @@ namespace WelneLix
                 {
                     //Assigned a value to a variable
                     isPathDirty = true;
-                    // Mono's dialog gives '/' paths: they become '\' paths here (a no-op on Windows).
-                    String[] strFiles = Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
+                    String[] strFiles = PickedFiles();
                     int flCount = strFiles.Length;
                     if (flCount > 0)
                     {

@@ -105,9 +105,8 @@ namespace WelneLix
                                 CheckPstSize(ref targetFolder, strTreePath, strCurrentFolder, folderInfo);
                                 string strKey = strCurrentFolder + '\n' + mapiMessage.MessageClass + '\n' + mapiMessage.Subject + '\n'
                                     + mapiMessage.DeliveryTime.Ticks + '\n' + mapiMessage.SenderEmailAddress;
-                                if (convertedItems.Contains(strKey))
+                                if (!convertedItems.Add(strKey))
                                     continue;
-                                convertedItems.Add(strKey);
                                 targetFolder.AddMessage(mapiMessage);
                                 break;
                             case 3:

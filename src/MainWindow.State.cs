@@ -104,7 +104,7 @@ namespace WelneLix
         private List<string> mailboxNames = new List<string>();
         private List<string> mailboxAddresses = new List<string>();
         private List<string> seenAddresses = new List<string>();
-        private List<string> convertedItems = new List<string>();
+        private HashSet<string> convertedItems = new HashSet<string>();
         private List<string> ListSelectedPath = new List<string>();
         private List<FolderInfoClass> folders = new List<FolderInfoClass>();
 
