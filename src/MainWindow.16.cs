@@ -24,8 +24,8 @@ namespace WelneLix
         /// <param name="OutPutFile">ZIP file to create</param>
         private void CreateZipArchive(string sourceDir, string OutPutFile)
         {
-            // Any exception not caught inside the loops ends the method here, with nothing
-            // reported to the caller.
+            // Any exception not caught inside the loops ends the method here, and its message is
+            // shown.
             try
             {
                 ///The offset of the local file header of each entry is saved
@@ -59,6 +59,7 @@ namespace WelneLix
                 // stored data directly after it.
                 foreach (string file in allFiles)
                 {
+                    long entryStart = fileStream.Position;
                     // An exception inside this try skips the rest of the current entry, but the
                     // loop goes on with the next path.
                     try
@@ -69,17 +70,18 @@ namespace WelneLix
                         ///Remove source dir path from file name for ZIP
                         string fileName = string.Empty;
                         string fileFullName = file;
-                        // The entry name is the full path minus sourceDir and one more character.
-                        // For example, sourceDir "C:\out" (6 characters) and file
-                        // "C:\out\sub\a.txt" leave "sub\a.txt" before the replacement below.
-                        fileName = fileFullName.Remove(0, sourceDir.Length + 1);
+                        // The entry name is the full path minus sourceDir (without a trailing
+                        // separator) and one more character. For example, sourceDir "C:\out" or
+                        // "C:\out\" and file "C:\out\sub\a.txt" leave "sub\a.txt" before the
+                        // replacement below.
+                        fileName = fileFullName.Remove(0, sourceDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
                         // Every occurrence of resource string 5528 is replaced by resource string
                         // 23818, the same string appended to directory names. The second pass
                         // repeats this, so the local and central records carry identical names.
                         fileName = fileName.Replace(Resources.StringResources.GetString(5528), Resources.StringResources.GetString(23818));
 
                         ///Append ZIP directory delimiter if this is a directory
-                        if (curFile.Attributes == FileAttributes.Directory)
+                        if ((curFile.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                             fileName += Resources.StringResources.GetString(23818);
 
                         ///We want to keep track of which files were added
@@ -123,7 +125,7 @@ namespace WelneLix
                         {
                             // Directories get a zero CRC and keep lenFile at 0, so their ZIP64
                             // sizes below are zero as well.
-                            if (curFile.Attributes != FileAttributes.Directory)
+                            if ((curFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                             {
                                 string filePath = file;
                                 // The whole file is read into memory here for the CRC, and read
@@ -152,6 +154,8 @@ namespace WelneLix
                         }
                         catch
                         {
+                            // An unreadable file fails the whole entry.
+                            throw;
                         }
                         #region FILE LENGTH
 
@@ -165,9 +169,9 @@ namespace WelneLix
 
                         ///next two bytes are the length of the filename
                         string filenameZip = fileName;
-                        // The name length goes out as two bytes, low byte first: a 300-character
-                        // name gives 0x2C then 0x01.
-                        short filenameWidth = (short)filenameZip.Length;
+                        // The name length is the count of UTF-8 bytes written below, as two bytes,
+                        // low byte first: a 300-byte name gives 0x2C then 0x01.
+                        short filenameWidth = (short)System.Text.Encoding.UTF8.GetByteCount(filenameZip);
                         byte lo = (byte)filenameWidth;
                         fileStream.WriteByte(lo);
                         byte hi = (byte)(filenameWidth >> 8);
@@ -208,7 +212,7 @@ namespace WelneLix
                         fileStream.Write(comLen, 0, 4);
                         fileStream.Write(zeroFour, 0, 4);
 
-                        if (curFile.Attributes != FileAttributes.Directory)
+                        if ((curFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                         {
                             string filePath = file;
                             byte[] bytes = System.IO.File.ReadAllBytes(filePath);
@@ -219,8 +223,16 @@ namespace WelneLix
 
                         #endregion
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // A half-written entry is cut off again, its offset dropped and its path
+                        // cleared, so the second pass writes no record for it.
+                        System.Windows.Forms.MessageBox.Show(ex.Message);
+                        fileStream.Position = entryStart;
+                        fileStream.SetLength(entryStart);
+                        if (centralDirectoryIndexes.Remove(entryStart))
+                            nrFile--;
+                        allFiles[Array.IndexOf(allFiles, file)] = null;
                     }
                 }//end foreach
 
@@ -243,6 +255,10 @@ namespace WelneLix
                 // the local header offset.
                 foreach (string file in allFiles)
                 {
+                    // Entries the first pass left out get no record.
+                    if (file == null)
+                        continue;
+                    long recordStart = fileStream.Position;
                     try
                     {
                         ///if there is a problem to read the file's information, do nothing more
@@ -251,11 +267,11 @@ namespace WelneLix
                         ///Remove source dir path from file name for ZIP
                         string fileName = string.Empty;
                         string fileFullName = file;
-                        fileName = fileFullName.Remove(0, sourceDir.Length + 1);
+                        fileName = fileFullName.Remove(0, sourceDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
                         fileName = fileName.Replace(Resources.StringResources.GetString(5528), Resources.StringResources.GetString(23818));
 
                         ///Append ZIP directory delimiter if this is a directory
-                        if (curFile.Attributes == FileAttributes.Directory)
+                        if ((curFile.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                             fileName += Resources.StringResources.GetString(23818);
 
                         ///We want to keep track of which files were added
@@ -293,7 +309,7 @@ namespace WelneLix
                             // The CRC and size are recomputed by reading the file again, so they
                             // match the local header as long as the file has not changed between
                             // passes.
-                            if (curFile.Attributes != FileAttributes.Directory)
+                            if ((curFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                             {
 
                                 string filePath = file;
@@ -318,6 +334,8 @@ namespace WelneLix
                         }
                         catch
                         {
+                            // An unreadable file fails the whole entry.
+                            throw;
                         }
 
 
@@ -332,7 +350,7 @@ namespace WelneLix
 
                         ///next two bytes are the length of the filename
                         string filenameZip = fileName;
-                        short filenameWidth = (short)filenameZip.Length;
+                        short filenameWidth = (short)System.Text.Encoding.UTF8.GetByteCount(filenameZip);
                         byte lo = (byte)filenameWidth;
                         fileStream.WriteByte(lo);
                         byte hi = (byte)(filenameWidth >> 8);
@@ -410,8 +428,14 @@ namespace WelneLix
 
                         #endregion
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // The half-written record is cut off again and its entry dropped from the
+                        // count; the next record pairs with the next saved offset.
+                        System.Windows.Forms.MessageBox.Show(ex.Message);
+                        fileStream.Position = recordStart;
+                        fileStream.SetLength(recordStart);
+                        centralDirectoryIndexes.RemoveAt(localCounter);
                     }
                 }//end foreach
 
@@ -540,8 +564,9 @@ namespace WelneLix
 
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
     }
