@@ -304,16 +304,14 @@ namespace WelneLix
                             // Null out the notes obj
                             newMailDatabase = null;
                             previousDatabase = null;
-                            targetDatabasePath = outputPathBox.Text + "\\" + strPartialFileName + ".nsf";
-
                             // Full file path of the new mail database
-                            string strDominoMailTempPath = outputPathBox.Text + "\\" + strPartialFileName + ".ntf";
+                            targetDatabasePath = outputPathBox.Text + "\\" + strPartialFileName + ".nsf";
 
                             // Mail template matching the installed Notes version
                             string strDominoMailTemplatePath = StringResources.GetString(27064) + strVersion + StringResources.GetString(27073);
 
                             Domino.NotesDatabase templatedb = notesSession.GetDatabase("", strDominoMailTemplatePath, true);
-                            newMailDatabase = templatedb.CreateFromTemplate("", strDominoMailTempPath, true, 0);
+                            newMailDatabase = templatedb.CreateFromTemplate("", targetDatabasePath, true, 0);
 
                             // Grant the system administrator Reader access.
                             newMailDatabase.GrantAccess("System Administrator", Domino.ACLLEVEL.ACLLEVEL_READER);

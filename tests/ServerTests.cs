@@ -277,8 +277,8 @@ namespace WelneLix.Tests
                 Ui.Start(window, () => modals.Count > 0);
                 Assert.StartsWith("Conversion Process Complete. " + Environment.NewLine + "All E-Mail Messages were converted.", modals.Texts[0]);
             }
-            // The new database is made from the template as <file>.ntf in the output folder.
-            string database = Path.Combine(output, name + ".ntf");
+            // The new database is made from the template as <file>.nsf in the output folder.
+            string database = Path.Combine(output, name + ".nsf");
             Assert.Equal("System Administrator: ACLLEVEL_READER", File.ReadAllText(Path.Combine(database, "acl.txt")).Trim());
             string[] documents = Directory.GetFiles(database, "0*.txt").OrderBy(f => f).ToArray();
             Assert.Equal(new[] { "Budget", "Lunch", "Plan" }, documents.Select(d => File.ReadAllLines(d).Single(l => l.StartsWith("Subject: ")).Substring(9)).OrderBy(s => s));
