@@ -120,7 +120,7 @@ namespace WelneLix
                                     success = true;
                                 }
                             }
-                            success2 = zip.WriteZipAndClose();
+                            success = zip.WriteZipAndClose() && success;
                             if (success == true)
                             {
                                 WriteToMainLog(-2);
