@@ -456,6 +456,7 @@ namespace WelneLix
                     {
                         currentOutputPath = seleccionado;
                         FileStream folderd = File.Create(currentOutputPath);
+                        folderd.Dispose();
                         currentOutputPath = seleccionado + StringResources.GetString(5574);
                         DirectoryInfo folder2 = Directory.CreateDirectory(currentOutputPath);
                         outputPathBox.Text = currentOutputPath;
