@@ -86,6 +86,7 @@ namespace WelneLix
                         list.Add(StringResources.GetString(57337));
                         list.Add(StringResources.GetString(57438));
                         list.Add(StringResources.GetString(57531));
+                        Client = null;
                         for (int i = 0; i < list.Count; i++)
                         {
                             try
@@ -105,8 +106,6 @@ namespace WelneLix
                             {
                             }
                         }
-                        Client.UseSlashAsFolderSeparator = true;
-                        mailboxInfo = Client.GetMailboxInfo(UserNameTextBox.Text);
                         if (Client == null)
                         {
                             string text = StringResources.GetString(57616);
@@ -115,6 +114,8 @@ namespace WelneLix
                             ResetUi();
                             return;
                         }
+                        Client.UseSlashAsFolderSeparator = true;
+                        mailboxInfo = Client.GetMailboxInfo(UserNameTextBox.Text);
                         selectedMailboxInfo = mailboxInfo;
                         if (perMailboxCheckBox.Checked)
                         {
@@ -125,8 +126,11 @@ namespace WelneLix
                                 UpdateSearchProgress(1);
                                 return;
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(ex.Message);
+                                ResetUi();
+                                return;
                             }
                         }
                         else
@@ -136,14 +140,11 @@ namespace WelneLix
                     }
                     catch (Exception)
                     {
-                        if (Client == null)
-                        {
-                            string text = StringResources.GetString(57616);
-                            MessageBoxButtons buttons = MessageBoxButtons.OK;
-                            MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
-                            ResetUi();
-                            return;
-                        }
+                        string text = StringResources.GetString(57616);
+                        MessageBoxButtons buttons = MessageBoxButtons.OK;
+                        MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                        ResetUi();
+                        return;
                     }
                     StartExportThread();
                 }

@@ -228,8 +228,11 @@ namespace WelneLix
                             UpdateSearchProgress(1);
                             return;
                         }
-                        catch
+                        catch (System.Exception ex)
                         {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
+                            this.ResetUi();
+                            return;
                         }
                     }
                     else this.hasMailboxes = false;
@@ -237,13 +240,10 @@ namespace WelneLix
                 }
                 catch (System.Exception ex3)
                 {
-                    if (this.Client == null)
-                    {
-                        string sMsg = "Please verify all data is correct to connect to the Exchange Server.";
-                        DialogResult dru = System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.ResetUi();
-                        return;
-                    }
+                    string sMsg = "Please verify all data is correct to connect to the Exchange Server.";
+                    DialogResult dru = System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    this.ResetUi();
+                    return;
                 }
                 StartMailboxThread();
             }

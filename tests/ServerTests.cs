@@ -211,11 +211,14 @@ namespace WelneLix.Tests
         [Theory]
         [InlineData(33, "wrong")] // the store refuses the login
         [InlineData(32, "")]      // no account signs in: the sign-in ends as a cancelled one
-        public void ExchangeLoginThatFailsShowsTheCodesMessage(int kind, string password)
+        [InlineData(32, "", "nobody@example.com")] // the account signs in, but the address typed is no mailbox
+        public void ExchangeLoginThatFailsShowsTheCodesMessage(int kind, string password, string user = User)
         {
             string store = Store(name);
             MainWindow window = Select(kind, new[] { store }, store);
-            Type(window, User, password, Host);
+            Type(window, user, password, Host);
+            if (user != User)
+                Environment.SetEnvironmentVariable("WELNELIX_SIGNIN_ACCOUNT", User);
             using (var modals = new Modals())
             {
                 Ui.Start(window, () => modals.Count > 0);
