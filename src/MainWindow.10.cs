@@ -161,8 +161,10 @@ namespace WelneLix
                                         exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(ex.Message);
+                                continue;
                             }
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();
@@ -321,9 +323,19 @@ namespace WelneLix
                                     try
                                     {
                                         Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                        impersonatedMailbox = strmailbox;
                                     }
-                                    catch (Exception)
+                                    catch (Exception exp)
                                     {
+                                        if (exp.Message.IndexOf("BackoffDuration", 0) != -1 || exp.Message.IndexOf("SMTP address could not be resolved", 0) != -1 && ServerKind == 32)
+                                        {
+                                            MakeExitGracefully();
+                                        }
+                                        else {
+                                            Thread.Sleep(5000);
+                                        }
+                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                        impersonatedMailbox = strmailbox;
                                     }
                                     mailboxInfo = Client.GetMailboxInfo(strmailbox);
                                     string sfolder = strmailbox;
@@ -373,8 +385,10 @@ namespace WelneLix
                                         exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(ex.Message);
+                                continue;
                             }
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();

@@ -4,8 +4,8 @@
  * filter as applied and every satisfied one as matched, and a message passes only when all checked
  * filters matched or none is checked. ConnectWithOAuth disposes any existing Client, gets a token
  * silently for the first cached account, creates a new EWS client and stores the mailbox details
- * in the shared mailboxInfo field. Both methods swallow every exception, so callers get no error
- * signal.
+ * in the shared mailboxInfo field. MatchesFilter swallows every exception, so its callers get no
+ * error signal; ConnectWithOAuth shows its failure in a message box.
  */
 using System;
 using System.Collections.Generic;
@@ -300,7 +300,7 @@ namespace WelneLix
                 // account is used; an empty cache passes null as the account.
                 IEnumerable<IAccount> accounts = this.EWSClientApplication.GetAccountsAsync().Result;
                 // WithForceRefresh(true) makes MSAL fetch a new token instead of returning a
-                // cached one. Any failure from here on ends the method in the empty catch.
+                // cached one. Any failure from here on ends the method in the catch, which shows it.
                 AuthenticationResult result = this.EWSClientApplication.AcquireTokenSilent(scopes,
                     accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
 
@@ -328,9 +328,9 @@ namespace WelneLix
                 this.mailboxInfo = this.Client.GetMailboxInfo(UserNameTextBox.Text);
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -45,12 +45,14 @@ namespace WelneLix
                             {
                                 Client.ImpersonateUser(Aspose.Email.Clients.Exchange.WebService.ItemChoice.SmtpAddress, mailboxAddress);
                             }
-                            catch (Exception) { }
+                            catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message); return; }
                             Aspose.Email.Clients.Exchange.ExchangeMailboxInfo impersonatedMailbox = Client.GetMailboxInfo(mailboxAddress);
                             mailboxInfo = impersonatedMailbox;
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
+                            return;
                         }
                     }
                 }
@@ -297,8 +299,9 @@ namespace WelneLix
                                 }
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
                         }
                     }
                     else
@@ -413,10 +416,11 @@ namespace WelneLix
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message); }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
     }
