@@ -327,15 +327,8 @@ namespace WelneLix
                                     }
                                     catch (Exception exp)
                                     {
-                                        if (exp.Message.IndexOf("BackoffDuration", 0) != -1 || exp.Message.IndexOf("SMTP address could not be resolved", 0) != -1 && ServerKind == 32)
-                                        {
-                                            MakeExitGracefully();
-                                        }
-                                        else {
-                                            Thread.Sleep(5000);
-                                        }
-                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
-                                        impersonatedMailbox = strmailbox;
+                                        MessageBox.Show(exp.Message);
+                                        continue;
                                     }
                                     mailboxInfo = Client.GetMailboxInfo(strmailbox);
                                     string sfolder = strmailbox;
