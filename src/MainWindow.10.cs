@@ -161,8 +161,10 @@ namespace WelneLix
                                         exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(ex.Message);
+                                continue;
                             }
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();
@@ -321,9 +323,12 @@ namespace WelneLix
                                     try
                                     {
                                         Client.ImpersonateUser(ItemChoice.SmtpAddress, strmailbox);
+                                        impersonatedMailbox = strmailbox;
                                     }
-                                    catch (Exception)
+                                    catch (Exception exp)
                                     {
+                                        MessageBox.Show(exp.Message);
+                                        continue;
                                     }
                                     mailboxInfo = Client.GetMailboxInfo(strmailbox);
                                     string sfolder = strmailbox;
@@ -373,8 +378,10 @@ namespace WelneLix
                                         exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(ex.Message);
+                                continue;
                             }
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();
