@@ -236,8 +236,8 @@ namespace WelneLix
 
                     for (int toList = 0; toList < msg.CC.Count; toList++)
                     {
-                        string strToName = msg.CC[toList].User;
-                        string strToEmail = msg.CC[toList].Address;
+                        string strToName = System.Net.WebUtility.HtmlEncode(msg.CC[toList].User);
+                        string strToEmail = System.Net.WebUtility.HtmlEncode(msg.CC[toList].Address);
 
                         strInsertToNames = strInsertToNames + @"<span class=""mailbox-ToEmail"">";
                         strInsertToNames = strInsertToNames + StringResources.GetString(35428) + strFieldQuote + strToEmail + strFieldQuote + '\n';
@@ -277,8 +277,8 @@ namespace WelneLix
 
                     for (int fromList = 0; fromList < msg.From.Count; fromList++)
                     {
-                        string strFromName = msg.From[fromList].User;
-                        string strFromEmail = msg.From[fromList].Address;
+                        string strFromName = System.Net.WebUtility.HtmlEncode(msg.From[fromList].User);
+                        string strFromEmail = System.Net.WebUtility.HtmlEncode(msg.From[fromList].Address);
 
                         strInsertFromNames = strInsertFromNames + @"<span class=""mailbox-ToEmail"">";
                         strInsertFromNames = strInsertFromNames + StringResources.GetString(35428) + strFieldQuote + strFromEmail + strFieldQuote + '\n';
@@ -310,8 +310,8 @@ namespace WelneLix
 
                     for (int toList = 0; toList < msg.To.Count; toList++)
                     {
-                        string strToName = msg.To[toList].User;
-                        string strToEmail = msg.To[toList].Address;
+                        string strToName = System.Net.WebUtility.HtmlEncode(msg.To[toList].User);
+                        string strToEmail = System.Net.WebUtility.HtmlEncode(msg.To[toList].Address);
 
                         strInsertToNames = strInsertToNames + @"<span class=""mailbox-ToEmail"">";
                         strInsertToNames = strInsertToNames + StringResources.GetString(35428) + strFieldQuote + strToEmail + strFieldQuote + '\n';
@@ -342,7 +342,7 @@ namespace WelneLix
 
                     string strInsertSubjectName = string.Empty;
 
-                    strInsertSubjectName = strSubjectSearchStart + '\n' + mapiMsg.Subject + strSubjectSearchEnd;
+                    strInsertSubjectName = strSubjectSearchStart + '\n' + System.Net.WebUtility.HtmlEncode(mapiMsg.Subject) + strSubjectSearchEnd;
 
                     strFileContent = strFileContent.Insert(intStartIndex, strInsertSubjectName);
                 }
