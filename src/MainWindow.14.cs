@@ -33,7 +33,7 @@ namespace WelneLix
                 //Subject
                 try
                 {
-                    ColumnValues += Quote + mapiMessage.Subject + Quote + Comma;
+                    ColumnValues += Quote + mapiMessage.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -50,7 +50,7 @@ namespace WelneLix
                     {
                         strBody = strBody.Remove(32500);
                     }
-                    ColumnValues += Quote + strBody + Quote + Comma;
+                    ColumnValues += Quote + strBody.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -61,7 +61,7 @@ namespace WelneLix
                 {
                     //Sender Address
                     var SenderAddress = mapiMessage.SenderEmailAddress;
-                    if (mapiMessage.SenderName.Length > 0 && mapiMessage.SenderName != mapiMessage.SenderEmailAddress)
+                    if (!string.IsNullOrEmpty(mapiMessage.SenderName) && mapiMessage.SenderName != mapiMessage.SenderEmailAddress)
                         SenderAddress = mapiMessage.SenderName + " <" + mapiMessage.SenderEmailAddress + ">";
                     SenderAddress = SenderAddress.Replace(SkipText, "");
                     SenderAddress = SenderAddress.Replace("'", "[AMPERSAND]");
@@ -93,7 +93,7 @@ namespace WelneLix
 
                     strMessageSource = strMessageSource.Replace(SkipText, "");
                     strMessageSource = strMessageSource.Replace("'", "[AMPERSAND]");
-                    ColumnValues += Quote + strMessageSource + Quote + Comma;
+                    ColumnValues += Quote + strMessageSource.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -120,7 +120,7 @@ namespace WelneLix
                 //Subject
                 try
                 {
-                    ColumnValues += Quote + mapiMessage.Subject + Quote + Comma;
+                    ColumnValues += Quote + mapiMessage.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -165,7 +165,7 @@ namespace WelneLix
                     {
                         strBody = strBody.Remove(32500);
                     }
-                    ColumnValues += Quote + strBody + Quote + Comma;
+                    ColumnValues += Quote + strBody.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -190,7 +190,7 @@ namespace WelneLix
                 //Subject
                 try
                 {
-                    ColumnValues += Quote + mapiMessage.Subject + Quote + Comma;
+                    ColumnValues += Quote + mapiMessage.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -337,6 +337,7 @@ namespace WelneLix
                 }
                 catch
                 {
+                    ColumnValues += Quote + Quote + Comma;
                     ColumnValues += Quote + Quote + Comma;
                     ColumnValues += Quote + Quote + Comma;
                     ColumnValues += Quote + Quote + Comma;
@@ -509,7 +510,7 @@ namespace WelneLix
                     {
                         StrNotes = StrNotes.Remove(32500);
                     }
-                    ColumnValues += Quote + StrNotes + Quote + Comma;
+                    ColumnValues += Quote + StrNotes.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
