@@ -26,8 +26,8 @@ namespace WelneLix
         /// </summary>
         private void ExportContactToFile(MapiContact contact, string outputPath)
         {
-            // Any exception in this outer try, such as an unreadable template, ends the method
-            // silently, and then no file is written and processedCount stays the same.
+            // Any exception in this outer try, such as an unreadable template, ends the method with
+            // its message shown, and then no file is written and processedCount stays the same.
             try
             {
                 // The template path is strInstallationPath with two resource strings joined on by
@@ -47,44 +47,49 @@ namespace WelneLix
                     // The HTML body is used only when the contact says its body is HTML. The
                     // plain-text block below then runs as well, and it edits its own marked
                     // region.
-                    if (contact.BodyType == BodyContentType.Html)
+                    try
                     {
-                        string bodyHtml = contact.BodyHtml;
-                        // A null BodyHtml throws here. That jumps to the outer catch and also
-                        // skips the plain-body block, because that block sits inside this same
-                        // try.
-                        if (bodyHtml.Length > 0)
+                        if (contact.BodyType == BodyContentType.Html)
                         {
-                            // Every field value goes through this same resource-string replacement
-                            // before it is inserted into the template.
-                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                            text4 = Resources.StringResources.GetString(33727);
-                            text5 = Resources.StringResources.GetString(33768);
-                            // IndexOf from 0 finds only the first occurrence of the start marker,
-                            // so only one region is filled per field. If the marker is absent,
-                            // this returns -1 and the next IndexOf throws, so the template is left
-                            // unchanged.
-                            int startIndex = @string.IndexOf(text4, 0);
-                            // The end marker is searched from the start marker onward, so an end
-                            // marker that appears earlier in the text is ignored.
-                            int length = @string.IndexOf(text5, startIndex);
-                            // Adding the end marker's length makes the cut include the end marker
-                            // itself. For example, start 10, end marker at 40 and a 6-character
-                            // marker give an end of 46, so Remove cuts 36 characters starting at
-                            // index 10.
-                            length += text5.Length;
-                            @string = @string.Remove(startIndex, length - startIndex);
-                            string text = string.Empty;
-                            // These two extra replacements are applied only to body text, HTML or
-                            // plain, and never to the shorter fields below.
-                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
-                            bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33484), Resources.StringResources.GetString(33822));
-                            // The rebuilt region puts the start and end markers back around the
-                            // value, separated by resource 33831, so the markers stay in the
-                            // output.
-                            text = text4 + Resources.StringResources.GetString(33831) + bodyHtml + text5;
-                            @string = @string.Insert(startIndex, text);
+                            string bodyHtml = contact.BodyHtml;
+                            // A null BodyHtml throws here, and the catch below skips the HTML-body
+                            // region only.
+                            if (bodyHtml.Length > 0)
+                            {
+                                // Every field value goes through this same resource-string
+                                // replacement before it is inserted into the template.
+                                bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                                text4 = Resources.StringResources.GetString(33727);
+                                text5 = Resources.StringResources.GetString(33768);
+                                // IndexOf from 0 finds only the first occurrence of the start
+                                // marker, so only one region is filled per field. If the marker is
+                                // absent, this returns -1 and the next IndexOf throws, so the
+                                // template is left unchanged.
+                                int startIndex = @string.IndexOf(text4, 0);
+                                // The end marker is searched from the start marker onward, so an
+                                // end marker that appears earlier in the text is ignored.
+                                int length = @string.IndexOf(text5, startIndex);
+                                // Adding the end marker's length makes the cut include the end
+                                // marker itself. For example, start 10, end marker at 40 and a
+                                // 6-character marker give an end of 46, so Remove cuts 36
+                                // characters starting at index 10.
+                                length += text5.Length;
+                                @string = @string.Remove(startIndex, length - startIndex);
+                                string text = string.Empty;
+                                // These two extra replacements are applied only to body text, HTML
+                                // or plain, and never to the shorter fields below.
+                                bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
+                                bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33484), Resources.StringResources.GetString(33822));
+                                // The rebuilt region puts the start and end markers back around the
+                                // value, separated by resource 33831, so the markers stay in the
+                                // output.
+                                text = text4 + Resources.StringResources.GetString(33831) + bodyHtml + text5;
+                                @string = @string.Insert(startIndex, text);
+                            }
                         }
+                    }
+                    catch
+                    {
                     }
                     string body;
                     // The plain body has its own inner try, so a failure here does not affect the
@@ -453,12 +458,14 @@ namespace WelneLix
                         processedCount++;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
     }
