@@ -57,7 +57,7 @@ namespace WelneLix.Tests
             "Content-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
 
         /// <summary>Makes the storage file, picks it, scans it, checks it and goes on to the options.</summary>
-        void Select(int extraMessages = 0)
+        void Select(int extraMessages = 0, params string[] more)
         {
             var entries = new[]
             {
@@ -73,7 +73,7 @@ namespace WelneLix.Tests
                 "Tasks/1.ics=BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VTODO\r\nUID:t1\r\nSUMMARY:File the report\r\nDUE:20240310T170000Z\r\nEND:VTODO\r\nEND:VCALENDAR\r\n",
             };
             string[] extra = Enumerable.Range(0, extraMessages).Select(i => "Inbox/x" + i + ".eml=" + Mail("dan@example.com", "Note " + i, "Sun, 03 Mar 2024 08:00:00 +0000", "Text " + i)).ToArray();
-            window = Ui.Select(new[] { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).ToArray()) });
+            window = Ui.Select(new[] { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).Concat(more).ToArray()) });
         }
 
         /// <summary>
@@ -145,27 +145,36 @@ namespace WelneLix.Tests
         [Fact]
         public void HtmlKindWritesOnePagePerMessage()
         {
-            Select();
+            Select(0, "Inbox/3.eml=" + Mail("r&d@example.com", "Q&A <draft>", "Tue, 05 Mar 2024 09:00:00 +0000", "Ask."));
             // The page template ships beside the program; the program's start folder is where
             // the program lies, not the test runner's.
             Ui.Set(window, "strInstallationPath", Ui.Win(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location)));
             using (var modals = new Modals())
+            {
                 Run(6, modals); // ConvertMailboxes (also kind 7)
-            Assert.Equal(4, Written("*.html").Length);
+                // The contact page's template is not beside the program here: the contact's
+                // export tells so.
+                Assert.Contains(modals.Texts, t => t != null && t.Contains(Ui.Table(33686)));
+            }
+            Assert.Equal(5, Written("*.html").Length);
             string page = Read(P("out", "box.pst", "Inbox", "Budget plan-01" + D + "03" + D + "2024.html"));
             Assert.Contains("<dt class=\"mailbox-Subject\">Subject:</dt>\nBudget plan</dd>", page);
             Assert.Contains("Numbers for March.", page);
+            page = Read(Written("*Q&A*.html").Single());
+            Assert.Contains("<dt class=\"mailbox-Subject\">Subject:</dt>\nQ&amp;A &lt;draft&gt;</dd>", page);
+            Assert.Contains("r&amp;d@example.com", page);
         }
 
         [Fact]
         public void CsvKindWritesOneLinePerItem()
         {
-            Select();
+            Select(0, "Inbox/3.eml=" + Mail("bob@example.com", "Vote", "Tue, 05 Mar 2024 09:00:00 +0000", "Say \"yes\", then go."));
             using (var modals = new Modals())
                 Run(12, modals); // ConvertFilesFormat17
             Assert.Equal(new[] { "Calendar", "Contacts", "Inbox", P("Inbox", "Work"), "Sent Items", "Tasks" }.Select(f => P("out", "box.pst", f + ".csv")), Written("*.csv"));
             Assert.StartsWith("\"" + new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Utc).ToLocalTime() + "\",\"Budget plan\",\"Numbers for March.",
                 Read(P("out", "box.pst", "Inbox.csv")));
+            Assert.Contains(",\"Say \"\"yes\"\", then go.", Read(P("out", "box.pst", "Inbox.csv")));
             Assert.Contains("\"Review meeting\"", Read(P("out", "box.pst", "Calendar.csv")));
             Assert.StartsWith("\"File the report\",", Read(P("out", "box.pst", "Tasks.csv")));
             Assert.Contains("\"Met at the fair\"", Read(P("out", "box.pst", "Contacts.csv")));
