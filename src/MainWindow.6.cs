@@ -360,6 +360,10 @@ namespace WelneLix
 						}
 						imap.Disconnect();
 					}
+					else
+					{
+						result = true;
+					}
 				}
 				catch (Exception)
 				{
@@ -435,6 +439,10 @@ namespace WelneLix
 							}
 							imap.Disconnect();
 						}
+						else
+						{
+							result = true;
+						}
 					}
 					catch
 					{
@@ -489,6 +497,10 @@ namespace WelneLix
 								result = true;
 							}
 							imap.Disconnect();
+						}
+						else
+						{
+							result = true;
 						}
 					}
 					catch
