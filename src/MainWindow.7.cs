@@ -172,7 +172,8 @@ namespace WelneLix
                             try
                             {
                                 mailBox = outputPathBox.Text;
-                                client.Dispose();
+                                if (client != null)
+                                    client.Dispose();
                                 client = new ImapClient(Host, ServerPort, UserName, Password);
                                 client.Timeout = 15000;
                                 client.GetFolderInfo(StringResources.GetString(26809));
@@ -198,6 +199,7 @@ namespace WelneLix
                                 #region method
                                 if (ServerKind != 37)
                                 {
+                                    client.Dispose();
                                     var buttons = MessageBoxButtons.OK;
                                     if (ServerKind == 29 || ServerKind == 35)
                                     {
@@ -249,6 +251,7 @@ namespace WelneLix
                                 catch
                                 {
                                     #region last
+                                    client.Dispose();
                                     var buttons = MessageBoxButtons.OK;
                                     if (ServerKind == 29 || ServerKind == 35)
                                     {
