@@ -220,6 +220,12 @@ namespace WelneLix
                                     }
                                 }
                             }
+                            if (!success_pop3 || !status)
+                            {
+                                MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                ResetUi();
+                                return;
+                            }
                         }
                         else
                         {
@@ -397,11 +403,25 @@ namespace WelneLix
                                             {
                                             }
                                         }
+                                        else
+                                        {
+                                            MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                            ResetUi();
+                                            return;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        ResetUi();
+                                        return;
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-
+                                    MessageBox.Show(ex.Message);
+                                    ResetUi();
+                                    return;
                                 }
                             }
 
