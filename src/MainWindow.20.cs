@@ -62,10 +62,8 @@ namespace WelneLix
 
             DateTime tDeliveryTime = deliveryTime;
 
-            // The default DateTime is recognised by its formatted text, so this fallback is taken
-            // only when the current culture renders it in exactly this form; the message's own
-            // delivery date is then used instead.
-            if (deliveryTime.ToString() == "01/01/0001 00:00:00")
+            // For the default DateTime the message's own delivery date is used instead.
+            if (deliveryTime == default(DateTime))
             {
                 tDeliveryTime = message.DeliveryTime.Date;
             }
@@ -218,9 +216,8 @@ namespace WelneLix
                 {
                     filtersApplied++;
 
-                    // Only the calendar day is compared: the from day is inclusive and the to day
-                    // exclusive, so a range from 1 March to 3 March accepts messages dated 1 or 2
-                    // March but not 3 March.
+                    // Only the calendar day is compared and both days are inclusive, so a range
+                    // from 1 March to 3 March accepts messages dated 1, 2 or 3 March.
                     DateTime fromD = dateFromPicker.Value;
                     DateTime toD = dateToPicker.Value;
 
@@ -236,7 +233,7 @@ namespace WelneLix
 
                         iResult = DateTime.Compare(dtMsgDate, dtToDate);
 
-                        if (iResult < 0)
+                        if (iResult <= 0)
                         {
                             filtersMatched++;
                         }

@@ -57,7 +57,7 @@ namespace WelneLix.Tests
             "Content-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
 
         /// <summary>Makes the storage file, picks it, scans it, checks it and goes on to the options.</summary>
-        void Select(int extraMessages = 0)
+        void Select(int extraMessages = 0, params string[] more)
         {
             var entries = new[]
             {
@@ -73,7 +73,7 @@ namespace WelneLix.Tests
                 "Tasks/1.ics=BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VTODO\r\nUID:t1\r\nSUMMARY:File the report\r\nDUE:20240310T170000Z\r\nEND:VTODO\r\nEND:VCALENDAR\r\n",
             };
             string[] extra = Enumerable.Range(0, extraMessages).Select(i => "Inbox/x" + i + ".eml=" + Mail("dan@example.com", "Note " + i, "Sun, 03 Mar 2024 08:00:00 +0000", "Text " + i)).ToArray();
-            window = Ui.Select(new[] { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).ToArray()) });
+            window = Ui.Select(new[] { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).Concat(more).ToArray()) });
         }
 
         /// <summary>
@@ -195,7 +195,8 @@ namespace WelneLix.Tests
         [Fact]
         public void AddressKindListsEachAddressOnceEveryRun()
         {
-            Select();
+            Select(0, "Inbox/3.eml=" + Mail("joann@example.com", "Hello", "Sat, 02 Mar 2024 13:00:00 +0000", "Hi."),
+                "Inbox/4.eml=" + Mail("ann@example.com", "Hello again", "Sat, 02 Mar 2024 14:00:00 +0000", "Hi."));
             string[] first, second;
             using (var modals = new Modals())
             {
@@ -207,6 +208,8 @@ namespace WelneLix.Tests
                 Run(20, modals, Path.Combine(dir, "again"));
             second = Written("again*.csv").Select(f => Read(f)).ToArray();
             Assert.Contains("alice@example.com", first[0]);
+            // An address inside another one is still its own address.
+            Assert.Contains(Ui.Table(41734) + "ann@example.com", string.Concat(first));
             Assert.Equal(first, second);
         }
 
@@ -322,9 +325,12 @@ namespace WelneLix.Tests
             Ui.Get<TextBox>(window, "subjectTextBox").Text = "budget";
             Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = true;
             Ui.Get<TextBox>(window, "senderTextBox").Text = "alice";
+            Ui.Get<CheckBox>(window, "dateCheckBox").Checked = true;
+            Ui.Get<DateTimePicker>(window, "dateFromPicker").Value = Ui.Get<DateTimePicker>(window, "dateToPicker").Value = new DateTime(2024, 3, 1);
             using (var modals = new Modals())
                 Run(4, modals);
-            // Both filters must match: the reply has the subject but another sender.
+            // All filters must match: the reply has the subject but another sender; the date
+            // range is the plan's one day, both ends included.
             using (PersonalStorage merged = PersonalStorage.FromFile(Path.Combine(dir, P("out", "box" + Ui.Table(17835)))))
             {
                 FolderInfo box = merged.RootFolder.GetSubFolder("box");
