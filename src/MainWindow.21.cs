@@ -71,14 +71,14 @@ namespace WelneLix
                                 for (ii = 0; ii < seenAddresses.Count; ii++)
                                 {
                                     sMailAlias_1 = seenAddresses[ii];
-                                    if (sMailAlias_1.IndexOf(sMail, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    if (string.Equals(sMailAlias_1, sMail, StringComparison.OrdinalIgnoreCase))
                                     {
                                         MailExistCheck = true;
                                         break;
                                     }
                                     if (sMail_1.Length > 0)
                                     {
-                                        if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                        if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                         {
                                             MailExistCheck = true;
                                             break;
@@ -128,14 +128,14 @@ namespace WelneLix
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
                                             sMailAlias_1 = seenAddresses[ii];
-                                            if (sMailAlias_1.IndexOf(sMail2, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
                                             if (sMail_1.Length > 0)
                                             {
-                                                if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -190,14 +190,14 @@ namespace WelneLix
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
                                             sMailAlias_1 = seenAddresses[ii];
-                                            if (sMailAlias_1.IndexOf(sMail2, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
                                             if (sMail_1.Length > 0)
                                             {
-                                                if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -251,14 +251,14 @@ namespace WelneLix
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
                                             sMailAlias_1 = seenAddresses[ii];
-                                            if (sMailAlias_1.IndexOf(sMail2, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
                                             if (sMail_1.Length > 0)
                                             {
-                                                if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -317,14 +317,14 @@ namespace WelneLix
                                             for (ii = 0; ii < seenAddresses.Count; ii++)
                                             {
                                                 sMailAlias_1 = seenAddresses[ii];
-                                                if (sMailAlias_1.IndexOf(sMail2, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
                                                 }
                                                 if (sMail_1.Length > 0)
                                                 {
-                                                    if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                    if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                                     {
                                                         MailExistCheck = true;
                                                         break;
@@ -463,14 +463,14 @@ namespace WelneLix
                                     for (int ii = 0; ii < seenAddresses.Count; ii++)
                                     {
                                         string sMailAlias_1 = seenAddresses[ii];
-                                        if (sMailAlias_1.IndexOf(sMail2, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                        if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
                                         {
                                             MailExistCheck = true;
                                             break;
                                         }
                                         if (sMail_1.Length > 0)
                                         {
-                                            if (sMailAlias_1.IndexOf(sMail_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
