@@ -107,9 +107,9 @@ namespace WelneLix
                     return;
                 }
 
-                // Every character of resource 41734 acts as a separator, and empty entries are
-                // dropped.
-                string[] fields = content.Split(StringResources.GetString(41734).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                // Resource 41734 as a whole is the separator, and empty entries (an empty text
+                // field) are kept so that every later field stays at its index.
+                string[] fields = content.Split(new[] { StringResources.GetString(41734) }, StringSplitOptions.None);
                 // Field 0 is the header marker, so reading starts at 1. Each filter contributes a
                 // flag and, only when that flag equals 51727, its values. For example, date off
                 // and sender on with text a gives header, off, on, a, off, …, so the recipient
@@ -311,7 +311,7 @@ namespace WelneLix
                     string encodedContent = Convert.ToBase64String(contentBytes);
                     File.WriteAllBytes(fileName, Encoding.UTF8.GetBytes(encodedContent));
                 }
-                catch { }
+                catch (Exception ex) { MessageBox.Show(ex.Message); return; }
 
                 MessageBox.Show(StringResources.GetString(51869), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
