@@ -245,11 +245,10 @@ namespace WelneLix
                     strCurrentFolder += strFolderName;
                     //Calling an function
                     LoadFolderTree(string.Concat(strContentCount), node, folderInfo, strCurrentFolder);
+                    // The children are hung under the node just added for this folder; when
+                    // this folder is left out, they stay under the node passed in.
+                    node = lastTreeNode;
                 }
-                // The children are hung under lastTreeNode rather than under the node passed in,
-                // so their parent is whatever node was added last before this point, including
-                // when this folder itself was left out.
-                node = lastTreeNode;
                 if (!folderInfo.HasSubFolders)
                 {
                     // rootFolderName is cleared for a folder with no subfolders and otherwise set

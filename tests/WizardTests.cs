@@ -204,9 +204,10 @@ namespace WelneLix.Tests
         [Fact]
         public void JunkRuleLeavesOutJunkFoldersOnlyWhenAsked()
         {
-            // A folder named like the table's first junk name, beside a plain one.
+            // A folder named like the table's first junk name, with a subfolder, beside a plain
+            // one with its own.
             string junk = Ui.Table(41791);
-            string a = Ui.Store(Path.Combine(dir, "a.pst"), ".store=Mail", junk + "/1.eml=" + Mail, "Inbox/1.eml=" + Mail);
+            string a = Ui.Store(Path.Combine(dir, "a.pst"), ".store=Mail", "Inbox/1.eml=" + Mail, "Inbox/Work/1.eml=" + Mail, junk + "/1.eml=" + Mail, junk + "/Old/1.eml=" + Mail);
             MainWindow window = Open();
             Ui.Pick(window, a);
             Ui.Scan(window);
@@ -215,6 +216,8 @@ namespace WelneLix.Tests
             Click(window, "scanButton");
             Assert.True(Ui.WaitFor(() => Ui.Get<Button>(window, "scanButton").Enabled && Node(window, a + "\\Mail\\Inbox") != null));
             Assert.Null(Node(window, a + "\\Mail\\" + junk));
+            // The left-out folder's subfolder stays under the store, not under Work.
+            Assert.Equal(Win(a + "\\Mail"), Node(window, a + "\\Mail\\Old").Parent.Tag);
         }
 
         [Fact]
@@ -287,6 +290,8 @@ namespace WelneLix.Tests
             Ui.Get<TextBox>(window, "senderTextBox").Text = "alice";
             Ui.Get<CheckBox>(window, "subjectCheckBox").Checked = true;
             Ui.Get<TextBox>(window, "subjectTextBox").Text = "Budget plan";
+            // Checked with its text still empty.
+            Ui.Get<CheckBox>(window, "recipientCheckBox").Checked = true;
             string file = Path.Combine(dir, "filters.txt");
             using (var modals = new Modals { FileName = file })
             {
@@ -299,6 +304,7 @@ namespace WelneLix.Tests
                 Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = false;
                 Ui.Get<TextBox>(window, "senderTextBox").Text = "";
                 Ui.Get<CheckBox>(window, "subjectCheckBox").Checked = false;
+                Ui.Get<CheckBox>(window, "recipientCheckBox").Checked = false;
                 Click(window, "loadFiltersButton");
                 Assert.Equal(Ui.Table(51736), modals.Texts.Last());
             }
@@ -306,7 +312,17 @@ namespace WelneLix.Tests
             Assert.Equal("alice", Ui.Get<TextBox>(window, "senderTextBox").Text);
             Assert.True(Ui.Get<CheckBox>(window, "subjectCheckBox").Checked);
             Assert.Equal("Budget plan", Ui.Get<TextBox>(window, "subjectTextBox").Text);
-            Assert.False(Ui.Get<CheckBox>(window, "recipientCheckBox").Checked);
+            Assert.True(Ui.Get<CheckBox>(window, "recipientCheckBox").Checked);
+            Assert.Equal("", Ui.Get<TextBox>(window, "recipientTextBox").Text);
+            Assert.False(Ui.Get<CheckBox>(window, "keywordCheckBox").Checked);
+
+            // A save that cannot be written says why, not that it saved.
+            using (var modals = new Modals { FileName = Path.Combine(dir, "missing", "filters.txt") })
+            {
+                Click(window, "saveFiltersButton");
+                Assert.Contains(modals.Texts, t => t != null);
+                Assert.DoesNotContain(Ui.Table(51869), modals.Texts);
+            }
 
             // A file without the header changes nothing and says so.
             File.WriteAllText(file, Convert.ToBase64String(Encoding.UTF8.GetBytes("alice")));
