@@ -256,13 +256,13 @@ namespace WelneLix
 
                                                 if (iIndex != -1)
                                                 {
-                                                    strMailBoxName = strMailBoxName.Substring(0, iIndex);
+                                                    var strShortName = strMailBoxName.Substring(0, iIndex);
 
-                                                    if (strMailBoxValue.Contains(strMailBoxName))
+                                                    if (strMailBoxValue.Contains(strShortName))
                                                     {
                                                         this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                                     }
-                                                    else if (strMailBoxValue.IndexOf(strMailBoxName, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
+                                                    else if (strMailBoxValue.IndexOf(strShortName, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
                                                         this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                                     }
