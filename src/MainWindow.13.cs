@@ -333,12 +333,15 @@ namespace WelneLix
                             string strPstFile = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
                             strPstFile = strPstFile + StringResources.GetString(15485) + strFilename + StringResources.GetString(17835);
 
-                            for (int nSerialNo = 0; nSerialNo < 100; nSerialNo++)
+                            if (System.IO.File.Exists(strPstFile))
                             {
-                                strPstFile = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
-                                strPstFile = strPstFile + StringResources.GetString(15485) + strFilename + StringResources.GetString(15485) + nSerialNo.ToString() + StringResources.GetString(17835);
-                                if (!System.IO.File.Exists(strPstFile))
-                                    break;
+                                for (int nSerialNo = 0; nSerialNo < 100; nSerialNo++)
+                                {
+                                    strPstFile = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
+                                    strPstFile = strPstFile + StringResources.GetString(15485) + strFilename + StringResources.GetString(15485) + nSerialNo.ToString() + StringResources.GetString(17835);
+                                    if (!System.IO.File.Exists(strPstFile))
+                                        break;
+                                }
                             }
 
                             string strNewZenrerixMailboxName = saveFileDialog.FileName + StringResources.GetString(15485) + strFilename;

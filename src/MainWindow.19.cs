@@ -115,7 +115,7 @@ namespace WelneLix
 						text = text.Replace(lookup(5487), lookup(26843));
 					}
 				} else {
-					ifStatement = text.IndexOf(lookup(33713), 0) <= 0;
+					ifStatement = text.IndexOf(lookup(33713), 0) < 0;
 					if (!ifStatement) {
 						text = text.Replace(lookup(39813), lookup(39810));
 						text = text.Replace(lookup(39824), lookup(39033));

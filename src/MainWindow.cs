@@ -158,8 +158,9 @@ namespace WelneLix
                         {
                             // Suspend freezes the worker while the dialog is open. Resume
                             // afterwards is required, otherwise the worker would stay frozen. When
-                            // workerThread is null, neither call is made.
-                            if (workerThread != null)
+                            // workerThread is null or has ended, neither call is made.
+                            bool workerAlive = workerThread != null && workerThread.IsAlive;
+                            if (workerAlive)
                                 workerThread.Suspend();
                             string msgSelectDest = StringResources.GetString(3040);
                             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -170,7 +171,7 @@ namespace WelneLix
                                 ConvertEnabled = true;
                             else
                                 ConvertEnabled = false;
-                            if (workerThread != null)
+                            if (workerAlive)
                                 workerThread.Resume();
                         }
                         else
