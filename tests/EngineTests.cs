@@ -204,7 +204,8 @@ namespace WelneLix.Tests
         [Fact]
         public void AddressKindListsEachAddressOnceEveryRun()
         {
-            Select();
+            Select(0, "Inbox/3.eml=" + Mail("joann@example.com", "Hello", "Sat, 02 Mar 2024 13:00:00 +0000", "Hi."),
+                "Inbox/4.eml=" + Mail("ann@example.com", "Hello again", "Sat, 02 Mar 2024 14:00:00 +0000", "Hi."));
             string[] first, second;
             using (var modals = new Modals())
             {
@@ -216,6 +217,8 @@ namespace WelneLix.Tests
                 Run(20, modals, Path.Combine(dir, "again"));
             second = Written("again*.csv").Select(f => Read(f)).ToArray();
             Assert.Contains("alice@example.com", first[0]);
+            // An address inside another one is still its own address.
+            Assert.Contains(Ui.Table(41734) + "ann@example.com", string.Concat(first));
             Assert.Equal(first, second);
         }
 
@@ -331,9 +334,12 @@ namespace WelneLix.Tests
             Ui.Get<TextBox>(window, "subjectTextBox").Text = "budget";
             Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = true;
             Ui.Get<TextBox>(window, "senderTextBox").Text = "alice";
+            Ui.Get<CheckBox>(window, "dateCheckBox").Checked = true;
+            Ui.Get<DateTimePicker>(window, "dateFromPicker").Value = Ui.Get<DateTimePicker>(window, "dateToPicker").Value = new DateTime(2024, 3, 1);
             using (var modals = new Modals())
                 Run(4, modals);
-            // Both filters must match: the reply has the subject but another sender.
+            // All filters must match: the reply has the subject but another sender; the date
+            // range is the plan's one day, both ends included.
             using (PersonalStorage merged = PersonalStorage.FromFile(Path.Combine(dir, P("out", "box" + Ui.Table(17835)))))
             {
                 FolderInfo box = merged.RootFolder.GetSubFolder("box");
