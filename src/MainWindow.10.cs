@@ -167,8 +167,14 @@ namespace WelneLix
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();
                         PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
-                        sourcePst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                        }
+                        finally
+                        {
+                            sourcePst.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
@@ -379,8 +385,14 @@ namespace WelneLix
                         }
                         currentSourcePath = srcMboxFiles[i].ToString();
                         PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
-                        sourcePst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                        }
+                        finally
+                        {
+                            sourcePst.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }

@@ -192,9 +192,14 @@ namespace WelneLix
 
 
                         srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
-                        ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
-
-                        srcPst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            srcPst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
@@ -366,9 +371,14 @@ namespace WelneLix
 
                         currentSourcePath = srcMboxFiles[ind].ToString();
                         srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
-                        ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
-
-                        srcPst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            srcPst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;

@@ -43,8 +43,14 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
@@ -154,8 +160,14 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
@@ -265,8 +277,14 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
@@ -376,8 +394,14 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
@@ -487,8 +511,14 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;

@@ -52,10 +52,16 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
-                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                                null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
+                                   ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                    null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
@@ -168,10 +174,16 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
-                           ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                            null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
+                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
@@ -285,10 +297,16 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
-                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                             null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
+                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                 null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
@@ -401,10 +419,16 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
-                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                             null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
+                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                 null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
 
                         if (ConversionComplete == true)
                         {
@@ -522,10 +546,16 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
-                             ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                              null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
+                                 ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                  null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;

@@ -59,15 +59,19 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(7,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(7,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
@@ -183,15 +187,19 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(8,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(8,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
@@ -303,15 +311,19 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(20,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(20,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
@@ -419,15 +431,19 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(4,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(4,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }

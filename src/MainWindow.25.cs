@@ -86,10 +86,16 @@ namespace WelneLix
                         }
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
-                        ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
+                            ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
@@ -260,9 +266,15 @@ namespace WelneLix
                         }
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
@@ -395,9 +407,15 @@ namespace WelneLix
                         DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                         try

@@ -52,8 +52,14 @@ namespace WelneLix
                         string strDestDir = outputPathBox.Text + StringResources.GetString(5528) + strFilename;
                         DirectoryInfo diPst2Nsf = Directory.CreateDirectory(strDestDir);
                         var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
@@ -162,8 +168,14 @@ namespace WelneLix
                         }
 
                         var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[j].ToString());
-                        ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcMboxFiles[j].ToString(), "", null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcMboxFiles[j].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         
                         if (ConversionComplete)
                             break;
@@ -402,12 +414,18 @@ namespace WelneLix
                         try
                         {
                            var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(strFilePath);
-                            if (personalStorage.RootFolder.DisplayName.Length == 0)
-                                rootFolderName = StringResources.GetString(41782);
-                            else
-                                rootFolderName = personalStorage.RootFolder.DisplayName;
-                            MakeTreeViewMenu(personalStorage.RootFolder, personalStorage, selNode, 22, strFilePath); 
-                             personalStorage.Dispose();
+                            try
+                            {
+                                if (personalStorage.RootFolder.DisplayName.Length == 0)
+                                    rootFolderName = StringResources.GetString(41782);
+                                else
+                                    rootFolderName = personalStorage.RootFolder.DisplayName;
+                                MakeTreeViewMenu(personalStorage.RootFolder, personalStorage, selNode, 22, strFilePath); 
+                            }
+                            finally
+                            {
+                                personalStorage.Dispose();
+                            }
                         }
                         catch (Exception ex)
                         {

@@ -147,16 +147,22 @@ namespace WelneLix
                                 {
                                     /// Aspose Personal Storage Class
                                     PersonalStorage clsPersonalStorage = PersonalStorage.FromFile(FilePath);
-                                    //directory path setting
-                                    if (clsPersonalStorage.RootFolder.DisplayName.Length == 0)
-                                        rootFolderName = StringResources.GetString(41782);
-                                    else
-                                        rootFolderName = clsPersonalStorage.RootFolder.DisplayName;
-                                    //Call to sub routine
-                                    MakeTreeViewMenu(clsPersonalStorage.RootFolder, clsPersonalStorage, SubNode, 6, FilePath);
-                                    // The storage is disposed only after MakeTreeViewMenu returns,
-                                    // because the walk reads folders from it.
-                                    clsPersonalStorage.Dispose();
+                                    try
+                                    {
+                                        //directory path setting
+                                        if (clsPersonalStorage.RootFolder.DisplayName.Length == 0)
+                                            rootFolderName = StringResources.GetString(41782);
+                                        else
+                                            rootFolderName = clsPersonalStorage.RootFolder.DisplayName;
+                                        //Call to sub routine
+                                        MakeTreeViewMenu(clsPersonalStorage.RootFolder, clsPersonalStorage, SubNode, 6, FilePath);
+                                    }
+                                    finally
+                                    {
+                                        // The storage is disposed only after MakeTreeViewMenu returns,
+                                        // because the walk reads folders from it.
+                                        clsPersonalStorage.Dispose();
+                                    }
                                 }
                                 catch (System.Exception ex)
                                 {

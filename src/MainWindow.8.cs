@@ -320,22 +320,26 @@ namespace WelneLix
 
                             // Create a pstMailMessage object for accessing the Pst file.
                             _pstMailMessage_File = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-
-                            // Transfer the PST folder structure.
-                            ReadFolderStructure(10,
-                                                  _pstMailMessage_File.RootFolder,
-                                                  _pstMailMessage_File,
-                                                  null,
-                                                  "",
-                                                  srcMboxFiles[i].ToString(),
-                                                  "",
-                                                  null,
-                                                  null,
-                                                  null,
-                                                  null);
-
-                            // Release the PST file
-                            _pstMailMessage_File.Dispose();
+                            try
+                            {
+                                // Transfer the PST folder structure.
+                                ReadFolderStructure(10,
+                                                      _pstMailMessage_File.RootFolder,
+                                                      _pstMailMessage_File,
+                                                      null,
+                                                      "",
+                                                      srcMboxFiles[i].ToString(),
+                                                      "",
+                                                      null,
+                                                      null,
+                                                      null,
+                                                      null);
+                            }
+                            finally
+                            {
+                                // Release the PST file
+                                _pstMailMessage_File.Dispose();
+                            }
 
                             // Check to see if the user hit a Cancel button, if so abort.
                             if (ConversionComplete)
