@@ -204,7 +204,7 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (currentStorage != null)
@@ -383,7 +383,7 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (currentStorage != null)

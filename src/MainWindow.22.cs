@@ -55,8 +55,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -172,8 +173,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -289,8 +291,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -406,8 +409,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -523,8 +527,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 

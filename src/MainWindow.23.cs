@@ -67,7 +67,7 @@ namespace WelneLix
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -189,7 +189,7 @@ namespace WelneLix
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -312,7 +312,7 @@ namespace WelneLix
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -435,7 +435,7 @@ namespace WelneLix
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -561,7 +561,7 @@ namespace WelneLix
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)

@@ -75,7 +75,7 @@ namespace WelneLix
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                    k++;
                 }
@@ -203,7 +203,7 @@ namespace WelneLix
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }
@@ -327,7 +327,7 @@ namespace WelneLix
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }
@@ -447,7 +447,7 @@ namespace WelneLix
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }

@@ -99,8 +99,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)
@@ -278,8 +279,9 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)
@@ -454,8 +456,9 @@ namespace WelneLix
                             Process.Start(new ProcessStartInfo(StringResources.GetString(50401)));
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)

@@ -63,7 +63,7 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                     i++;
                 }
                 if (ConversionComplete == false)
@@ -180,7 +180,7 @@ namespace WelneLix
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     j++;
                 }

@@ -21,6 +21,8 @@ namespace WelneLix.Tests
         readonly string dir = Ui.TempDir();
         readonly string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         MainWindow window;
+        // What the scan says of the damaged file picked beside the storage file (its error).
+        string damagedError;
 
         static readonly string S = Ui.Table(5528), D = Ui.Table(15485);
 
@@ -56,7 +58,10 @@ namespace WelneLix.Tests
             "From: " + from + "\r\nTo: carol@example.com\r\nSubject: " + subject + "\r\nDate: " + date + "\r\nMessage-ID: <" + Guid.NewGuid() + "@example.com>\r\n" +
             "Content-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
 
-        /// <summary>Makes the storage file, picks it, scans it, checks it and goes on to the options.</summary>
+        /// <summary>
+        /// Makes the storage file, picks it and a damaged one (not a ZIP archive), scans them,
+        /// checks them and goes on to the options.
+        /// </summary>
         void Select(int extraMessages = 0)
         {
             var entries = new[]
@@ -73,7 +78,18 @@ namespace WelneLix.Tests
                 "Tasks/1.ics=BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VTODO\r\nUID:t1\r\nSUMMARY:File the report\r\nDUE:20240310T170000Z\r\nEND:VTODO\r\nEND:VCALENDAR\r\n",
             };
             string[] extra = Enumerable.Range(0, extraMessages).Select(i => "Inbox/x" + i + ".eml=" + Mail("dan@example.com", "Note " + i, "Sun, 03 Mar 2024 08:00:00 +0000", "Text " + i)).ToArray();
-            window = Ui.Select(new[] { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).ToArray()) });
+            string[] files = { Ui.Store(Path.Combine(dir, "box.pst"), entries.Concat(extra).ToArray()), Path.Combine(dir, "damaged.pst") };
+            File.WriteAllText(files[1], "not a storage file");
+            window = Ui.Open();
+            Ui.Pick(window, files);
+            using (var modals = new Modals())
+            {
+                Ui.Scan(window);
+                damagedError = modals.Texts.Single().Replace(Ui.Table(50995), "");
+            }
+            foreach (string file in files)
+                Ui.Node(window, Ui.Win(file)).Checked = true;
+            Ui.Get<Button>(window, "actionButton").PerformClick();
         }
 
         /// <summary>
@@ -85,6 +101,8 @@ namespace WelneLix.Tests
             Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
             Ui.Get<TextBox>(window, "outputPathBox").Text = Ui.Win(output ?? Out);
             Ui.Start(window, () => modals.Count > 0);
+            // The damaged file's error is shown, not dropped before the end message.
+            Assert.Contains(damagedError, modals.Texts);
         }
 
         [Theory]
@@ -103,8 +121,9 @@ namespace WelneLix.Tests
             using (var modals = new Modals())
             {
                 Run(kind, modals);
-                // The end message, then the failed start of the hidden viewer program.
-                Assert.Equal(Ui.Table(27261) + Ui.Table(27330) + Ui.Win(Out), modals.Texts[0]);
+                // The damaged file's error, the end message, then the failed start of the hidden
+                // viewer program.
+                Assert.Equal(Ui.Table(27261) + Ui.Table(27330) + Ui.Win(Out), modals.Texts[1]);
             }
             // One file per message, named subject-day-month-year with the table's separators;
             // mail only, so the contact, appointment and task folders stay empty.
@@ -262,6 +281,7 @@ namespace WelneLix.Tests
                     Assert.Equal(0, modals.Count);
                     Assert.Equal(profile, Ui.Get<TextBox>(window, "outputPathBox").Text);
                     Ui.Start(window, () => modals.Count > 0);
+                    Assert.Contains(damagedError, modals.Texts);
                 }
             }
             finally
