@@ -219,6 +219,9 @@ namespace WelneLix.Tests
             using (var modals = new Modals())
             {
                 Run(20, modals); // ConvertAllFoldersMode26
+                // The damaged file's error, the end message and the viewer's failed start are
+                // all answered before the second run.
+                Ui.WaitFor(() => modals.Count >= 3);
                 first = Written("out*.csv").Select(f => Read(f)).ToArray();
             }
             // A second run in the same window lists the same addresses again.
