@@ -192,14 +192,19 @@ namespace WelneLix
 
 
                         srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
-                        ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
-
-                        srcPst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            srcPst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (currentStorage != null)
@@ -369,14 +374,19 @@ namespace WelneLix
 
                         currentSourcePath = srcMboxFiles[ind].ToString();
                         srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
-                        ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
-
-                        srcPst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            srcPst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (currentStorage != null)

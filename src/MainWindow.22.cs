@@ -43,14 +43,21 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -154,14 +161,21 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -265,14 +279,21 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -376,14 +397,21 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 
@@ -487,14 +515,21 @@ namespace WelneLix
 
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pst.Dispose();
+                        }
 
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
 

@@ -52,16 +52,22 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
-                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                                null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
+                                   ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                    null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -168,16 +174,22 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
-                           ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                            null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
+                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -285,16 +297,22 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
-                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                             null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
+                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                 null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -401,17 +419,23 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
-                            ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                             null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
+                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                 null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
 
                         if (ConversionComplete == true)
                         {
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)
@@ -522,16 +546,22 @@ namespace WelneLix
                         //Open the source file
                         PersonalStorage personalStorage = null;
                         personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
-                        ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
-                             ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
-                              null, null, null, null);
-                        personalStorage.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
+                                 ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                  null, null, null, null);
+                        }
+                        finally
+                        {
+                            personalStorage.Dispose();
+                        }
                         if (ConversionComplete == true)
                         {
                             break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
                 if (ConversionComplete == false)

@@ -59,19 +59,23 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(7,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(7,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                    k++;
                 }
@@ -183,19 +187,23 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(8,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(8,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }
@@ -303,19 +311,23 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(20,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(20,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }
@@ -419,19 +431,23 @@ namespace WelneLix
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
                         p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
-
-                        ReadFolderStructure(4,
-                            p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
-                            null,
-                            null,
-                            null,
-                            null);
-
-                        p1.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(4,
+                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                null,
+                                null,
+                                null,
+                                null);
+                        }
+                        finally
+                        {
+                            p1.Dispose();
+                        }
 
                         if (ConversionComplete == true) break;
                     }
-                    catch { }
+                    catch (Exception ex) { MessageBox.Show(ex.Message); }
 
                     k++;
                 }

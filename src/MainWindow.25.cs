@@ -86,15 +86,22 @@ namespace WelneLix
                         }
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
-                        ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
+                            ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)
@@ -260,14 +267,21 @@ namespace WelneLix
                         }
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)
@@ -395,9 +409,15 @@ namespace WelneLix
                         DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
                         PersonalStorage pstPath = null;
                         pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
-                        ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
-                            "", null, null, null, null);
-                        pstPath.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                                "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            pstPath.Dispose();
+                        }
                         if (ConversionComplete)
                             break;
                         try
@@ -436,8 +456,9 @@ namespace WelneLix
                             Process.Start(new ProcessStartInfo(StringResources.GetString(50401)));
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 if (!ConversionComplete)
