@@ -163,6 +163,7 @@ namespace WelneLix
                                 {
                                     currentOutputPath = outputPathBox.Text + '\\' + strFilename;
                                     FileStream fs = System.IO.File.Create(currentOutputPath);
+                                    fs.Dispose();
                                 }
                             }
                         }
