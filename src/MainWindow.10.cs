@@ -17,7 +17,7 @@ namespace WelneLix
     public partial class MainWindow : Form
     {
 
-        void ConvertPstFiles()
+        void UploadToOffice365()
         {
             try
             {
@@ -232,7 +232,7 @@ namespace WelneLix
                     {
                         ConversionComplete = false;
                         restartRequested = true;
-                        ConvertPstFiles();
+                        UploadToOffice365();
                     }
                     catch
                     {
@@ -247,7 +247,7 @@ namespace WelneLix
             }
         }
 
-        void ConvertPstFilesAlternate()
+        void UploadToExchange()
         {
             try
             {
@@ -455,7 +455,7 @@ namespace WelneLix
                     {
                         ConversionComplete = false;
                         restartRequested = true;
-                        ConvertPstFilesAlternate();
+                        UploadToExchange();
                     }
                     catch
                     {

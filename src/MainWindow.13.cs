@@ -25,7 +25,7 @@ namespace WelneLix
     /// 
     public partial class MainWindow : Form
     {
-        private void ConvertMboxFilesToPst()
+        private void MergeIntoPst()
         {
 
             try
@@ -274,7 +274,7 @@ namespace WelneLix
                         ConversionComplete = false;
                         restartRequested = true;
                         File.Delete(outputPath);
-                        ConvertMboxFilesToPst();
+                        MergeIntoPst();
 
                     }
                     catch { }
@@ -287,7 +287,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertMboxFilesIntoFolders()
+        private void MergeIntoSavedPst()
         {
             try
             {
@@ -466,7 +466,7 @@ namespace WelneLix
                         restartRequested = true;
                         File.Delete(outputPath);
 
-                        ConvertMboxFilesIntoFolders();
+                        MergeIntoSavedPst();
                     }
                     catch { }
                 }

@@ -535,7 +535,7 @@ namespace WelneLix
             return builder.ToString().ToUpper();
         }
 
-        public void FMove(string source, string destination)
+        public void MoveFile(string source, string destination)
         {
             int max = (int)Math.Pow(2, 19); //512kb
             byte[] buffer = new byte[max];

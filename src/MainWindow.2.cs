@@ -33,7 +33,7 @@ namespace WelneLix
         /// empty. The path is stored only when ShowDialog returns true; the dialog is owned by this
         /// form's window handle.
         /// </summary>
-        private void BrowseSourceFolder2(object sender, EventArgs e)
+        private void BrowseSourceFolder(object sender, EventArgs e)
         {
             try
             {

@@ -9,7 +9,7 @@ namespace WelneLix
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {
-        private void ConvertFilesFormat16()
+        private void ConvertFoldersMode16()
         {
             try
             {
@@ -113,7 +113,7 @@ namespace WelneLix
                         catch
                         {
                         }
-                        ConvertFilesFormat16();
+                        ConvertFoldersMode16();
                     }
                     catch
                     {
@@ -127,7 +127,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertFilesFormat17()
+        private void ConvertToCsv()
         {
             try
             {
@@ -231,7 +231,7 @@ namespace WelneLix
                         catch
                         {
                         }
-                        ConvertFilesFormat17();
+                        ConvertToCsv();
                     }
                     catch
                     {
@@ -245,7 +245,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertFilesFormat18()
+        private void ConvertContacts()
         {
             try
             {
@@ -349,7 +349,7 @@ namespace WelneLix
                         catch
                         {
                         }
-                        ConvertFilesFormat18();
+                        ConvertContacts();
                     }
                     catch
                     {
@@ -363,7 +363,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertFilesFormat19()
+        private void ConvertCalendarItems()
         {
             try
             {
@@ -467,7 +467,7 @@ namespace WelneLix
                         catch
                         {
                         }
-                        ConvertFilesFormat19();
+                        ConvertCalendarItems();
                     }
                     catch
                     {
@@ -481,7 +481,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertFilesFormat2()
+        private void ConvertFoldersMode2()
         {
             try
             {
@@ -585,7 +585,7 @@ namespace WelneLix
                         catch
                         {
                         }
-                        ConvertFilesFormat2();
+                        ConvertFoldersMode2();
                     }
                     catch
                     {

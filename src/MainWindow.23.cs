@@ -9,7 +9,7 @@ namespace WelneLix
 {
     partial class MainWindow
     {
-        private void ConvertAllFoldersMode26()
+        private void ExtractAddresses()
         {
             try
             {
@@ -121,7 +121,7 @@ namespace WelneLix
                             Directory.Delete(outputPathBox.Text);
                         }
                         catch { }
-                        ConvertAllFoldersMode26();
+                        ExtractAddresses();
                     }
                     catch
                     {
@@ -135,7 +135,7 @@ namespace WelneLix
             }
         }
 
-        void ConvertAllFoldersMode25()
+        void ConvertFoldersMode25()
         {
             try
             {
@@ -242,7 +242,7 @@ namespace WelneLix
                         {
                             Directory.Delete(outputPathBox.Text);
                         } catch { }
-                        ConvertAllFoldersMode25();
+                        ConvertFoldersMode25();
                     }
                     catch
                     {

@@ -21,7 +21,7 @@ namespace WelneLix
 {
     public partial class MainWindow : Form
     {
-        private void ConvertPstFilesDepth7()
+        private void ConvertFoldersMode7()
         {
             try
             {
@@ -134,7 +134,7 @@ namespace WelneLix
                         }
                         catch { }
 
-                        ConvertPstFilesDepth7();
+                        ConvertFoldersMode7();
                     }
                     catch
                     {
@@ -148,7 +148,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertPstFilesDepth8()
+        private void ConvertFoldersMode8()
         {
             try
             {
@@ -261,7 +261,7 @@ namespace WelneLix
 
                         System.IO.Directory.Delete(outputPathBox.Text, true);
 
-                        ConvertPstFilesDepth8();
+                        ConvertFoldersMode8();
                     }
                     catch { }
                 }
@@ -272,7 +272,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertPstFilesDepth20()
+        private void ConvertFoldersMode20()
         {
             try
             {
@@ -380,7 +380,7 @@ namespace WelneLix
 
                         System.IO.Directory.Delete(outputPathBox.Text, true);
 
-                        ConvertPstFilesDepth20();
+                        ConvertFoldersMode20();
                     }
                     catch { }
                 }
@@ -392,7 +392,7 @@ namespace WelneLix
         }
 
 
-        private void ConvertPstFilesDepth4()
+        private void ConvertToMbox()
         {
             try
             {
@@ -508,7 +508,7 @@ namespace WelneLix
                         }
                         catch { }
 
-                        ConvertPstFilesDepth4();
+                        ConvertToMbox();
                     }
                     catch
                     {

@@ -291,7 +291,7 @@ namespace WelneLix
                         WriteToMainLog(-3);
                         string sourceFolder = this.outputPathBox.Text + "\\" + StringResources.GetString(50193);
                         string destinationFolder = this.outputPathBox.Text + "\\" + StringResources.GetString(50262);
-                        FMove(sourceFolder, destinationFolder);
+                        MoveFile(sourceFolder, destinationFolder);
                     }
                     catch
                     {

@@ -23,7 +23,7 @@ namespace WelneLix
         //PRIVATE METHODS*********************************************************
         #region "Private Methods"
 
-        private void ConvertMailboxes()
+        private void ConvertToHtml()
         {
             try
             {
@@ -115,7 +115,7 @@ namespace WelneLix
                             Directory.Delete(outputPathBox.Text);
                         }
                         catch { }
-                        ConvertMailboxes();
+                        ConvertToHtml();
                     }
                     catch
                     {
@@ -129,7 +129,7 @@ namespace WelneLix
             }
         }
 
-        private void ConvertMailboxFolders()
+        private void ConvertToMailProfile()
         {
             try
             {
@@ -241,7 +241,7 @@ namespace WelneLix
                             Directory.Delete(outputPathBox.Text);
                         }
                         catch { }
-                        ConvertMailboxFolders();
+                        ConvertToMailProfile();
                     }
                     catch
                     {
@@ -367,7 +367,7 @@ namespace WelneLix
        
         #region Tree Node Methods
 
-        public void Add1(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
         {
             statusLabel.Text = strSource + StringResources.GetString(50950);
 
@@ -409,7 +409,7 @@ namespace WelneLix
                         {
                             RemName = strFilePath.ToString().Substring(intFilepos + 1);
                         }
-                        folderTree.Invoke(new Add(Add1), treeNodes, RemName, 23, 23);
+                        folderTree.Invoke(new Add(AddTreeNode), treeNodes, RemName, 23, 23);
                         TreeNode selNode = lastTreeNode;
                         selNode.Tag = strFilePath;
                         try
@@ -467,7 +467,7 @@ namespace WelneLix
 
                         if (flag)
                         {
-                            folderTree.Invoke(new Add(Add1), treeNodes, RemName, 22, 22);
+                            folderTree.Invoke(new Add(AddTreeNode), treeNodes, RemName, 22, 22);
                             TreeNode selNode = lastTreeNode;
                             selNode.Tag = strFolderCounter;
 
@@ -517,7 +517,7 @@ namespace WelneLix
                 TreeNode tNode = null;
                 if (!treeNodes.Nodes.ContainsKey(strFolderPath))
                 {
-                    folderTree.Invoke(new Add(Add1), treeNodes, strFolderPath, imageTypeEx, imageTypeEx);
+                    folderTree.Invoke(new Add(AddTreeNode), treeNodes, strFolderPath, imageTypeEx, imageTypeEx);
                     tNode = lastTreeNode;
                     tNode.Tag = strFilePath;
                 }

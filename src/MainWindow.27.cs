@@ -29,7 +29,7 @@ namespace WelneLix
     {
         /// <summary>
         /// Runs on the worker thread, so every tree change goes through folderTree.Invoke; each
-        /// Add1 call is followed at once by reading lastTreeNode to get the node it made, so these
+        /// AddTreeNode call is followed at once by reading lastTreeNode to get the node it made, so these
         /// two steps must stay paired and in this order.
         /// </summary>
         public void FillTree()
@@ -70,9 +70,9 @@ namespace WelneLix
                     // isPathDirty is false after UseTextBoxDirectory, so the machine node (image
                     // 21) gets a source directory node (image 0) whose Tag holds the path, and
                     // LoadMailboxTree fills it from the text box path.
-                    folderTree.Invoke(new Add(Add1), null, Environment.MachineName, 21, 21);
+                    folderTree.Invoke(new Add(AddTreeNode), null, Environment.MachineName, 21, 21);
                     TreeNode myNode = lastTreeNode;
-                    folderTree.Invoke(new Add(Add1), myNode, strSourceDirectory, 0, 0);
+                    folderTree.Invoke(new Add(AddTreeNode), myNode, strSourceDirectory, 0, 0);
                     TreeNode node = lastTreeNode;
                     node.Tag = strSourceDirectory;
                     //Loads a new items to a tree view.
@@ -87,7 +87,7 @@ namespace WelneLix
                     //Assigned a values to a variables
                     string FilePath = string.Empty;
                     // The files come from the last result of the open dialog in
-                    // BrowseSourceFolder; with no files picked nothing is added and FinishLoading
+                    // BrowseSourceFiles; with no files picked nothing is added and FinishLoading
                     // is not called.
                     String[] strFiles = PickedFiles();
                     int flCount = strFiles.Length;
@@ -103,9 +103,9 @@ namespace WelneLix
                             strFile = strFiles[0].ToString().Substring(0, LastIndex + 1);
                             strSourceDirectory = strFiles[0].ToString().Substring(0, LastIndex);
                             //Add the machine node and the source directory node.
-                            folderTree.Invoke(new Add(Add1), null, Environment.MachineName, 21, 21);
+                            folderTree.Invoke(new Add(AddTreeNode), null, Environment.MachineName, 21, 21);
                             TreeNode myNode = lastTreeNode;
-                            folderTree.Invoke(new Add(Add1), myNode, strSourceDirectory, 0, 0);
+                            folderTree.Invoke(new Add(AddTreeNode), myNode, strSourceDirectory, 0, 0);
                             TreeNode node = lastTreeNode;
                             node.Tag = strSourceDirectory;
                             //Check for each file and the setting the values to a tree view node.
@@ -136,7 +136,7 @@ namespace WelneLix
 
                                 // Each file gets its own node with image 23, and its full path is
                                 // kept in Tag.
-                                folderTree.Invoke(new Add(Add1), node, fileNames, 23, 23);
+                                folderTree.Invoke(new Add(AddTreeNode), node, fileNames, 23, 23);
                                 TreeNode SubNode = lastTreeNode;
                                 //Setting the treeview contents in tag property.
                                 SubNode.Tag = FilePath;
@@ -399,7 +399,7 @@ namespace WelneLix
                     obj = new FolderInfoClass();
                     obj.FolderName = value;
                     // Parent holds the folder's full path from RetrieveFullPath; an entry is added
-                    // on every call, and the list is emptied only in BrowseSourceFolder.
+                    // on every call, and the list is emptied only in BrowseSourceFiles.
                     obj.Parent = folderInfo.RetrieveFullPath();
                     objFolderInfoClass = obj;
                     folders.Add(objFolderInfoClass);
@@ -497,7 +497,7 @@ namespace WelneLix
         /// <summary>
         /// Opening the file dialog box to browse the pst file.
         /// </summary>
-        private void BrowseSourceFolder(object sender, EventArgs e)
+        private void BrowseSourceFiles(object sender, EventArgs e)
         {
             // folders is cleared before the dialog opens, even if the user then cancels.
             try
@@ -561,7 +561,7 @@ namespace WelneLix
         /// <summary>
         /// To select the filesize to dropdown value
         /// </summary>
-        private void ToggleFirstComboEnabled(object sender, EventArgs e)
+        private void TogglePstSizeEnabled(object sender, EventArgs e)
         {
             // The size list is usable only while nameOnlyCheckBox is checked; disabling it does
             // not clear it, so splitSizeIndex keeps its last value.
@@ -620,7 +620,7 @@ namespace WelneLix
         /// <summary>
         /// Get the first dropdown selected value
         /// </summary>
-        private void OnFirstComboIndexChanged(object sender, EventArgs e)
+        private void OnPstSizeChanged(object sender, EventArgs e)
         {
             // Stores -1 when nothing is selected.
             splitSizeIndex = cbPstSize.SelectedIndex;

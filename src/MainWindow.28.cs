@@ -436,7 +436,7 @@ namespace WelneLix
         /// else opens 51962. With the .NET Framework default UseShellExecute, Process.Start passes
         /// the string to the shell, which opens it with its registered handler.
         /// </summary>
-        private void OpenHelpLink2(object sender, EventArgs e)
+        private void OpenServerHelpLink(object sender, EventArgs e)
         {
             if (ServerKind == 31)
             {

@@ -29,7 +29,7 @@ namespace WelneLix
             return sslPolicyErrors == SslPolicyErrors.None;
         }
 
-        private async void cmdClienttest_Click(object sender, EventArgs e)
+        private async void Office365Option(object sender, EventArgs e)
         {
             if (ServerKind == 32 && UserNameTextBox.Text.Trim() == string.Empty)
             {

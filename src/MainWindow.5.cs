@@ -262,7 +262,7 @@ namespace WelneLix
                 if (this.mainPanel.InvokeRequired == false) // no invoke required for calling control, can do it directly.
                 {
                     this.actionButton.Enabled = true;
-                    this.workerThread = new Thread(new ThreadStart(ConvertPstFilesAlternate));
+                    this.workerThread = new Thread(new ThreadStart(UploadToExchange));
 
                     if (this.workerThread != null)
                     {
@@ -294,7 +294,7 @@ namespace WelneLix
                 if (this.mainPanel.InvokeRequired == false) // no invoke required for calling control, can do it directly.
                 {
                     this.actionButton.Enabled = true;
-                    this.workerThread = new Thread(new ThreadStart(ConvertPstFiles));
+                    this.workerThread = new Thread(new ThreadStart(UploadToOffice365));
 
                     if (this.workerThread != null)
                     {

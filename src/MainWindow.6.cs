@@ -8,7 +8,7 @@ namespace WelneLix
 {
 	public partial class MainWindow : Form
 	{
-		public void IMAPOption()
+		public void ChilkatImapOption()
 		{
 			string text;
 			MessageBoxButtons buttons;

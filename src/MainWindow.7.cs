@@ -13,7 +13,7 @@ namespace WelneLix
     public partial class MainWindow : Form
     {
         #region Gmail
-        public void GmailOption()
+        public void ImapOption()
         {
             LastError = string.Empty;
             ImapClient client = null;
@@ -337,7 +337,7 @@ namespace WelneLix
                 if (!this.mainPanel.InvokeRequired)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(ConvertMboxFiles));
+                    workerThread = new Thread(new ThreadStart(UploadToImap));
                     if (workerThread != null)
                     {
                         actionButton.Text = StringResources.GetString(3031);
@@ -370,7 +370,7 @@ namespace WelneLix
                 if (!this.mainPanel.InvokeRequired)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(ConvertMboxFiles));
+                    workerThread = new Thread(new ThreadStart(UploadToImap));
                     if (workerThread != null)
                     {
                         actionButton.Text = StringResources.GetString(3031);
@@ -405,11 +405,11 @@ namespace WelneLix
                 {
                     if (!useChilkatCheckBox.Checked)
                     {
-                        GmailOption();
+                        ImapOption();
                     }
                     else
                     {
-                        IMAPOption();
+                        ChilkatImapOption();
                     }
                 }
 
@@ -417,7 +417,7 @@ namespace WelneLix
                 {
                     if (ServerKind == 30 || ServerKind == 32)
                     {
-                        cmdClienttest_Click(this, EventArgs.Empty);
+                        Office365Option(this, EventArgs.Empty);
                     }
                     else if (ServerKind == 33 || ServerKind == 34)
                     {

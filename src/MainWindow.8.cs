@@ -224,7 +224,7 @@ namespace WelneLix
         /// <summary>
         /// Convert the selected PST files into mail databases
         /// </summary>
-        private void ConvertMailboxes2()
+        private void ConvertToNotes()
         {
             try
             {
@@ -444,7 +444,7 @@ namespace WelneLix
                         }
                         catch { }
                         // Start again
-                        ConvertMailboxes2();
+                        ConvertToNotes();
                     }
                     catch
                     {

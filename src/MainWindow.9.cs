@@ -23,7 +23,7 @@ namespace WelneLix
     public partial class MainWindow : Form
     {
         #region MBOXTOIMAP
-        private void ConvertMboxFiles()
+        private void UploadToImap()
         {
             try
             {
@@ -588,7 +588,7 @@ namespace WelneLix
                     {
                         ConversionComplete = false;
                         restartRequested = true;
-                        ConvertMboxFiles();
+                        UploadToImap();
                     }
                     catch
                     {

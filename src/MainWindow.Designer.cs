@@ -204,13 +204,13 @@ namespace WelneLix
             this.convertButton.Name = "convertButton";
             this.convertButton.Size = new System.Drawing.Size(130, 25);
             this.convertButton.Text = "Browse files...";
-            this.convertButton.Click += new System.EventHandler(this.BrowseSourceFolder);
+            this.convertButton.Click += new System.EventHandler(this.BrowseSourceFiles);
             // exitButton
             this.exitButton.Location = new System.Drawing.Point(756, 30);
             this.exitButton.Name = "exitButton";
             this.exitButton.Size = new System.Drawing.Size(130, 25);
             this.exitButton.Text = "Browse folder...";
-            this.exitButton.Click += new System.EventHandler(this.BrowseSourceFolder2);
+            this.exitButton.Click += new System.EventHandler(this.BrowseSourceFolder);
             // useDefaultDirRadioButton
             this.useDefaultDirRadioButton.AutoSize = true;
             this.useDefaultDirRadioButton.Location = new System.Drawing.Point(12, 66);
@@ -471,7 +471,7 @@ namespace WelneLix
             this.helpLinkLabel.Name = "helpLinkLabel";
             this.helpLinkLabel.Text = "How to turn on access";
             this.helpLinkLabel.Visible = false;
-            this.helpLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OpenHelpLink2);
+            this.helpLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OpenServerHelpLink);
             // rdbDefaultLabel
             this.rdbDefaultLabel.AutoSize = true;
             this.rdbDefaultLabel.Checked = true;
@@ -605,7 +605,7 @@ namespace WelneLix
             this.nameOnlyCheckBox.Name = "nameOnlyCheckBox";
             this.nameOnlyCheckBox.Size = new System.Drawing.Size(226, 20);
             this.nameOnlyCheckBox.Text = "Limit each output file to:";
-            this.nameOnlyCheckBox.CheckedChanged += new System.EventHandler(this.ToggleFirstComboEnabled);
+            this.nameOnlyCheckBox.CheckedChanged += new System.EventHandler(this.TogglePstSizeEnabled);
             // cbPstSize
             this.cbPstSize.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPstSize.Enabled = false;
@@ -617,7 +617,7 @@ namespace WelneLix
             this.cbPstSize.Location = new System.Drawing.Point(240, 238);
             this.cbPstSize.Name = "cbPstSize";
             this.cbPstSize.Size = new System.Drawing.Size(120, 21);
-            this.cbPstSize.SelectedIndexChanged += new System.EventHandler(this.OnFirstComboIndexChanged);
+            this.cbPstSize.SelectedIndexChanged += new System.EventHandler(this.OnPstSizeChanged);
             // mergeOptionCheckBox
             this.mergeOptionCheckBox.Location = new System.Drawing.Point(8, 266);
             this.mergeOptionCheckBox.Name = "mergeOptionCheckBox";

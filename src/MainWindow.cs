@@ -333,40 +333,40 @@ namespace WelneLix
                                         }
 
                                         // Several kinds share a method: 1, 2 and 11 use
-                                        // ConvertFilesFormat2, 6 and 7 use ConvertMailboxes, and
-                                        // 15 to 19 use ConvertAllFoldersMode25.
+                                        // ConvertFoldersMode2, 6 and 7 use ConvertToHtml, and
+                                        // 15 to 19 use ConvertFoldersMode25.
                                         if (ServerKind == 1 || ServerKind == 2)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat2));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode2));
                                         else if (ServerKind == 0)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode1));
                                         else if (ServerKind == 3)
-                                            workerThread = new Thread(new ThreadStart(ConvertPstFilesDepth20));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode20));
                                         else if (ServerKind == 5)
-                                            workerThread = new Thread(new ThreadStart(ConvertPstFilesDepth4));
+                                            workerThread = new Thread(new ThreadStart(ConvertToMbox));
                                         else if (ServerKind == 6 || ServerKind == 7)
-                                            workerThread = new Thread(new ThreadStart(ConvertMailboxes));
+                                            workerThread = new Thread(new ThreadStart(ConvertToHtml));
                                         else if (ServerKind == 8)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode6));
                                         else if (ServerKind == 9)
-                                            workerThread = new Thread(new ThreadStart(ConvertPstFilesDepth7));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode7));
                                         else if (ServerKind == 10)
-                                            workerThread = new Thread(new ThreadStart(ConvertPstFilesDepth8));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode8));
 
                                         // This chain is separate from the one above. Kinds 0 to 10
                                         // match none of its tests, so it never replaces a thread
                                         // chosen there.
                                         if (ServerKind == 11)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat2));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode2));
                                         else if (ServerKind == 12)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat17));
+                                            workerThread = new Thread(new ThreadStart(ConvertToCsv));
                                         else if (ServerKind == 13)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat18));
+                                            workerThread = new Thread(new ThreadStart(ConvertContacts));
                                         else if (ServerKind == 14)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat19));
+                                            workerThread = new Thread(new ThreadStart(ConvertCalendarItems));
                                         else if (ServerKind >= 15 && ServerKind <= 19)
-                                            workerThread = new Thread(new ThreadStart(ConvertAllFoldersMode25));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode25));
                                         else if (ServerKind == 20)
-                                            workerThread = new Thread(new ThreadStart(ConvertAllFoldersMode26));
+                                            workerThread = new Thread(new ThreadStart(ExtractAddresses));
                                         else if (ServerKind == 21)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode5));
                                         else if (ServerKind == 23)
@@ -386,7 +386,7 @@ namespace WelneLix
                                             workerThread = new Thread(new ThreadStart(ConvertToTarGz));
                                         }
                                         else if (ServerKind == 24)
-                                            workerThread = new Thread(new ThreadStart(ConvertFilesFormat16));
+                                            workerThread = new Thread(new ThreadStart(ConvertFoldersMode16));
                                         else if (ServerKind == 25 || ServerKind == 26)
                                         {
                                             // The profile folder found for the kind is the export
@@ -418,7 +418,7 @@ namespace WelneLix
                                             currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate + StringResources.GetString(5574);
                                             DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(currentOutputPath);
                                             outputPathBox.Text = currentOutputPath;
-                                            workerThread = new Thread(new ThreadStart(ConvertMailboxFolders));
+                                            workerThread = new Thread(new ThreadStart(ConvertToMailProfile));
                                         }
                                         else if (ServerKind == 27)
                                             workerThread = new Thread(new ThreadStart(ConvertAndZip));
@@ -440,9 +440,9 @@ namespace WelneLix
                                     else if (infoText == StringResources.GetString(5583))
                                     {
                                         if (ServerKind == 4)
-                                            workerThread = new Thread(new ThreadStart(ConvertMboxFilesToPst));
+                                            workerThread = new Thread(new ThreadStart(MergeIntoPst));
                                         else if (ServerKind == 22)
-                                            workerThread = new Thread(new ThreadStart(ConvertMailboxes2));
+                                            workerThread = new Thread(new ThreadStart(ConvertToNotes));
 
                                         // Unlike the first group, this group leaves browseButton
                                         // unchanged.

@@ -107,14 +107,14 @@ namespace WelneLix.Tests
 
         [Theory]
         [InlineData(0)]  // ConvertFoldersMode1
-        [InlineData(1)]  // ConvertFilesFormat2 (also kinds 2 and 11)
-        [InlineData(3)]  // ConvertPstFilesDepth20
+        [InlineData(1)]  // ConvertFoldersMode2 (also kinds 2 and 11)
+        [InlineData(3)]  // ConvertFoldersMode20
         [InlineData(8)]  // ConvertFoldersMode6
-        [InlineData(9)]  // ConvertPstFilesDepth7
-        [InlineData(10)] // ConvertPstFilesDepth8
-        [InlineData(15)] // ConvertAllFoldersMode25 (kinds 15-19)
+        [InlineData(9)]  // ConvertFoldersMode7
+        [InlineData(10)] // ConvertFoldersMode8
+        [InlineData(15)] // ConvertFoldersMode25 (kinds 15-19)
         [InlineData(21)] // ConvertFoldersMode5
-        [InlineData(24)] // ConvertFilesFormat16
+        [InlineData(24)] // ConvertFoldersMode16
         public void MessageFileKindsWriteOneFilePerMessage(int kind)
         {
             Select();
@@ -148,7 +148,7 @@ namespace WelneLix.Tests
             Select();
             using (var modals = new Modals())
             {
-                Run(5, modals); // ConvertPstFilesDepth4
+                Run(5, modals); // ConvertToMbox
                 // The end message's owner stands just past the screen's right and bottom edges.
                 Rectangle screen = SystemInformation.VirtualScreen;
                 Assert.Contains(new Point(screen.Right + 10, screen.Bottom + 10), modals.Owners);
@@ -170,7 +170,7 @@ namespace WelneLix.Tests
             Ui.Set(window, "strInstallationPath", Ui.Win(Path.GetDirectoryName(typeof(MainWindow).Assembly.Location)));
             using (var modals = new Modals())
             {
-                Run(6, modals); // ConvertMailboxes (also kind 7)
+                Run(6, modals); // ConvertToHtml (also kind 7)
                 // The contact page's template is not beside the program here: the contact's
                 // export tells so.
                 Assert.Contains(modals.Texts, t => t != null && t.Contains(Ui.Table(33686)));
@@ -189,7 +189,7 @@ namespace WelneLix.Tests
         {
             Select(0, "Inbox/3.eml=" + Mail("bob@example.com", "Vote", "Tue, 05 Mar 2024 09:00:00 +0000", "Say \"yes\", then go."));
             using (var modals = new Modals())
-                Run(12, modals); // ConvertFilesFormat17
+                Run(12, modals); // ConvertToCsv
             Assert.Equal(new[] { "Calendar", "Contacts", "Inbox", P("Inbox", "Work"), "Sent Items", "Tasks" }.Select(f => P("out", "box.pst", f + ".csv")), Written("*.csv"));
             Assert.StartsWith("\"" + new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Utc).ToLocalTime() + "\",\"Budget plan\",\"Numbers for March.",
                 Read(P("out", "box.pst", "Inbox.csv")));
@@ -204,7 +204,7 @@ namespace WelneLix.Tests
         {
             Select();
             using (var modals = new Modals())
-                Run(13, modals); // ConvertFilesFormat18
+                Run(13, modals); // ConvertContacts
             Assert.Equal(new[] { P("out", "box.pst", "Contacts.vcf") }, Written("*.vcf"));
             Assert.Contains("FN:Erin Moss", Read(P("out", "box.pst", "Contacts.vcf")));
         }
@@ -214,7 +214,7 @@ namespace WelneLix.Tests
         {
             Select();
             using (var modals = new Modals())
-                Run(14, modals); // ConvertFilesFormat19
+                Run(14, modals); // ConvertCalendarItems
             Assert.Equal(new[] { P("out", "box.pst", "Calendar.ics"), P("out", "box.pst", "Tasks.ics") }, Written("*.ics"));
             Assert.Contains("SUMMARY:Review meeting", Read(P("out", "box.pst", "Calendar.ics")));
             Assert.Contains("BEGIN:VTODO", Read(P("out", "box.pst", "Tasks.ics")));
@@ -228,7 +228,7 @@ namespace WelneLix.Tests
             string[] first, second;
             using (var modals = new Modals())
             {
-                Run(20, modals); // ConvertAllFoldersMode26
+                Run(20, modals); // ExtractAddresses
                 // The damaged file's error, the end message and the viewer's failed start are
                 // all answered before the second run.
                 Ui.WaitFor(() => modals.Count >= 3);
@@ -334,7 +334,7 @@ namespace WelneLix.Tests
         {
             Select();
             using (var modals = new Modals())
-                Run(4, modals); // ConvertMboxFilesToPst
+                Run(4, modals); // MergeIntoPst
             using (PersonalStorage merged = PersonalStorage.FromFile(Path.Combine(dir, P("out", "box" + Ui.Table(17835)))))
             {
                 FolderInfo box = merged.RootFolder.GetSubFolder("box");

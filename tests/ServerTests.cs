@@ -187,9 +187,9 @@ namespace WelneLix.Tests
             : new string[0];
 
         [Theory]
-        [InlineData(30)] // the sign-in routine with a password, then ConvertPstFiles (mode 11)
+        [InlineData(30)] // the sign-in routine with a password, then UploadToOffice365 (mode 11)
         [InlineData(32)] // the Office 365 sign-in of the account the setting names, then the same
-        [InlineData(33)] // the Exchange server login, then ConvertPstFilesAlternate (mode 24)
+        [InlineData(33)] // the Exchange server login, then UploadToExchange (mode 24)
         public void ExchangeUploadPutsTheFileIntoTheMailbox(int kind)
         {
             string store = Store(name);
