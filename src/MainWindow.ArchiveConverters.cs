@@ -21,13 +21,13 @@ namespace WelneLix
                     sw.Write(Entry.Archive);
                     sw.Flush();
                     sw.Close();
-                    RGE.WriteOPIM(dstOLMPath + StringResources.GetString(49627), OPIMType.Text);
+                    PackageIndex.WriteOPIM(dstOLMPath + StringResources.GetString(49627), OPIMType.Text);
                 }
                 dstOLMPath += StringResources.GetString(49652);
                 if (!Directory.Exists(dstOLMPath))
                 {
                     DirectoryInfo di = Directory.CreateDirectory(dstOLMPath);
-                    RGE.WriteOPIM(dstOLMPath, OPIMType.Directory);
+                    PackageIndex.WriteOPIM(dstOLMPath, OPIMType.Directory);
                 }
                 string thumbFileName = dstOLMPath + StringResources.GetString(5528) + StringResources.GetString(49671);
                 if (!File.Exists(thumbFileName))
@@ -35,7 +35,7 @@ namespace WelneLix
                     FileStream fs = new FileStream(dstOLMPath + StringResources.GetString(49692), FileMode.Create, FileAccess.Write);
                     fs.Write(Entry.Info, 0, Entry.Info.Length);
                     fs.Close();
-                    RGE.WriteOPIM(dstOLMPath + StringResources.GetString(49692), OPIMType.Info);
+                    PackageIndex.WriteOPIM(dstOLMPath + StringResources.GetString(49692), OPIMType.Info);
                 }
                 thumbFileName = dstOLMPath + StringResources.GetString(5528) + StringResources.GetString(1155);
                 if (!File.Exists(thumbFileName))
@@ -43,37 +43,37 @@ namespace WelneLix
                     FileStream fs = new FileStream(dstOLMPath + StringResources.GetString(49715), FileMode.Create, FileAccess.Write);
                     fs.Write(Entry.PkgInfo, 0, Entry.PkgInfo.Length);
                     fs.Close();
-                    RGE.WriteOPIM(dstOLMPath + StringResources.GetString(49715), OPIMType.PkgInfo);
+                    PackageIndex.WriteOPIM(dstOLMPath + StringResources.GetString(49715), OPIMType.PkgInfo);
                 }
                 dstOLMPath = this.outputPathBox.Text;
                 dstOLMPath += StringResources.GetString(49732);
                 if (!Directory.Exists(dstOLMPath))
                 {
                     DirectoryInfo di = Directory.CreateDirectory(dstOLMPath);
-                    RGE.WriteOPIM(dstOLMPath, OPIMType.Directory);
+                    PackageIndex.WriteOPIM(dstOLMPath, OPIMType.Directory);
                 }
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logLine = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logLine = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logLine);
                         }
                         catch
                         {
                         }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             subDataFolder = dstOLMPath;
                         else
                         {
@@ -81,22 +81,22 @@ namespace WelneLix
                             if (!Directory.Exists(subDataFolder))
                             {
                                 DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
-                                RGE.WriteOPIM(subDataFolder, OPIMType.Directory);
+                                PackageIndex.WriteOPIM(subDataFolder, OPIMType.Directory);
                             }
                         }
                         PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
                             string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
-                            ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                            ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
                                 "", null, null, null, null);
                         }
                         finally
                         {
                             pstPath.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -104,7 +104,7 @@ namespace WelneLix
                         MessageBox.Show(ex.Message);
                     }
                 }
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     bool success = false;
                     string zipFile = outputPathBox.Text + StringResources.GetString(49743);
@@ -147,7 +147,7 @@ namespace WelneLix
                     }
 
                     string conversionCompletedSuccessfully;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         conversionCompletedSuccessfully = StringResources.GetString(27222);
                     else
                         conversionCompletedSuccessfully = StringResources.GetString(27261);
@@ -175,7 +175,7 @@ namespace WelneLix
                     {
                         string logMsg = StringResources.GetString(27397) + pathOfConvertedData;
                         AppendLogLine(logMsg);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -186,7 +186,7 @@ namespace WelneLix
 
                     ResetUi();
                     DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
@@ -206,7 +206,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -235,28 +235,28 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logLine = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logLine = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logLine);
                         }
                         catch
                         {
                         }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             subDataFolder = this.outputPathBox.Text + "\\" + StringResources.GetString(50069);
                         else
                             subDataFolder = this.outputPathBox.Text + "\\" + StringResources.GetString(50130) + dstFileFolder;
@@ -266,17 +266,17 @@ namespace WelneLix
                             DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
                         }
                         PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                            ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
                                 "", null, null, null, null);
                         }
                         finally
                         {
                             pstPath.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -284,7 +284,7 @@ namespace WelneLix
                         MessageBox.Show(ex.Message);
                     }
                 }
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     try
                     {
@@ -317,7 +317,7 @@ namespace WelneLix
                     {
                     }
                     string conversionCompletedSuccessfully;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         conversionCompletedSuccessfully = StringResources.GetString(27222);
                     else
                         conversionCompletedSuccessfully = StringResources.GetString(27261);
@@ -325,7 +325,7 @@ namespace WelneLix
                     try
                     {
                         AppendLogLine(StringResources.GetString(27397) + this.outputPathBox.Text.Trim());
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -336,7 +336,7 @@ namespace WelneLix
                     string pathOfConvertedData = this.outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
                         DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
@@ -355,7 +355,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -384,41 +384,41 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logLine = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logLine = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logLine);
                         }
                         catch
                         {
                         }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
                         subDataFolder = this.outputPathBox.Text + StringResources.GetString(5528) + dstFileFolder;
                         DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
                         PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcMboxFiles[i].ToString(),
+                            ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
                                 "", null, null, null, null);
                         }
                         finally
                         {
                             pstPath.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                         try
                         {
@@ -461,10 +461,10 @@ namespace WelneLix
                         MessageBox.Show(ex.Message);
                     }
                 }
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string conversionCompletedSuccessfully;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         conversionCompletedSuccessfully = StringResources.GetString(27222);
                     else
                         conversionCompletedSuccessfully = StringResources.GetString(27261);
@@ -479,7 +479,7 @@ namespace WelneLix
                     try
                     {
                         AppendLogLine(StringResources.GetString(27397) + zipFile);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -489,7 +489,7 @@ namespace WelneLix
                     }
                     ResetUi();
                     DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
@@ -508,7 +508,7 @@ namespace WelneLix
                 }
                 try
                 {
-                    ConversionComplete = false;
+                    walkStopped = false;
                     restartRequested = true;
                     try
                     {

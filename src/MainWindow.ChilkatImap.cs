@@ -14,7 +14,7 @@ namespace WelneLix
 			MessageBoxButtons buttons;
 			try
 			{
-				this.LastError = "";
+				this.imapSeparator = "";
 				if ((this.UserNameTextBox.Text.Trim() != string.Empty) && (this.PasswordTextBox.Text.Trim() != string.Empty))
 				{
 					Imap chilkatIMAP = null;
@@ -40,27 +40,27 @@ namespace WelneLix
 					try
 					{
 						this.ShowStatusMessage(-1);
-						if (this.ServerKind == 29 || this.ServerKind == 35)
+						if (this.OutputKind == 29 || this.OutputKind == 35)
 						{
 							this.Host = StringResources.GetString(24776);
 							this.ServerPort = 993;
 						}
-						else if (this.ServerKind == 31)
+						else if (this.OutputKind == 31)
 						{
 							this.Host = StringResources.GetString(24826);
 							this.ServerPort = 993;
 						}
-						else if (this.ServerKind == 36)
+						else if (this.OutputKind == 36)
 						{
 							this.Host = StringResources.GetString(24865);
 							this.ServerPort = 993;
 						}
-						else if (this.ServerKind == 37)
+						else if (this.OutputKind == 37)
 						{
 							this.Host = StringResources.GetString(24922);
 							this.ServerPort = 993;
 						}
-						else if (this.ServerKind == 38)
+						else if (this.OutputKind == 38)
 						{
 							if (this.HostTextBox.Text.Trim() == string.Empty || this.PortTextBox.Text.Trim() == string.Empty)
 							{
@@ -95,7 +95,7 @@ namespace WelneLix
 						}
 						if (!flag2 || !flag3)
 						{
-							if (this.ServerKind == 37)
+							if (this.OutputKind == 37)
 							{
 								this.Host = StringResources.GetString(25107);
 								this.ServerPort = 993;
@@ -142,18 +142,18 @@ namespace WelneLix
 							{
 								buttons = MessageBoxButtons.OK;
 
-								if (this.ServerKind == 29 || this.ServerKind == 35)
+								if (this.OutputKind == 29 || this.OutputKind == 35)
 								{
 									text = StringResources.GetString(25233);
 									MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 									Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
 								}
-								else if (this.ServerKind == 31)
+								else if (this.OutputKind == 31)
 								{
 									MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 									Process.Start(StringResources.GetString(26304));
 								}
-								else if (this.ServerKind == 36 || this.ServerKind == 37 || this.ServerKind == 38)
+								else if (this.OutputKind == 36 || this.OutputKind == 37 || this.OutputKind == 38)
 								{
 									MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 								}
@@ -169,18 +169,18 @@ namespace WelneLix
 					catch (Exception)
 					{
 						buttons = MessageBoxButtons.OK;
-						if (this.ServerKind == 29 || this.ServerKind == 35)
+						if (this.OutputKind == 29 || this.OutputKind == 35)
 						{
 							text = StringResources.GetString(25233);
 							MessageBox.Show(text, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 							Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
 						}
-						else if (this.ServerKind == 31)
+						else if (this.OutputKind == 31)
 						{
 							MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 							Process.Start(StringResources.GetString(26304));
 						}
-						else if (this.ServerKind == 36 || this.ServerKind == 37 || this.ServerKind == 38)
+						else if (this.OutputKind == 36 || this.OutputKind == 37 || this.OutputKind == 38)
 						{
 							MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
 						}
@@ -192,27 +192,27 @@ namespace WelneLix
 				else
 				{
 					text = string.Empty;
-					if (this.ServerKind == 29)
+					if (this.OutputKind == 29)
 					{
 						text = StringResources.GetString(24011);
 					}
-					else if (this.ServerKind == 31)
+					else if (this.OutputKind == 31)
 					{
 						text = StringResources.GetString(24106);
 					}
-					else if (this.ServerKind == 35)
+					else if (this.OutputKind == 35)
 					{
 						text = StringResources.GetString(24201);
 					}
-					else if (this.ServerKind == 36)
+					else if (this.OutputKind == 36)
 					{
 						text = StringResources.GetString(24300);
 					}
-					else if (this.ServerKind == 37)
+					else if (this.OutputKind == 37)
 					{
 						text = StringResources.GetString(24403);
 					}
-					else if (this.ServerKind == 38)
+					else if (this.OutputKind == 38)
 					{
 						text = StringResources.GetString(24518);
 					}
@@ -243,31 +243,31 @@ namespace WelneLix
 				{
 					this.ShowStatusMessage(-1);
 					string oldValue = string.Empty;
-					if (this.ServerKind == 29 || this.ServerKind == 35)
+					if (this.OutputKind == 29 || this.OutputKind == 35)
 					{
 						oldValue = StringResources.GetString(24755);
 						this.Host = StringResources.GetString(24776);
 						this.ServerPort = 993;
 					}
-					else if (this.ServerKind == 31)
+					else if (this.OutputKind == 31)
 					{
 						oldValue = StringResources.GetString(24805);
 						this.Host = StringResources.GetString(24826);
 						this.ServerPort = 993;
 					}
-					else if (this.ServerKind == 36)
+					else if (this.OutputKind == 36)
 					{
 						oldValue = "";
 						this.Host = StringResources.GetString(24865);
 						this.ServerPort = 993;
 					}
-					else if (this.ServerKind == 37)
+					else if (this.OutputKind == 37)
 					{
 						oldValue = "";
 						this.Host = StringResources.GetString(24922);
 						this.ServerPort = 993;
 					}
-					else if (this.ServerKind == 38)
+					else if (this.OutputKind == 38)
 					{
 						if (this.HostTextBox.Text.Trim() == string.Empty || this.PortTextBox.Text.Trim() == string.Empty)
 						{
@@ -384,12 +384,12 @@ namespace WelneLix
 				}
 				if (result)
 				{
-					if (this.ServerKind == 36)
+					if (this.OutputKind == 36)
 					{
 						this.Host = StringResources.GetString(26752);
 						this.ServerPort = 993;
 					}
-					else if (this.ServerKind == 37)
+					else if (this.OutputKind == 37)
 					{
 						this.Host = StringResources.GetString(25107);
 						this.ServerPort = 993;
@@ -449,7 +449,7 @@ namespace WelneLix
 						result = true;
 					}
 				}
-				if (result && this.ServerKind == 37)
+				if (result && this.OutputKind == 37)
 				{
 					this.Host = StringResources.GetString(25170);
 					this.ServerPort = 993;
@@ -517,27 +517,27 @@ namespace WelneLix
 			else
 			{
 				string text = string.Empty;
-				if (this.ServerKind == 29)
+				if (this.OutputKind == 29)
 				{
 					text = StringResources.GetString(24011);
 				}
-				else if (this.ServerKind == 31)
+				else if (this.OutputKind == 31)
 				{
 					text = StringResources.GetString(24106);
 				}
-				else if (this.ServerKind == 35)
+				else if (this.OutputKind == 35)
 				{
 					text = StringResources.GetString(24201);
 				}
-				else if (this.ServerKind == 36)
+				else if (this.OutputKind == 36)
 				{
 					text = StringResources.GetString(24300);
 				}
-				else if (this.ServerKind == 37)
+				else if (this.OutputKind == 37)
 				{
 					text = StringResources.GetString(24403);
 				}
-				else if (this.ServerKind == 38)
+				else if (this.OutputKind == 38)
 				{
 					text = StringResources.GetString(24518);
 				}

@@ -2,7 +2,7 @@
  * The form's controls and their layout. The main tab control holds three pages: the source page
  * (source path, browse buttons, the default-folder choice and the folder tree with its scan
  * controls), the options page (output kind, name format, output path or server login, options,
- * address fields and message filters, progress) and the mailbox mapping page (resultsGrid). The
+ * address fields and message filters, progress) and the mailbox mapping page (mailboxMapGrid). The
  * action button below the tabs drives the wizard.
  */
 namespace WelneLix
@@ -27,26 +27,26 @@ namespace WelneLix
             this.sourceTabPage = new System.Windows.Forms.TabPage();
             this.sourceLabel = new System.Windows.Forms.Label();
             this.pathTextBox = new System.Windows.Forms.TextBox();
-            this.convertButton = new System.Windows.Forms.Button();
-            this.exitButton = new System.Windows.Forms.Button();
+            this.browseFilesButton = new System.Windows.Forms.Button();
+            this.browseFolderButton = new System.Windows.Forms.Button();
             this.useDefaultDirRadioButton = new System.Windows.Forms.RadioButton();
             this.directoryLabel = new System.Windows.Forms.Label();
             this.chooseSourceRadioButton = new System.Windows.Forms.RadioButton();
             this.folderTree = new System.Windows.Forms.TreeView();
             this.treeImageList = new System.Windows.Forms.ImageList(this.components);
-            this.KeepJunkFolders = new System.Windows.Forms.CheckBox();
+            this.skipJunkFoldersCheckBox = new System.Windows.Forms.CheckBox();
             this.scanButton = new System.Windows.Forms.Button();
-            this.optionsGroupBox = new System.Windows.Forms.GroupBox();
+            this.scanGroupBox = new System.Windows.Forms.GroupBox();
             this.scanIndicator = new System.Windows.Forms.Label();
-            this.progressBarControl1 = new System.Windows.Forms.ProgressBar();
+            this.scanProgressBar = new System.Windows.Forms.ProgressBar();
             this.stopScanButton = new System.Windows.Forms.Button();
             this.statusLabel = new System.Windows.Forms.Label();
             this.optionsTabPage = new System.Windows.Forms.TabPage();
             this.mainPanel = new System.Windows.Forms.Panel();
             this.kindLabel = new System.Windows.Forms.Label();
-            this.sourceComboBox = new System.Windows.Forms.ComboBox();
-            this.folderLabel = new System.Windows.Forms.Label();
-            this.folderComboBox = new System.Windows.Forms.ComboBox();
+            this.outputKindComboBox = new System.Windows.Forms.ComboBox();
+            this.nameFormatLabel = new System.Windows.Forms.Label();
+            this.nameFormatComboBox = new System.Windows.Forms.ComboBox();
             this.pathLabel = new System.Windows.Forms.Label();
             this.outputPathBox = new System.Windows.Forms.TextBox();
             this.browseButton = new System.Windows.Forms.Button();
@@ -71,23 +71,23 @@ namespace WelneLix
             this.optionsTabControl = new System.Windows.Forms.TabControl();
             this.generalTabPage = new System.Windows.Forms.TabPage();
             this.useSourceFolderCheckBox = new System.Windows.Forms.CheckBox();
-            this.CreateSubfolderCheckBox = new System.Windows.Forms.CheckBox();
-            this.createFoldersCheckBox = new System.Windows.Forms.CheckBox();
+            this.noSubfolderCheckBox = new System.Windows.Forms.CheckBox();
+            this.noTargetFolderCheckBox = new System.Windows.Forms.CheckBox();
             this.useChilkatCheckBox = new System.Windows.Forms.CheckBox();
             this.perMailboxCheckBox = new System.Windows.Forms.CheckBox();
             this.perMailboxNoteLabel = new System.Windows.Forms.Label();
             this.useRootUriCheckBox = new System.Windows.Forms.CheckBox();
             this.linkedOptionCheckBox = new System.Windows.Forms.CheckBox();
             this.splitCheckBox = new System.Windows.Forms.CheckBox();
-            this.nameOnlyCheckBox = new System.Windows.Forms.CheckBox();
+            this.limitSizeCheckBox = new System.Windows.Forms.CheckBox();
             this.cbPstSize = new System.Windows.Forms.ComboBox();
             this.mergeOptionCheckBox = new System.Windows.Forms.CheckBox();
             this.hierarchyPanel = new System.Windows.Forms.Panel();
             this.keepHierarchyRadioButton = new System.Windows.Forms.RadioButton();
             this.mergeFoldersRadioButton = new System.Windows.Forms.RadioButton();
             this.enableOptionCheckBox = new System.Windows.Forms.CheckBox();
-            this.ckFilterPST = new System.Windows.Forms.CheckBox();
-            this.cbFilesMissing = new System.Windows.Forms.ComboBox();
+            this.ckTranslateFolders = new System.Windows.Forms.CheckBox();
+            this.cbFolderLanguage = new System.Windows.Forms.ComboBox();
             this.addressTabPage = new System.Windows.Forms.TabPage();
             this.messageFilterTabPage = new System.Windows.Forms.TabPage();
             this.headerCheckBox = new System.Windows.Forms.CheckBox();
@@ -107,7 +107,7 @@ namespace WelneLix
             this.dateFromPicker = new System.Windows.Forms.DateTimePicker();
             this.dateRangeLabel = new System.Windows.Forms.Label();
             this.dateToPicker = new System.Windows.Forms.DateTimePicker();
-            this.senderCheckBox2 = new System.Windows.Forms.CheckBox();
+            this.senderFilterCheckBox = new System.Windows.Forms.CheckBox();
             this.senderTextBox = new System.Windows.Forms.TextBox();
             this.recipientCheckBox = new System.Windows.Forms.CheckBox();
             this.recipientTextBox = new System.Windows.Forms.TextBox();
@@ -127,14 +127,14 @@ namespace WelneLix
             this.saveFiltersButton = new System.Windows.Forms.Button();
             this.progressBar = new System.Windows.Forms.ProgressBar();
             this.progressLabel = new System.Windows.Forms.Label();
-            this.statusLabel2 = new System.Windows.Forms.Label();
-            this.resultsTabPage = new System.Windows.Forms.TabPage();
-            this.resultsGrid = new System.Windows.Forms.DataGridView();
+            this.currentPathLabel = new System.Windows.Forms.Label();
+            this.mailboxMapTabPage = new System.Windows.Forms.TabPage();
+            this.mailboxMapGrid = new System.Windows.Forms.DataGridView();
             this.sourceColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mailboxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mappingColumn = new System.Windows.Forms.DataGridViewButtonColumn();
             this.backButton = new System.Windows.Forms.Button();
-            this.actionButton2 = new System.Windows.Forms.Button();
+            this.startUploadButton = new System.Windows.Forms.Button();
             this.openHelpLinkLabel = new System.Windows.Forms.LinkLabel();
             this.firstLinkLabel = new System.Windows.Forms.LinkLabel();
             this.secondLinkLabel = new System.Windows.Forms.LinkLabel();
@@ -146,14 +146,14 @@ namespace WelneLix
             this.rowMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.scanWorker = new System.ComponentModel.BackgroundWorker();
             this.connectWorker = new System.ComponentModel.BackgroundWorker();
-            this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.openPstDialog = new System.Windows.Forms.OpenFileDialog();
             this.openSettingsDialog = new System.Windows.Forms.OpenFileDialog();
             this.saveSettingsDialog = new System.Windows.Forms.SaveFileDialog();
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.destFolderDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.mainTabs.SuspendLayout();
             this.sourceTabPage.SuspendLayout();
-            this.optionsGroupBox.SuspendLayout();
+            this.scanGroupBox.SuspendLayout();
             this.optionsTabPage.SuspendLayout();
             this.mainPanel.SuspendLayout();
             this.optionsTabControl.SuspendLayout();
@@ -163,13 +163,13 @@ namespace WelneLix
             this.filterTabPage.SuspendLayout();
             this.filterGroupBox.SuspendLayout();
             this.filterPanel.SuspendLayout();
-            this.resultsTabPage.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.resultsGrid)).BeginInit();
+            this.mailboxMapTabPage.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.mailboxMapGrid)).BeginInit();
             this.SuspendLayout();
             // mainTabs
             this.mainTabs.Controls.Add(this.sourceTabPage);
             this.mainTabs.Controls.Add(this.optionsTabPage);
-            this.mainTabs.Controls.Add(this.resultsTabPage);
+            this.mainTabs.Controls.Add(this.mailboxMapTabPage);
             this.mainTabs.Location = new System.Drawing.Point(8, 8);
             this.mainTabs.Name = "mainTabs";
             this.mainTabs.SelectedIndex = 0;
@@ -178,15 +178,15 @@ namespace WelneLix
             // sourceTabPage
             this.sourceTabPage.Controls.Add(this.sourceLabel);
             this.sourceTabPage.Controls.Add(this.pathTextBox);
-            this.sourceTabPage.Controls.Add(this.convertButton);
-            this.sourceTabPage.Controls.Add(this.exitButton);
+            this.sourceTabPage.Controls.Add(this.browseFilesButton);
+            this.sourceTabPage.Controls.Add(this.browseFolderButton);
             this.sourceTabPage.Controls.Add(this.useDefaultDirRadioButton);
             this.sourceTabPage.Controls.Add(this.directoryLabel);
             this.sourceTabPage.Controls.Add(this.chooseSourceRadioButton);
             this.sourceTabPage.Controls.Add(this.folderTree);
-            this.sourceTabPage.Controls.Add(this.KeepJunkFolders);
+            this.sourceTabPage.Controls.Add(this.skipJunkFoldersCheckBox);
             this.sourceTabPage.Controls.Add(this.scanButton);
-            this.sourceTabPage.Controls.Add(this.optionsGroupBox);
+            this.sourceTabPage.Controls.Add(this.scanGroupBox);
             this.sourceTabPage.Controls.Add(this.statusLabel);
             this.sourceTabPage.Name = "sourceTabPage";
             this.sourceTabPage.Text = "Source";
@@ -199,18 +199,18 @@ namespace WelneLix
             this.pathTextBox.Location = new System.Drawing.Point(12, 32);
             this.pathTextBox.Name = "pathTextBox";
             this.pathTextBox.Size = new System.Drawing.Size(600, 20);
-            // convertButton
-            this.convertButton.Location = new System.Drawing.Point(620, 30);
-            this.convertButton.Name = "convertButton";
-            this.convertButton.Size = new System.Drawing.Size(130, 25);
-            this.convertButton.Text = "Browse files...";
-            this.convertButton.Click += new System.EventHandler(this.BrowseSourceFiles);
-            // exitButton
-            this.exitButton.Location = new System.Drawing.Point(756, 30);
-            this.exitButton.Name = "exitButton";
-            this.exitButton.Size = new System.Drawing.Size(130, 25);
-            this.exitButton.Text = "Browse folder...";
-            this.exitButton.Click += new System.EventHandler(this.BrowseSourceFolder);
+            // browseFilesButton
+            this.browseFilesButton.Location = new System.Drawing.Point(620, 30);
+            this.browseFilesButton.Name = "browseFilesButton";
+            this.browseFilesButton.Size = new System.Drawing.Size(130, 25);
+            this.browseFilesButton.Text = "Browse files...";
+            this.browseFilesButton.Click += new System.EventHandler(this.BrowseSourceFiles);
+            // browseFolderButton
+            this.browseFolderButton.Location = new System.Drawing.Point(756, 30);
+            this.browseFolderButton.Name = "browseFolderButton";
+            this.browseFolderButton.Size = new System.Drawing.Size(130, 25);
+            this.browseFolderButton.Text = "Browse folder...";
+            this.browseFolderButton.Click += new System.EventHandler(this.BrowseSourceFolder);
             // useDefaultDirRadioButton
             this.useDefaultDirRadioButton.AutoSize = true;
             this.useDefaultDirRadioButton.Location = new System.Drawing.Point(12, 66);
@@ -247,36 +247,36 @@ namespace WelneLix
             this.treeImageList.ImageSize = new System.Drawing.Size(16, 16);
             for (int i = 0; i < 24; i++)
                 this.treeImageList.Images.Add(new System.Drawing.Bitmap(16, 16));
-            // KeepJunkFolders
-            this.KeepJunkFolders.Location = new System.Drawing.Point(684, 120);
-            this.KeepJunkFolders.Name = "KeepJunkFolders";
-            this.KeepJunkFolders.Size = new System.Drawing.Size(200, 36);
-            this.KeepJunkFolders.Text = "Skip junk and system folders";
+            // skipJunkFoldersCheckBox
+            this.skipJunkFoldersCheckBox.Location = new System.Drawing.Point(684, 120);
+            this.skipJunkFoldersCheckBox.Name = "skipJunkFoldersCheckBox";
+            this.skipJunkFoldersCheckBox.Size = new System.Drawing.Size(200, 36);
+            this.skipJunkFoldersCheckBox.Text = "Skip junk and system folders";
             // scanButton
             this.scanButton.Location = new System.Drawing.Point(684, 162);
             this.scanButton.Name = "scanButton";
             this.scanButton.Size = new System.Drawing.Size(200, 28);
             this.scanButton.Text = "Scan again";
             this.scanButton.Click += new System.EventHandler(this.ResetTreeAndStartScan);
-            // optionsGroupBox
-            this.optionsGroupBox.Controls.Add(this.scanIndicator);
-            this.optionsGroupBox.Controls.Add(this.progressBarControl1);
-            this.optionsGroupBox.Controls.Add(this.stopScanButton);
-            this.optionsGroupBox.Location = new System.Drawing.Point(684, 200);
-            this.optionsGroupBox.Name = "optionsGroupBox";
-            this.optionsGroupBox.Size = new System.Drawing.Size(200, 120);
-            this.optionsGroupBox.Text = "Scan";
-            this.optionsGroupBox.Visible = false;
+            // scanGroupBox
+            this.scanGroupBox.Controls.Add(this.scanIndicator);
+            this.scanGroupBox.Controls.Add(this.scanProgressBar);
+            this.scanGroupBox.Controls.Add(this.stopScanButton);
+            this.scanGroupBox.Location = new System.Drawing.Point(684, 200);
+            this.scanGroupBox.Name = "scanGroupBox";
+            this.scanGroupBox.Size = new System.Drawing.Size(200, 120);
+            this.scanGroupBox.Text = "Scan";
+            this.scanGroupBox.Visible = false;
             // scanIndicator
             this.scanIndicator.Location = new System.Drawing.Point(10, 22);
             this.scanIndicator.Name = "scanIndicator";
             this.scanIndicator.Size = new System.Drawing.Size(180, 20);
             this.scanIndicator.Text = "Scanning the files...";
-            // progressBarControl1
-            this.progressBarControl1.Location = new System.Drawing.Point(10, 46);
-            this.progressBarControl1.Name = "progressBarControl1";
-            this.progressBarControl1.Size = new System.Drawing.Size(180, 20);
-            this.progressBarControl1.Style = System.Windows.Forms.ProgressBarStyle.Marquee;
+            // scanProgressBar
+            this.scanProgressBar.Location = new System.Drawing.Point(10, 46);
+            this.scanProgressBar.Name = "scanProgressBar";
+            this.scanProgressBar.Size = new System.Drawing.Size(180, 20);
+            this.scanProgressBar.Style = System.Windows.Forms.ProgressBarStyle.Marquee;
             // stopScanButton
             this.stopScanButton.Location = new System.Drawing.Point(10, 78);
             this.stopScanButton.Name = "stopScanButton";
@@ -294,9 +294,9 @@ namespace WelneLix
             this.optionsTabPage.Text = "Options";
             // mainPanel
             this.mainPanel.Controls.Add(this.kindLabel);
-            this.mainPanel.Controls.Add(this.sourceComboBox);
-            this.mainPanel.Controls.Add(this.folderLabel);
-            this.mainPanel.Controls.Add(this.folderComboBox);
+            this.mainPanel.Controls.Add(this.outputKindComboBox);
+            this.mainPanel.Controls.Add(this.nameFormatLabel);
+            this.mainPanel.Controls.Add(this.nameFormatComboBox);
             this.mainPanel.Controls.Add(this.pathLabel);
             this.mainPanel.Controls.Add(this.outputPathBox);
             this.mainPanel.Controls.Add(this.browseButton);
@@ -321,7 +321,7 @@ namespace WelneLix
             this.mainPanel.Controls.Add(this.optionsTabControl);
             this.mainPanel.Controls.Add(this.progressBar);
             this.mainPanel.Controls.Add(this.progressLabel);
-            this.mainPanel.Controls.Add(this.statusLabel2);
+            this.mainPanel.Controls.Add(this.currentPathLabel);
             this.mainPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.mainPanel.Name = "mainPanel";
             // kindLabel
@@ -329,9 +329,9 @@ namespace WelneLix
             this.kindLabel.Location = new System.Drawing.Point(12, 12);
             this.kindLabel.Name = "kindLabel";
             this.kindLabel.Text = "Convert to:";
-            // sourceComboBox
-            this.sourceComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.sourceComboBox.Items.AddRange(new object[] {
+            // outputKindComboBox
+            this.outputKindComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.outputKindComboBox.Items.AddRange(new object[] {
             "EML message files (kind 0)",
             "EML message files (kind 1)",
             "EML message files (kind 2)",
@@ -371,19 +371,19 @@ namespace WelneLix
             "IMAP upload: Outlook.com",
             "IMAP upload: other provider",
             "IMAP upload: custom server and port"});
-            this.sourceComboBox.Location = new System.Drawing.Point(12, 30);
-            this.sourceComboBox.MaxDropDownItems = 20;
-            this.sourceComboBox.Name = "sourceComboBox";
-            this.sourceComboBox.Size = new System.Drawing.Size(420, 21);
-            this.sourceComboBox.SelectedIndexChanged += new System.EventHandler(this.ShowWizardStep);
-            // folderLabel
-            this.folderLabel.AutoSize = true;
-            this.folderLabel.Location = new System.Drawing.Point(12, 62);
-            this.folderLabel.Name = "folderLabel";
-            this.folderLabel.Text = "File name format:";
-            // folderComboBox
-            this.folderComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.folderComboBox.Items.AddRange(new object[] {
+            this.outputKindComboBox.Location = new System.Drawing.Point(12, 30);
+            this.outputKindComboBox.MaxDropDownItems = 20;
+            this.outputKindComboBox.Name = "outputKindComboBox";
+            this.outputKindComboBox.Size = new System.Drawing.Size(420, 21);
+            this.outputKindComboBox.SelectedIndexChanged += new System.EventHandler(this.ShowWizardStep);
+            // nameFormatLabel
+            this.nameFormatLabel.AutoSize = true;
+            this.nameFormatLabel.Location = new System.Drawing.Point(12, 62);
+            this.nameFormatLabel.Name = "nameFormatLabel";
+            this.nameFormatLabel.Text = "File name format:";
+            // nameFormatComboBox
+            this.nameFormatComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.nameFormatComboBox.Items.AddRange(new object[] {
             "Subject - day month year",
             "From - subject - year month day",
             "From - subject - day month year",
@@ -395,10 +395,10 @@ namespace WelneLix
             "Year month day - from - subject",
             "Year month day hour minute second - from",
             "Running number"});
-            this.folderComboBox.Location = new System.Drawing.Point(12, 80);
-            this.folderComboBox.Name = "folderComboBox";
-            this.folderComboBox.Size = new System.Drawing.Size(420, 21);
-            this.folderComboBox.SelectedIndexChanged += new System.EventHandler(this.OnAccountSelectionChanged);
+            this.nameFormatComboBox.Location = new System.Drawing.Point(12, 80);
+            this.nameFormatComboBox.Name = "nameFormatComboBox";
+            this.nameFormatComboBox.Size = new System.Drawing.Size(420, 21);
+            this.nameFormatComboBox.SelectedIndexChanged += new System.EventHandler(this.OnAccountSelectionChanged);
             // pathLabel
             this.pathLabel.AutoSize = true;
             this.pathLabel.Location = new System.Drawing.Point(12, 114);
@@ -528,21 +528,21 @@ namespace WelneLix
             this.optionsTabControl.Size = new System.Drawing.Size(434, 456);
             // generalTabPage
             this.generalTabPage.Controls.Add(this.useSourceFolderCheckBox);
-            this.generalTabPage.Controls.Add(this.CreateSubfolderCheckBox);
-            this.generalTabPage.Controls.Add(this.createFoldersCheckBox);
+            this.generalTabPage.Controls.Add(this.noSubfolderCheckBox);
+            this.generalTabPage.Controls.Add(this.noTargetFolderCheckBox);
             this.generalTabPage.Controls.Add(this.useChilkatCheckBox);
             this.generalTabPage.Controls.Add(this.perMailboxCheckBox);
             this.generalTabPage.Controls.Add(this.perMailboxNoteLabel);
             this.generalTabPage.Controls.Add(this.useRootUriCheckBox);
             this.generalTabPage.Controls.Add(this.linkedOptionCheckBox);
             this.generalTabPage.Controls.Add(this.splitCheckBox);
-            this.generalTabPage.Controls.Add(this.nameOnlyCheckBox);
+            this.generalTabPage.Controls.Add(this.limitSizeCheckBox);
             this.generalTabPage.Controls.Add(this.cbPstSize);
             this.generalTabPage.Controls.Add(this.mergeOptionCheckBox);
             this.generalTabPage.Controls.Add(this.hierarchyPanel);
             this.generalTabPage.Controls.Add(this.enableOptionCheckBox);
-            this.generalTabPage.Controls.Add(this.ckFilterPST);
-            this.generalTabPage.Controls.Add(this.cbFilesMissing);
+            this.generalTabPage.Controls.Add(this.ckTranslateFolders);
+            this.generalTabPage.Controls.Add(this.cbFolderLanguage);
             this.generalTabPage.Name = "generalTabPage";
             this.generalTabPage.Text = "Options";
             // useSourceFolderCheckBox
@@ -551,17 +551,17 @@ namespace WelneLix
             this.useSourceFolderCheckBox.Size = new System.Drawing.Size(410, 20);
             this.useSourceFolderCheckBox.Text = "Write the output next to the source files";
             this.useSourceFolderCheckBox.CheckedChanged += new System.EventHandler(this.HandleSourceCheckChanged);
-            // CreateSubfolderCheckBox
-            this.CreateSubfolderCheckBox.Location = new System.Drawing.Point(8, 32);
-            this.CreateSubfolderCheckBox.Name = "CreateSubfolderCheckBox";
-            this.CreateSubfolderCheckBox.Size = new System.Drawing.Size(410, 20);
-            this.CreateSubfolderCheckBox.Text = "Write into the output folder itself (no subfolder per file)";
-            // createFoldersCheckBox
-            this.createFoldersCheckBox.Location = new System.Drawing.Point(8, 56);
-            this.createFoldersCheckBox.Name = "createFoldersCheckBox";
-            this.createFoldersCheckBox.Size = new System.Drawing.Size(410, 20);
-            this.createFoldersCheckBox.Text = "Upload into the target root (no folder per file)";
-            this.createFoldersCheckBox.Visible = false;
+            // noSubfolderCheckBox
+            this.noSubfolderCheckBox.Location = new System.Drawing.Point(8, 32);
+            this.noSubfolderCheckBox.Name = "noSubfolderCheckBox";
+            this.noSubfolderCheckBox.Size = new System.Drawing.Size(410, 20);
+            this.noSubfolderCheckBox.Text = "Write into the output folder itself (no subfolder per file)";
+            // noTargetFolderCheckBox
+            this.noTargetFolderCheckBox.Location = new System.Drawing.Point(8, 56);
+            this.noTargetFolderCheckBox.Name = "noTargetFolderCheckBox";
+            this.noTargetFolderCheckBox.Size = new System.Drawing.Size(410, 20);
+            this.noTargetFolderCheckBox.Text = "Upload into the target root (no folder per file)";
+            this.noTargetFolderCheckBox.Visible = false;
             // useChilkatCheckBox
             this.useChilkatCheckBox.Location = new System.Drawing.Point(8, 80);
             this.useChilkatCheckBox.Name = "useChilkatCheckBox";
@@ -600,12 +600,12 @@ namespace WelneLix
             this.splitCheckBox.Name = "splitCheckBox";
             this.splitCheckBox.Size = new System.Drawing.Size(410, 20);
             this.splitCheckBox.Text = "Split the output";
-            // nameOnlyCheckBox
-            this.nameOnlyCheckBox.Location = new System.Drawing.Point(8, 240);
-            this.nameOnlyCheckBox.Name = "nameOnlyCheckBox";
-            this.nameOnlyCheckBox.Size = new System.Drawing.Size(226, 20);
-            this.nameOnlyCheckBox.Text = "Limit each output file to:";
-            this.nameOnlyCheckBox.CheckedChanged += new System.EventHandler(this.TogglePstSizeEnabled);
+            // limitSizeCheckBox
+            this.limitSizeCheckBox.Location = new System.Drawing.Point(8, 240);
+            this.limitSizeCheckBox.Name = "limitSizeCheckBox";
+            this.limitSizeCheckBox.Size = new System.Drawing.Size(226, 20);
+            this.limitSizeCheckBox.Text = "Limit each output file to:";
+            this.limitSizeCheckBox.CheckedChanged += new System.EventHandler(this.TogglePstSizeEnabled);
             // cbPstSize
             this.cbPstSize.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPstSize.Enabled = false;
@@ -646,16 +646,16 @@ namespace WelneLix
             this.enableOptionCheckBox.Name = "enableOptionCheckBox";
             this.enableOptionCheckBox.Size = new System.Drawing.Size(410, 20);
             this.enableOptionCheckBox.Text = "Extra option";
-            // ckFilterPST
-            this.ckFilterPST.Location = new System.Drawing.Point(8, 350);
-            this.ckFilterPST.Name = "ckFilterPST";
-            this.ckFilterPST.Size = new System.Drawing.Size(226, 20);
-            this.ckFilterPST.Text = "Translate standard folder names:";
-            this.ckFilterPST.CheckedChanged += new System.EventHandler(this.ToggleSecondComboEnabled);
-            // cbFilesMissing
-            this.cbFilesMissing.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cbFilesMissing.Enabled = false;
-            this.cbFilesMissing.Items.AddRange(new object[] {
+            // ckTranslateFolders
+            this.ckTranslateFolders.Location = new System.Drawing.Point(8, 350);
+            this.ckTranslateFolders.Name = "ckTranslateFolders";
+            this.ckTranslateFolders.Size = new System.Drawing.Size(226, 20);
+            this.ckTranslateFolders.Text = "Translate standard folder names:";
+            this.ckTranslateFolders.CheckedChanged += new System.EventHandler(this.ToggleFolderLanguageEnabled);
+            // cbFolderLanguage
+            this.cbFolderLanguage.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbFolderLanguage.Enabled = false;
+            this.cbFolderLanguage.Items.AddRange(new object[] {
             "None",
             "Language 1",
             "Language 2",
@@ -667,10 +667,10 @@ namespace WelneLix
             "Language 8",
             "Language 9",
             "Language 10"});
-            this.cbFilesMissing.Location = new System.Drawing.Point(240, 348);
-            this.cbFilesMissing.Name = "cbFilesMissing";
-            this.cbFilesMissing.Size = new System.Drawing.Size(160, 21);
-            this.cbFilesMissing.SelectedIndexChanged += new System.EventHandler(this.OnSecondComboIndexChanged);
+            this.cbFolderLanguage.Location = new System.Drawing.Point(240, 348);
+            this.cbFolderLanguage.Name = "cbFolderLanguage";
+            this.cbFolderLanguage.Size = new System.Drawing.Size(160, 21);
+            this.cbFolderLanguage.SelectedIndexChanged += new System.EventHandler(this.OnFolderLanguageChanged);
             // addressTabPage
             this.addressTabPage.Controls.Add(this.headerCheckBox);
             this.addressTabPage.Controls.Add(this.senderCheckBox);
@@ -736,7 +736,7 @@ namespace WelneLix
             this.messageFilterTabPage.Controls.Add(this.dateFromPicker);
             this.messageFilterTabPage.Controls.Add(this.dateRangeLabel);
             this.messageFilterTabPage.Controls.Add(this.dateToPicker);
-            this.messageFilterTabPage.Controls.Add(this.senderCheckBox2);
+            this.messageFilterTabPage.Controls.Add(this.senderFilterCheckBox);
             this.messageFilterTabPage.Controls.Add(this.senderTextBox);
             this.messageFilterTabPage.Controls.Add(this.recipientCheckBox);
             this.messageFilterTabPage.Controls.Add(this.recipientTextBox);
@@ -799,12 +799,12 @@ namespace WelneLix
             this.dateToPicker.Name = "dateToPicker";
             this.dateToPicker.Size = new System.Drawing.Size(120, 20);
             this.dateToPicker.Visible = false;
-            // senderCheckBox2
-            this.senderCheckBox2.Location = new System.Drawing.Point(10, 100);
-            this.senderCheckBox2.Name = "senderCheckBox2";
-            this.senderCheckBox2.Size = new System.Drawing.Size(100, 20);
-            this.senderCheckBox2.Text = "Sender";
-            this.senderCheckBox2.Visible = false;
+            // senderFilterCheckBox
+            this.senderFilterCheckBox.Location = new System.Drawing.Point(10, 100);
+            this.senderFilterCheckBox.Name = "senderFilterCheckBox";
+            this.senderFilterCheckBox.Size = new System.Drawing.Size(100, 20);
+            this.senderFilterCheckBox.Text = "Sender";
+            this.senderFilterCheckBox.Visible = false;
             // senderTextBox
             this.senderTextBox.Location = new System.Drawing.Point(114, 98);
             this.senderTextBox.Name = "senderTextBox";
@@ -909,30 +909,30 @@ namespace WelneLix
             this.progressLabel.Name = "progressLabel";
             this.progressLabel.Size = new System.Drawing.Size(872, 20);
             this.progressLabel.Visible = false;
-            // statusLabel2
-            this.statusLabel2.Location = new System.Drawing.Point(12, 526);
-            this.statusLabel2.Name = "statusLabel2";
-            this.statusLabel2.Size = new System.Drawing.Size(872, 40);
-            this.statusLabel2.Visible = false;
-            // resultsTabPage
-            this.resultsTabPage.Controls.Add(this.resultsGrid);
-            this.resultsTabPage.Controls.Add(this.backButton);
-            this.resultsTabPage.Controls.Add(this.actionButton2);
-            this.resultsTabPage.Name = "resultsTabPage";
-            this.resultsTabPage.Text = "Mailboxes";
-            // resultsGrid
-            this.resultsGrid.AllowUserToAddRows = false;
-            this.resultsGrid.AllowUserToDeleteRows = false;
-            this.resultsGrid.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
-            this.resultsGrid.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            // currentPathLabel
+            this.currentPathLabel.Location = new System.Drawing.Point(12, 526);
+            this.currentPathLabel.Name = "currentPathLabel";
+            this.currentPathLabel.Size = new System.Drawing.Size(872, 40);
+            this.currentPathLabel.Visible = false;
+            // mailboxMapTabPage
+            this.mailboxMapTabPage.Controls.Add(this.mailboxMapGrid);
+            this.mailboxMapTabPage.Controls.Add(this.backButton);
+            this.mailboxMapTabPage.Controls.Add(this.startUploadButton);
+            this.mailboxMapTabPage.Name = "mailboxMapTabPage";
+            this.mailboxMapTabPage.Text = "Mailboxes";
+            // mailboxMapGrid
+            this.mailboxMapGrid.AllowUserToAddRows = false;
+            this.mailboxMapGrid.AllowUserToDeleteRows = false;
+            this.mailboxMapGrid.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.mailboxMapGrid.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.sourceColumn,
             this.mailboxColumn,
             this.mappingColumn});
-            this.resultsGrid.Location = new System.Drawing.Point(12, 12);
-            this.resultsGrid.Name = "resultsGrid";
-            this.resultsGrid.RowHeadersVisible = false;
-            this.resultsGrid.Size = new System.Drawing.Size(872, 520);
-            this.resultsGrid.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.ShowRowContextMenu);
+            this.mailboxMapGrid.Location = new System.Drawing.Point(12, 12);
+            this.mailboxMapGrid.Name = "mailboxMapGrid";
+            this.mailboxMapGrid.RowHeadersVisible = false;
+            this.mailboxMapGrid.Size = new System.Drawing.Size(872, 520);
+            this.mailboxMapGrid.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.ShowRowContextMenu);
             // sourceColumn
             this.sourceColumn.HeaderText = "Source";
             this.sourceColumn.Name = "sourceColumn";
@@ -950,13 +950,13 @@ namespace WelneLix
             this.backButton.Size = new System.Drawing.Size(100, 30);
             this.backButton.Text = "Back";
             this.backButton.Click += new System.EventHandler(this.ResetFormLayout);
-            // actionButton2
-            this.actionButton2.Enabled = false;
-            this.actionButton2.Location = new System.Drawing.Point(764, 540);
-            this.actionButton2.Name = "actionButton2";
-            this.actionButton2.Size = new System.Drawing.Size(120, 30);
-            this.actionButton2.Text = "Start upload";
-            this.actionButton2.Click += new System.EventHandler(this.ValidateAndStartConversion);
+            // startUploadButton
+            this.startUploadButton.Enabled = false;
+            this.startUploadButton.Location = new System.Drawing.Point(764, 540);
+            this.startUploadButton.Name = "startUploadButton";
+            this.startUploadButton.Size = new System.Drawing.Size(120, 30);
+            this.startUploadButton.Text = "Start upload";
+            this.startUploadButton.Click += new System.EventHandler(this.ValidateAndStartConversion);
             // openHelpLinkLabel
             this.openHelpLinkLabel.AutoSize = true;
             this.openHelpLinkLabel.Location = new System.Drawing.Point(12, 646);
@@ -1011,10 +1011,10 @@ namespace WelneLix
             this.scanWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.LoadTreeInBackground);
             // connectWorker
             this.connectWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.ConversionDoWork);
-            // openFileDialog1
-            this.openFileDialog1.Filter = "Storage files (*.pst;*.ost)|*.pst;*.ost|All files (*.*)|*.*";
-            this.openFileDialog1.Multiselect = true;
-            this.openFileDialog1.Title = "Pick storage files";
+            // openPstDialog
+            this.openPstDialog.Filter = "Storage files (*.pst;*.ost)|*.pst;*.ost|All files (*.*)|*.*";
+            this.openPstDialog.Multiselect = true;
+            this.openPstDialog.Title = "Pick storage files";
             // openSettingsDialog
             this.openSettingsDialog.Filter = "All files (*.*)|*.*";
             this.openSettingsDialog.Title = "Load filter settings";
@@ -1047,7 +1047,7 @@ namespace WelneLix
             this.mainTabs.ResumeLayout(false);
             this.sourceTabPage.ResumeLayout(false);
             this.sourceTabPage.PerformLayout();
-            this.optionsGroupBox.ResumeLayout(false);
+            this.scanGroupBox.ResumeLayout(false);
             this.optionsTabPage.ResumeLayout(false);
             this.mainPanel.ResumeLayout(false);
             this.mainPanel.PerformLayout();
@@ -1060,8 +1060,8 @@ namespace WelneLix
             this.filterGroupBox.ResumeLayout(false);
             this.filterPanel.ResumeLayout(false);
             this.filterPanel.PerformLayout();
-            this.resultsTabPage.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.resultsGrid)).EndInit();
+            this.mailboxMapTabPage.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.mailboxMapGrid)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -1070,25 +1070,25 @@ namespace WelneLix
         private System.Windows.Forms.TabPage sourceTabPage;
         private System.Windows.Forms.Label sourceLabel;
         private System.Windows.Forms.TextBox pathTextBox;
-        private System.Windows.Forms.Button convertButton;
-        private System.Windows.Forms.Button exitButton;
+        private System.Windows.Forms.Button browseFilesButton;
+        private System.Windows.Forms.Button browseFolderButton;
         private System.Windows.Forms.RadioButton useDefaultDirRadioButton;
         private System.Windows.Forms.Label directoryLabel;
         private System.Windows.Forms.RadioButton chooseSourceRadioButton;
         private System.Windows.Forms.ImageList treeImageList;
-        private System.Windows.Forms.CheckBox KeepJunkFolders;
+        private System.Windows.Forms.CheckBox skipJunkFoldersCheckBox;
         private System.Windows.Forms.Button scanButton;
-        private System.Windows.Forms.GroupBox optionsGroupBox;
+        private System.Windows.Forms.GroupBox scanGroupBox;
         private System.Windows.Forms.Label scanIndicator;
-        private System.Windows.Forms.ProgressBar progressBarControl1;
+        private System.Windows.Forms.ProgressBar scanProgressBar;
         private System.Windows.Forms.Button stopScanButton;
         private System.Windows.Forms.Label statusLabel;
         private System.Windows.Forms.TabPage optionsTabPage;
         private System.Windows.Forms.Panel mainPanel;
         private System.Windows.Forms.Label kindLabel;
-        private System.Windows.Forms.ComboBox sourceComboBox;
-        private System.Windows.Forms.Label folderLabel;
-        private System.Windows.Forms.ComboBox folderComboBox;
+        private System.Windows.Forms.ComboBox outputKindComboBox;
+        private System.Windows.Forms.Label nameFormatLabel;
+        private System.Windows.Forms.ComboBox nameFormatComboBox;
         private System.Windows.Forms.Label pathLabel;
         private System.Windows.Forms.TextBox outputPathBox;
         private System.Windows.Forms.Button browseButton;
@@ -1113,23 +1113,23 @@ namespace WelneLix
         private System.Windows.Forms.TabControl optionsTabControl;
         private System.Windows.Forms.TabPage generalTabPage;
         private System.Windows.Forms.CheckBox useSourceFolderCheckBox;
-        private System.Windows.Forms.CheckBox CreateSubfolderCheckBox;
-        private System.Windows.Forms.CheckBox createFoldersCheckBox;
+        private System.Windows.Forms.CheckBox noSubfolderCheckBox;
+        private System.Windows.Forms.CheckBox noTargetFolderCheckBox;
         private System.Windows.Forms.CheckBox useChilkatCheckBox;
         private System.Windows.Forms.CheckBox perMailboxCheckBox;
         private System.Windows.Forms.Label perMailboxNoteLabel;
         private System.Windows.Forms.CheckBox useRootUriCheckBox;
         private System.Windows.Forms.CheckBox linkedOptionCheckBox;
         private System.Windows.Forms.CheckBox splitCheckBox;
-        private System.Windows.Forms.CheckBox nameOnlyCheckBox;
+        private System.Windows.Forms.CheckBox limitSizeCheckBox;
         private System.Windows.Forms.ComboBox cbPstSize;
         private System.Windows.Forms.CheckBox mergeOptionCheckBox;
         private System.Windows.Forms.Panel hierarchyPanel;
         private System.Windows.Forms.RadioButton keepHierarchyRadioButton;
         private System.Windows.Forms.RadioButton mergeFoldersRadioButton;
         private System.Windows.Forms.CheckBox enableOptionCheckBox;
-        private System.Windows.Forms.CheckBox ckFilterPST;
-        private System.Windows.Forms.ComboBox cbFilesMissing;
+        private System.Windows.Forms.CheckBox ckTranslateFolders;
+        private System.Windows.Forms.ComboBox cbFolderLanguage;
         private System.Windows.Forms.TabPage addressTabPage;
         private System.Windows.Forms.TabPage messageFilterTabPage;
         private System.Windows.Forms.CheckBox headerCheckBox;
@@ -1149,7 +1149,7 @@ namespace WelneLix
         private System.Windows.Forms.DateTimePicker dateFromPicker;
         private System.Windows.Forms.Label dateRangeLabel;
         private System.Windows.Forms.DateTimePicker dateToPicker;
-        private System.Windows.Forms.CheckBox senderCheckBox2;
+        private System.Windows.Forms.CheckBox senderFilterCheckBox;
         private System.Windows.Forms.TextBox senderTextBox;
         private System.Windows.Forms.CheckBox recipientCheckBox;
         private System.Windows.Forms.TextBox recipientTextBox;
@@ -1169,14 +1169,14 @@ namespace WelneLix
         private System.Windows.Forms.Button saveFiltersButton;
         private System.Windows.Forms.ProgressBar progressBar;
         private System.Windows.Forms.Label progressLabel;
-        private System.Windows.Forms.Label statusLabel2;
-        private System.Windows.Forms.TabPage resultsTabPage;
-        private System.Windows.Forms.DataGridView resultsGrid;
+        private System.Windows.Forms.Label currentPathLabel;
+        private System.Windows.Forms.TabPage mailboxMapTabPage;
+        private System.Windows.Forms.DataGridView mailboxMapGrid;
         private System.Windows.Forms.DataGridViewTextBoxColumn sourceColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn mailboxColumn;
         private System.Windows.Forms.DataGridViewButtonColumn mappingColumn;
         private System.Windows.Forms.Button backButton;
-        private System.Windows.Forms.Button actionButton2;
+        private System.Windows.Forms.Button startUploadButton;
         private System.Windows.Forms.LinkLabel openHelpLinkLabel;
         private System.Windows.Forms.LinkLabel firstLinkLabel;
         private System.Windows.Forms.LinkLabel secondLinkLabel;
@@ -1188,7 +1188,7 @@ namespace WelneLix
         private System.Windows.Forms.ContextMenuStrip rowMenuStrip;
         private System.ComponentModel.BackgroundWorker scanWorker;
         private System.ComponentModel.BackgroundWorker connectWorker;
-        private System.Windows.Forms.OpenFileDialog openFileDialog1;
+        private System.Windows.Forms.OpenFileDialog openPstDialog;
         private System.Windows.Forms.OpenFileDialog openSettingsDialog;
         private System.Windows.Forms.SaveFileDialog saveSettingsDialog;
         private System.Windows.Forms.SaveFileDialog saveFileDialog;

@@ -42,7 +42,7 @@ namespace WelneLix
         /// strDestination is this folder's output path (the converter's output folder for the
         /// root) or, for mode 21, its IMAP folder name; strCurrentFolder is the folder's path below
         /// the root, "" for the root itself. A stop request ends the walk and sets
-        /// ConversionComplete; an item that fails is logged and sets ShowFinalMessage.
+        /// walkStopped; an item that fails is logged and sets itemsSkipped.
         /// </summary>
         private void ReadFolderStructure(int mode, FolderInfo folderInfo, PersonalStorage pst, FolderInfo targetFolder, string strDestination,
             string strSourceFile, string strCurrentFolder, ExchangeFolderInfo exchangeFolder, ImapClient imapClient, Chilkat.Imap chilkatClient,
@@ -72,7 +72,7 @@ namespace WelneLix
             {
                 Directory.CreateDirectory(strDestination);
                 if (mode == 22)
-                    RGE.WriteOPIM(strDestination, OPIMType.Directory);
+                    PackageIndex.WriteOPIM(strDestination, OPIMType.Directory);
             }
 
             if (ListSelectedPath.Contains(strTreePath))
@@ -82,9 +82,9 @@ namespace WelneLix
                 {
                     // A stop request that arrives inside a file ends the walk; the converter then
                     // cleans up and starts again, and the new start ends at once on the request.
-                    if (ConvertEnabled)
+                    if (stopRequested)
                     {
-                        ConversionComplete = true;
+                        walkStopped = true;
                         return;
                     }
                     try
@@ -195,14 +195,14 @@ namespace WelneLix
                                 strFile = UniqueFileName(strDestination, BuildOutputFileName(mapiMessage, mailMessage, processedCount), ".eml");
                                 mailMessage.Save(strFile);
                                 if (mode == 22)
-                                    RGE.WriteOPIM(strFile, OPIMType.Text);
+                                    PackageIndex.WriteOPIM(strFile, OPIMType.Text);
                                 break;
                         }
                         processedCount++;
                     }
                     catch (Exception ex)
                     {
-                        ShowFinalMessage = true;
+                        itemsSkipped = true;
                         AppendLogLine(strTreePath + " " + ex.Message);
                     }
                 }
@@ -211,9 +211,9 @@ namespace WelneLix
             // Each subfolder gets its target from this one's before the walk goes down into it.
             foreach (FolderInfo subFolder in folderInfo.GetSubFolders())
             {
-                if (ConvertEnabled)
+                if (stopRequested)
                 {
-                    ConversionComplete = true;
+                    walkStopped = true;
                     return;
                 }
                 string strName = subFolder.DisplayName.Length > 0 ? subFolder.DisplayName : StringResources.GetString(41782);
@@ -232,7 +232,7 @@ namespace WelneLix
                     else if (mode == 21)
                     {
                         strSubDestination = strDestination.Length == 0 ? strName
-                            : strDestination + (LastError != "" ? LastError : StringResources.GetString(23818)) + strName;
+                            : strDestination + (imapSeparator != "" ? imapSeparator : StringResources.GetString(23818)) + strName;
                         if (imapClient != null)
                         {
                             if (!imapClient.ExistFolder(strSubDestination))
@@ -251,15 +251,15 @@ namespace WelneLix
                     AppendLogLine(strTreePath + '\\' + strName + " " + ex.Message);
                 }
                 ReadFolderStructure(mode, subFolder, pst, null, strSubDestination, strSourceFile, strSubFolder, subExchangeFolder, imapClient, chilkatClient, mailBeeClient);
-                if (ConversionComplete)
+                if (walkStopped)
                     return;
             }
 
             // At the end of a file the bar moves on by one file, labelled with that file.
             if (isRoot)
             {
-                errorDetail = strSourceFile;
-                ShowStatusMessage(srcMboxFiles.IndexOf(strSourceFile) + 1);
+                progressFileName = strSourceFile;
+                ShowStatusMessage(srcPstFiles.IndexOf(strSourceFile) + 1);
             }
         }
 

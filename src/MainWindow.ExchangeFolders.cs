@@ -69,7 +69,7 @@ namespace WelneLix
                     {
                         relativePath = folderPath;
                     }
-                    if (this.createFoldersCheckBox.Checked && (exportKind == 11 || exportKind == 24))
+                    if (this.noTargetFolderCheckBox.Checked && (exportKind == 11 || exportKind == 24))
                     {
                         string deletedItemsName = StringResources.GetString(31945);
                         string inboxName = StringResources.GetString(26809);
@@ -78,16 +78,16 @@ namespace WelneLix
                         string sentItemsName = StringResources.GetString(31998);
                         string calendarName = StringResources.GetString(32036);
                         string contactsName = StringResources.GetString(32019);
-                        if (this.ckFilterPST.Checked)
+                        if (this.ckTranslateFolders.Checked)
                         {
-                            this.LoadCaptions(ref deletedItemsName, ref inboxName, ref outboxName, ref draftsName, ref sentItemsName, ref calendarName, ref contactsName);
+                            this.LocalizeStandardFolderNames(ref deletedItemsName, ref inboxName, ref outboxName, ref draftsName, ref sentItemsName, ref calendarName, ref contactsName);
                         }
                         try
                         {
                             string resolvedName = string.Empty;
-                            if (this.ckFilterPST.Checked)
+                            if (this.ckTranslateFolders.Checked)
                             {
-                                resolvedName = ResolveOutputExtension(ref folderName);
+                                resolvedName = TranslateFolderName(ref folderName);
                             }
                             string originalName = folderName;
                             if (resolvedName.Length > 0)
@@ -306,7 +306,7 @@ namespace WelneLix
                     }
                     else
                     {
-                        if (this.ckFilterPST.Checked)
+                        if (this.ckTranslateFolders.Checked)
                         {
                             int separatorIndex = 0;
                             int level = 0;
@@ -325,14 +325,14 @@ namespace WelneLix
                                             segment = segment.Replace(StringResources.GetString(41646), "");
                                     }
                                     string resolvedSegment = string.Empty;
-                                    if (this.ckFilterPST.Checked)
+                                    if (this.ckTranslateFolders.Checked)
                                     {
-                                        resolvedSegment = ResolveOutputExtension(ref segment);
+                                        resolvedSegment = TranslateFolderName(ref segment);
                                     }
                                     string originalSegment = segment;
                                     if (resolvedSegment.Length > 0)
                                         segment = resolvedSegment;
-                                    if (level == 0 && this.createFoldersCheckBox.Checked)
+                                    if (level == 0 && this.noTargetFolderCheckBox.Checked)
                                     {
                                         segment = string.Empty;
                                     }
@@ -349,9 +349,9 @@ namespace WelneLix
                                 else
                                 {
                                     string resolvedLeaf = string.Empty;
-                                    if (this.ckFilterPST.Checked)
+                                    if (this.ckTranslateFolders.Checked)
                                     {
-                                        resolvedLeaf = ResolveOutputExtension(ref remainingPath);
+                                        resolvedLeaf = TranslateFolderName(ref remainingPath);
                                     }
                                     string originalLeaf = remainingPath;
                                     if (resolvedLeaf.Length > 0)
@@ -400,7 +400,7 @@ namespace WelneLix
                             string exchangePath = relativePath.Replace(StringResources.GetString(5528), StringResources.GetString(23818));
                             string fullPath = this.currentTargetPath + StringResources.GetString(23818) + exchangePath;
                             string parentUri = string.Empty;
-                            if (this.useRootUriCheckBox.Checked || this.ServerKind == 30)
+                            if (this.useRootUriCheckBox.Checked || this.OutputKind == 30)
                             {
                                 parentUri = mailboxInfo.RootUri;
                             }

@@ -16,20 +16,20 @@ namespace WelneLix
             {
                 if (this.mainPanel.InvokeRequired == false) // no invoke required for calling control, can do it directly.
                 {
-                    LastError = "";
+                    imapSeparator = "";
                     this.workerThread = null;
                     this.actionButton.Enabled = true;
                     this.progressBar.Visible = false;
                     this.progressLabel.Visible = false;
-                    this.statusLabel2.Visible = false;
+                    this.currentPathLabel.Visible = false;
                     this.actionButton.Text = "Convert";
-                    ConvertEnabled = false;
-                    this.sourceComboBox.Enabled = true;
+                    stopRequested = false;
+                    this.outputKindComboBox.Enabled = true;
                     convertedItems.Clear();
                     seenAddresses.Clear();
-                    isExporting = false;
-                    progressValue = 0;
-                    if (ServerKind == 32 || ServerKind == 33 || ServerKind == 34)
+                    outputSplit = false;
+                    splitPartNumber = 0;
+                    if (OutputKind == 32 || OutputKind == 33 || OutputKind == 34)
                     {
                         if (perMailboxCheckBox.Checked)
                         {
@@ -37,36 +37,36 @@ namespace WelneLix
                         }
                     }
 
-                    if (ServerKind == 4 ||
-                        ServerKind == 5 ||
-                        ServerKind == 20 ||
-                        ServerKind == 22 ||
-                        ServerKind == 25 ||
-                        ServerKind == 26 ||
-                        ServerKind == 27 ||
-                        ServerKind == 28)
+                    if (OutputKind == 4 ||
+                        OutputKind == 5 ||
+                        OutputKind == 20 ||
+                        OutputKind == 22 ||
+                        OutputKind == 25 ||
+                        OutputKind == 26 ||
+                        OutputKind == 27 ||
+                        OutputKind == 28)
                     {
-                        this.folderComboBox.Enabled = false;
-                        this.folderLabel.Visible = false;
-                        this.folderComboBox.Visible = false;
+                        this.nameFormatComboBox.Enabled = false;
+                        this.nameFormatLabel.Visible = false;
+                        this.nameFormatComboBox.Visible = false;
                     }
                     else
                     {
-                        this.folderComboBox.Visible = true;
-                        this.folderLabel.Visible = true;
-                        this.folderComboBox.Enabled = true;
+                        this.nameFormatComboBox.Visible = true;
+                        this.nameFormatLabel.Visible = true;
+                        this.nameFormatComboBox.Enabled = true;
                     }
 
-                    if (ServerKind == 29 ||
-                        ServerKind == 30 ||
-                        ServerKind == 31 ||
-                        ServerKind == 32 ||
-                        ServerKind == 33 ||
-                        ServerKind == 34 ||
-                        ServerKind == 35 ||
-                        ServerKind == 36 ||
-                        ServerKind == 37 ||
-                        ServerKind == 38)
+                    if (OutputKind == 29 ||
+                        OutputKind == 30 ||
+                        OutputKind == 31 ||
+                        OutputKind == 32 ||
+                        OutputKind == 33 ||
+                        OutputKind == 34 ||
+                        OutputKind == 35 ||
+                        OutputKind == 36 ||
+                        OutputKind == 37 ||
+                        OutputKind == 38)
                     {
                         try
                         {
@@ -78,9 +78,9 @@ namespace WelneLix
                         this.Client = null;
                         this.infoText = "Select landing folder";
 
-                        this.folderComboBox.Enabled = false;
-                        this.folderComboBox.Visible = false;
-                        this.folderLabel.Visible = false;
+                        this.nameFormatComboBox.Enabled = false;
+                        this.nameFormatComboBox.Visible = false;
+                        this.nameFormatLabel.Visible = false;
                         this.pathLabel.Visible = false;
                         this.outputPathBox.Visible = false;
                         this.browseButton.Visible = false;
@@ -88,7 +88,7 @@ namespace WelneLix
                         this.userLabel.Visible = true;
                         this.UserNameTextBox.Visible = true;
 
-                        if (ServerKind == 32)
+                        if (OutputKind == 32)
                         {
                             this.passwordLabel.Visible = false;
                             this.PasswordTextBox.Visible = false;
@@ -108,7 +108,7 @@ namespace WelneLix
 
                     this.outputPathBox.Enabled = true;
                     this.browseButton.Enabled = true;
-                    ConversionComplete = false;
+                    walkStopped = false;
                     restartRequested = false;
                     this.enableOptionCheckBox.Enabled = true;
                     this.outputPathBox.Text = "";
@@ -132,10 +132,10 @@ namespace WelneLix
             var item = (ToolStripItem)sender;
             if (item.Text == "Merged to Contacts")
             {
-                this.resultsGrid.Rows[(int)rowMenuStrip.Tag].Cells[1].Value = "";
+                this.mailboxMapGrid.Rows[(int)rowMenuStrip.Tag].Cells[1].Value = "";
                 
             }
-            else this.resultsGrid.Rows[(int)rowMenuStrip.Tag].Cells[1].Value = item.Text;
+            else this.mailboxMapGrid.Rows[(int)rowMenuStrip.Tag].Cells[1].Value = item.Text;
 
 
         }

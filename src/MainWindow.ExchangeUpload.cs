@@ -22,21 +22,21 @@ namespace WelneLix
             try
             {
                 string strSourceEmail = string.Empty;
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string strResult = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string strResult = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(strResult);
                         }
                         catch
                         {
                         }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
-                        string strMBFilefullpath1 = srcMboxFiles[i].ToString();
+                        string strMBFilefullpath1 = srcPstFiles[i].ToString();
                         int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
                         string sourcefoldername = string.Empty;
                         if (lastslashasource != -1)
@@ -52,7 +52,7 @@ namespace WelneLix
                             IEWSClient objClient;
                             objClient = Client;
                             string path = string.Empty;
-                            if (useRootUriCheckBox.Checked || ServerKind == 30)
+                            if (useRootUriCheckBox.Checked || OutputKind == 30)
                             {
                                 path = mailboxInfo.RootUri;
                             }
@@ -60,7 +60,7 @@ namespace WelneLix
                             {
                                 path = StringResources.GetString(29998);
                             }
-                            if (createFoldersCheckBox.Checked)
+                            if (noTargetFolderCheckBox.Checked)
                                 exchangeRootFolder = objClient.GetFolderInfo(path);
                             else
                                 exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
@@ -70,7 +70,7 @@ namespace WelneLix
                             try
                             {
                                 string strmailbox = string.Empty;
-                                string mailboxnumaping = srcMboxFiles[i].ToString();
+                                string mailboxnumaping = srcPstFiles[i].ToString();
                                 mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
                                 int slashindex = mailboxnumaping.IndexOf('\\');
                                 if (slashindex != -1)
@@ -103,7 +103,7 @@ namespace WelneLix
                                     }
                                     catch (Exception exp)
                                     {
-                                        if (exp.Message.IndexOf("BackoffDuration", 0) != -1 || exp.Message.IndexOf("SMTP address could not be resolved", 0) != -1 && ServerKind == 32)
+                                        if (exp.Message.IndexOf("BackoffDuration", 0) != -1 || exp.Message.IndexOf("SMTP address could not be resolved", 0) != -1 && OutputKind == 32)
                                         {
                                             MakeExitGracefully();
                                         }
@@ -142,7 +142,7 @@ namespace WelneLix
                                 IEWSClient objClient;
                                 objClient = Client;
                                 string path = string.Empty;
-                                if (useRootUriCheckBox.Checked || ServerKind == 30)
+                                if (useRootUriCheckBox.Checked || OutputKind == 30)
                                 {
                                     path = mailboxInfo.RootUri;
                                 }
@@ -150,7 +150,7 @@ namespace WelneLix
                                 {
                                     path = StringResources.GetString(29998);
                                 }
-                                if (createFoldersCheckBox.Checked)
+                                if (noTargetFolderCheckBox.Checked)
                                 {
                                     exchangeRootFolder = objClient.GetFolderInfo(path);
                                 }
@@ -167,17 +167,17 @@ namespace WelneLix
                                 continue;
                             }
                         }
-                        currentSourcePath = srcMboxFiles[i].ToString();
-                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        currentSourcePath = srcPstFiles[i].ToString();
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                            ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
                         }
                         finally
                         {
                             sourcePst.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -189,22 +189,22 @@ namespace WelneLix
                 }
                 if (currentStorage != null)
                     currentStorage.Dispose();
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string strmessage;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         strmessage = StringResources.GetString(27222);
                     else
                         strmessage = StringResources.GetString(27261);
                     string strTarget = outputPathBox.Text.Trim();
-                    if (createFoldersCheckBox.Checked)
+                    if (noTargetFolderCheckBox.Checked)
                         strTarget = string.Empty;
                     strmessage += StringResources.GetString(30193) + strTarget;
                     try
                     {
                         string strResult = StringResources.GetString(30335) + strTarget;
                         AppendLogLine(strResult);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine("MBFile to PSTFile completed- Duplicate Items Retained");
                         else
                             AppendLogLine("MBFile to PSTFile completed");
@@ -214,7 +214,7 @@ namespace WelneLix
                     }
                     ResetUi();
                     System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
                         System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
@@ -230,7 +230,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         UploadToOffice365();
                     }
@@ -252,21 +252,21 @@ namespace WelneLix
             try
             {
                 string strSourceEmail = string.Empty;
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string strResult = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string strResult = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(strResult);
                         }
                         catch
                         {
                         }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
-                        string strMBFilefullpath1 = srcMboxFiles[i].ToString();
+                        string strMBFilefullpath1 = srcPstFiles[i].ToString();
                         int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
                         string sourcefoldername = string.Empty;
                         if (lastslashasource != -1)
@@ -282,7 +282,7 @@ namespace WelneLix
                             IEWSClient objClient;
                             objClient = Client;
                             string path = string.Empty;
-                            if (useRootUriCheckBox.Checked || ServerKind == 30)
+                            if (useRootUriCheckBox.Checked || OutputKind == 30)
                             {
                                 path = mailboxInfo.RootUri;
                             }
@@ -290,7 +290,7 @@ namespace WelneLix
                             {
                                 path = StringResources.GetString(29998);
                             }
-                            if (createFoldersCheckBox.Checked)
+                            if (noTargetFolderCheckBox.Checked)
                                 exchangeRootFolder = objClient.GetFolderInfo(path);
                             else
                                 exchangeRootFolder = objClient.CreateFolder(path, DestinationFoldername);
@@ -300,7 +300,7 @@ namespace WelneLix
                             try
                             {
                                 string strmailbox = string.Empty;
-                                string mailboxnumaping = srcMboxFiles[i].ToString();
+                                string mailboxnumaping = srcPstFiles[i].ToString();
                                 mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
                                 int slashindex = mailboxnumaping.IndexOf('\\');
                                 if (slashindex != -1)
@@ -365,7 +365,7 @@ namespace WelneLix
                                 IEWSClient objClient;
                                 objClient = Client;
                                 string path = string.Empty;
-                                if (useRootUriCheckBox.Checked || ServerKind == 30)
+                                if (useRootUriCheckBox.Checked || OutputKind == 30)
                                 {
                                     path = mailboxInfo.RootUri;
                                 }
@@ -373,7 +373,7 @@ namespace WelneLix
                                 {
                                     path = StringResources.GetString(29998);
                                 }
-                                if (createFoldersCheckBox.Checked)
+                                if (noTargetFolderCheckBox.Checked)
                                 {
                                     exchangeRootFolder = objClient.GetFolderInfo(path);
                                 }
@@ -390,17 +390,17 @@ namespace WelneLix
                                 continue;
                             }
                         }
-                        currentSourcePath = srcMboxFiles[i].ToString();
-                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        currentSourcePath = srcPstFiles[i].ToString();
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                            ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
                         }
                         finally
                         {
                             sourcePst.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -412,22 +412,22 @@ namespace WelneLix
                 }
                 if (currentStorage != null)
                     currentStorage.Dispose();
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string strmessage;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         strmessage = StringResources.GetString(27222);
                     else
                         strmessage = StringResources.GetString(27261);
                     string strTarget = outputPathBox.Text.Trim();
-                    if (createFoldersCheckBox.Checked)
+                    if (noTargetFolderCheckBox.Checked)
                         strTarget = string.Empty;
                     strmessage += StringResources.GetString(30437) + strTarget;
                     try
                     {
                         string strResult = StringResources.GetString(30573) + strTarget;
                         AppendLogLine(strResult);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine("MBFile to PSTFile completed- Duplicate Items Retained");
                         else 
                             AppendLogLine("MBFile to PSTFile completed");
@@ -437,7 +437,7 @@ namespace WelneLix
                     }
                     ResetUi();
                     System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
                         System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
@@ -453,7 +453,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         UploadToExchange();
                     }

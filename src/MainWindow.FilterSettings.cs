@@ -3,7 +3,7 @@
  * filter checkboxes and their text fields into one separator-delimited string, Base64-encodes it
  * and writes it to disk. LoadSettingsFromFile reverses each of those steps and reads the fields
  * back in the same order, so the two methods must change together. Several handlers keep pairs of
- * checkboxes consistent or hide groups of controls. ServerKind chooses both the action button's
+ * checkboxes consistent or hide groups of controls. OutputKind chooses both the action button's
  * caption and which help page opens, and the scan handler clears earlier results before handing
  * work to the background worker.
  */
@@ -37,12 +37,12 @@ namespace WelneLix
                 }
 
                 // A caption already equal to resource 3031 is left alone. Otherwise the caption
-                // falls back to 2742 and becomes 2755 only when ServerKind is 32, 33 or 34 and
-                // per-mailbox output is checked; ServerKind 33 with the box unchecked keeps 2742.
+                // falls back to 2742 and becomes 2755 only when OutputKind is 32, 33 or 34 and
+                // per-mailbox output is checked; OutputKind 33 with the box unchecked keeps 2742.
                 if (actionButton.Text != StringResources.GetString(3031))
                 {
                     actionButton.Text = StringResources.GetString(2742);
-                    if (ServerKind == 32 || ServerKind == 33 || ServerKind == 34)
+                    if (OutputKind == 32 || OutputKind == 33 || OutputKind == 34)
                     {
                         if (perMailboxCheckBox.Checked)
                         {
@@ -54,17 +54,17 @@ namespace WelneLix
         }
 
         /// <summary>
-        /// Records the combo's selected position in the stepIndex field, where other handlers can
+        /// Records the combo's selected position in the folderLanguageIndex field, where other handlers can
         /// read it; a ComboBox reports -1 when nothing is selected.
         /// </summary>
         private void StoreSelectedIndex(object sender, EventArgs e)
         {
-            stepIndex = cbFilesMissing.SelectedIndex;
+            folderLanguageIndex = cbFolderLanguage.SelectedIndex;
         }
 
         /// <summary>
         /// Makes the same per-mailbox caption choice as ValidateSelections but without the
-        /// ServerKind test, and its fallback caption is 2698 rather than 2742.
+        /// OutputKind test, and its fallback caption is 2698 rather than 2742.
         /// </summary>
         private void UpdateStatusText(object sender, EventArgs e)
         {
@@ -133,12 +133,12 @@ namespace WelneLix
 
                 if (fields[index++] == StringResources.GetString(51727))
                 {
-                    senderCheckBox2.Checked = true;
+                    senderFilterCheckBox.Checked = true;
                     senderTextBox.Text = fields[index++];
                 }
                 else
                 {
-                    senderCheckBox2.Checked = false;
+                    senderFilterCheckBox.Checked = false;
                 }
 
                 if (fields[index++] == StringResources.GetString(51727))
@@ -237,7 +237,7 @@ namespace WelneLix
 
                 try
                 {
-                    if (senderCheckBox2.Checked)
+                    if (senderFilterCheckBox.Checked)
                     {
                         content += StringResources.GetString(51727) + StringResources.GetString(41734);
                         content += senderTextBox.Text + StringResources.GetString(41734);
@@ -327,7 +327,7 @@ namespace WelneLix
             bool visible = filterCheckBox.Checked;
             filterHeader.Visible = visible;
             dateCheckBox.Visible = visible;
-            senderCheckBox2.Visible = visible;
+            senderFilterCheckBox.Visible = visible;
             subjectCheckBox.Visible = visible;
             recipientCheckBox.Visible = visible;
             keywordCheckBox.Visible = visible;
@@ -364,7 +364,7 @@ namespace WelneLix
             else if (!linkedOptionCheckBox.Checked)
             {
                 useRootUriCheckBox.Checked = true;
-                createFoldersCheckBox.Visible = true;
+                noTargetFolderCheckBox.Visible = true;
             }
         }
 
@@ -378,13 +378,13 @@ namespace WelneLix
             if (linkedOptionCheckBox.Checked)
             {
                 useRootUriCheckBox.Checked = false;
-                createFoldersCheckBox.Visible = false;
-                createFoldersCheckBox.Checked = false;
+                noTargetFolderCheckBox.Visible = false;
+                noTargetFolderCheckBox.Checked = false;
             }
             else
             {
                 useRootUriCheckBox.Checked = true;
-                createFoldersCheckBox.Visible = true;
+                noTargetFolderCheckBox.Visible = true;
             }
         }
 
@@ -432,17 +432,17 @@ namespace WelneLix
         #region Links
 
         /// <summary>
-        /// Chooses the help page by ServerKind: 31 opens 26304, 29 or 35 open 25699, and anything
+        /// Chooses the help page by OutputKind: 31 opens 26304, 29 or 35 open 25699, and anything
         /// else opens 51962. With the .NET Framework default UseShellExecute, Process.Start passes
         /// the string to the shell, which opens it with its registered handler.
         /// </summary>
         private void OpenServerHelpLink(object sender, EventArgs e)
         {
-            if (ServerKind == 31)
+            if (OutputKind == 31)
             {
                 Process.Start(new ProcessStartInfo(StringResources.GetString(26304)));
             }
-            else if (ServerKind == 29 || ServerKind == 35)
+            else if (OutputKind == 29 || OutputKind == 35)
             {
                 Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
             }
@@ -480,7 +480,7 @@ namespace WelneLix
             if (rootNode != null) rootNode.Nodes.Clear();
             if (folderTree != null) folderTree.Nodes.Clear();
             mailboxNames.Clear();
-            optionsGroupBox.Visible = true;
+            scanGroupBox.Visible = true;
             scanIndicator.Visible = true;
             // Disabling the button stops a second click from calling RunWorkerAsync while the
             // worker is busy, which BackgroundWorker rejects with InvalidOperationException.

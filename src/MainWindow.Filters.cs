@@ -127,7 +127,7 @@ namespace WelneLix
 
             try
             {
-                if (senderCheckBox2.Checked)
+                if (senderFilterCheckBox.Checked)
                 {
                     filtersApplied++;
 

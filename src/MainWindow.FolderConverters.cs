@@ -13,33 +13,33 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
                             AppendLogLine(s2);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
 
                         string name3 = string.Empty;
 
-                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
 
                         if ((length3) != -1)
                         {
-                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
                         }
 
                         string ecDir6 = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                         {
                             ecDir6 = outputPathBox.Text;
                         }
@@ -51,18 +51,18 @@ namespace WelneLix
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
                         try
                         {
                             ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
-                                   ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                   ecDir6, srcPstFiles[m3].ToString(), String.Empty,
                                     null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
-                        if (ConversionComplete == true)
+                        if (walkStopped == true)
                         {
                             break;
                         }
@@ -70,15 +70,15 @@ namespace WelneLix
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
-                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
                     str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
                         string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str1);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -92,7 +92,7 @@ namespace WelneLix
                     string tmpStr = outputPathBox.Text;
                     ResetUi();
                     DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         string s2 = StringResources.GetString(27576);
 
@@ -114,7 +114,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -139,29 +139,29 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
                             AppendLogLine(s2);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true) break;
+                        if (stopRequested == true) break;
 
                         string name3 = string.Empty;
-                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
                         if ((length3) != -1)
                         {
-                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
                         }
 
 
                         string ecDir6= string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                         {
                             ecDir6 = outputPathBox.Text;
                         }
@@ -173,18 +173,18 @@ namespace WelneLix
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
                         try
                         {
                             ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
-                               ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                               ecDir6, srcPstFiles[m3].ToString(), String.Empty,
                                 null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
-                        if (ConversionComplete == true)
+                        if (walkStopped == true)
                         {
                             break;
                         }
@@ -192,15 +192,15 @@ namespace WelneLix
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
-                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
                     str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
                         string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str1);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -214,7 +214,7 @@ namespace WelneLix
                     string tmpStr = outputPathBox.Text;
                     ResetUi();
                     DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         string s2 = StringResources.GetString(27576);
 
@@ -236,7 +236,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -259,33 +259,33 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
                             AppendLogLine(s2);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
 
                         string name3 = string.Empty;
 
-                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
 
                         if ((length3) != -1)
                         {
-                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
                         }
 
                         string ecDir6 = string.Empty;
-                        if(CreateSubfolderCheckBox.Checked)
+                        if(noSubfolderCheckBox.Checked)
                         {
                             ecDir6 = outputPathBox.Text;
                         } else
@@ -296,18 +296,18 @@ namespace WelneLix
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
                         try
                         {
                             ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
-                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                ecDir6, srcPstFiles[m3].ToString(), String.Empty,
                                  null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
-                        if (ConversionComplete == true)
+                        if (walkStopped == true)
                         {
                             break;
                         }
@@ -315,15 +315,15 @@ namespace WelneLix
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
-                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
                     str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
                         string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str1);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -337,7 +337,7 @@ namespace WelneLix
                     string tmpStr = outputPathBox.Text;
                     ResetUi();
                     DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         string s2 = StringResources.GetString(27576);
 
@@ -358,7 +358,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -381,32 +381,32 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
                             AppendLogLine(s2);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
 
                         string name3 = string.Empty;
-                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
                         if ((length3) != -1)
                         {
-                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
                         }
 
                         string ecDir6 = string.Empty;
 
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                         {
                             ecDir6 = outputPathBox.Text;
                         }
@@ -418,11 +418,11 @@ namespace WelneLix
                    
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
                         try
                         {
                             ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
-                                ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                ecDir6, srcPstFiles[m3].ToString(), String.Empty,
                                  null, null, null, null);
                         }
                         finally
@@ -430,7 +430,7 @@ namespace WelneLix
                             personalStorage.Dispose();
                         }
 
-                        if (ConversionComplete == true)
+                        if (walkStopped == true)
                         {
                             break;
                         }
@@ -438,15 +438,15 @@ namespace WelneLix
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
-                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
                     str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
                         string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str1);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -460,7 +460,7 @@ namespace WelneLix
                     string tmpStr = outputPathBox.Text;
                     ResetUi();
                     DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         string s2 = StringResources.GetString(27576);
 
@@ -482,7 +482,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -507,33 +507,33 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcMboxFiles.Count; m3++)
+                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcMboxFiles[m3];
+                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
                             AppendLogLine(s2);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
 
                         string name3 = string.Empty;
 
-                        int length3 = srcMboxFiles[m3].ToString().LastIndexOf('\\');
+                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
 
                         if ((length3) != -1)
                         {
-                            name3 = srcMboxFiles[m3].ToString().Substring(length3 + 1);
+                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
                         }
 
                         string ecDir6 = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                         {
                             ecDir6 = outputPathBox.Text;
                         }
@@ -545,18 +545,18 @@ namespace WelneLix
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcMboxFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
                         try
                         {
                             ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
-                                 ecDir6, srcMboxFiles[m3].ToString(), String.Empty,
+                                 ecDir6, srcPstFiles[m3].ToString(), String.Empty,
                                   null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
-                        if (ConversionComplete == true)
+                        if (walkStopped == true)
                         {
                             break;
                         }
@@ -564,15 +564,15 @@ namespace WelneLix
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
-                    string str = ConvertEnabled ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
                     str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
                         string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str1);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -586,7 +586,7 @@ namespace WelneLix
                     string tmpStr = outputPathBox.Text;
                     ResetUi();
                     DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         string s2 = StringResources.GetString(27576);
 
@@ -608,7 +608,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {

@@ -4,7 +4,7 @@
  * work directory, adds a machine node and a source node, then opens each picked file with
  * PersonalStorage and hands its root folder to MakeTreeViewMenu, which walks the subfolders
  * recursively and adds nodes. FinishLoading moves itself onto the UI thread to sort, expand and
- * select the tree. The shared flags isPathDirty (files picked or directory chosen) and
+ * select the tree. The shared flags filesPicked (files picked or directory chosen) and
  * skipPstSearch (stop request) steer the load. ValidateAndStartConversion gathers the grid
  * addresses before it starts the export or mailbox thread.
  */
@@ -34,10 +34,10 @@ namespace WelneLix
         /// </summary>
         public void FillTree()
         {
-            // The work directory is deleteTargetPath with the resource 6020 text appended; an
+            // The work directory is workFolderPath with the resource 6020 text appended; an
             // existing one is deleted with its contents and created again, so every load starts
             // with it empty.
-            String GridDestinatio = deleteTargetPath;
+            String GridDestinatio = workFolderPath;
             //Concatenate a string.
             GridDestinatio = GridDestinatio + StringResources.GetString(6020);
             // Any failure while creating or deleting the work directory is swallowed and loading
@@ -65,14 +65,14 @@ namespace WelneLix
             try
             {
                 //Load the source directory when no files were picked.
-                if (!isPathDirty)
+                if (!filesPicked)
                 {
-                    // isPathDirty is false after UseTextBoxDirectory, so the machine node (image
+                    // filesPicked is false after UseTextBoxDirectory, so the machine node (image
                     // 21) gets a source directory node (image 0) whose Tag holds the path, and
                     // LoadMailboxTree fills it from the text box path.
-                    folderTree.Invoke(new Add(AddTreeNode), null, Environment.MachineName, 21, 21);
+                    folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), null, Environment.MachineName, 21, 21);
                     TreeNode myNode = lastTreeNode;
-                    folderTree.Invoke(new Add(AddTreeNode), myNode, strSourceDirectory, 0, 0);
+                    folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), myNode, strSourceDirectory, 0, 0);
                     TreeNode node = lastTreeNode;
                     node.Tag = strSourceDirectory;
                     //Loads a new items to a tree view.
@@ -103,9 +103,9 @@ namespace WelneLix
                             strFile = strFiles[0].ToString().Substring(0, LastIndex + 1);
                             strSourceDirectory = strFiles[0].ToString().Substring(0, LastIndex);
                             //Add the machine node and the source directory node.
-                            folderTree.Invoke(new Add(AddTreeNode), null, Environment.MachineName, 21, 21);
+                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), null, Environment.MachineName, 21, 21);
                             TreeNode myNode = lastTreeNode;
-                            folderTree.Invoke(new Add(AddTreeNode), myNode, strSourceDirectory, 0, 0);
+                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), myNode, strSourceDirectory, 0, 0);
                             TreeNode node = lastTreeNode;
                             node.Tag = strSourceDirectory;
                             //Check for each file and the setting the values to a tree view node.
@@ -136,7 +136,7 @@ namespace WelneLix
 
                                 // Each file gets its own node with image 23, and its full path is
                                 // kept in Tag.
-                                folderTree.Invoke(new Add(AddTreeNode), node, fileNames, 23, 23);
+                                folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), node, fileNames, 23, 23);
                                 TreeNode SubNode = lastTreeNode;
                                 //Setting the treeview contents in tag property.
                                 SubNode.Tag = FilePath;
@@ -220,7 +220,7 @@ namespace WelneLix
                     strFolderName = StringResources.GetString(41782);
                 }
                 // A folder is left out only when its lowercased name equals one of the listed
-                // resource strings and KeepJunkFolders is checked; with the box unchecked every
+                // resource strings and skipJunkFoldersCheckBox is checked; with the box unchecked every
                 // folder is added. Only the folder name is lowercased, so a match needs the listed
                 // strings to be lowercase.
                 if (!((strFolderName.ToLower() == StringResources.GetString(41791) ||
@@ -241,7 +241,7 @@ namespace WelneLix
                     strFolderName.ToLower() == StringResources.GetString(42292) ||
                     strFolderName.ToLower() == StringResources.GetString(42319) ||
                     strFolderName.ToLower() == StringResources.GetString(42342) ||
-         strFolderName.ToLower() == StringResources.GetString(42361)) && KeepJunkFolders.Checked))
+         strFolderName.ToLower() == StringResources.GetString(42361)) && skipJunkFoldersCheckBox.Checked))
                 {
                     //if length is not zero
                     if (strCurrentFolder.Length > 0)
@@ -422,30 +422,30 @@ namespace WelneLix
                 // until the UI thread has run the else branch.
                 if (this.folderTree.InvokeRequired)
                 {
-                    StartHandler d = new StartHandler(FinishLoading);
+                    FinishLoadingHandler d = new FinishLoadingHandler(FinishLoading);
                     this.Invoke(d, new object[] { });
                 }
                 else
                 {
 
                     // Clearing skipPstSearch here means a stop request affects only the current
-                    // load. With at least one root node, strOutputDirectory is the FullPath of the
+                    // load. With at least one root node, treeRootPath is the FullPath of the
                     // first root after Sort; with an empty tree it falls back to
                     // strSourceDirectory.
-                    KeepJunkFolders.Enabled = true;
+                    skipJunkFoldersCheckBox.Enabled = true;
                     // Hide progress bar
-                    progressBarControl1.Visible = false;
+                    scanProgressBar.Visible = false;
                     //Reset the stop flag
                     skipPstSearch = false;
                     // Hide the options group
-                    optionsGroupBox.Visible = false;
+                    scanGroupBox.Visible = false;
                     //Sort the tree
                     folderTree.Sort();
                     //Checking if the count is greater than zero
                     if (this.folderTree.Nodes.Count > 0)
                     {
                         // Setting the value to a variable
-                        strOutputDirectory = this.folderTree.Nodes[0].FullPath;
+                        treeRootPath = this.folderTree.Nodes[0].FullPath;
                         // Expanding the treeview
                         this.folderTree.ExpandAll();
                         //Node selection method
@@ -457,7 +457,7 @@ namespace WelneLix
                     else
                     {
                         //Output Gridview storage
-                        strOutputDirectory = strSourceDirectory;
+                        treeRootPath = strSourceDirectory;
                         //Expands all the nodes in the Treeview
                         this.folderTree.ExpandAll();
                         //Treeview forforce focus
@@ -491,7 +491,7 @@ namespace WelneLix
         /// </summary>
         private string[] PickedFiles()
         {
-            return Array.ConvertAll(openFileDialog1.FileNames, f => f.Replace('/', '\\'));
+            return Array.ConvertAll(openPstDialog.FileNames, f => f.Replace('/', '\\'));
         }
 
         /// <summary>
@@ -504,14 +504,14 @@ namespace WelneLix
             {
                 //Clearing the store foler object
                 folders.Clear();
-                DialogResult result = openFileDialog1.ShowDialog();
-                // A result other than Cancel sets isPathDirty, so FillTree later loads the picked
+                DialogResult result = openPstDialog.ShowDialog();
+                // A result other than Cancel sets filesPicked, so FillTree later loads the picked
                 // files instead of the directory; the text box shows the folder of the first file,
                 // not the file names.
                 if (!(result == DialogResult.Cancel))
                 {
                     //Assigned a value to a variable
-                    isPathDirty = true;
+                    filesPicked = true;
                     String[] strFiles = PickedFiles();
                     int flCount = strFiles.Length;
                     if (flCount > 0)
@@ -532,7 +532,7 @@ namespace WelneLix
             catch
             {
                 // On any error the options group is hidden.
-                optionsGroupBox.Visible = false;
+                scanGroupBox.Visible = false;
             }
         }
         /// <summary>
@@ -551,21 +551,21 @@ namespace WelneLix
                 skipPstSearch = false;
         }
         /// <summary>
-        /// Get the second dropdown selected value
+        /// Keep the chosen folder-name language
         /// </summary>
-        private void OnSecondComboIndexChanged(object sender, EventArgs e)
+        private void OnFolderLanguageChanged(object sender, EventArgs e)
         {
             // SelectedIndex is -1 when no item is selected, and that value is stored as well.
-            stepIndex = cbFilesMissing.SelectedIndex;
+            folderLanguageIndex = cbFolderLanguage.SelectedIndex;
         }
         /// <summary>
         /// To select the filesize to dropdown value
         /// </summary>
         private void TogglePstSizeEnabled(object sender, EventArgs e)
         {
-            // The size list is usable only while nameOnlyCheckBox is checked; disabling it does
+            // The size list is usable only while limitSizeCheckBox is checked; disabling it does
             // not clear it, so splitSizeIndex keeps its last value.
-            if (nameOnlyCheckBox.Checked)
+            if (limitSizeCheckBox.Checked)
                 cbPstSize.Enabled = true;
             else
                 cbPstSize.Enabled = false;
@@ -584,13 +584,13 @@ namespace WelneLix
         }
         /// <summary>
         /// Undoes UseTextBoxDirectory by enabling the buttons and clearing the path, but leaves
-        /// isPathDirty as it was.
+        /// filesPicked as it was.
         /// </summary>
         private void ResetSourceSelection(object sender, EventArgs e)
         {
             //Enable the button
-            convertButton.Enabled = true;
-            exitButton.Enabled = true;
+            browseFilesButton.Enabled = true;
+            browseFolderButton.Enabled = true;
             //Assign an empty value to textbox
             pathTextBox.Text = string.Empty;
             //Assign an empty value to a variable
@@ -602,13 +602,13 @@ namespace WelneLix
         private void UseTextBoxDirectory(object sender, EventArgs e)
         {
             //Disable the button
-            convertButton.Enabled = false;
-            // The buttons stay disabled until ResetSourceSelection runs, and isPathDirty set to
+            browseFilesButton.Enabled = false;
+            // The buttons stay disabled until ResetSourceSelection runs, and filesPicked set to
             // false makes FillTree load this directory through LoadMailboxTree.
-            exitButton.Enabled = false;
+            browseFolderButton.Enabled = false;
             //Setting the default directory value to the textbox
             pathTextBox.Text = directoryLabel.Text;
-            isPathDirty = false;
+            filesPicked = false;
             //Setting the value to a variable
             strSourceDirectory = directoryLabel.Text;
 
@@ -618,7 +618,7 @@ namespace WelneLix
 
         }
         /// <summary>
-        /// Get the first dropdown selected value
+        /// Keep the chosen split size
         /// </summary>
         private void OnPstSizeChanged(object sender, EventArgs e)
         {
@@ -626,16 +626,16 @@ namespace WelneLix
             splitSizeIndex = cbPstSize.SelectedIndex;
         }
         /// <summary>
-        /// Enable the second dropdown with its check box
+        /// Enable the language list with its check box
         /// </summary>
-        private void ToggleSecondComboEnabled(object sender, EventArgs e)
+        private void ToggleFolderLanguageEnabled(object sender, EventArgs e)
         {
-            // The second list can be used only while ckFilterPST is checked; disabling it keeps
-            // stepIndex unchanged.
-            if (ckFilterPST.Checked)
-                cbFilesMissing.Enabled = true;
+            // The language list can be used only while ckTranslateFolders is checked; disabling it keeps
+            // folderLanguageIndex unchanged.
+            if (ckTranslateFolders.Checked)
+                cbFolderLanguage.Enabled = true;
             else
-                cbFilesMissing.Enabled = false;
+                cbFolderLanguage.Enabled = false;
         }
         /// <summary>
         /// Show the row menu for a click in the third column
@@ -660,7 +660,7 @@ namespace WelneLix
             // appears only when every readable row holds that value or no row could be read.
             bool allEmpty = true;
             mailboxAddresses.Clear();
-            foreach (DataGridViewRow row in resultsGrid.Rows)
+            foreach (DataGridViewRow row in mailboxMapGrid.Rows)
             {
                 try
                 {
@@ -702,15 +702,15 @@ namespace WelneLix
             else
             {
                 // The action button is disabled and the first tab is shown before starting;
-                // ServerKind 32 starts the export thread, 33 or 34 the mailbox thread, and any
+                // OutputKind 32 starts the export thread, 33 or 34 the mailbox thread, and any
                 // other value starts nothing.
-                actionButton2.Enabled = false;
+                startUploadButton.Enabled = false;
                 mainTabs.SelectedIndex = 0;
-                if (ServerKind == 32)
+                if (OutputKind == 32)
                 {
                     StartExportThread();
                 }
-                else if (ServerKind == 33 || ServerKind == 34)
+                else if (OutputKind == 33 || OutputKind == 34)
                 {
                     StartMailboxThread();
                 }
@@ -728,18 +728,18 @@ namespace WelneLix
             progressLabel.Visible = false;
             progressLabel.Text = "";
             infoText = StringResources.GetString(5490);
-            folderComboBox.Enabled = false;
-            folderComboBox.Visible = false;
-            folderLabel.Visible = false;
+            nameFormatComboBox.Enabled = false;
+            nameFormatComboBox.Visible = false;
+            nameFormatLabel.Visible = false;
             pathLabel.Visible = false;
             outputPathBox.Visible = false;
             browseButton.Visible = false;
             //Show the login fields
             userLabel.Visible = true;
             UserNameTextBox.Visible = true;
-            // With ServerKind 32 the password fields are hidden, while the lines below still
+            // With OutputKind 32 the password fields are hidden, while the lines below still
             // enable them; any other value shows them.
-            if (ServerKind == 32)
+            if (OutputKind == 32)
             {
                 passwordLabel.Visible = false;
                 PasswordTextBox.Visible = false;

@@ -29,48 +29,48 @@ namespace WelneLix
             {
                 int i = 0;
                 string str = string.Empty;
-                while (i < srcMboxFiles.Count)
+                while (i < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            str = StringResources.GetString(27014) + srcMboxFiles[i];
+                            str = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(str);
                         }
                         catch { }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string strFilename = string.Empty;
-                        int filePos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int filePos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (-1 != filePos)
                         {
-                            strFilename = srcMboxFiles[i].ToString().Substring(filePos + 1);
+                            strFilename = srcPstFiles[i].ToString().Substring(filePos + 1);
                             currentFileName = strFilename;
                         }
                         string strDestDir = outputPathBox.Text + StringResources.GetString(5528) + strFilename;
                         DirectoryInfo diPst2Nsf = Directory.CreateDirectory(strDestDir);
-                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
                     i++;
                 }
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string strEndOfPstProcessingMessage;
                     
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         strEndOfPstProcessingMessage = StringResources.GetString(27222);
                     else
                         strEndOfPstProcessingMessage = StringResources.GetString(27261);
@@ -79,7 +79,7 @@ namespace WelneLix
                     {
                         str = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(str);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -89,7 +89,7 @@ namespace WelneLix
                     String lst = outputPathBox.Text;
                     ResetUi();
                     DialogResult ds = MainWindow.TopMostMessageBox.Show(strEndOfPstProcessingMessage, messageBoxTitle);
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         strEndOfPstProcessingMessage = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(strEndOfPstProcessingMessage, messageBoxTitle);
@@ -108,7 +108,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -136,26 +136,26 @@ namespace WelneLix
                 int i = strSourceDirectory.Length;
 
                 int j = 0;
-                while (j < srcMboxFiles.Count)
+                while (j < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            String strLogText = StringResources.GetString(27014) + srcMboxFiles[j];
+                            String strLogText = StringResources.GetString(27014) + srcPstFiles[j];
                             AppendLogLine(strLogText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string strFolderName = string.Empty;
                         string strFilename = string.Empty;
-                        int filePos = srcMboxFiles[j].ToString().LastIndexOf('\\');
+                        int filePos = srcPstFiles[j].ToString().LastIndexOf('\\');
                         if (-1 != filePos)
                         {
-                            strFilename = srcMboxFiles[j].ToString().Substring(filePos + 1);
+                            strFilename = srcPstFiles[j].ToString().Substring(filePos + 1);
                             strFolderName = outputPathBox.Text + '\\' + strFilename + StringResources.GetString(5574);
                             if (Directory.Exists(strFolderName) == false)
                             {
@@ -168,17 +168,17 @@ namespace WelneLix
                             }
                         }
 
-                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[j].ToString());
+                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[j].ToString());
                         try
                         {
-                            ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcMboxFiles[j].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcPstFiles[j].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             personalStorage.Dispose();
                         }
                         
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
@@ -186,16 +186,16 @@ namespace WelneLix
                     j++;
                 }
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string str1;
-                    if (ConvertEnabled == true)
+                    if (stopRequested == true)
                         str1 = StringResources.GetString(27222);
                     else
                         str1 = StringResources.GetString(27261);
 
                     string strDestPath = outputPathBox.Text.Trim();
-                    if (ServerKind == 25)
+                    if (OutputKind == 25)
                         str1 += StringResources.GetString(50470) + strDestPath;
                     else
                         str1 += StringResources.GetString(50595) + strDestPath;
@@ -204,7 +204,7 @@ namespace WelneLix
                     {
                         String strLogText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(strLogText);
-                        if (ConvertEnabled == true)
+                        if (stopRequested == true)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -215,7 +215,7 @@ namespace WelneLix
 
                     ResetUi();
                     DialogResult dresult = MainWindow.TopMostMessageBox.Show(str1, messageBoxTitle);
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         str1 = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(str1, messageBoxTitle);
@@ -234,7 +234,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -296,7 +296,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        Directory.Delete(deleteTargetPath, true);
+                        Directory.Delete(workFolderPath, true);
                     }
                     catch { }
                     System.Diagnostics.Process processToKill = System.Diagnostics.Process.GetCurrentProcess();
@@ -409,7 +409,7 @@ namespace WelneLix
                         {
                             RemName = strFilePath.ToString().Substring(intFilepos + 1);
                         }
-                        folderTree.Invoke(new Add(AddTreeNode), treeNodes, RemName, 23, 23);
+                        folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, RemName, 23, 23);
                         TreeNode selNode = lastTreeNode;
                         selNode.Tag = strFilePath;
                         try
@@ -467,7 +467,7 @@ namespace WelneLix
 
                         if (flag)
                         {
-                            folderTree.Invoke(new Add(AddTreeNode), treeNodes, RemName, 22, 22);
+                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, RemName, 22, 22);
                             TreeNode selNode = lastTreeNode;
                             selNode.Tag = strFolderCounter;
 
@@ -517,7 +517,7 @@ namespace WelneLix
                 TreeNode tNode = null;
                 if (!treeNodes.Nodes.ContainsKey(strFolderPath))
                 {
-                    folderTree.Invoke(new Add(AddTreeNode), treeNodes, strFolderPath, imageTypeEx, imageTypeEx);
+                    folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, strFolderPath, imageTypeEx, imageTypeEx);
                     tNode = lastTreeNode;
                     tNode.Tag = strFilePath;
                 }

@@ -15,7 +15,7 @@ namespace WelneLix
         #region Gmail
         public void ImapOption()
         {
-            LastError = string.Empty;
+            imapSeparator = string.Empty;
             ImapClient client = null;
             if (TryCreateFolder())
             {
@@ -40,7 +40,7 @@ namespace WelneLix
                             ShowStatusMessage(-1);
                             string domain = string.Empty;
                             #region gsuit
-                            if ((ServerKind == 29) || (ServerKind == 35))
+                            if ((OutputKind == 29) || (OutputKind == 35))
                             {
 
                                 domain = StringResources.GetString(24755);
@@ -51,7 +51,7 @@ namespace WelneLix
                             #endregion
 
                             #region icloud
-                            else if (ServerKind == 31)
+                            else if (OutputKind == 31)
                             {
                                 domain = StringResources.GetString(24805);
                                 Host = StringResources.GetString(24826);
@@ -61,7 +61,7 @@ namespace WelneLix
 
                             #region Outlook
 
-                            else if (ServerKind == 36)
+                            else if (OutputKind == 36)
                             {
                                 domain = "";
                                 Host = StringResources.GetString(24865);
@@ -71,7 +71,7 @@ namespace WelneLix
 
                             #region Other
 
-                            else if (ServerKind == 37)
+                            else if (OutputKind == 37)
                             {
                                 domain = "";
                                 Host = StringResources.GetString(24922);
@@ -80,7 +80,7 @@ namespace WelneLix
                             #endregion
 
                             #region other
-                            else if (ServerKind == 38)
+                            else if (OutputKind == 38)
                             {
                                 if (HostTextBox.Text.Trim() == string.Empty || PortTextBox.Text.Trim() == string.Empty)
                                 {
@@ -156,13 +156,13 @@ namespace WelneLix
                         catch (Exception)
                         {
                             #region entry imap
-                            if (ServerKind == 36)
+                            if (OutputKind == 36)
                             {
                                 Host = StringResources.GetString(26752);
                                 ServerPort = 993;
 
                             }
-                            else if (ServerKind == 37)
+                            else if (OutputKind == 37)
                             {
 
                                 Host = StringResources.GetString(25107);
@@ -197,11 +197,11 @@ namespace WelneLix
                             catch
                             {
                                 #region method
-                                if (ServerKind != 37)
+                                if (OutputKind != 37)
                                 {
                                     client.Dispose();
                                     var buttons = MessageBoxButtons.OK;
-                                    if (ServerKind == 29 || ServerKind == 35)
+                                    if (OutputKind == 29 || OutputKind == 35)
                                     {
                                         string link = StringResources.GetString(25233);
                                         var result = MessageBox.Show(link, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
@@ -209,12 +209,12 @@ namespace WelneLix
 
 
                                     }
-                                    else if (ServerKind == 31)
+                                    else if (OutputKind == 31)
                                     {
                                         var result = MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         var url = Process.Start(StringResources.GetString(26304));
                                     }
-                                    else if (ServerKind == 36 || ServerKind == 37 || ServerKind == 38)
+                                    else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                     {
                                         MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                     }
@@ -253,7 +253,7 @@ namespace WelneLix
                                     #region last
                                     client.Dispose();
                                     var buttons = MessageBoxButtons.OK;
-                                    if (ServerKind == 29 || ServerKind == 35)
+                                    if (OutputKind == 29 || OutputKind == 35)
                                     {
                                         string link = StringResources.GetString(25233);
                                         MessageBox.Show(link, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
@@ -261,12 +261,12 @@ namespace WelneLix
 
 
                                     }
-                                    else if (ServerKind == 31)
+                                    else if (OutputKind == 31)
                                     {
                                         MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         var url = Process.Start(StringResources.GetString(26304));
                                     }
-                                    else if (ServerKind == 36 || ServerKind == 37 || ServerKind == 38)
+                                    else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                     {
                                         MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                     }
@@ -285,27 +285,27 @@ namespace WelneLix
                     else
                     {
                         string info = string.Empty;
-                        if (ServerKind == 29)
+                        if (OutputKind == 29)
                         {
                             info = StringResources.GetString(24011);
                         }
-                        else if (ServerKind == 31)
+                        else if (OutputKind == 31)
                         {
                             info = StringResources.GetString(24106);
                         }
-                        else if (ServerKind == 35)
+                        else if (OutputKind == 35)
                         {
                             info = StringResources.GetString(24201);
                         }
-                        else if (ServerKind == 36)
+                        else if (OutputKind == 36)
                         {
                             info = StringResources.GetString(24300);
                         }
-                        else if (ServerKind == 37)
+                        else if (OutputKind == 37)
                         {
                             info = StringResources.GetString(24403);
                         }
-                        else if (ServerKind == 38)
+                        else if (OutputKind == 38)
                         {
                             info = StringResources.GetString(24518);
                         }
@@ -353,7 +353,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    this.Invoke(new ClearHandler(StartConversion), new object[0]);
+                    this.Invoke(new StartConversionHandler(StartConversion), new object[0]);
                 }
             }
             catch
@@ -386,7 +386,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    object result = this.Invoke(new RefreshHandler(StartConversionSafe), new object[0]);
+                    object result = this.Invoke(new StartConversionSafeHandler(StartConversionSafe), new object[0]);
                 }
             }
             catch
@@ -401,7 +401,7 @@ namespace WelneLix
         {
             try
             {
-                if (ServerKind == 29 || ServerKind == 31 || ServerKind == 35 || ServerKind == 36 || ServerKind == 37 || ServerKind == 38)
+                if (OutputKind == 29 || OutputKind == 31 || OutputKind == 35 || OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                 {
                     if (!useChilkatCheckBox.Checked)
                     {
@@ -415,11 +415,11 @@ namespace WelneLix
 
                 else
                 {
-                    if (ServerKind == 30 || ServerKind == 32)
+                    if (OutputKind == 30 || OutputKind == 32)
                     {
                         Office365Option(this, EventArgs.Empty);
                     }
-                    else if (ServerKind == 33 || ServerKind == 34)
+                    else if (OutputKind == 33 || OutputKind == 34)
                     {
                         ExchangeServerOption();
 
@@ -443,7 +443,7 @@ namespace WelneLix
             string folderDate;
             DirectoryInfo folder;
 
-            if (ServerKind != 4 && ServerKind != 22)
+            if (OutputKind != 4 && OutputKind != 22)
             {
                 if (destFolderDialog.ShowDialog() == DialogResult.OK)
                 {
@@ -455,7 +455,7 @@ namespace WelneLix
                     else
                         seleccionado += StringResources.GetString(5528) + defaultFolderName + StringResources.GetString(5487) + folderDate;
 
-                    if (ServerKind == 25 || ServerKind == 26)
+                    if (OutputKind == 25 || OutputKind == 26)
                     {
                         currentOutputPath = seleccionado;
                         FileStream folderd = File.Create(currentOutputPath);
@@ -471,7 +471,7 @@ namespace WelneLix
                     }
                     infoText = StringResources.GetString(5490);
 
-                    if (ServerKind == 25 || ServerKind == 26)
+                    if (OutputKind == 25 || OutputKind == 26)
                     {
                         selectedOutputPath = outputPathBox.Text;
                     }
@@ -480,7 +480,7 @@ namespace WelneLix
             }
             else
             {
-                if (ServerKind == 4)
+                if (OutputKind == 4)
                 {
                     DateTime myDateTime = DateTime.Now;
                     folderDate = myDateTime.ToString(StringResources.GetString(3508));
@@ -504,7 +504,7 @@ namespace WelneLix
 
                 else
                 {
-                    if (ServerKind == 22)
+                    if (OutputKind == 22)
                     {
                         DateTime myDateTime = DateTime.Now;
                         folderDate = myDateTime.ToString(StringResources.GetString(3508));
@@ -552,10 +552,10 @@ namespace WelneLix
 
                 cmbAttachmentMode.SelectedIndex = 0;
                 nameFormat = 0;
-                folderComboBox.SelectedIndex = 0;
-                sourceComboBox.SelectedIndex = 4;
-                ServerKind = 4;
-                folderComboBox.Enabled = true;
+                nameFormatComboBox.SelectedIndex = 0;
+                outputKindComboBox.SelectedIndex = 4;
+                OutputKind = 4;
+                nameFormatComboBox.Enabled = true;
                 outputPathBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathBox.Text;
                 infoText = StringResources.GetString(5583);

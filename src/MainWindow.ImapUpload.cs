@@ -28,13 +28,13 @@ namespace WelneLix
             try
             {
                 int i = 0;
-                while (i < srcMboxFiles.Count)
+                while (i < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            string s = StringResources.GetString(27014) + this.srcMboxFiles[i];
+                            string s = StringResources.GetString(27014) + this.srcPstFiles[i];
                             AppendLogLine(s);
                         }
                         catch
@@ -80,7 +80,7 @@ namespace WelneLix
                                     try
                                     {
                                         if (imap.SeparatorChar != null)
-                                            LastError = imap.SeparatorChar;
+                                            imapSeparator = imap.SeparatorChar;
                                     }
                                     catch
                                     {
@@ -88,14 +88,14 @@ namespace WelneLix
 
                                     PersonalStorage personalStorage = null;
 
-                                    if (ConvertEnabled)
+                                    if (stopRequested)
                                         break;
 
                                     string sFolderName = string.Empty;
-                                    int pos = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                                    int pos = this.srcPstFiles[i].ToString().LastIndexOf('\\');
                                     if (pos != -1)
                                     {
-                                        sFolderName = this.srcMboxFiles[i].ToString().Substring(pos + 1);
+                                        sFolderName = this.srcPstFiles[i].ToString().Substring(pos + 1);
                                         sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
                                     }
 
@@ -103,17 +103,17 @@ namespace WelneLix
 
                                     try
                                     {
-                                        if (!createFoldersCheckBox.Checked)
+                                        if (!noTargetFolderCheckBox.Checked)
                                         {
-                                            if (ServerKind != 36)
+                                            if (OutputKind != 36)
                                             {
-                                                if (LastError != "")
+                                                if (imapSeparator != "")
                                                 {
-                                                    if (LastError == StringResources.GetString(26863))
+                                                    if (imapSeparator == StringResources.GetString(26863))
                                                     {
                                                         sFolderName = sFolderName.Replace('.', '_');
                                                     }
-                                                    IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                                    IMAPfoldername = IMAPfoldername + imapSeparator + sFolderName;
                                                 }
                                                 else
                                                 {
@@ -140,13 +140,13 @@ namespace WelneLix
                                         }
                                         else
                                         {
-                                            if (LastError != "")
+                                            if (imapSeparator != "")
                                             {
-                                                if (LastError == StringResources.GetString(26863))
+                                                if (imapSeparator == StringResources.GetString(26863))
                                                 {
                                                     sFolderName = sFolderName.Replace('.', '_');
                                                 }
-                                                IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                                IMAPfoldername = IMAPfoldername + imapSeparator + sFolderName;
                                             }
                                             else
                                             {
@@ -176,14 +176,14 @@ namespace WelneLix
                                     if (status == true)
                                     {
                                         //open direct locally and upload
-                                        currentSourcePath = this.srcMboxFiles[i].ToString();
+                                        currentSourcePath = this.srcPstFiles[i].ToString();
                                         chilkatImap = imap;
 
-                                        personalStorage = PersonalStorage.FromFile(this.srcMboxFiles[i].ToString());
-                                        ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcMboxFiles[i].ToString(), "", exchangeRootFolder, null, imap, null);
+                                        personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i].ToString());
+                                        ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i].ToString(), "", exchangeRootFolder, null, imap, null);
                                         personalStorage.Dispose();
 
-                                        if (ConversionComplete)
+                                        if (walkStopped)
                                             break;
 
                                         try
@@ -198,18 +198,18 @@ namespace WelneLix
                                     {
                                         MessageBoxButtons button = MessageBoxButtons.OK;
 
-                                        if (ServerKind == 29 || ServerKind == 35)
+                                        if (OutputKind == 29 || OutputKind == 35)
                                         {
                                             string msg = StringResources.GetString(25233);
                                             DialogResult result = MessageBox.Show(msg, messageBoxTitle, button, MessageBoxIcon.Exclamation);
                                             Process processId = Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
                                         }
-                                        else if (ServerKind == 31)
+                                        else if (OutputKind == 31)
                                         {
                                             DialogResult result = MessageBox.Show(StringResources.GetString(25798), messageBoxTitle, button, MessageBoxIcon.Exclamation);
                                             Process processId = Process.Start(StringResources.GetString(26304));
                                         }
-                                        else if (ServerKind == 36 || ServerKind == 37 || ServerKind == 38)
+                                        else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                         {
                                             DialogResult result = MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, button, MessageBoxIcon.Exclamation);
                                         }
@@ -234,14 +234,14 @@ namespace WelneLix
                             ImapClient exIMAPClient = null;
                             Imap mailBeeImap = new Imap();
 
-                            if (ConvertEnabled)
+                            if (stopRequested)
                                 break;
 
                             string sFolderName = string.Empty;
-                            int pos = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            int pos = this.srcPstFiles[i].ToString().LastIndexOf('\\');
                             if (pos != -1)
                             {
-                                sFolderName = this.srcMboxFiles[i].ToString().Substring(pos + 1);
+                                sFolderName = this.srcPstFiles[i].ToString().Substring(pos + 1);
                                 sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
                             }
 
@@ -257,7 +257,7 @@ namespace WelneLix
                                 try
                                 {
                                     if (exIMAPClient.Delimiter != null)
-                                        LastError = exIMAPClient.Delimiter;
+                                        imapSeparator = exIMAPClient.Delimiter;
                                 }
                                 catch
                                 {
@@ -265,20 +265,20 @@ namespace WelneLix
 
                                 try
                                 {
-                                    if (!createFoldersCheckBox.Checked)
+                                    if (!noTargetFolderCheckBox.Checked)
                                     {
-                                        if (LastError != "")
+                                        if (imapSeparator != "")
                                         {
-                                            if (LastError == StringResources.GetString(26863))
+                                            if (imapSeparator == StringResources.GetString(26863))
                                             {
                                                 sFolderName = sFolderName.Replace('.', '_');
                                             }
-                                            IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                            IMAPfoldername = IMAPfoldername + imapSeparator + sFolderName;
                                         }
                                         else
                                         {
 
-                                            if (ServerKind != 36)
+                                            if (OutputKind != 36)
                                             {
                                                 if (FolderCreated == true)
                                                     IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
@@ -333,7 +333,7 @@ namespace WelneLix
                                                 folders = mailBeeImap.DownloadFolders(false, string.Empty, string.Empty);
                                                 if ((folders.Count > 0) && (folders[0].Delimiter != null))
                                                 {
-                                                    LastError = folders[0].Delimiter;
+                                                    imapSeparator = folders[0].Delimiter;
                                                 }
                                             }
                                             catch
@@ -341,17 +341,17 @@ namespace WelneLix
 
                                             }
 
-                                            if (!createFoldersCheckBox.Checked)
+                                            if (!noTargetFolderCheckBox.Checked)
                                             {
-                                                if (ServerKind != 36)
+                                                if (OutputKind != 36)
                                                 {
-                                                    if (LastError != "")
+                                                    if (imapSeparator != "")
                                                     {
-                                                        if (LastError == StringResources.GetString(26863))
+                                                        if (imapSeparator == StringResources.GetString(26863))
                                                         {
                                                             sFolderName = sFolderName.Replace('.', '_');
                                                         }
-                                                        IMAPfoldername = IMAPfoldername + LastError + sFolderName;
+                                                        IMAPfoldername = IMAPfoldername + imapSeparator + sFolderName;
                                                     }
                                                     else
                                                     {
@@ -426,14 +426,14 @@ namespace WelneLix
                             }
 
 
-                            currentSourcePath = this.srcMboxFiles[i].ToString();
-                            personalStorage = PersonalStorage.FromFile(this.srcMboxFiles[i].ToString());
+                            currentSourcePath = this.srcPstFiles[i].ToString();
+                            personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i].ToString());
 
-                            ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcMboxFiles[i].ToString(), "", exchangeRootFolder, exIMAPClient, null, mailBeeImap);
+                            ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i].ToString(), "", exchangeRootFolder, exIMAPClient, null, mailBeeImap);
 
                             personalStorage.Dispose();
 
-                            if (ConversionComplete)
+                            if (walkStopped)
                                 break;
 
                             try
@@ -458,10 +458,10 @@ namespace WelneLix
                     i = i + 1;
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string msg = string.Empty;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                     {
                         msg = StringResources.GetString(27222);
                     }
@@ -470,30 +470,30 @@ namespace WelneLix
                         msg = StringResources.GetString(27261);
                     }
                     string server = outputPathBox.Text.Trim();
-                    if (createFoldersCheckBox.Checked)
+                    if (noTargetFolderCheckBox.Checked)
                     {
                         server = "";
-                        if (ServerKind == 29)
+                        if (OutputKind == 29)
                         {
                             msg += StringResources.GetString(27967) + server;
                         }
-                        else if (ServerKind == 35)
+                        else if (OutputKind == 35)
                         {
                             msg += StringResources.GetString(28131) + server;
                         }
-                        else if (ServerKind == 31)
+                        else if (OutputKind == 31)
                         {
                             msg += StringResources.GetString(28299) + server;
                         }
-                        else if (ServerKind == 36)
+                        else if (OutputKind == 36)
                         {
                             msg += StringResources.GetString(28463) + server;
                         }
-                        else if (ServerKind == 37)
+                        else if (OutputKind == 37)
                         {
                             msg += StringResources.GetString(28635) + server;
                         }
-                        else if (ServerKind == 38)
+                        else if (OutputKind == 38)
                         {
                             msg += StringResources.GetString(28819) + server;
                         }
@@ -501,27 +501,27 @@ namespace WelneLix
                     }
                     else
                     {
-                        if (ServerKind == 29)
+                        if (OutputKind == 29)
                         {
                             msg += StringResources.GetString(28971) + server;
                         }
-                        else if (ServerKind == 35)
+                        else if (OutputKind == 35)
                         {
                             msg += StringResources.GetString(29103) + server;
                         }
-                        else if (ServerKind == 31)
+                        else if (OutputKind == 31)
                         {
                             msg += StringResources.GetString(29239) + server;
                         }
-                        else if (ServerKind == 36)
+                        else if (OutputKind == 36)
                         {
                             msg += StringResources.GetString(29371) + server;
                         }
-                        else if (ServerKind == 37)
+                        else if (OutputKind == 37)
                         {
                             msg += StringResources.GetString(29511) + server;
                         }
-                        else if (ServerKind == 38)
+                        else if (OutputKind == 38)
                         {
                             msg += StringResources.GetString(29663) + server;
                         }
@@ -529,32 +529,32 @@ namespace WelneLix
                     try
                     {
                         string tmpLogFile = string.Empty;
-                        if (ServerKind == 29)
+                        if (OutputKind == 29)
                         {
                             tmpLogFile = StringResources.GetString(29782) + server;
                         }
-                        else if (ServerKind == 35)
+                        else if (OutputKind == 35)
                         {
                             tmpLogFile = StringResources.GetString(29813) + server;
                         }
-                        else if (ServerKind == 31)
+                        else if (OutputKind == 31)
                         {
                             tmpLogFile = StringResources.GetString(29848) + server;
                         }
-                        else if (ServerKind == 36)
+                        else if (OutputKind == 36)
                         {
                             tmpLogFile = StringResources.GetString(29879) + server;
                         }
-                        else if (ServerKind == 37)
+                        else if (OutputKind == 37)
                         {
                             tmpLogFile = StringResources.GetString(29918) + server;
                         }
-                        else if (ServerKind == 38)
+                        else if (OutputKind == 38)
                         {
                             tmpLogFile = StringResources.GetString(29969) + server;
                         }
                         AppendLogLine(tmpLogFile);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -570,7 +570,7 @@ namespace WelneLix
                     ResetUi();
 
                     MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         msg = StringResources.GetString(27576);
                         DialogResult result = MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
@@ -586,7 +586,7 @@ namespace WelneLix
 
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         UploadToImap();
                     }

@@ -13,27 +13,27 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string lastPartMbox = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
 
                         string emlNewPath = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             emlNewPath = outputPathBox.Text;
                         else
                         {
@@ -42,17 +42,17 @@ namespace WelneLix
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             pst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -61,10 +61,10 @@ namespace WelneLix
                     }
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string bodyText;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         bodyText = StringResources.GetString(27222);
                     else
                         bodyText = StringResources.GetString(27261);
@@ -75,7 +75,7 @@ namespace WelneLix
                         string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(logText);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -87,7 +87,7 @@ namespace WelneLix
                     String destinationFolder = outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         bodyText = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
@@ -104,7 +104,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -131,27 +131,27 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string lastPartMbox = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
 
                         string emlNewPath = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             emlNewPath = outputPathBox.Text;
                         else
                         {
@@ -160,17 +160,17 @@ namespace WelneLix
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             pst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -179,10 +179,10 @@ namespace WelneLix
                     }
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string bodyText;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         bodyText = StringResources.GetString(27222);
                     else
                         bodyText = StringResources.GetString(27261);
@@ -193,7 +193,7 @@ namespace WelneLix
                         string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(logText);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -205,7 +205,7 @@ namespace WelneLix
                     String destinationFolder = outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         bodyText = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
@@ -222,7 +222,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -249,27 +249,27 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string lastPartMbox = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
 
                         string emlNewPath = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             emlNewPath = outputPathBox.Text;
                         else
                         {
@@ -278,17 +278,17 @@ namespace WelneLix
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             pst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -297,10 +297,10 @@ namespace WelneLix
                     }
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string bodyText;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         bodyText = StringResources.GetString(27222);
                     else
                         bodyText = StringResources.GetString(27261);
@@ -311,7 +311,7 @@ namespace WelneLix
                         string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(logText);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -323,7 +323,7 @@ namespace WelneLix
                     String destinationFolder = outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         bodyText = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
@@ -340,7 +340,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -367,27 +367,27 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string lastPartMbox = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
 
                         string emlNewPath = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             emlNewPath = outputPathBox.Text;
                         else
                         {
@@ -396,17 +396,17 @@ namespace WelneLix
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             pst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -415,10 +415,10 @@ namespace WelneLix
                     }
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string bodyText;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         bodyText = StringResources.GetString(27222);
                     else
                         bodyText = StringResources.GetString(27261);
@@ -429,7 +429,7 @@ namespace WelneLix
                         string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(logText);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -441,7 +441,7 @@ namespace WelneLix
                     String destinationFolder = outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         bodyText = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
@@ -458,7 +458,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {
@@ -485,27 +485,27 @@ namespace WelneLix
         {
             try
             {
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string logText = StringResources.GetString(27014) + srcMboxFiles[i];
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
                             AppendLogLine(logText);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         string lastPartMbox = string.Empty;
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
 
                         string emlNewPath = string.Empty;
-                        if (CreateSubfolderCheckBox.Checked)
+                        if (noSubfolderCheckBox.Checked)
                             emlNewPath = outputPathBox.Text;
                         else
                         {
@@ -514,17 +514,17 @@ namespace WelneLix
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                         try
                         {
-                            ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             pst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex)
@@ -533,10 +533,10 @@ namespace WelneLix
                     }
                 }
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string bodyText;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         bodyText = StringResources.GetString(27222);
                     else
                         bodyText = StringResources.GetString(27261);
@@ -547,7 +547,7 @@ namespace WelneLix
                         string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(logText);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
                             AppendLogLine(StringResources.GetString(27491));
@@ -559,7 +559,7 @@ namespace WelneLix
                     String destinationFolder = outputPathBox.Text;
                     ResetUi();
                     MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         bodyText = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
@@ -576,7 +576,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         try
                         {

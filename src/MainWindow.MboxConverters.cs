@@ -27,28 +27,28 @@ namespace WelneLix
             {
                 int k = 0;
 
-                while (k < srcMboxFiles.Count)
+                while (k < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcMboxFiles[k];
+                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
                             AppendLogLine(ot);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true) break;
+                        if (stopRequested == true) break;
 
                         string folderName = "";
 
-                        int idx1 = srcMboxFiles[k].ToString().LastIndexOf('\\');
+                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcMboxFiles[k].ToString().Substring(idx1 + 1);
+                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
 
                         string destDir = "";
 
-                        if (CreateSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
+                        if (noSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
                         else
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
@@ -58,11 +58,11 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
+                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
                         try
                         {
                             ReadFolderStructure(7,
-                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
                                 null,
                                 null,
                                 null,
@@ -73,7 +73,7 @@ namespace WelneLix
                             p1.Dispose();
                         }
 
-                        if (ConversionComplete == true) break;
+                        if (walkStopped == true) break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
 
@@ -81,10 +81,10 @@ namespace WelneLix
                 }
 
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string msg;
-                    if (this.ConvertEnabled == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
+                    if (this.stopRequested == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
 
                     msg = msg + StringResources.GetString(27330) + outputPathBox.Text.Trim();
 
@@ -93,7 +93,7 @@ namespace WelneLix
                         string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(ot);
 
-                        if (this.ConvertEnabled == true) AppendLogLine(StringResources.GetString(27436));
+                        if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
 
                     }
@@ -106,7 +106,7 @@ namespace WelneLix
                     DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
                         DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
@@ -125,7 +125,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        this.ConversionComplete = false;
+                        this.walkStopped = false;
                         this.restartRequested = true;
 
                         try
@@ -155,28 +155,28 @@ namespace WelneLix
 
                 int k = 0;
 
-                while (k < srcMboxFiles.Count)
+                while (k < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcMboxFiles[k];
+                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
                             AppendLogLine(ot);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true) break;
+                        if (stopRequested == true) break;
 
                         string folderName = "";
 
-                        int idx1 = srcMboxFiles[k].ToString().LastIndexOf('\\');
+                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcMboxFiles[k].ToString().Substring(idx1 + 1);
+                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
 
                         string destDir = "";
 
-                        if (CreateSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
+                        if (noSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
                         else
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
@@ -186,11 +186,11 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
+                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
                         try
                         {
                             ReadFolderStructure(8,
-                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
                                 null,
                                 null,
                                 null,
@@ -201,7 +201,7 @@ namespace WelneLix
                             p1.Dispose();
                         }
 
-                        if (ConversionComplete == true) break;
+                        if (walkStopped == true) break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
 
@@ -209,10 +209,10 @@ namespace WelneLix
                 }
 
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string msg;
-                    if (this.ConvertEnabled == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
+                    if (this.stopRequested == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
 
                     msg = msg + StringResources.GetString(27330) + outputPathBox.Text.Trim();
 
@@ -221,7 +221,7 @@ namespace WelneLix
                         string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(ot);
 
-                        if (this.ConvertEnabled == true) AppendLogLine(StringResources.GetString(27436));
+                        if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
 
                     }
@@ -234,7 +234,7 @@ namespace WelneLix
                     DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
                         DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
@@ -256,7 +256,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        this.ConversionComplete = false;
+                        this.walkStopped = false;
                         this.restartRequested = true;
 
                         System.IO.Directory.Delete(outputPathBox.Text, true);
@@ -279,28 +279,28 @@ namespace WelneLix
 
                 int k = 0;
 
-                while (k < srcMboxFiles.Count)
+                while (k < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcMboxFiles[k];
+                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
                             AppendLogLine(ot);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true) break;
+                        if (stopRequested == true) break;
 
                         string folderName = "";
 
-                        int idx1 = srcMboxFiles[k].ToString().LastIndexOf('\\');
+                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcMboxFiles[k].ToString().Substring(idx1 + 1);
+                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
 
                         string destDir = "";
 
-                        if (CreateSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
+                        if (noSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
                         else
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
@@ -310,11 +310,11 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
+                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
                         try
                         {
                             ReadFolderStructure(20,
-                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
                                 null,
                                 null,
                                 null,
@@ -325,7 +325,7 @@ namespace WelneLix
                             p1.Dispose();
                         }
 
-                        if (ConversionComplete == true) break;
+                        if (walkStopped == true) break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
 
@@ -333,10 +333,10 @@ namespace WelneLix
                 }
 
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string msg;
-                    if (this.ConvertEnabled == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
+                    if (this.stopRequested == true) msg = StringResources.GetString(27222); else msg = StringResources.GetString(27261);
 
                     msg = msg + StringResources.GetString(27330) + outputPathBox.Text.Trim();
 
@@ -345,7 +345,7 @@ namespace WelneLix
                         string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(ot);
 
-                        if (this.ConvertEnabled == true) AppendLogLine(StringResources.GetString(27436));
+                        if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
 
                     }
@@ -358,7 +358,7 @@ namespace WelneLix
                     DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
                         DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
@@ -375,7 +375,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        this.ConversionComplete = false;
+                        this.walkStopped = false;
                         this.restartRequested = true;
 
                         System.IO.Directory.Delete(outputPathBox.Text, true);
@@ -399,28 +399,28 @@ namespace WelneLix
 
                 int k = 0;
 
-                while (k < srcMboxFiles.Count)
+                while (k < srcPstFiles.Count)
                 {
                     try
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcMboxFiles[k];
+                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
                             AppendLogLine(ot);
                         }
                         catch { }
 
-                        if (ConvertEnabled == true) break;
+                        if (stopRequested == true) break;
 
                         string folderName = "";
 
-                        int idx1 = srcMboxFiles[k].ToString().LastIndexOf('\\');
+                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcMboxFiles[k].ToString().Substring(idx1 + 1);
+                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
 
                         string destDir = "";
 
-                        if (CreateSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
+                        if (noSubfolderCheckBox.Checked == true) destDir = outputPathBox.Text;
                         else
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
@@ -430,11 +430,11 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[k].ToString());
+                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
                         try
                         {
                             ReadFolderStructure(4,
-                                p1.RootFolder, p1, null, destDir, srcMboxFiles[k].ToString(), "",
+                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
                                 null,
                                 null,
                                 null,
@@ -445,7 +445,7 @@ namespace WelneLix
                             p1.Dispose();
                         }
 
-                        if (ConversionComplete == true) break;
+                        if (walkStopped == true) break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
 
@@ -453,10 +453,10 @@ namespace WelneLix
                 }
 
 
-                if (ConversionComplete == false)
+                if (walkStopped == false)
                 {
                     string msg;
-                    if (this.ConvertEnabled == true)
+                    if (this.stopRequested == true)
                         msg = StringResources.GetString(27222);
                     else
                         msg = StringResources.GetString(27261);
@@ -468,7 +468,7 @@ namespace WelneLix
                         string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
                         AppendLogLine(ot);
 
-                        if (this.ConvertEnabled == true) AppendLogLine(StringResources.GetString(27436));
+                        if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
 
                     }
@@ -481,7 +481,7 @@ namespace WelneLix
                     DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
-                    if (ShowFinalMessage == true)
+                    if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
                         DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
@@ -499,7 +499,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        this.ConversionComplete = false;
+                        this.walkStopped = false;
                         this.restartRequested = true;
 
                         try

@@ -261,15 +261,15 @@ namespace WelneLix
                     return;
                 }
 
-                // Create DB for each file in srcMboxFiles
+                // Create DB for each file in srcPstFiles
                 int i;
-                for (i = 0; i < srcMboxFiles.Count; i++)
+                for (i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            strProcessFile = "Starting: " + srcMboxFiles[i];
+                            strProcessFile = "Starting: " + srcPstFiles[i];
                             AppendLogLine(strProcessFile);
                         }
                         catch
@@ -278,7 +278,7 @@ namespace WelneLix
                         }
 
                         // Handle Cancel Button
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             break;
                         }
@@ -290,12 +290,12 @@ namespace WelneLix
 
                         // Get the file name without path and extension
                         int nPos;
-                        nPos = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        nPos = srcPstFiles[i].ToString().LastIndexOf('\\');
 
                         if (nPos != -1)
                         {
                             // Get PST File Only
-                            strPartialFileName = srcMboxFiles[i].ToString().Substring(nPos + 1);
+                            strPartialFileName = srcPstFiles[i].ToString().Substring(nPos + 1);
                             strPartialFileName = strPartialFileName.Substring(0, strPartialFileName.Length - 4);
                         }
 
@@ -317,7 +317,7 @@ namespace WelneLix
                             newMailDatabase.GrantAccess("System Administrator", Domino.ACLLEVEL.ACLLEVEL_READER);
 
                             // Create a pstMailMessage object for accessing the Pst file.
-                            _pstMailMessage_File = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+                            _pstMailMessage_File = PersonalStorage.FromFile(srcPstFiles[i].ToString());
                             try
                             {
                                 // Transfer the PST folder structure.
@@ -326,7 +326,7 @@ namespace WelneLix
                                                       _pstMailMessage_File,
                                                       null,
                                                       "",
-                                                      srcMboxFiles[i].ToString(),
+                                                      srcPstFiles[i].ToString(),
                                                       "",
                                                       null,
                                                       null,
@@ -340,7 +340,7 @@ namespace WelneLix
                             }
 
                             // Check to see if the user hit a Cancel button, if so abort.
-                            if (ConversionComplete)
+                            if (walkStopped)
                             {
                                 break;
                             }
@@ -375,11 +375,11 @@ namespace WelneLix
                 }
 
                 // Success
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     // Build message
                     string strMsg = string.Empty;
-                    if (!ConvertEnabled)
+                    if (!stopRequested)
                     {
                         strMsg = "Conversion Process Complete. " + Environment.NewLine +
                             "All E-Mail Messages were converted." + Environment.NewLine + Environment.NewLine;
@@ -396,7 +396,7 @@ namespace WelneLix
                     {
                         string temp = "Location: " + outputPathBox.Text.Trim();
                         AppendLogLine(temp);
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
                         }
@@ -414,7 +414,7 @@ namespace WelneLix
                     ResetUi();
                     System.Windows.Forms.DialogResult result;
                     result = TopMostMessageBox.Show(strMsg, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(27576);
                         result = TopMostMessageBox.Show(strMsg, messageBoxTitle);
@@ -435,7 +435,7 @@ namespace WelneLix
                     try
                     {
                         // Stop process
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         // Delete mail file dir
                         try

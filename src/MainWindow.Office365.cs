@@ -31,14 +31,14 @@ namespace WelneLix
 
         private async void Office365Option(object sender, EventArgs e)
         {
-            if (ServerKind == 32 && UserNameTextBox.Text.Trim() == string.Empty)
+            if (OutputKind == 32 && UserNameTextBox.Text.Trim() == string.Empty)
             {
                 string text = StringResources.GetString(56981);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
                 DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                 ResetUi();
             }
-            else if (ServerKind != 32 && (UserNameTextBox.Text.Trim() == string.Empty || PasswordTextBox.Text.Trim() == string.Empty))
+            else if (OutputKind != 32 && (UserNameTextBox.Text.Trim() == string.Empty || PasswordTextBox.Text.Trim() == string.Empty))
             {
                 string text = StringResources.GetString(57034);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
@@ -65,7 +65,7 @@ namespace WelneLix
                         {
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                         }
-                        if (ServerKind == 32)
+                        if (OutputKind == 32)
                         {
                             IPublicClientApplication client = PublicClientApplicationBuilder.Create(clientId).WithRedirectUri(StringResources.GetString(57109)).WithAuthority(AzureCloudInstance.AzurePublic, StringResources.GetString(57148), true)
                                 .Build();
@@ -91,7 +91,7 @@ namespace WelneLix
                         {
                             try
                             {
-                                if (ServerKind == 32)
+                                if (OutputKind == 32)
                                 {
                                     Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(list[i], EWSCred);
                                 }
@@ -158,27 +158,27 @@ namespace WelneLix
             }
         }
 
-        public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+        public delegate void AddTreeNodeHandler(TreeNode treeNodes, string strSource, int iImage, int yImage);
 
-        public delegate void _FillTree();
+        public delegate void FillTreeHandler();
 
-        private delegate void TotalCountHandler(int Total);
+        private delegate void SearchProgressHandler(int Total);
 
-        private delegate void RefreshHandler();
+        private delegate void StartConversionSafeHandler();
 
         private delegate void CompletedHandler();
 
-        private delegate void StartHandler();
+        private delegate void FinishLoadingHandler();
 
-        private delegate void TotalUpdateHandler(int Total);
+        private delegate void OperationStatusHandler(int Total);
 
-        private delegate void CountHandler(int Total);
+        private delegate void StatusMessageHandler(int Total);
 
         private delegate void ResetHandler();
 
-        private delegate void ClearHandler();
+        private delegate void StartConversionHandler();
 
-        private delegate void DataHandler(string strData);
+        private delegate void CurrentPathHandler(string strData);
 
         private delegate void FinishHandler();
 

@@ -2,12 +2,12 @@
  * Keeps the wizard's main form in step with worker threads: each handler checks InvokeRequired,
  * calls itself again on the UI thread through a delegate if needed, and then updates the progress
  * bar and labels. UpdateSearchProgress handles the end of a mailbox search. For code 1 it builds
- * the list of target mailbox addresses, fills resultsGrid with one row per entry in mailboxNames,
+ * the list of target mailbox addresses, fills mailboxMapGrid with one row per entry in mailboxNames,
  * adds each address to rowMenuStrip, and pre-fills each row's mapping by matching names.
  * ShowStatusMessage and ShowOperationStatus turn integer codes into label text for the conversion
  * and reading phases. RegisterLicenses sets the Aspose.Email and MailBee keys from string
- * resources. All handlers share mailboxes, mailboxNames, mailboxAddresses, ServerKind and
- * errorDetail, and every error is swallowed.
+ * resources. All handlers share mailboxes, mailboxNames, mailboxAddresses, OutputKind and
+ * progressFileName, and every error is swallowed.
  */
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ namespace WelneLix
         {
             // The combo box index is stored as is, so nameFormat becomes -1 when nothing is
             // selected.
-            this.nameFormat = this.folderComboBox.SelectedIndex;
+            this.nameFormat = this.nameFormatComboBox.SelectedIndex;
         }
 
         /// <summary>
@@ -65,19 +65,19 @@ namespace WelneLix
                         {
                             this.progressLabel.Visible = true;
                             this.progressLabel.Text = "Found 0 items! Please close Wizard and try again, once your Exchange becomes available!.";
-                            this.actionButton2.Enabled = false;
-                            this.resultsGrid.Rows.Clear();
+                            this.startUploadButton.Enabled = false;
+                            this.mailboxMapGrid.Rows.Clear();
                             this.mailboxAddresses.Clear();
                             this.rowMenuStrip.Items.Clear();
-                            // Only ServerKind values 32, 33 and 34 change the header of the
+                            // Only OutputKind values 32, 33 and 34 change the header of the
                             // mapping column; any other value leaves its current text.
-                            if (this.ServerKind == 32)
+                            if (this.OutputKind == 32)
                             {
-                                this.resultsGrid.Columns[1].HeaderText = "9. Map Exchange Mailboxes";
+                                this.mailboxMapGrid.Columns[1].HeaderText = "9. Map Exchange Mailboxes";
                             }
-                            else if (this.ServerKind == 33 | this.ServerKind == 34)
+                            else if (this.OutputKind == 33 | this.OutputKind == 34)
                             {
-                                this.resultsGrid.Columns[1].HeaderText = "10. Map Office 365 Mailboxes";
+                                this.mailboxMapGrid.Columns[1].HeaderText = "10. Map Office 365 Mailboxes";
                             }
                         }
                         else if (SetProgress == 1)
@@ -91,13 +91,13 @@ namespace WelneLix
                             // dialog; shorter lists skip the dialog and use every mailbox.
                             if (this.mailboxes.Length >= 100)
                             {
-                                SearchMails frmSearchEntireAccountsList = new SearchMails(this.mailboxes, this.ServerKind);
+                                SearchMails frmSearchEntireAccountsList = new SearchMails(this.mailboxes, this.OutputKind);
                                 try
                                 {
                                     // A failure while setting these two properties is ignored, and
                                     // the dialog is still shown.
                                     frmSearchEntireAccountsList.strMessageBoxCaption = messageBoxTitle;
-                                    frmSearchEntireAccountsList.iListViewSelectedIndex = this.ServerKind;
+                                    frmSearchEntireAccountsList.iOutputKind = this.OutputKind;
                                 }
                                 catch
                                 {
@@ -173,15 +173,15 @@ namespace WelneLix
                             // Removing the tab and inserting it again puts the results tab at
                             // index 2 whether or not it was already present, and the next steps
                             // select it.
-                            this.mainTabs.TabPages.Remove(this.resultsTabPage);
-                            this.mainTabs.TabPages.Insert(2, this.resultsTabPage);
+                            this.mainTabs.TabPages.Remove(this.mailboxMapTabPage);
+                            this.mainTabs.TabPages.Insert(2, this.mailboxMapTabPage);
 
                             this.progressLabel.Visible = false;
                             this.progressLabel.Text = "";
                             this.progressBar.Visible = false;
                             this.mainTabs.SelectedIndex = 2;
 
-                            this.actionButton2.Enabled = true;
+                            this.startUploadButton.Enabled = true;
 
                             // Each source name gets its own row: cell 0 holds the name, cell 1 the
                             // resource 6013 text until a match replaces it, and cell 2 "Cancel".
@@ -192,10 +192,10 @@ namespace WelneLix
 
                                 try
                                 {
-                                    int n = this.resultsGrid.Rows.Add();
-                                    this.resultsGrid.Rows[i].Cells[0].Value = this.mailboxNames[i];
-                                    this.resultsGrid.Rows[i].Cells[1].Value = Resources.StringResources.GetString(6013);
-                                    this.resultsGrid.Rows[i].Cells[2].Value = "Cancel";
+                                    int n = this.mailboxMapGrid.Rows.Add();
+                                    this.mailboxMapGrid.Rows[i].Cells[0].Value = this.mailboxNames[i];
+                                    this.mailboxMapGrid.Rows[i].Cells[1].Value = Resources.StringResources.GetString(6013);
+                                    this.mailboxMapGrid.Rows[i].Cells[2].Value = "Cancel";
                                 }
                                 catch
                                 {
@@ -239,11 +239,11 @@ namespace WelneLix
                                             // case-insensitive IndexOf from position 0.
                                             if (strMailBoxValue.Contains(strMailBoxName))
                                             {
-                                                this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
+                                                this.mailboxMapGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                             }
                                             else if (strMailBoxValue.IndexOf(strMailBoxName, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
+                                                this.mailboxMapGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                             }
                                             else
                                             {
@@ -260,11 +260,11 @@ namespace WelneLix
 
                                                     if (strMailBoxValue.Contains(strShortName))
                                                     {
-                                                        this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
+                                                        this.mailboxMapGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                                     }
                                                     else if (strMailBoxValue.IndexOf(strShortName, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
-                                                        this.resultsGrid.Rows[j].Cells[1].Value = strMailBoxValue;
+                                                        this.mailboxMapGrid.Rows[j].Cells[1].Value = strMailBoxValue;
                                                     }
                                                 } 
                                             }
@@ -295,9 +295,9 @@ namespace WelneLix
                 }
                 else
                 {
-                    // TotalCountHandler wraps this same method, so the Invoke runs it again on the
+                    // SearchProgressHandler wraps this same method, so the Invoke runs it again on the
                     // UI thread with the unchanged code.
-                    TotalCountHandler delSetProgressBar = new TotalCountHandler(this.UpdateSearchProgress);
+                    SearchProgressHandler delSetProgressBar = new SearchProgressHandler(this.UpdateSearchProgress);
                     object[] args = { SetProgress };
                     this.Invoke(delSetProgressBar, args);
                 }
@@ -310,14 +310,14 @@ namespace WelneLix
 
         /// <summary>
         /// Works in two passes: the first shows the bar and sets its value for positive codes, the
-        /// second writes the label. -1 reports cancellation, -2 shows errorDetail as a count, and 0
-        /// reports the start. Other codes build the text errorDetail + resource 20173 + the code +
+        /// second writes the label. -1 reports cancellation, -2 shows progressFileName as a count, and 0
+        /// reports the start. Other codes build the text progressFileName + resource 20173 + the code +
         /// a suffix, which is resource 20180 for 1 and 20217 for anything else. For example, 57
-        /// gives errorDetail, resource 20173, "57" and resource 20217.
+        /// gives progressFileName, resource 20173, "57" and resource 20217.
         /// </summary>
         private void ShowStatusMessage(int SetProgress)
         {
-            CountHandler delSetProgressBar;
+            StatusMessageHandler delSetProgressBar;
             string strMessage;
 
             try
@@ -336,7 +336,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    delSetProgressBar = new CountHandler(this.ShowStatusMessage);
+                    delSetProgressBar = new StatusMessageHandler(this.ShowStatusMessage);
                     object[] args2 = { SetProgress };
                     this.Invoke(delSetProgressBar, args2);
                 }
@@ -353,7 +353,7 @@ namespace WelneLix
                 if (this.progressLabel.InvokeRequired == true)
                 {
 
-                    delSetProgressBar = new CountHandler(this.ShowStatusMessage);
+                    delSetProgressBar = new StatusMessageHandler(this.ShowStatusMessage);
                     object[] args2 = { SetProgress };
                     this.Invoke(delSetProgressBar, args2);
                 }
@@ -368,8 +368,8 @@ namespace WelneLix
                     {
                         this.progressLabel.Visible = true;
                         strMessage = string.Empty;
-                        // errorDetail is shown as it stands and is not checked for being a number.
-                        strMessage = "Found no.of emails: " + this.errorDetail;
+                        // progressFileName is shown as it stands and is not checked for being a number.
+                        strMessage = "Found no.of emails: " + this.progressFileName;
                         this.progressLabel.Text = strMessage;
                     }
                     else if (SetProgress == 0)
@@ -383,14 +383,14 @@ namespace WelneLix
                         strMessage = string.Empty;
                         // Resource texts are joined with no separators added, so any spacing has
                         // to come from the resources themselves.
-                        strMessage = strMessage + this.errorDetail + Resources.StringResources.GetString(20173) + SetProgress.ToString() + Resources.StringResources.GetString(20180);
+                        strMessage = strMessage + this.progressFileName + Resources.StringResources.GetString(20173) + SetProgress.ToString() + Resources.StringResources.GetString(20180);
                         this.progressLabel.Text = strMessage;
                     }
                     else
                     {
                         this.progressLabel.Visible = true;
                         strMessage = string.Empty;
-                        strMessage = strMessage + this.errorDetail + Resources.StringResources.GetString(20173) + SetProgress.ToString() + Resources.StringResources.GetString(20217);
+                        strMessage = strMessage + this.progressFileName + Resources.StringResources.GetString(20173) + SetProgress.ToString() + Resources.StringResources.GetString(20217);
                         this.progressLabel.Text = strMessage;
                     }
                 }
@@ -402,13 +402,13 @@ namespace WelneLix
         }
 
         /// <summary>
-        /// Shows the path being processed in statusLabel2 using the same two-pass marshaling as the
+        /// Shows the path being processed in currentPathLabel using the same two-pass marshaling as the
         /// other handlers. The label is cut to its last 80 characters and then prefixed, so the end
         /// of a long path stays visible.
         /// </summary>
         private void ShowCurrentPath(string strPSTValue)
         {
-            DataHandler delSetProgressBar;
+            CurrentPathHandler delSetProgressBar;
             string strLabel, strLabel1;
 
             try
@@ -416,11 +416,11 @@ namespace WelneLix
                 if (!(this.mainPanel.InvokeRequired))
                 {
                     this.progressBar.Visible = true;
-                    this.statusLabel2.Visible = true;
+                    this.currentPathLabel.Visible = true;
                 }
                 else
                 {
-                    delSetProgressBar = new DataHandler(this.ShowCurrentPath);
+                    delSetProgressBar = new CurrentPathHandler(this.ShowCurrentPath);
                     object[] args2 = { strPSTValue };
                     this.Invoke(delSetProgressBar, args2);
                 }
@@ -431,17 +431,17 @@ namespace WelneLix
             }
             try
             {
-                if ((this.statusLabel2.InvokeRequired == true))
+                if ((this.currentPathLabel.InvokeRequired == true))
                 {
 
-                    delSetProgressBar = new DataHandler(this.ShowCurrentPath);
+                    delSetProgressBar = new CurrentPathHandler(this.ShowCurrentPath);
                     object[] args2 = { strPSTValue };
                     this.Invoke(delSetProgressBar, args2);
                 }
                 else
                 {
 
-                    this.statusLabel2.Visible = true;
+                    this.currentPathLabel.Visible = true;
                     strLabel = string.Empty;
                     strLabel = "Currently Processing: " + strPSTValue + ". This is what you have selected on the previous screen.";
                     strLabel1 = strLabel;
@@ -453,7 +453,7 @@ namespace WelneLix
                         strLabel1 = strLabel1.Remove(0, strLabel1.Length - 80);
                         strLabel1 = Resources.StringResources.GetString(6013) + strLabel1;
                     }
-                    this.statusLabel2.Text = strLabel1;
+                    this.currentPathLabel.Text = strLabel1;
                 }
             }
             catch
@@ -464,13 +464,13 @@ namespace WelneLix
 
         /// <summary>
         /// Handles the reading phase. -1 asks for a valid name and -2 rejects the file type, both
-        /// wording by ServerKind and hiding the bar. -3 shows the mapping hint, and other codes
+        /// wording by OutputKind and hiding the bar. -3 shows the mapping hint, and other codes
         /// move the bar. The second pass sets the same texts for -1 to -3 and adds 0 (reading), 1
         /// (read complete) and codes above 1, which also show the count.
         /// </summary>
         private void ShowOperationStatus(int SetProgress)
         {
-            TotalUpdateHandler delSetProgressBar;
+            OperationStatusHandler delSetProgressBar;
             string strDisplayText;
 
             try
@@ -481,8 +481,8 @@ namespace WelneLix
                     if (SetProgress == -1)
                     {
                         this.progressLabel.Visible = true;
-                        // ServerKind 27 uses folder wording; every other value uses PST wording.
-                        if (this.ServerKind == 27)
+                        // OutputKind 27 uses folder wording; every other value uses PST wording.
+                        if (this.OutputKind == 27)
                             this.progressLabel.Text = "Enter a valid folder name and click 'Convert'!";
                         else
                             this.progressLabel.Text = "Enter a valid PST file name and click 'Convert'!";
@@ -493,9 +493,9 @@ namespace WelneLix
                         this.progressLabel.Visible = true;
                         // 27 asks for an EML folder, 28 for an NSF file, and any other value for a
                         // PST file.
-                        if (this.ServerKind == 27)
+                        if (this.OutputKind == 27)
                             this.progressLabel.Text = "File must be an EML-Folder. Please change your selection.";
-                        else if (this.ServerKind == 28)
+                        else if (this.OutputKind == 28)
                             this.progressLabel.Text = "File must be an Office NSF file. Please change your selection.";
                         else
                             this.progressLabel.Text = "File must be an Outlook PST file. Please change your selection.";
@@ -520,7 +520,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    delSetProgressBar = new TotalUpdateHandler(this.ShowOperationStatus);
+                    delSetProgressBar = new OperationStatusHandler(this.ShowOperationStatus);
                     object[] args2 = { SetProgress };
                     this.Invoke(delSetProgressBar, args2);
                 }
@@ -536,7 +536,7 @@ namespace WelneLix
                 if ((this.progressLabel.InvokeRequired == true))
                 {
 
-                    delSetProgressBar = new TotalUpdateHandler(this.ShowOperationStatus);
+                    delSetProgressBar = new OperationStatusHandler(this.ShowOperationStatus);
                     object[] args2 = { SetProgress };
                     this.Invoke(delSetProgressBar, args2);
                 }
@@ -546,7 +546,7 @@ namespace WelneLix
                     if (SetProgress == -1)
                     {
                         this.progressLabel.Visible = true;
-                        if (this.ServerKind == 27)
+                        if (this.OutputKind == 27)
                             this.progressLabel.Text = "Enter a valid folder name and click 'Convert'!";
                         else
                             this.progressLabel.Text = "Enter a valid PST file name and click 'Convert'!";
@@ -555,9 +555,9 @@ namespace WelneLix
                     else if (SetProgress == -2)
                     {
                         this.progressLabel.Visible = true;
-                        if (this.ServerKind == 27)
+                        if (this.OutputKind == 27)
                             this.progressLabel.Text = "File must be an EML-Folder. Please change your selection.";
-                        else if (this.ServerKind == 28)
+                        else if (this.OutputKind == 28)
                             this.progressLabel.Text = "File must be an Office NSF file. Please change your selection.";
                         else
                             this.progressLabel.Text = "File must be an Outlook PST file. Please change your selection.";

@@ -30,17 +30,17 @@ namespace WelneLix
 
             try
             {
-                LastError = string.Empty;
+                imapSeparator = string.Empty;
                 string strFilename;
 
                 if (!splitCheckBox.Checked)
                 {
                     outputPath = outputPathBox.Text;
                     strFilename = string.Empty;
-                    int pos = srcMboxFiles[0].ToString().LastIndexOf('\\');
+                    int pos = srcPstFiles[0].ToString().LastIndexOf('\\');
                     if (pos != -1)
                     {
-                        strFilename = srcMboxFiles[0].ToString().Substring((pos + 1));
+                        strFilename = srcPstFiles[0].ToString().Substring((pos + 1));
                         strFilename = strFilename.Substring(0, (strFilename.Length - 4));
 
                     }
@@ -61,7 +61,7 @@ namespace WelneLix
 
 
 
-                for (int ind = 0; ind < srcMboxFiles.Count; ind++)
+                for (int ind = 0; ind < srcPstFiles.Count; ind++)
                 {
                     try
                     {
@@ -71,20 +71,20 @@ namespace WelneLix
 
                         try
                         {
-                            string strFirstFileMerging = StringResources.GetString(27014) + srcMboxFiles[ind];
+                            string strFirstFileMerging = StringResources.GetString(27014) + srcPstFiles[ind];
 
                             AppendLogLine(strFirstFileMerging);
                         }
                         catch { }
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         Aspose.Email.Storage.Pst.PersonalStorage srcPst = null;
                         strFilename = string.Empty;
-                        int pos = srcMboxFiles[ind].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[ind].ToString().LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            strFilename = srcMboxFiles[ind].ToString().Substring((pos + 1));
+                            strFilename = srcPstFiles[ind].ToString().Substring((pos + 1));
                             strFilename = strFilename.Substring(0, (strFilename.Length - 4));
 
                         }
@@ -188,20 +188,20 @@ namespace WelneLix
                             }
                         }
 
-                        currentSourcePath = srcMboxFiles[ind].ToString();
+                        currentSourcePath = srcPstFiles[ind].ToString();
 
 
-                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
+                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind].ToString());
                         try
                         {
-                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             srcPst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
@@ -210,10 +210,10 @@ namespace WelneLix
                 if (currentStorage != null)
                     currentStorage.Dispose();
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string strMsg;
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         strMsg = StringResources.GetString(32758);
                     else
                         strMsg = StringResources.GetString(32831);
@@ -228,7 +228,7 @@ namespace WelneLix
                         AppendLogLine(strMsgSize);
 
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             string[] saryArray = { StringResources.GetString(32949) };
                             AppendLogLine(string.Concat(saryArray));
@@ -248,7 +248,7 @@ namespace WelneLix
 
                     System.Windows.Forms.DialogResult r1 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
 
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(33157);
                         System.Windows.Forms.DialogResult r2 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
@@ -271,7 +271,7 @@ namespace WelneLix
                     try
                     {
 
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         File.Delete(outputPath);
                         MergeIntoPst();
@@ -305,28 +305,28 @@ namespace WelneLix
 
 
 
-                for (int ind = 0; ind < srcMboxFiles.Count; ind++)
+                for (int ind = 0; ind < srcPstFiles.Count; ind++)
                 {
                     try
                     {
                         try
                         {
-                            string strFirstFileMerging = StringResources.GetString(27014) + srcMboxFiles[ind];
+                            string strFirstFileMerging = StringResources.GetString(27014) + srcPstFiles[ind];
 
 
                             AppendLogLine(strFirstFileMerging);
                         }
                         catch { }
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                             break;
 
                         Aspose.Email.Storage.Pst.PersonalStorage srcPst = null;
                         strFilename = string.Empty;
-                        int pos = srcMboxFiles[ind].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[ind].ToString().LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            strFilename = srcMboxFiles[ind].ToString().Substring((pos + 1));
+                            strFilename = srcPstFiles[ind].ToString().Substring((pos + 1));
                             strFilename = strFilename.Substring(0, (strFilename.Length - 4));
                         }
                         FolderInfo objFolderInfo = null;
@@ -372,18 +372,18 @@ namespace WelneLix
                         }
 
 
-                        currentSourcePath = srcMboxFiles[ind].ToString();
-                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[ind].ToString());
+                        currentSourcePath = srcPstFiles[ind].ToString();
+                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind].ToString());
                         try
                         {
-                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcMboxFiles[ind].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind].ToString(), "", null, null, null, null);
                         }
                         finally
                         {
                             srcPst.Dispose();
                         }
 
-                        if (ConversionComplete)
+                        if (walkStopped)
                             break;
                     }
                     catch (Exception ex) { MessageBox.Show(ex.Message); }
@@ -392,17 +392,17 @@ namespace WelneLix
                 if (currentStorage != null)
                     currentStorage.Dispose();
 
-                if (!ConversionComplete)
+                if (!walkStopped)
                 {
                     string strMsg;
 
-                    if (ConvertEnabled)
+                    if (stopRequested)
                         strMsg = StringResources.GetString(27222);
                     else
                         strMsg = StringResources.GetString(27261);
 
                     string strResultPath = outputPathBox.Text.Trim();
-                    if (splitCheckBox.Checked || nameOnlyCheckBox.Checked)
+                    if (splitCheckBox.Checked || limitSizeCheckBox.Checked)
                     {
                         strResultPath = strResultPath.Substring(0, strResultPath.Length - 4);
                         strResultPath += StringResources.GetString(32934);
@@ -416,7 +416,7 @@ namespace WelneLix
                         string strMsgSize = StringResources.GetString(27397) + strResultPath;
                         AppendLogLine(strMsgSize);
 
-                        if (ConvertEnabled)
+                        if (stopRequested)
                         {
                             string[] saryArray = { StringResources.GetString(27436) };
                             AppendLogLine(string.Concat(saryArray));
@@ -441,7 +441,7 @@ namespace WelneLix
 
                     ResetUi();
                     System.Windows.Forms.DialogResult r1 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
-                    if (ShowFinalMessage)
+                    if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(27576);
                         TopMostMessageBox.Show(strMsg, messageBoxTitle);
@@ -462,7 +462,7 @@ namespace WelneLix
                 {
                     try
                     {
-                        ConversionComplete = false;
+                        walkStopped = false;
                         restartRequested = true;
                         File.Delete(outputPath);
 
@@ -504,16 +504,16 @@ namespace WelneLix
                 }
                 if (Size > limit)
                 {
-                    isExporting = true;
+                    outputSplit = true;
 
-                    progressValue++;
+                    splitPartNumber++;
                     currentStorage.Dispose();
                     string strFileAddress = outputPath;
                     strFileAddress = strFileAddress.Remove((strFileAddress.Length - 4), 4);
-                    strFileAddress = strFileAddress + StringResources.GetString(5487) + progressValue.ToString() + StringResources.GetString(17835);
+                    strFileAddress = strFileAddress + StringResources.GetString(5487) + splitPartNumber.ToString() + StringResources.GetString(17835);
                     lastOutputPath = strFileAddress;
                     currentStorage = Aspose.Email.Storage.Pst.PersonalStorage.Create(strFileAddress, Aspose.Email.Storage.Pst.FileFormatVersion.Unicode);
-                    string strNewZenrerixMailboxName = storeDisplayName + StringResources.GetString(5487) + progressValue.ToString();
+                    string strNewZenrerixMailboxName = storeDisplayName + StringResources.GetString(5487) + splitPartNumber.ToString();
                     currentStorage.Store.ChangeDisplayName(strNewZenrerixMailboxName);
 
                     string strFilename = string.Empty;

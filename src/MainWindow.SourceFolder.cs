@@ -44,7 +44,7 @@ namespace WelneLix
                     pathTextBox.Text = dialog.FileName;
                     // Marks the text box as matching strSourceDirectory, which gets the same
                     // chosen path on the next line.
-                    isPathDirty = false;
+                    filesPicked = false;
                     strSourceDirectory = dialog.FileName;
 
                 }
@@ -53,7 +53,7 @@ namespace WelneLix
             {
                 // An exception from clearing or from the dialog hides the options group and does
                 // not propagate. The text box and source directory keep their earlier values.
-                optionsGroupBox.Visible = false;
+                scanGroupBox.Visible = false;
             }
            
         }

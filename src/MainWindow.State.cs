@@ -38,7 +38,7 @@ namespace WelneLix
         private int ServerPort;
         private string UserName;
         private string Password;
-        private string LastError;
+        private string imapSeparator;
         private int imapLibrary;
         private Aspose.Email.Clients.Imap.ImapClient asposeImapClient;
         private Chilkat.Imap chilkatImap;
@@ -53,19 +53,19 @@ namespace WelneLix
         private string targetDatabasePath;
 
         // Wizard and job state.
-        private int ServerKind;
-        private int remainingAttempts = 2;
-        private int stepIndex;
+        private int OutputKind;
+        private int wizardStep = 2;
+        private int folderLanguageIndex;
         private int nameFormat;
         private int splitSizeIndex;
-        private int progressValue;
+        private int splitPartNumber;
         private int processedCount;
-        private bool ConvertEnabled;
-        private bool ConversionComplete;
+        private bool stopRequested;
+        private bool walkStopped;
         private bool restartRequested;
-        private bool ShowFinalMessage;
-        private bool isExporting;
-        private bool isPathDirty;
+        private bool itemsSkipped;
+        private bool outputSplit;
+        private bool filesPicked;
         private bool skipPstSearch;
         private bool profileFolderFound;
         private Thread workerThread;
@@ -74,16 +74,16 @@ namespace WelneLix
         private string infoText;
         private string messageBoxTitle;
         private string licenseText;
-        private string errorDetail = string.Empty;
+        private string progressFileName = string.Empty;
         private string commandArguments = string.Empty;
 
         // Paths.
         private string strSourceDirectory = string.Empty;
-        private string strOutputDirectory;
+        private string treeRootPath;
         private string strInstallationPath;
         private string defaultFolderName;
         private string defaultOutputPath;
-        private string deleteTargetPath;
+        private string workFolderPath;
         private string outputPath;
         private string lastOutputPath;
         private string storeDisplayName;
@@ -94,13 +94,13 @@ namespace WelneLix
         private string currentOutputPath;
         private string currentFileName;
         private string archiveFilePath;
-        private string destDirPath;
+        private string jobSourceDirectory;
         private string selectedOutputPath;
         private string profileFolderPath;
         private string rootFolderName;
 
         // Collections.
-        private List<string> srcMboxFiles = new List<string>();
+        private List<string> srcPstFiles = new List<string>();
         private List<string> mailboxNames = new List<string>();
         private List<string> mailboxAddresses = new List<string>();
         private List<string> seenAddresses = new List<string>();
@@ -120,11 +120,11 @@ namespace WelneLix
             string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WelneLix");
             Directory.CreateDirectory(Path.Combine(dataFolder, "Reports"));
             reportFolderPath = Path.Combine(dataFolder, "Reports", "Report");
-            deleteTargetPath = Path.Combine(dataFolder, "Work");
+            workFolderPath = Path.Combine(dataFolder, "Work");
             scanWorker.RunWorkerCompleted += OnScanCompleted;
             RegisterLicenses();
             InitializeDefaults();
-            UpdateWizardStep(remainingAttempts);
+            UpdateWizardStep(wizardStep);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace WelneLix
         /// </summary>
         private void MakeExitGracefully()
         {
-            ConvertEnabled = true;
+            stopRequested = true;
         }
 
         /// <summary>
@@ -175,10 +175,10 @@ namespace WelneLix
         private void ResetFormDefaults()
         {
             folderTree.Nodes.Clear();
-            srcMboxFiles.Clear();
+            srcPstFiles.Clear();
             mailboxNames.Clear();
-            remainingAttempts = 2;
-            UpdateWizardStep(remainingAttempts);
+            wizardStep = 2;
+            UpdateWizardStep(wizardStep);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace WelneLix
             SetMatchFieldCheckBoxes(false);
             useSourceFolderCheckBox.Checked = false;
 
-            createFoldersCheckBox.Visible = false;
+            noTargetFolderCheckBox.Visible = false;
             useChilkatCheckBox.Visible = false;
             useRootUriCheckBox.Visible = false;
             linkedOptionCheckBox.Visible = false;
@@ -35,22 +35,22 @@ namespace WelneLix
             helpLinkLabel.Text = StringResources.GetString(6943);
             optionsTabControl.TabPages.Remove(filterTabPage);
 
-            ServerKind = sourceComboBox.SelectedIndex;
+            OutputKind = outputKindComboBox.SelectedIndex;
 
             string timeStamp;
             string fileName;
             string outputPath;
 
-            if (ServerKind == 4)
+            if (OutputKind == 4)
             {
                 ShowOutputPathFields();
                 SetMatchFieldCheckBoxes(true);
                 ShowFilterOptions();
 
                 useSourceFolderCheckBox.Visible = false;
-                folderComboBox.Enabled = false;
-                folderLabel.Visible = false;
-                folderComboBox.Visible = false;
+                nameFormatComboBox.Enabled = false;
+                nameFormatLabel.Visible = false;
+                nameFormatComboBox.Visible = false;
 
                 outputPathBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathBox.Text;
@@ -67,28 +67,28 @@ namespace WelneLix
                 outputPathBox.Text = outputPathBox.Text + StringResources.GetString(5528) + fileName + StringResources.GetString(17835);
 
                 splitCheckBox.Enabled = true;
-                nameOnlyCheckBox.Enabled = true;
+                limitSizeCheckBox.Enabled = true;
                 mergeOptionCheckBox.Enabled = true;
-                CreateSubfolderCheckBox.Enabled = false;
+                noSubfolderCheckBox.Enabled = false;
                 return;
             }
 
             filterCheckBox.Visible = false;
             filterPanel.Visible = false;
-            CreateSubfolderCheckBox.Enabled = true;
+            noSubfolderCheckBox.Enabled = true;
             splitCheckBox.Enabled = false;
-            nameOnlyCheckBox.Enabled = false;
+            limitSizeCheckBox.Enabled = false;
             mergeOptionCheckBox.Enabled = false;
 
-            if (ServerKind >= 29 && ServerKind <= 38)
+            if (OutputKind >= 29 && OutputKind <= 38)
             {
-                switch (ServerKind)
+                switch (OutputKind)
                 {
                     case 29:
                         helpLinkLabel.Visible = true;
                         helpTextLabel.Visible = true;
                         userLabel.Text = StringResources.GetString(17844);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         helpTextLabel.Text = StringResources.GetString(17893);
                         helpLinkLabel.Text = StringResources.GetString(18000);
@@ -102,7 +102,7 @@ namespace WelneLix
                         helpTextLabel.Text = StringResources.GetString(18470);
                         helpLinkLabel.Text = StringResources.GetString(18000);
                         userLabel.Text = StringResources.GetString(18577);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         break;
                     case 32:
@@ -110,18 +110,18 @@ namespace WelneLix
                     case 34:
                         filterTabPage.Text = StringResources.GetString(18622);
                         filterGroupBox.Text = StringResources.GetString(18653);
-                        if (ServerKind == 32)
+                        if (OutputKind == 32)
                             userLabel.Text = StringResources.GetString(18702);
-                        else if (ServerKind == 33)
+                        else if (OutputKind == 33)
                             userLabel.Text = StringResources.GetString(18881);
                         else
                             userLabel.Text = StringResources.GetString(18918);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
 
                         perMailboxCheckBox.Visible = true;
                         perMailboxNoteLabel.Visible = true;
-                        perMailboxNoteLabel.Text = ServerKind == 32
+                        perMailboxNoteLabel.Text = OutputKind == 32
                             ? StringResources.GetString(18747)
                             : StringResources.GetString(7597);
                         if (perMailboxCheckBox.Checked)
@@ -136,35 +136,35 @@ namespace WelneLix
                         helpLinkLabel.Visible = true;
                         helpTextLabel.Visible = true;
                         userLabel.Text = StringResources.GetString(18965);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         helpTextLabel.Text = StringResources.GetString(19018);
                         helpLinkLabel.Text = StringResources.GetString(18000);
                         break;
                     case 36:
                         userLabel.Text = StringResources.GetString(19129);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         break;
                     case 37:
                         userLabel.Text = StringResources.GetString(19174);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         break;
                     case 38:
                         userLabel.Text = StringResources.GetString(19211);
-                        createFoldersCheckBox.Visible = true;
+                        noTargetFolderCheckBox.Visible = true;
                         ShowFilterOptions();
                         break;
                 }
 
                 infoText = StringResources.GetString(5490);
                 useSourceFolderCheckBox.Visible = false;
-                folderComboBox.Enabled = false;
-                folderComboBox.Visible = false;
-                folderLabel.Visible = false;
+                nameFormatComboBox.Enabled = false;
+                nameFormatComboBox.Visible = false;
+                nameFormatLabel.Visible = false;
 
-                useChilkatCheckBox.Visible = ServerKind != 30 && ServerKind != 32 && ServerKind != 33 && ServerKind != 34;
+                useChilkatCheckBox.Visible = OutputKind != 30 && OutputKind != 32 && OutputKind != 33 && OutputKind != 34;
 
                 //Login fields instead of the output path
                 pathLabel.Visible = false;
@@ -172,19 +172,19 @@ namespace WelneLix
                 browseButton.Visible = false;
                 userLabel.Visible = true;
                 UserNameTextBox.Visible = true;
-                passwordLabel.Visible = ServerKind != 32;
-                PasswordTextBox.Visible = ServerKind != 32;
+                passwordLabel.Visible = OutputKind != 32;
+                PasswordTextBox.Visible = OutputKind != 32;
 
                 timeStamp = DateTime.Now.ToString(StringResources.GetString(3508));
                 outputPathBox.Text = timeStamp;
-                CreateSubfolderCheckBox.Enabled = false;
+                noSubfolderCheckBox.Enabled = false;
                 perMailboxCheckBox.Enabled = false;
 
-                if (ServerKind == 32)
+                if (OutputKind == 32)
                 {
                     perMailboxCheckBox.Enabled = true;
                 }
-                else if (ServerKind == 33 || ServerKind == 34)
+                else if (OutputKind == 33 || OutputKind == 34)
                 {
                     hostLabel.Visible = true;
                     hostLabel.Text = StringResources.GetString(19254);
@@ -193,7 +193,7 @@ namespace WelneLix
                     PortTextBox.Visible = false;
                     perMailboxCheckBox.Enabled = true;
                 }
-                else if (ServerKind == 38)
+                else if (OutputKind == 38)
                 {
                     hostLabel.Visible = true;
                     hostLabel.Text = StringResources.GetString(19281);
@@ -209,13 +209,13 @@ namespace WelneLix
                     PortTextBox.Visible = false;
                 }
             }
-            else if (ServerKind == 22)
+            else if (OutputKind == 22)
             {
                 ShowOutputPathFields();
                 useSourceFolderCheckBox.Visible = false;
-                folderComboBox.Enabled = false;
-                folderLabel.Visible = false;
-                folderComboBox.Visible = false;
+                nameFormatComboBox.Enabled = false;
+                nameFormatLabel.Visible = false;
+                nameFormatComboBox.Visible = false;
 
                 outputPathBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathBox.Text;
@@ -230,22 +230,22 @@ namespace WelneLix
                 saveFileDialog.FileName = fileName;
                 saveFileDialog.Filter = StringResources.GetString(19312);
                 outputPathBox.Text = outputPathBox.Text + StringResources.GetString(5528) + fileName + StringResources.GetString(19343);
-                CreateSubfolderCheckBox.Enabled = false;
+                noSubfolderCheckBox.Enabled = false;
             }
             else
             {
-                folderComboBox.Enabled = true;
-                folderComboBox.Visible = true;
-                folderLabel.Visible = true;
+                nameFormatComboBox.Enabled = true;
+                nameFormatComboBox.Visible = true;
+                nameFormatLabel.Visible = true;
                 ShowOutputPathFields();
 
-                if (ServerKind == 20)
+                if (OutputKind == 20)
                 {
                     SetMatchFieldCheckBoxes(true);
-                    folderComboBox.Enabled = false;
+                    nameFormatComboBox.Enabled = false;
                     useSourceFolderCheckBox.Visible = false;
-                    folderLabel.Visible = false;
-                    folderComboBox.Visible = false;
+                    nameFormatLabel.Visible = false;
+                    nameFormatComboBox.Visible = false;
 
                     timeStamp = DateTime.Now.ToString(StringResources.GetString(3508));
                     outputPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -257,14 +257,14 @@ namespace WelneLix
                     outputPathBox.Text = outputPath;
                     infoText = StringResources.GetString(5490);
                 }
-                else if (ServerKind == 25)
+                else if (OutputKind == 25)
                 {
-                    CreateSubfolderCheckBox.Enabled = false;
+                    noSubfolderCheckBox.Enabled = false;
                     useSourceFolderCheckBox.Visible = false;
                     profileFolderFound = false;
-                    folderComboBox.Enabled = false;
-                    folderLabel.Visible = false;
-                    folderComboBox.Visible = false;
+                    nameFormatComboBox.Enabled = false;
+                    nameFormatLabel.Visible = false;
+                    nameFormatComboBox.Visible = false;
 
                     string dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                     dataFolder += StringResources.GetString(19352);
@@ -323,14 +323,14 @@ namespace WelneLix
                         MessageBox.Show(StringResources.GetString(19677), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                 }
-                else if (ServerKind == 26)
+                else if (OutputKind == 26)
                 {
-                    CreateSubfolderCheckBox.Enabled = false;
+                    noSubfolderCheckBox.Enabled = false;
                     useSourceFolderCheckBox.Visible = false;
                     profileFolderFound = false;
-                    folderComboBox.Enabled = false;
-                    folderLabel.Visible = false;
-                    folderComboBox.Visible = false;
+                    nameFormatComboBox.Enabled = false;
+                    nameFormatLabel.Visible = false;
+                    nameFormatComboBox.Visible = false;
 
                     string dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                     dataFolder += StringResources.GetString(19821);
@@ -348,15 +348,15 @@ namespace WelneLix
                 }
                 else
                 {
-                    bool noFolderSelection = ServerKind == 5 || ServerKind == 12 || ServerKind == 13 || ServerKind == 14
-                        || ServerKind == 20 || ServerKind == 23 || ServerKind == 27 || ServerKind == 28;
+                    bool noFolderSelection = OutputKind == 5 || OutputKind == 12 || OutputKind == 13 || OutputKind == 14
+                        || OutputKind == 20 || OutputKind == 23 || OutputKind == 27 || OutputKind == 28;
 
-                    folderComboBox.Enabled = !noFolderSelection;
+                    nameFormatComboBox.Enabled = !noFolderSelection;
                     useSourceFolderCheckBox.Visible = !noFolderSelection;
-                    folderLabel.Visible = !noFolderSelection;
-                    folderComboBox.Visible = !noFolderSelection;
+                    nameFormatLabel.Visible = !noFolderSelection;
+                    nameFormatComboBox.Visible = !noFolderSelection;
 
-                    if (ServerKind == 24)
+                    if (OutputKind == 24)
                         useSourceFolderCheckBox.Visible = false;
 
                     if (useSourceFolderCheckBox.Checked)
@@ -375,7 +375,7 @@ namespace WelneLix
                         timeStamp = DateTime.Now.ToString(StringResources.GetString(3508));
                         outputPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
-                        if (ServerKind == 27)
+                        if (OutputKind == 27)
                         {
                             if (defaultFolderName != StringResources.GetString(3156))
                                 outputPath += StringResources.GetString(5528) + defaultFolderName + StringResources.GetString(19830);

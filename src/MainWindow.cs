@@ -1,10 +1,10 @@
 /*
  * Drives the wizard's main action button, with its behaviour chosen by the step counter
- * remainingAttempts. On the step before the scan, it insists on a source path. On the source step,
- * it turns the checked tree paths into a list of distinct existing files (srcMboxFiles) and a list
+ * wizardStep. On the step before the scan, it insists on a source path. On the source step,
+ * it turns the checked tree paths into a list of distinct existing files (srcPstFiles) and a list
  * of labels (mailboxNames). From the next step on, it either pauses the running worker for a
  * yes/no question, or it validates the filters, logs a header, prepares output folders and starts
- * the job that ServerKind selects. Any other press only advances the counter, and reaching step 3
+ * the job that OutputKind selects. Any other press only advances the counter, and reaching step 3
  * clears the tree and starts scanWorker.
  */
 using System;
@@ -21,7 +21,7 @@ namespace WelneLix
     {
         /// <summary>
         /// The counter is incremented only at the bottom of this method, so each test uses
-        /// remainingAttempts + 1. For example, a counter of 2 means this press would move to step
+        /// wizardStep + 1. For example, a counter of 2 means this press would move to step
         /// 3, and a counter of 3 means the source step is being confirmed.
         /// </summary>
         private void ConvertButtonClick(object sender, EventArgs e)
@@ -29,7 +29,7 @@ namespace WelneLix
             // With the counter at 2 and an empty path box, the user is warned and nothing is
             // incremented, so the wizard stays put. With a path present, control falls through to
             // the increment below, which makes the counter 3 and starts the scan.
-            if (remainingAttempts + 1 == 3 && pathTextBox.Text.Length == 0)
+            if (wizardStep + 1 == 3 && pathTextBox.Text.Length == 0)
             {
                 mainTabs.SelectedTab.Text = StringResources.GetString(2640);
                 string msgSelectSource = StringResources.GetString(2772);
@@ -38,7 +38,7 @@ namespace WelneLix
             }
             else
             {
-                if (remainingAttempts + 1 == 4)
+                if (wizardStep + 1 == 4)
                 {
                     // An empty selection returns early, so the step does not advance until at
                     // least one node is checked.
@@ -52,9 +52,9 @@ namespace WelneLix
                     }
                     // Both lists are rebuilt from scratch, so pressing again on this step never
                     // keeps entries from an earlier selection.
-                    srcMboxFiles.Clear();
+                    srcPstFiles.Clear();
                     mailboxNames.Clear();
-                    // The source directory captured here is later copied into destDirPath when the
+                    // The source directory captured here is later copied into jobSourceDirectory when the
                     // job starts.
                     strSourceDirectory = pathTextBox.Text;
                     ListSelectedPath = lstSelectedPath;
@@ -87,20 +87,20 @@ namespace WelneLix
 
                         if (boolFlag)
                         {
-                            // A linear search keeps srcMboxFiles free of duplicates when several
+                            // A linear search keeps srcPstFiles free of duplicates when several
                             // checked nodes resolve to the same file. The == comparison is ordinal
                             // and case-sensitive, so paths that differ only in case are both kept.
                             bool boolFileExist = false;
-                            for (int j = 0; j < srcMboxFiles.Count; j++)
+                            for (int j = 0; j < srcPstFiles.Count; j++)
                             {
-                                if (strPath == srcMboxFiles[j].ToString())
+                                if (strPath == srcPstFiles[j].ToString())
                                 {
                                     boolFileExist = true;
                                     break;
                                 }
                             }
                             if (boolFileExist == false)
-                                srcMboxFiles.Add(strPath);
+                                srcPstFiles.Add(strPath);
                             try
                             {
                                 string strFileFolder = string.Empty;
@@ -147,7 +147,7 @@ namespace WelneLix
                         }
                     }
                 }
-                else if (remainingAttempts + 1 >= 5)
+                else if (wizardStep + 1 >= 5)
                 {
                     try
                     {
@@ -165,22 +165,22 @@ namespace WelneLix
                             string msgSelectDest = StringResources.GetString(3040);
                             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
                             DialogResult result = MessageBox.Show(msgSelectDest, messageBoxTitle, buttons, MessageBoxIcon.Question);
-                            // Yes sets ConvertEnabled to true and No sets it to false. The worker
+                            // Yes sets stopRequested to true and No sets it to false. The worker
                             // is resumed either way.
                             if (result == DialogResult.Yes)
-                                ConvertEnabled = true;
+                                stopRequested = true;
                             else
-                                ConvertEnabled = false;
+                                stopRequested = false;
                             if (workerAlive)
                                 workerThread.Resume();
                         }
                         else
                         {
-                            destDirPath = strSourceDirectory;
+                            jobSourceDirectory = strSourceDirectory;
                             // The progress range is sized to the number of distinct source files.
                             // With zero files the user is warned and nothing starts.
-                            progressBar.Maximum = srcMboxFiles.Count;
-                            if (srcMboxFiles.Count == 0)
+                            progressBar.Maximum = srcPstFiles.Count;
+                            if (srcPstFiles.Count == 0)
                             {
                                 string msgSelectDest1 = StringResources.GetString(3103);
                                 MessageBoxButtons buttons = MessageBoxButtons.OK;
@@ -207,7 +207,7 @@ namespace WelneLix
                                         return;
                                     }
                                 }
-                                if (senderCheckBox2.Checked == true)
+                                if (senderFilterCheckBox.Checked == true)
                                 {
                                     if (senderTextBox.Text.Length == 0)
                                     {
@@ -264,16 +264,16 @@ namespace WelneLix
                                 // Entry n holds the resource id of the label logged for kind n.
                                 // The 39 entries cover kinds 0 to 38, and a kind outside that
                                 // range logs no label.
-                                int[] serverKindLabels =
+                                int[] outputKindLabels =
                                 {
                                     3740, 3775, 3810, 3847, 3882, 3917, 3954, 3991, 4026, 4061,
                                     4096, 4131, 4194, 4229, 4268, 4303, 4340, 4375, 4410, 4447,
                                     4482, 4553, 4588, 4639, 4680, 4723, 4774, 4861, 4920, 4991,
                                     5030, 5081, 5120, 5169, 5228, 5301, 5344, 5391, 5450
                                 };
-                                if (ServerKind >= 0 && ServerKind < serverKindLabels.Length)
+                                if (OutputKind >= 0 && OutputKind < outputKindLabels.Length)
                                 {
-                                    AppendLogLine(StringResources.GetString(serverKindLabels[ServerKind]));
+                                    AppendLogLine(StringResources.GetString(outputKindLabels[OutputKind]));
                                 }
                             }
                             catch
@@ -287,7 +287,7 @@ namespace WelneLix
                             // connectWorker in the background. A user-chosen folder name is used
                             // as is; the default name gets a separator and a timestamp appended,
                             // so default D at time T becomes D + separator + T.
-                            if (ServerKind >= 29 && ServerKind <= 38)
+                            if (OutputKind >= 29 && OutputKind <= 38)
                             {
                                 DateTime myDateTime = DateTime.Now;
                                 string sqlFromattedDate = myDateTime.ToString(StringResources.GetString(3508));
@@ -327,7 +327,7 @@ namespace WelneLix
                                         // The output folder is created if it is missing. Kinds 25
                                         // and 26 are excluded because they build their own folder
                                         // under profileFolderPath below.
-                                        if (!IO.Directory.Exists(outputPathBox.Text) && ServerKind != 25 && ServerKind != 26)
+                                        if (!IO.Directory.Exists(outputPathBox.Text) && OutputKind != 25 && OutputKind != 26)
                                         {
                                             DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(outputPathBox.Text);
                                         }
@@ -335,41 +335,41 @@ namespace WelneLix
                                         // Several kinds share a method: 1, 2 and 11 use
                                         // ConvertFoldersMode2, 6 and 7 use ConvertToHtml, and
                                         // 15 to 19 use ConvertFoldersMode25.
-                                        if (ServerKind == 1 || ServerKind == 2)
+                                        if (OutputKind == 1 || OutputKind == 2)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode2));
-                                        else if (ServerKind == 0)
+                                        else if (OutputKind == 0)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode1));
-                                        else if (ServerKind == 3)
+                                        else if (OutputKind == 3)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode20));
-                                        else if (ServerKind == 5)
+                                        else if (OutputKind == 5)
                                             workerThread = new Thread(new ThreadStart(ConvertToMbox));
-                                        else if (ServerKind == 6 || ServerKind == 7)
+                                        else if (OutputKind == 6 || OutputKind == 7)
                                             workerThread = new Thread(new ThreadStart(ConvertToHtml));
-                                        else if (ServerKind == 8)
+                                        else if (OutputKind == 8)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode6));
-                                        else if (ServerKind == 9)
+                                        else if (OutputKind == 9)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode7));
-                                        else if (ServerKind == 10)
+                                        else if (OutputKind == 10)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode8));
 
                                         // This chain is separate from the one above. Kinds 0 to 10
                                         // match none of its tests, so it never replaces a thread
                                         // chosen there.
-                                        if (ServerKind == 11)
+                                        if (OutputKind == 11)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode2));
-                                        else if (ServerKind == 12)
+                                        else if (OutputKind == 12)
                                             workerThread = new Thread(new ThreadStart(ConvertToCsv));
-                                        else if (ServerKind == 13)
+                                        else if (OutputKind == 13)
                                             workerThread = new Thread(new ThreadStart(ConvertContacts));
-                                        else if (ServerKind == 14)
+                                        else if (OutputKind == 14)
                                             workerThread = new Thread(new ThreadStart(ConvertCalendarItems));
-                                        else if (ServerKind >= 15 && ServerKind <= 19)
+                                        else if (OutputKind >= 15 && OutputKind <= 19)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode25));
-                                        else if (ServerKind == 20)
+                                        else if (OutputKind == 20)
                                             workerThread = new Thread(new ThreadStart(ExtractAddresses));
-                                        else if (ServerKind == 21)
+                                        else if (OutputKind == 21)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode5));
-                                        else if (ServerKind == 23)
+                                        else if (OutputKind == 23)
                                         {
                                             // Kind 23 builds the archive path as the output path
                                             // plus a separator, a timestamp in its own format and
@@ -385,16 +385,16 @@ namespace WelneLix
                                             DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(outputPathBox.Text);
                                             workerThread = new Thread(new ThreadStart(ConvertToTarGz));
                                         }
-                                        else if (ServerKind == 24)
+                                        else if (OutputKind == 24)
                                             workerThread = new Thread(new ThreadStart(ConvertFoldersMode16));
-                                        else if (ServerKind == 25 || ServerKind == 26)
+                                        else if (OutputKind == 25 || OutputKind == 26)
                                         {
                                             // The profile folder found for the kind is the export
                                             // root. It is created if it is missing, and a
                                             // failure is ignored. If the root still does not
                                             // exist, the File.Create below throws and the outer
                                             // handler shows the error.
-                                            folderComboBox.Enabled = false;
+                                            nameFormatComboBox.Enabled = false;
                                             if (!IO.Directory.Exists(profileFolderPath))
                                             {
                                                 try
@@ -420,9 +420,9 @@ namespace WelneLix
                                             outputPathBox.Text = currentOutputPath;
                                             workerThread = new Thread(new ThreadStart(ConvertToMailProfile));
                                         }
-                                        else if (ServerKind == 27)
+                                        else if (OutputKind == 27)
                                             workerThread = new Thread(new ThreadStart(ConvertAndZip));
-                                        else if (ServerKind == 28)
+                                        else if (OutputKind == 28)
                                             workerThread = new Thread(new ThreadStart(ConvertToFolders));
 
                                         // The UI is switched before Start: the button gets the
@@ -432,16 +432,16 @@ namespace WelneLix
                                         {
                                             actionButton.Text = StringResources.GetString(3031);
                                             browseButton.Enabled = false;
-                                            folderComboBox.Enabled = false;
-                                            sourceComboBox.Enabled = false;
+                                            nameFormatComboBox.Enabled = false;
+                                            outputKindComboBox.Enabled = false;
                                         }
                                         workerThread.Start();
                                     }
                                     else if (infoText == StringResources.GetString(5583))
                                     {
-                                        if (ServerKind == 4)
+                                        if (OutputKind == 4)
                                             workerThread = new Thread(new ThreadStart(MergeIntoPst));
-                                        else if (ServerKind == 22)
+                                        else if (OutputKind == 22)
                                             workerThread = new Thread(new ThreadStart(ConvertToNotes));
 
                                         // Unlike the first group, this group leaves browseButton
@@ -449,8 +449,8 @@ namespace WelneLix
                                         if (workerThread != null)
                                         {
                                             actionButton.Text = StringResources.GetString(3031);
-                                            folderComboBox.Enabled = false;
-                                            sourceComboBox.Enabled = false;
+                                            nameFormatComboBox.Enabled = false;
+                                            outputKindComboBox.Enabled = false;
                                         }
                                         workerThread.Start();
                                     }
@@ -479,12 +479,12 @@ namespace WelneLix
 
                 // The new counter value is passed to UpdateWizardStep before any step-specific
                 // setup.
-                remainingAttempts++;
-                UpdateWizardStep(remainingAttempts);
+                wizardStep++;
+                UpdateWizardStep(wizardStep);
                 // On reaching step 3, skipPstSearch is reset, and both the tree and mailboxNames
                 // are emptied so the scan fills them from nothing. The options group and scan indicator
                 // are shown and scanButton is disabled before scanWorker starts in the background.
-                if (remainingAttempts == 3)
+                if (wizardStep == 3)
                 {
                     skipPstSearch = false;
 
@@ -494,7 +494,7 @@ namespace WelneLix
                         folderTree.Nodes.Clear();
                     mailboxNames.Clear();
 
-                    optionsGroupBox.Visible = true;
+                    scanGroupBox.Visible = true;
                     scanIndicator.Visible = true;
                     scanButton.Enabled = false;
                     scanWorker.RunWorkerAsync();

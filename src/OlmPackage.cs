@@ -31,7 +31,7 @@ namespace WelneLix
     /// Records each skeleton item with its kind in the index file of the folder that holds it,
     /// one "kind, tab, name" line per item, so the package lists what it contains.
     /// </summary>
-    public static class RGE
+    public static class PackageIndex
     {
         public static void WriteOPIM(string path, OPIMType type)
         {

@@ -16,7 +16,7 @@ namespace WelneLix
     public class SearchMails : Form
     {
         public string strMessageBoxCaption;
-        public int iListViewSelectedIndex;
+        public int iOutputKind;
         public int iButtonPressed;
         public List<string> strUserName = new List<string>();
         public List<string> strAccountsSelected = new List<string>();
@@ -30,7 +30,7 @@ namespace WelneLix
 
         public SearchMails(Contact[] mailboxes, int serverKind)
         {
-            iListViewSelectedIndex = serverKind;
+            iOutputKind = serverKind;
             // A mailbox without an address is left out. An address starting with "[EX]" is
             // replaced by the mailbox's second address when it has one, as in the main list.
             foreach (Contact contact in mailboxes)

@@ -98,7 +98,7 @@ namespace WelneLix.Tests
         /// </summary>
         void Run(int kind, Modals modals, string output = null)
         {
-            Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
+            Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = kind;
             Ui.Get<TextBox>(window, "outputPathBox").Text = Ui.Win(output ?? Out);
             Ui.Start(window, () => modals.Count > 0);
             // The damaged file's error is shown, not dropped before the end message.
@@ -292,7 +292,7 @@ namespace WelneLix.Tests
                 Select();
                 using (var modals = new Modals())
                 {
-                    Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
+                    Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = kind;
                     Assert.Equal(0, modals.Count);
                     Assert.Equal(profile, Ui.Get<TextBox>(window, "outputPathBox").Text);
                     Ui.Start(window, () => modals.Count > 0);
@@ -351,11 +351,11 @@ namespace WelneLix.Tests
         public void FiltersKeepOnlyMatchingMessages()
         {
             Select();
-            Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 4;
+            Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = 4;
             Ui.Get<CheckBox>(window, "filterCheckBox").Checked = true;
             Ui.Get<CheckBox>(window, "subjectCheckBox").Checked = true;
             Ui.Get<TextBox>(window, "subjectTextBox").Text = "budget";
-            Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = true;
+            Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked = true;
             Ui.Get<TextBox>(window, "senderTextBox").Text = "alice";
             Ui.Get<CheckBox>(window, "dateCheckBox").Checked = true;
             Ui.Get<DateTimePicker>(window, "dateFromPicker").Value = Ui.Get<DateTimePicker>(window, "dateToPicker").Value = new DateTime(2024, 3, 1);
@@ -377,7 +377,7 @@ namespace WelneLix.Tests
             Select(400);
             using (var modals = new Modals(DialogResult.Yes))
             {
-                Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 1;
+                Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = 1;
                 Ui.Get<TextBox>(window, "outputPathBox").Text = Ui.Win(Out);
                 Button action = Ui.Get<Button>(window, "actionButton");
                 action.PerformClick();
@@ -393,8 +393,8 @@ namespace WelneLix.Tests
             // file on the same request, and its end reset the state.
             Assert.InRange(Written("out*.eml").Length, 1, 403);
             Assert.Empty(Written(P("out", "box.pst", "Sent Items", "*.eml")));
-            Assert.False(Ui.Get<bool>(window, "ConversionComplete"));
-            Assert.False(Ui.Get<bool>(window, "ConvertEnabled"));
+            Assert.False(Ui.Get<bool>(window, "walkStopped"));
+            Assert.False(Ui.Get<bool>(window, "stopRequested"));
             Assert.Null(Ui.Get<Thread>(window, "workerThread"));
         }
     }

@@ -78,7 +78,7 @@ namespace WelneLix.Tests
         public static void Pick(MainWindow window, params string[] files)
         {
             using (new Modals { FileName = string.Join(" ", files.Select(f => "\"" + f + "\"")) })
-                Get<Button>(window, "convertButton").PerformClick();
+                Get<Button>(window, "browseFilesButton").PerformClick();
         }
 
         /// <summary>Presses Next on the source step and waits for the scan's end.</summary>
@@ -115,7 +115,7 @@ namespace WelneLix.Tests
             foreach (string path in checkedPaths.Length == 0 ? files : checkedPaths)
                 Node(window, Win(path)).Checked = true;
             Get<Button>(window, "actionButton").PerformClick();
-            if (Get<int>(window, "remainingAttempts") != 4)
+            if (Get<int>(window, "wizardStep") != 4)
                 throw new InvalidOperationException("the source step was not confirmed");
             return window;
         }

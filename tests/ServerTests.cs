@@ -75,7 +75,7 @@ namespace WelneLix.Tests
         {
             MainWindow window = Ui.Select(files, checkedPaths);
             windows.Add(window);
-            Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = kind;
+            Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = kind;
             return window;
         }
 
@@ -238,7 +238,7 @@ namespace WelneLix.Tests
             MainWindow window = Select(33, new[] { alice, bob }, alice, bob);
             Ui.Get<CheckBox>(window, "perMailboxCheckBox").Checked = true;
             Type(window, User, Secret, Host);
-            DataGridView grid = Ui.Get<DataGridView>(window, "resultsGrid");
+            DataGridView grid = Ui.Get<DataGridView>(window, "mailboxMapGrid");
             ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(window, "rowMenuStrip");
             using (var modals = new Modals())
             {
@@ -254,7 +254,7 @@ namespace WelneLix.Tests
                 menu.Close();
                 Assert.Equal("carol (carol@example.com)", grid.Rows[1].Cells[1].Value);
 
-                Ui.Get<Button>(window, "actionButton2").PerformClick();
+                Ui.Get<Button>(window, "startUploadButton").PerformClick();
                 Thread worker = Ui.Get<Thread>(window, "workerThread");
                 Assert.True(Ui.WaitFor(() => !worker.IsAlive && modals.Count > 1, 60000));
             }
@@ -272,7 +272,7 @@ namespace WelneLix.Tests
             windows.Add(window);
             // Choosing the kind ends in the save dialog's filter, a table value that is no valid
             // filter (WinForms shows the error); the kind's start is set by then.
-            Assert.Throws<ArgumentException>(() => Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 22);
+            Assert.Throws<ArgumentException>(() => Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = 22);
             string output = Path.Combine(dir, "out");
             Ui.Get<TextBox>(window, "outputPathBox").Text = Ui.Win(output);
             using (var modals = new Modals())

@@ -14,7 +14,7 @@ namespace WelneLix.Tests
                 Assert.True(window.Visible);
                 Assert.Equal(0, tabs.SelectedIndex);
                 Assert.True(Ui.Get<TextBox>(window, "pathTextBox").Visible);
-                Assert.Equal(39, Ui.Get<ComboBox>(window, "sourceComboBox").Items.Count);
+                Assert.Equal(39, Ui.Get<ComboBox>(window, "outputKindComboBox").Items.Count);
             }
         }
     }

@@ -60,7 +60,7 @@ namespace WelneLix.Tests
 
         static void Click(MainWindow window, string button) => Ui.Get<Button>(window, button).PerformClick();
 
-        static int Step(MainWindow window) => Ui.Get<int>(window, "remainingAttempts");
+        static int Step(MainWindow window) => Ui.Get<int>(window, "wizardStep");
 
         static TreeNode Node(MainWindow window, string path) => Ui.Node(window, Win(path));
 
@@ -106,7 +106,7 @@ namespace WelneLix.Tests
             StoreA();
             MainWindow window = Open();
             using (new Modals { FileName = dir })
-                Click(window, "exitButton");
+                Click(window, "browseFolderButton");
             Assert.Equal(Win(dir), Ui.Get<TextBox>(window, "pathTextBox").Text);
             Ui.Scan(window);
             // The file search pattern is a table value that matches no file name, so the folder
@@ -114,7 +114,7 @@ namespace WelneLix.Tests
             Assert.Equal(new[] { Environment.MachineName + " |21| ", "  " + Win(dir) + " |0| " + Win(dir) }, Lines(Ui.Get<TreeView>(window, "folderTree").Nodes));
             Node(window, dir).Checked = true;
             Click(window, "actionButton");
-            Assert.Empty(Ui.Get<List<string>>(window, "srcMboxFiles"));
+            Assert.Empty(Ui.Get<List<string>>(window, "srcPstFiles"));
         }
 
         [Fact]
@@ -181,7 +181,7 @@ namespace WelneLix.Tests
             Assert.Equal(4, Step(window));
             Assert.Equal(1, tabs.SelectedIndex);
             Assert.Equal(new[] { Win(a) + "\\Mail A\\Inbox", Win(a) + "\\Mail A\\Inbox\\Work" }, Ui.Get<List<string>>(window, "ListSelectedPath"));
-            Assert.Equal(new[] { Win(a) }, Ui.Get<List<string>>(window, "srcMboxFiles"));
+            Assert.Equal(new[] { Win(a) }, Ui.Get<List<string>>(window, "srcPstFiles"));
         }
 
         [Fact]
@@ -197,7 +197,7 @@ namespace WelneLix.Tests
             // Folder paths are cut back to their file and each file is kept once; the folder
             // itself is no file and is dropped. A label that starts with an earlier one is
             // left out.
-            Assert.Equal(new[] { a, old, b }.Select(Win), Ui.Get<List<string>>(window, "srcMboxFiles"));
+            Assert.Equal(new[] { a, old, b }.Select(Win), Ui.Get<List<string>>(window, "srcPstFiles"));
             Assert.Equal(new[] { "a.pst", "b.pst" }, Ui.Get<List<string>>(window, "mailboxNames"));
         }
 
@@ -212,7 +212,7 @@ namespace WelneLix.Tests
             Ui.Pick(window, a);
             Ui.Scan(window);
             Assert.NotNull(Node(window, a + "\\Mail\\" + junk));
-            Ui.Get<CheckBox>(window, "KeepJunkFolders").Checked = true;
+            Ui.Get<CheckBox>(window, "skipJunkFoldersCheckBox").Checked = true;
             Click(window, "scanButton");
             Assert.True(Ui.WaitFor(() => Ui.Get<Button>(window, "scanButton").Enabled && Node(window, a + "\\Mail\\Inbox") != null));
             Assert.Null(Node(window, a + "\\Mail\\" + junk));
@@ -224,11 +224,11 @@ namespace WelneLix.Tests
         public void OutputKindShowsThePathOrTheLogin()
         {
             MainWindow window = Select(StoreA());
-            ComboBox kinds = Ui.Get<ComboBox>(window, "sourceComboBox");
+            ComboBox kinds = Ui.Get<ComboBox>(window, "outputKindComboBox");
             Func<string, bool> shown = name => Ui.Get<Control>(window, name).Visible;
 
             kinds.SelectedIndex = 1;
-            Assert.True(shown("outputPathBox") && shown("browseButton") && shown("folderComboBox"));
+            Assert.True(shown("outputPathBox") && shown("browseButton") && shown("nameFormatComboBox"));
             Assert.False(shown("UserNameTextBox") || shown("PasswordTextBox") || shown("HostTextBox"));
             // The default output path is the desktop, a separator, the default name, another
             // separator and the time in the table's format (which has no date fields).
@@ -250,7 +250,7 @@ namespace WelneLix.Tests
         /// <summary>Chooses the IMAP kind, then ticks the filter box, as the Filters page asks.</summary>
         static void ChooseFilteredKind(MainWindow window)
         {
-            Ui.Get<ComboBox>(window, "sourceComboBox").SelectedIndex = 38;
+            Ui.Get<ComboBox>(window, "outputKindComboBox").SelectedIndex = 38;
             Ui.Get<TabControl>(window, "optionsTabControl").SelectedTab = Ui.Get<TabPage>(window, "messageFilterTabPage");
             Ui.Get<CheckBox>(window, "filterCheckBox").Checked = true;
         }
@@ -261,7 +261,7 @@ namespace WelneLix.Tests
             MainWindow window = Select(StoreA());
             ChooseFilteredKind(window);
             string log = Path.Combine(dir, "data", "WelneLix", "Reports", "Report" + Ui.Table(3479));
-            string[,] filters = { { "subjectCheckBox", "subjectTextBox" }, { "senderCheckBox2", "senderTextBox" }, { "recipientCheckBox", "recipientTextBox" }, { "folderCheckBox", "folderTextBox" } };
+            string[,] filters = { { "subjectCheckBox", "subjectTextBox" }, { "senderFilterCheckBox", "senderTextBox" }, { "recipientCheckBox", "recipientTextBox" }, { "folderCheckBox", "folderTextBox" } };
             using (var modals = new Modals())
             {
                 // Each checked filter with an empty field warns, in order, and nothing is
@@ -286,7 +286,7 @@ namespace WelneLix.Tests
         {
             MainWindow window = Select(StoreA());
             ChooseFilteredKind(window);
-            Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = true;
+            Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked = true;
             Ui.Get<TextBox>(window, "senderTextBox").Text = "alice";
             Ui.Get<CheckBox>(window, "subjectCheckBox").Checked = true;
             Ui.Get<TextBox>(window, "subjectTextBox").Text = "Budget plan";
@@ -301,14 +301,14 @@ namespace WelneLix.Tests
                 string saved = Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(file)));
                 Assert.StartsWith(Ui.Table(51643) + Ui.Table(41734) + Ui.Table(51858) + Ui.Table(41734) + Ui.Table(51727) + Ui.Table(41734) + "alice", saved);
 
-                Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = false;
+                Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked = false;
                 Ui.Get<TextBox>(window, "senderTextBox").Text = "";
                 Ui.Get<CheckBox>(window, "subjectCheckBox").Checked = false;
                 Ui.Get<CheckBox>(window, "recipientCheckBox").Checked = false;
                 Click(window, "loadFiltersButton");
                 Assert.Equal(Ui.Table(51736), modals.Texts.Last());
             }
-            Assert.True(Ui.Get<CheckBox>(window, "senderCheckBox2").Checked);
+            Assert.True(Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked);
             Assert.Equal("alice", Ui.Get<TextBox>(window, "senderTextBox").Text);
             Assert.True(Ui.Get<CheckBox>(window, "subjectCheckBox").Checked);
             Assert.Equal("Budget plan", Ui.Get<TextBox>(window, "subjectTextBox").Text);
@@ -326,13 +326,13 @@ namespace WelneLix.Tests
 
             // A file without the header changes nothing and says so.
             File.WriteAllText(file, Convert.ToBase64String(Encoding.UTF8.GetBytes("alice")));
-            Ui.Get<CheckBox>(window, "senderCheckBox2").Checked = false;
+            Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked = false;
             using (var modals = new Modals { FileName = file })
             {
                 Click(window, "loadFiltersButton");
                 Assert.Equal(new[] { Ui.Table(51672) }, modals.Texts.Where(t => t != null));
             }
-            Assert.False(Ui.Get<CheckBox>(window, "senderCheckBox2").Checked);
+            Assert.False(Ui.Get<CheckBox>(window, "senderFilterCheckBox").Checked);
         }
     }
 }

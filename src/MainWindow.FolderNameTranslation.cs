@@ -6,10 +6,10 @@ namespace WelneLix
 {
     public partial class MainWindow : Form
     {
-        private string ResolveOutputExtension(ref string orgValue)
+        private string TranslateFolderName(ref string orgValue)
         {
             string toreturn = string.Empty;
-            if (stepIndex == 1)
+            if (folderLanguageIndex == 1)
             {
                 if (orgValue.EndsWith(StringResources.GetString(30648)))
                     orgValue = StringResources.GetString(31945);
@@ -49,7 +49,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32075);
             }
-            else if (stepIndex == 2)
+            else if (folderLanguageIndex == 2)
             {
                 if (orgValue.EndsWith(StringResources.GetString(30821)))
                     orgValue = StringResources.GetString(31945);
@@ -89,7 +89,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32158);
             }
-            else if (stepIndex == 3)
+            else if (folderLanguageIndex == 3)
             {
                 if (orgValue.EndsWith(StringResources.GetString(32169)))
                     orgValue = StringResources.GetString(31945);
@@ -112,7 +112,7 @@ namespace WelneLix
 
                 if (orgValue.ToLower().EndsWith(StringResources.GetString(31945)))
                 {
-                    if (ServerKind == 29)
+                    if (OutputKind == 29)
                         toreturn = StringResources.GetString(32275);
                     else
                         toreturn = StringResources.GetString(32169);
@@ -125,7 +125,7 @@ namespace WelneLix
                     toreturn = StringResources.GetString(31045);
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(31998)) || orgValue.ToLower().EndsWith(StringResources.GetString(32103)))
                 {
-                    if (ServerKind == 29)
+                    if (OutputKind == 29)
                         toreturn = StringResources.GetString(32296);
                     else
                         toreturn = StringResources.GetString(32206);
@@ -139,7 +139,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32260);
             }
-            else if (stepIndex == 4)
+            else if (folderLanguageIndex == 4)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31096)))
                     orgValue = StringResources.GetString(31945);
@@ -178,7 +178,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32363);
             }
-            else if (stepIndex == 5)
+            else if (folderLanguageIndex == 5)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31266)))
                     orgValue = StringResources.GetString(31945);
@@ -218,7 +218,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32408);
             }
-            else if (stepIndex == 6)
+            else if (folderLanguageIndex == 6)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31347)))
                     orgValue = StringResources.GetString(31945);
@@ -257,7 +257,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32483);
             }
-            else if (stepIndex == 7)
+            else if (folderLanguageIndex == 7)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31423)))
                     orgValue = StringResources.GetString(31945);
@@ -297,7 +297,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32542);
             }
-            else if (stepIndex == 8)
+            else if (folderLanguageIndex == 8)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31528)))
                     orgValue = StringResources.GetString(31945);
@@ -337,7 +337,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32587);
             }
-            else if (stepIndex == 9)
+            else if (folderLanguageIndex == 9)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31648)))
                     orgValue = StringResources.GetString(31945);
@@ -377,7 +377,7 @@ namespace WelneLix
                 else if (orgValue.ToLower().EndsWith(StringResources.GetString(32092)))
                     toreturn = StringResources.GetString(32660);
             }
-            else if (stepIndex == 10)
+            else if (folderLanguageIndex == 10)
             {
                 if (orgValue.EndsWith(StringResources.GetString(31820)))
                     orgValue = StringResources.GetString(31945);
