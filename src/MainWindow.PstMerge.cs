@@ -37,10 +37,10 @@ namespace WelneLix
                 {
                     outputPath = outputPathBox.Text;
                     strFilename = string.Empty;
-                    int pos = srcPstFiles[0].ToString().LastIndexOf('\\');
+                    int pos = srcPstFiles[0].LastIndexOf('\\');
                     if (pos != -1)
                     {
-                        strFilename = srcPstFiles[0].ToString().Substring((pos + 1));
+                        strFilename = srcPstFiles[0].Substring((pos + 1));
                         strFilename = strFilename.Substring(0, (strFilename.Length - 4));
 
                     }
@@ -48,7 +48,7 @@ namespace WelneLix
                     // Validate Directory
                     if (!Directory.Exists(outputPathBox.Text.Trim()))
                     {
-                        System.IO.DirectoryInfo di = Directory.CreateDirectory(outputPathBox.Text.Trim());
+                        Directory.CreateDirectory(outputPathBox.Text.Trim());
                     }
 
                     lastOutputPath = outputPath;
@@ -81,10 +81,10 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage srcPst = null;
                         strFilename = string.Empty;
-                        int pos = srcPstFiles[ind].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[ind].LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            strFilename = srcPstFiles[ind].ToString().Substring((pos + 1));
+                            strFilename = srcPstFiles[ind].Substring((pos + 1));
                             strFilename = strFilename.Substring(0, (strFilename.Length - 4));
 
                         }
@@ -99,7 +99,7 @@ namespace WelneLix
 
                                 if (!Directory.Exists(outputPathBox.Text.Trim()))
                                 {
-                                    System.IO.DirectoryInfo di = Directory.CreateDirectory(outputPathBox.Text.Trim());
+                                    Directory.CreateDirectory(outputPathBox.Text.Trim());
                                 }
 
                                 string newDestPath = outputPathBox.Text.Trim() + StringResources.GetString(5528) + strFilename + StringResources.GetString(32718);
@@ -188,13 +188,13 @@ namespace WelneLix
                             }
                         }
 
-                        currentSourcePath = srcPstFiles[ind].ToString();
+                        currentSourcePath = srcPstFiles[ind];
 
 
-                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind].ToString());
+                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind]);
                         try
                         {
-                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind], "", null, null, null, null);
                         }
                         finally
                         {
@@ -219,12 +219,12 @@ namespace WelneLix
                         strMsg = StringResources.GetString(32831);
 
 
-                    string ss = outputPathBox.Text.Trim();
-                    ss += StringResources.GetString(32934);
-                    strMsg += StringResources.GetString(27330) + ss;
+                    string strResultPath = outputPathBox.Text.Trim();
+                    strResultPath += StringResources.GetString(32934);
+                    strMsg += StringResources.GetString(27330) + strResultPath;
                     try
                     {
-                        string strMsgSize = StringResources.GetString(27397) + ss;
+                        string strMsgSize = StringResources.GetString(27397) + strResultPath;
                         AppendLogLine(strMsgSize);
 
 
@@ -243,26 +243,26 @@ namespace WelneLix
                     catch { }
 
 
-                    string ResultPstpath = outputPathBox.Text;
+                    string strResultFolder = outputPathBox.Text;
                     ResetUi();
 
-                    System.Windows.Forms.DialogResult r1 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
+                    TopMostMessageBox.Show(strMsg, messageBoxTitle);
 
                     if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(33157);
-                        System.Windows.Forms.DialogResult r2 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
+                        TopMostMessageBox.Show(strMsg, messageBoxTitle);
                     }
 
                     string strResultFileName = reportFolderPath + StringResources.GetString(3479);
                     if (File.Exists(strResultFileName))
                     {
-                        Process currentProcess = System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFileName);
+                        System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFileName);
                     }
 
-                    if (Directory.Exists(ResultPstpath))
+                    if (Directory.Exists(strResultFolder))
                     {
-                        Process currentProcessss = System.Diagnostics.Process.Start(StringResources.GetString(27816), ResultPstpath);
+                        System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFolder);
                     }
                 }
                 else
@@ -282,7 +282,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult r = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetUi();
             }
         }
@@ -323,10 +323,10 @@ namespace WelneLix
 
                         Aspose.Email.Storage.Pst.PersonalStorage srcPst = null;
                         strFilename = string.Empty;
-                        int pos = srcPstFiles[ind].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[ind].LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            strFilename = srcPstFiles[ind].ToString().Substring((pos + 1));
+                            strFilename = srcPstFiles[ind].Substring((pos + 1));
                             strFilename = strFilename.Substring(0, (strFilename.Length - 4));
                         }
                         FolderInfo objFolderInfo = null;
@@ -372,11 +372,11 @@ namespace WelneLix
                         }
 
 
-                        currentSourcePath = srcPstFiles[ind].ToString();
-                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind].ToString());
+                        currentSourcePath = srcPstFiles[ind];
+                        srcPst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[ind]);
                         try
                         {
-                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(0, srcPst.RootFolder, srcPst, objFolderInfo, "", srcPstFiles[ind], "", null, null, null, null);
                         }
                         finally
                         {
@@ -431,16 +431,16 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string ResultPstpath = string.Empty;
+                    string strResultFolder = string.Empty;
                     int pos1 = outputPathBox.Text.LastIndexOf('\\');
                     if (pos1 != -1)
                     {
-                        ResultPstpath = outputPathBox.Text.Substring(0);
-                        ResultPstpath = ResultPstpath.Remove(pos1 + 1);
+                        strResultFolder = outputPathBox.Text.Substring(0);
+                        strResultFolder = strResultFolder.Remove(pos1 + 1);
                     }
 
                     ResetUi();
-                    System.Windows.Forms.DialogResult r1 = TopMostMessageBox.Show(strMsg, messageBoxTitle);
+                    TopMostMessageBox.Show(strMsg, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(27576);
@@ -450,12 +450,12 @@ namespace WelneLix
                     string strResultFileName = reportFolderPath + StringResources.GetString(3479);
                     if (File.Exists(strResultFileName))
                     {
-                        Process currentProcess = System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFileName);
+                        System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFileName);
                     }
 
-                    if (Directory.Exists(ResultPstpath))
+                    if (Directory.Exists(strResultFolder))
                     {
-                        Process currentProcessss = System.Diagnostics.Process.Start(StringResources.GetString(27816), ResultPstpath);
+                        System.Diagnostics.Process.Start(StringResources.GetString(27816), strResultFolder);
                     }
                 }
                 else
@@ -474,7 +474,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult r = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetUi();
             }
         }
@@ -539,48 +539,48 @@ namespace WelneLix
 
                     try
                     {
-                        string strTemp = strCurrentFolder;
+                        string remainingPath = strCurrentFolder;
                         for (int index = 1; index != -1; ++index)
                         {
-                            int testingindex = strTemp.IndexOf('\\');
+                            int separatorIndex = remainingPath.IndexOf('\\');
 
-                            if (testingindex != -1)
+                            if (separatorIndex != -1)
                             {
-                                string str = strTemp.Substring(0, testingindex);
+                                string folderName = remainingPath.Substring(0, separatorIndex);
 
 
-                                FolderInfo tempfile = folderInfo_Write.GetSubFolder(str);
-                                if (tempfile == null)
+                                FolderInfo subFolder = folderInfo_Write.GetSubFolder(folderName);
+                                if (subFolder == null)
 
-                                    folderInfo_Write = folderInfo_Write.AddSubFolder(str);
+                                    folderInfo_Write = folderInfo_Write.AddSubFolder(folderName);
                                 else
-                                    folderInfo_Write = tempfile;
-                                strTemp = strTemp.Remove(0, testingindex + 1);
+                                    folderInfo_Write = subFolder;
+                                remainingPath = remainingPath.Remove(0, separatorIndex + 1);
                             }
                             else
                             {
-                                FolderInfo tempfile = folderInfo_Write.GetSubFolder(strTemp);
-                                if (tempfile == null)
+                                FolderInfo subFolder = folderInfo_Write.GetSubFolder(remainingPath);
+                                if (subFolder == null)
                                 {
                                     if (folderInfo.ContainerClass.IndexOf(StringResources.GetString(33417), 0) == 0)
                                     {
-                                        FolderInfo tempfile1 = folderInfo_Write.AddSubFolder(strTemp, StringResources.GetString(33417));
-                                        folderInfo_Write = tempfile1;
+                                        FolderInfo newSubFolder = folderInfo_Write.AddSubFolder(remainingPath, StringResources.GetString(33417));
+                                        folderInfo_Write = newSubFolder;
                                     }
                                     else if (folderInfo.ContainerClass == StringResources.GetString(33440))
                                     {
-                                        FolderInfo tempfile1 = folderInfo_Write.AddSubFolder(strTemp, StringResources.GetString(33440));
-                                        folderInfo_Write = tempfile1;
+                                        FolderInfo newSubFolder = folderInfo_Write.AddSubFolder(remainingPath, StringResources.GetString(33440));
+                                        folderInfo_Write = newSubFolder;
                                     }
                                     else
                                     {
-                                        FolderInfo tempfile1 = folderInfo_Write.AddSubFolder(strTemp);
-                                        folderInfo_Write = tempfile1;
+                                        FolderInfo newSubFolder = folderInfo_Write.AddSubFolder(remainingPath);
+                                        folderInfo_Write = newSubFolder;
                                     }
 
                                 }
                                 else
-                                    folderInfo_Write = tempfile;
+                                    folderInfo_Write = subFolder;
                                 break;
                             }
 
