@@ -135,7 +135,7 @@ namespace WelneLix
                     }
                     else
                     {
-                        DateTime StartDate = Convert.ToDateTime(mapiMessage.StartDate);
+                        DateTime StartDate = mapiMessage.StartDate;
                         ColumnValues += Quote + StartDate.ToString() + Quote + Comma;
                     }
                 }
@@ -147,8 +147,8 @@ namespace WelneLix
                 try
                 {
                     //DueDate
-                    DateTime StartDate = Convert.ToDateTime(mapiMessage.DueDate);
-                    ColumnValues += Quote + StartDate.ToString() + Quote + Comma;
+                    DateTime DueDate = mapiMessage.DueDate;
+                    ColumnValues += Quote + DueDate.ToString() + Quote + Comma;
                 }
                 catch
                 {
@@ -200,7 +200,7 @@ namespace WelneLix
                 try
                 {
                     //StartDate
-                    DateTime StartDate = Convert.ToDateTime(mapiMessage.StartDate);
+                    DateTime StartDate = mapiMessage.StartDate;
                     ColumnValues += Quote + StartDate.ToString() + Quote + Comma;
                 }
                 catch
@@ -211,7 +211,7 @@ namespace WelneLix
                 try
                 {
                     //EndDate
-                    DateTime EndDate = Convert.ToDateTime(mapiMessage.EndDate);
+                    DateTime EndDate = mapiMessage.EndDate;
                     ColumnValues += Quote + EndDate.ToString() + Quote + Comma;
                 }
                 catch
@@ -268,8 +268,8 @@ namespace WelneLix
                 try
                 {
                     //Billing
-                    string Field1 = mapiMessage.Billing;
-                    ColumnValues += Quote + Field1 + Quote + Comma;
+                    string strBilling = mapiMessage.Billing;
+                    ColumnValues += Quote + strBilling + Quote + Comma;
                 }
                 catch
                 {
@@ -290,8 +290,8 @@ namespace WelneLix
                 try
                 {
                     //Location
-                    string Field3 = mapiMessage.Location;
-                    ColumnValues += Quote + Field3 + Quote + Comma;
+                    string strLocation = mapiMessage.Location;
+                    ColumnValues += Quote + strLocation + Quote + Comma;
                 }
                 catch
                 {
@@ -301,8 +301,8 @@ namespace WelneLix
                 try
                 {
                     //Mileage
-                    string Field4 = mapiMessage.Mileage;
-                    ColumnValues += Quote + Field4 + Quote + Comma;
+                    string strMileage = mapiMessage.Mileage;
+                    ColumnValues += Quote + strMileage + Quote + Comma;
                 }
                 catch
                 {
@@ -546,11 +546,11 @@ namespace WelneLix
             using (var writer = new BinaryWriter(fileOutputStream))
             {
 
-                string temp = "PST,,Delivery Time,Subject,Body,Sender Address,MessageClass,Message Source,Encrypted Body";
-                temp = temp + processedCount + "Property4096" + ">";
+                string header = "PST,,Delivery Time,Subject,Body,Sender Address,MessageClass,Message Source,Encrypted Body";
+                header = header + processedCount + "Property4096" + ">";
 
-                byte[] FinalData = System.Text.Encoding.UTF8.GetBytes(temp);
-                writer.Write(FinalData);
+                byte[] headerBytes = System.Text.Encoding.UTF8.GetBytes(header);
+                writer.Write(headerBytes);
 
                 while (true)
                 {
@@ -561,9 +561,9 @@ namespace WelneLix
                     writer.Write(buffer, 0, readBytes);
                 }
 
-                string strRandom = "ZZZZZZZZZZ";
-                var byteRandom = System.Text.Encoding.UTF8.GetBytes(strRandom);
-                writer.Write(byteRandom);
+                string strTrailer = "ZZZZZZZZZZ";
+                var byteTrailer = System.Text.Encoding.UTF8.GetBytes(strTrailer);
+                writer.Write(byteTrailer);
             }
 
             File.Delete(source);
