@@ -37,13 +37,13 @@ namespace WelneLix
                 byte[] bytes = File.ReadAllBytes(path);
                 // The whole template is decoded as UTF-8 into one string, and every later step
                 // edits this string by index.
-                string @string = Encoding.UTF8.GetString(bytes);
+                string recordText = Encoding.UTF8.GetString(bytes);
                 try
                 {
-                    // text4 and text5 hold the current start and end markers, and the body blocks
-                    // reuse them in turn.
-                    string text4 = string.Empty;
-                    string text5 = string.Empty;
+                    // startMarker and endMarker hold the current start and end markers, and the body
+                    // blocks reuse them in turn.
+                    string startMarker = string.Empty;
+                    string endMarker = string.Empty;
                     // The HTML body is used only when the contact says its body is HTML. The
                     // plain-text block below then runs as well, and it edits its own marked
                     // region.
@@ -59,23 +59,23 @@ namespace WelneLix
                                 // Every field value goes through this same resource-string
                                 // replacement before it is inserted into the template.
                                 bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                                text4 = Resources.StringResources.GetString(33727);
-                                text5 = Resources.StringResources.GetString(33768);
+                                startMarker = Resources.StringResources.GetString(33727);
+                                endMarker = Resources.StringResources.GetString(33768);
                                 // IndexOf from 0 finds only the first occurrence of the start
                                 // marker, so only one region is filled per field. If the marker is
                                 // absent, this returns -1 and the next IndexOf throws, so the
                                 // template is left unchanged.
-                                int startIndex = @string.IndexOf(text4, 0);
+                                int startIndex = recordText.IndexOf(startMarker, 0);
                                 // The end marker is searched from the start marker onward, so an
                                 // end marker that appears earlier in the text is ignored.
-                                int length = @string.IndexOf(text5, startIndex);
+                                int endIndex = recordText.IndexOf(endMarker, startIndex);
                                 // Adding the end marker's length makes the cut include the end
                                 // marker itself. For example, start 10, end marker at 40 and a
                                 // 6-character marker give an end of 46, so Remove cuts 36
                                 // characters starting at index 10.
-                                length += text5.Length;
-                                @string = @string.Remove(startIndex, length - startIndex);
-                                string text = string.Empty;
+                                endIndex += endMarker.Length;
+                                recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                                string region = string.Empty;
                                 // These two extra replacements are applied only to body text, HTML
                                 // or plain, and never to the shorter fields below.
                                 bodyHtml = bodyHtml.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
@@ -83,8 +83,8 @@ namespace WelneLix
                                 // The rebuilt region puts the start and end markers back around the
                                 // value, separated by resource 33831, so the markers stay in the
                                 // output.
-                                text = text4 + Resources.StringResources.GetString(33831) + bodyHtml + text5;
-                                @string = @string.Insert(startIndex, text);
+                                region = startMarker + Resources.StringResources.GetString(33831) + bodyHtml + endMarker;
+                                recordText = recordText.Insert(startIndex, region);
                             }
                         }
                     }
@@ -102,17 +102,17 @@ namespace WelneLix
                         if (body.Length > 0)
                         {
                             body = body.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                            text4 = Resources.StringResources.GetString(33876);
-                            text5 = Resources.StringResources.GetString(33927);
-                            int startIndex2 = @string.IndexOf(text4, 0);
-                            int length2 = @string.IndexOf(text5, startIndex2);
-                            length2 += text5.Length;
-                            @string = @string.Remove(startIndex2, length2 - startIndex2);
-                            string text2 = string.Empty;
+                            startMarker = Resources.StringResources.GetString(33876);
+                            endMarker = Resources.StringResources.GetString(33927);
+                            int startIndex = recordText.IndexOf(startMarker, 0);
+                            int endIndex = recordText.IndexOf(endMarker, startIndex);
+                            endIndex += endMarker.Length;
+                            recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                            string region = string.Empty;
                             body = body.Replace(Resources.StringResources.GetString(33481), Resources.StringResources.GetString(33813));
                             body = body.Replace(Resources.StringResources.GetString(33484), Resources.StringResources.GetString(33822));
-                            text2 = text4 + Resources.StringResources.GetString(33831) + body + text5;
-                            @string = @string.Insert(startIndex2, text2);
+                            region = startMarker + Resources.StringResources.GetString(33831) + body + endMarker;
+                            recordText = recordText.Insert(startIndex, region);
                         }
                     }
                     catch
@@ -135,15 +135,15 @@ namespace WelneLix
                     if (workCity.Length > 0)
                     {
                         workCity = workCity.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(33982);
-                        string text5 = Resources.StringResources.GetString(34037);
-                        int startIndex3 = @string.IndexOf(text4, 0);
-                        int length3 = @string.IndexOf(text5, startIndex3);
-                        length3 += text5.Length;
-                        @string = @string.Remove(startIndex3, length3 - startIndex3);
-                        string text = string.Empty;
-                        text = text4 + Resources.StringResources.GetString(33831) + workCity + text5;
-                        @string = @string.Insert(startIndex3, text);
+                        string startMarker = Resources.StringResources.GetString(33982);
+                        string endMarker = Resources.StringResources.GetString(34037);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + workCity + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -156,15 +156,15 @@ namespace WelneLix
                     if (companyName.Length > 0)
                     {
                         companyName = companyName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34096);
-                        string text5 = Resources.StringResources.GetString(34157);
-                        int startIndex4 = @string.IndexOf(text4, 0);
-                        int length4 = @string.IndexOf(text5, startIndex4);
-                        length4 += text5.Length;
-                        @string = @string.Remove(startIndex4, length4 - startIndex4);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + companyName + text5;
-                        @string = @string.Insert(startIndex4, text2);
+                        string startMarker = Resources.StringResources.GetString(34096);
+                        string endMarker = Resources.StringResources.GetString(34157);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + companyName + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -177,15 +177,15 @@ namespace WelneLix
                     if (workCountry.Length > 0)
                     {
                         workCountry = workCountry.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34222);
-                        string text5 = Resources.StringResources.GetString(34283);
-                        int startIndex5 = @string.IndexOf(text4, 0);
-                        int length5 = @string.IndexOf(text5, startIndex5);
-                        length5 += text5.Length;
-                        @string = @string.Remove(startIndex5, length5 - startIndex5);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + workCountry + text5;
-                        @string = @string.Insert(startIndex5, text2);
+                        string startMarker = Resources.StringResources.GetString(34222);
+                        string endMarker = Resources.StringResources.GetString(34283);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + workCountry + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -199,15 +199,15 @@ namespace WelneLix
                     if (businessFax.Length > 0)
                     {
                         businessFax = businessFax.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34348);
-                        string text5 = Resources.StringResources.GetString(34401);
-                        int startIndex6 = @string.IndexOf(text4, 0);
-                        int length6 = @string.IndexOf(text5, startIndex6);
-                        length6 += text5.Length;
-                        @string = @string.Remove(startIndex6, length6 - startIndex6);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + businessFax + text5;
-                        @string = @string.Insert(startIndex6, text2);
+                        string startMarker = Resources.StringResources.GetString(34348);
+                        string endMarker = Resources.StringResources.GetString(34401);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + businessFax + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -220,15 +220,15 @@ namespace WelneLix
                     if (departmentName.Length > 0)
                     {
                         departmentName = departmentName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34458);
-                        string text5 = Resources.StringResources.GetString(34517);
-                        int startIndex7 = @string.IndexOf(text4, 0);
-                        int length7 = @string.IndexOf(text5, startIndex7);
-                        length7 += text5.Length;
-                        @string = @string.Remove(startIndex7, length7 - startIndex7);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + departmentName + text5;
-                        @string = @string.Insert(startIndex7, text2);
+                        string startMarker = Resources.StringResources.GetString(34458);
+                        string endMarker = Resources.StringResources.GetString(34517);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + departmentName + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -241,15 +241,15 @@ namespace WelneLix
                     if (businessTelephoneNumber.Length > 0)
                     {
                         businessTelephoneNumber = businessTelephoneNumber.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34580);
-                        string text5 = Resources.StringResources.GetString(34637);
-                        int startIndex8 = @string.IndexOf(text4, 0);
-                        int length8 = @string.IndexOf(text5, startIndex8);
-                        length8 += text5.Length;
-                        @string = @string.Remove(startIndex8, length8 - startIndex8);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + businessTelephoneNumber + text5;
-                        @string = @string.Insert(startIndex8, text2);
+                        string startMarker = Resources.StringResources.GetString(34580);
+                        string endMarker = Resources.StringResources.GetString(34637);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + businessTelephoneNumber + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -262,15 +262,15 @@ namespace WelneLix
                     if (workStateOrProvince.Length > 0)
                     {
                         workStateOrProvince = workStateOrProvince.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34698);
-                        string text5 = Resources.StringResources.GetString(34757);
-                        int startIndex9 = @string.IndexOf(text4, 0);
-                        int length9 = @string.IndexOf(text5, startIndex9);
-                        length9 += text5.Length;
-                        @string = @string.Remove(startIndex9, length9 - startIndex9);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + workStateOrProvince + text5;
-                        @string = @string.Insert(startIndex9, text2);
+                        string startMarker = Resources.StringResources.GetString(34698);
+                        string endMarker = Resources.StringResources.GetString(34757);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + workStateOrProvince + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -283,72 +283,70 @@ namespace WelneLix
                     if (workStreet.Length > 0)
                     {
                         workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34820);
-                        string text5 = Resources.StringResources.GetString(34893);
-                        int startIndex10 = @string.IndexOf(text4, 0);
-                        int length10 = @string.IndexOf(text5, startIndex10);
-                        length10 += text5.Length;
-                        @string = @string.Remove(startIndex10, length10 - startIndex10);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
-                        @string = @string.Insert(startIndex10, text2);
+                        string startMarker = Resources.StringResources.GetString(34820);
+                        string endMarker = Resources.StringResources.GetString(34893);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + workStreet + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
                 {
                 }
-                // Despite the variable name, this block reads the job title and fills the title
-                // region.
+                // Fills the title region with the job title.
                 try
                 {
-                    string workStreet = contact.ProfessionalInfo.Title;
-                    if (workStreet.Length > 0)
+                    string jobTitle = contact.ProfessionalInfo.Title;
+                    if (jobTitle.Length > 0)
                     {
-                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(34970);
-                        string text5 = Resources.StringResources.GetString(35027);
-                        int startIndex11 = @string.IndexOf(text4, 0);
-                        int length11 = @string.IndexOf(text5, startIndex11);
-                        length11 += text5.Length;
-                        @string = @string.Remove(startIndex11, length11 - startIndex11);
-                        string text2 = string.Empty;
-                        text2 = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
-                        @string = @string.Insert(startIndex11, text2);
+                        jobTitle = jobTitle.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string startMarker = Resources.StringResources.GetString(34970);
+                        string endMarker = Resources.StringResources.GetString(35027);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + jobTitle + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
                 {
                 }
                 // The e-mail block uses the same cut as the other blocks but rebuilds the region
-                // in a different way. It does not put back the start marker text4, and it starts
+                // in a different way. It does not put back the start marker, and it starts
                 // with resource 35230 instead.
                 try
                 {
-                    string workStreet = contact.ElectronicAddresses.Email1.EmailAddress;
-                    if (workStreet.Length > 0)
+                    string emailAddress = contact.ElectronicAddresses.Email1.EmailAddress;
+                    if (emailAddress.Length > 0)
                     {
-                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(35088);
-                        string text5 = Resources.StringResources.GetString(35157);
-                        int startIndex12 = @string.IndexOf(text4, 0);
-                        int length12 = @string.IndexOf(text5, startIndex12);
-                        length12 += text5.Length;
-                        @string = @string.Remove(startIndex12, length12 - startIndex12);
+                        emailAddress = emailAddress.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string startMarker = Resources.StringResources.GetString(35088);
+                        string endMarker = Resources.StringResources.GetString(35157);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
                         string[] array = new string[1];
                         array[0] = Resources.StringResources.GetString(35230);
-                        string text = string.Concat(array);
-                        string workAddress = workStreet;
+                        string region = string.Concat(array);
                         // The address is placed between two copies of resource 33478, with fixed
                         // resource text before and after it. Resource 33831 is not used in this
                         // block.
-                        text = text + Resources.StringResources.GetString(35343);
-                        text = text + Resources.StringResources.GetString(35428) + Resources.StringResources.GetString(33478) + workAddress + Resources.StringResources.GetString(33478) + Resources.StringResources.GetString(26843);
-                        text = text + Resources.StringResources.GetString(35489);
-                        text = text + Resources.StringResources.GetString(35625);
-                        // Resource 35157 is the same string as the end marker text5, so the end
+                        region = region + Resources.StringResources.GetString(35343);
+                        region = region + Resources.StringResources.GetString(35428) + Resources.StringResources.GetString(33478) + emailAddress + Resources.StringResources.GetString(33478) + Resources.StringResources.GetString(26843);
+                        region = region + Resources.StringResources.GetString(35489);
+                        region = region + Resources.StringResources.GetString(35625);
+                        // Resource 35157 is the same string as endMarker, so the end
                         // marker is restored even though the start marker is not.
-                        text = text + Resources.StringResources.GetString(35157);
-                        @string = @string.Insert(startIndex12, text);
+                        region = region + Resources.StringResources.GetString(35157);
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -361,36 +359,36 @@ namespace WelneLix
                     if (givenName.Length > 0)
                     {
                         givenName = givenName.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(35670);
-                        string text5 = Resources.StringResources.GetString(35719);
-                        int startIndex13 = @string.IndexOf(text4, 0);
-                        int length13 = @string.IndexOf(text5, startIndex13);
-                        length13 += text5.Length;
-                        @string = @string.Remove(startIndex13, length13 - startIndex13);
-                        string text = string.Empty;
-                        text = text4 + Resources.StringResources.GetString(33831) + givenName + text5;
-                        @string = @string.Insert(startIndex13, text);
+                        string startMarker = Resources.StringResources.GetString(35670);
+                        string endMarker = Resources.StringResources.GetString(35719);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + givenName + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
                 {
                 }
-                // Despite the variable name, this block reads the home fax number.
+                // Fills the home-fax region with the home fax number.
                 try
                 {
-                    string workStreet = contact.ElectronicAddresses.HomeFax.FaxNumber;
-                    if (workStreet.Length > 0)
+                    string homeFax = contact.ElectronicAddresses.HomeFax.FaxNumber;
+                    if (homeFax.Length > 0)
                     {
-                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(35772);
-                        string text5 = Resources.StringResources.GetString(35817);
-                        int startIndex14 = @string.IndexOf(text4, 0);
-                        int length14 = @string.IndexOf(text5, startIndex14);
-                        length14 += text5.Length;
-                        @string = @string.Remove(startIndex14, length14 - startIndex14);
-                        string text = string.Empty;
-                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
-                        @string = @string.Insert(startIndex14, text);
+                        homeFax = homeFax.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string startMarker = Resources.StringResources.GetString(35772);
+                        string endMarker = Resources.StringResources.GetString(35817);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + homeFax + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -399,19 +397,19 @@ namespace WelneLix
                 // Fills the home-telephone region.
                 try
                 {
-                    string workStreet = contact.Telephones.HomeTelephoneNumber;
-                    if (workStreet.Length > 0)
+                    string homeTelephoneNumber = contact.Telephones.HomeTelephoneNumber;
+                    if (homeTelephoneNumber.Length > 0)
                     {
-                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(35866);
-                        string text5 = Resources.StringResources.GetString(35915);
-                        int startIndex15 = @string.IndexOf(text4, 0);
-                        int length15 = @string.IndexOf(text5, startIndex15);
-                        length15 += text5.Length;
-                        @string = @string.Remove(startIndex15, length15 - startIndex15);
-                        string text = string.Empty;
-                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
-                        @string = @string.Insert(startIndex15, text);
+                        homeTelephoneNumber = homeTelephoneNumber.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string startMarker = Resources.StringResources.GetString(35866);
+                        string endMarker = Resources.StringResources.GetString(35915);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + homeTelephoneNumber + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -420,19 +418,19 @@ namespace WelneLix
                 // Fills the surname region, the last field applied before writing.
                 try
                 {
-                    string workStreet = contact.NameInfo.Surname;
-                    if (workStreet.Length > 0)
+                    string surname = contact.NameInfo.Surname;
+                    if (surname.Length > 0)
                     {
-                        workStreet = workStreet.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
-                        string text4 = Resources.StringResources.GetString(35968);
-                        string text5 = Resources.StringResources.GetString(36015);
-                        int startIndex16 = @string.IndexOf(text4, 0);
-                        int length16 = @string.IndexOf(text5, startIndex16);
-                        length16 += text5.Length;
-                        @string = @string.Remove(startIndex16, length16 - startIndex16);
-                        string text = string.Empty;
-                        text = text4 + Resources.StringResources.GetString(33831) + workStreet + text5;
-                        @string = @string.Insert(startIndex16, text);
+                        surname = surname.Replace(Resources.StringResources.GetString(33713), Resources.StringResources.GetString(33716));
+                        string startMarker = Resources.StringResources.GetString(35968);
+                        string endMarker = Resources.StringResources.GetString(36015);
+                        int startIndex = recordText.IndexOf(startMarker, 0);
+                        int endIndex = recordText.IndexOf(endMarker, startIndex);
+                        endIndex += endMarker.Length;
+                        recordText = recordText.Remove(startIndex, endIndex - startIndex);
+                        string region = string.Empty;
+                        region = startMarker + Resources.StringResources.GetString(33831) + surname + endMarker;
+                        recordText = recordText.Insert(startIndex, region);
                     }
                 }
                 catch
@@ -447,14 +445,14 @@ namespace WelneLix
                     // UTF-8 with no byte order mark.
                     if (!File.Exists(outputPath))
                     {
-                        File.WriteAllBytes(outputPath, Encoding.UTF8.GetBytes(@string));
+                        File.WriteAllBytes(outputPath, Encoding.UTF8.GetBytes(recordText));
                         // processedCount increases only after the write returns, so a failed write
                         // is not counted.
                         processedCount++;
                     }
                     else
                     {
-                        File.AppendAllText(outputPath, @string);
+                        File.AppendAllText(outputPath, recordText);
                         processedCount++;
                     }
                 }
