@@ -32,7 +32,7 @@ namespace WelneLix
                 ///for the central directory, this is done,
                 ///Because the Local file header struct might be of different width
                 ///due to filename width...
-                System.Collections.Generic.List<long> centralDirectoryIndexes = new System.Collections.Generic.List<long>();
+                System.Collections.Generic.List<long> localHeaderOffsets = new System.Collections.Generic.List<long>();
 
                 ///Get all maybe subdirectories as well!
                 string[] allFiles = System.IO.Directory.GetFileSystemEntries(sourceDir, Resources.StringResources.GetString(36066), System.IO.SearchOption.AllDirectories);
@@ -93,7 +93,7 @@ namespace WelneLix
                         long pointer = fileStream.Position;
 
                         ///Update CD
-                        centralDirectoryIndexes.Add(pointer);
+                        localHeaderOffsets.Add(pointer);
 
                         ///Write PK34... header to file
                         fileStream.Write(startfileheader, 0, 10);/// PK34..... header
@@ -104,8 +104,8 @@ namespace WelneLix
                         {
                             // The same 4 bytes go into every entry in both passes, so no entry
                             // carries its file's own timestamp.
-                            byte[] zeroBuffer = { 35, 62, 0xa7, 76 };
-                            fileStream.Write(zeroBuffer, 0, 4);
+                            byte[] timeAndDate = { 35, 62, 0xa7, 76 };
+                            fileStream.Write(timeAndDate, 0, 4);
                         }
                         catch (Exception ex)
                         {
@@ -115,9 +115,6 @@ namespace WelneLix
                         }
 
                         #region CRC + file length
-
-                        ///For ZIP writing
-                        string fileContents = string.Empty;
 
                         ///Also used by PK34 and PK12 later on
                         int lenFile = 0;
@@ -131,18 +128,18 @@ namespace WelneLix
                                 // The whole file is read into memory here for the CRC, and read
                                 // again further down for the data that follows the header.
                                 byte[] bytes = System.IO.File.ReadAllBytes(filePath);
-                                uint crcTemp = Resources.Checksum.Crc32(bytes);
-                                byte[] longbytes = new byte[4];
+                                uint crc = Resources.Checksum.Crc32(bytes);
+                                byte[] crcBytes = new byte[4];
 
                                 // The CRC is stored little-endian: 0x12345678 becomes the bytes 78
                                 // 56 34 12.
-                                longbytes[3] = (byte)(((crcTemp) >> 24) & 0xFF);
-                                longbytes[2] = (byte)(((crcTemp) >> 16) & 0xFF);
-                                longbytes[1] = (byte)(((crcTemp) >> 8) & 0xFF);
-                                longbytes[0] = (byte)(((crcTemp) >> 0) & 0xFF);
-                                fileStream.Write(longbytes, 0, 4);
-                                lenFile = Convert.ToInt32(bytes.Length);
-                                fileContents = System.Text.Encoding.UTF8.GetString(bytes);
+                                crcBytes[3] = (byte)(((crc) >> 24) & 0xFF);
+                                crcBytes[2] = (byte)(((crc) >> 16) & 0xFF);
+                                crcBytes[1] = (byte)(((crc) >> 8) & 0xFF);
+                                crcBytes[0] = (byte)(((crc) >> 0) & 0xFF);
+                                fileStream.Write(crcBytes, 0, 4);
+                                lenFile = bytes.Length;
+                                System.Text.Encoding.UTF8.GetString(bytes);
                             }
                             else
                             {
@@ -178,22 +175,22 @@ namespace WelneLix
                         fileStream.WriteByte(hi);
 
                         ///Length of the ZIP64 extra field
-                        byte[] two = { 0x14, 0x00 };
+                        byte[] extraFieldLength = { 0x14, 0x00 };
                         // 20 is the 4-byte extra-field header (id and data size) plus the 16 bytes
                         // of data, matching the two 8-byte sizes written below.
-                        fileStream.Write(two, 0, 2);
+                        fileStream.Write(extraFieldLength, 0, 2);
 
                         ///Write name
                         byte[] zipName = System.Text.Encoding.UTF8.GetBytes(filenameZip);
                         fileStream.Write(zipName, 0, zipName.Length);
 
                         ///ZIP64 extra field header: id 1, 16 bytes of data
-                        byte[] three = new byte[4];
+                        byte[] extraFieldHeader = new byte[4];
                         // Bytes 0–1 hold header id 1 and bytes 2–3 hold data size 16, both
                         // little-endian.
-                        three[0] = 1;
-                        three[2] = 0x10;
-                        fileStream.Write(three, 0, 4);
+                        extraFieldHeader[0] = 1;
+                        extraFieldHeader[2] = 0x10;
+                        fileStream.Write(extraFieldHeader, 0, 4);
 
                         ///Next the uncompressed and the compressed length, which are the same...
                         byte[] comLen = new byte[4];
@@ -230,7 +227,7 @@ namespace WelneLix
                         System.Windows.Forms.MessageBox.Show(ex.Message);
                         fileStream.Position = entryStart;
                         fileStream.SetLength(entryStart);
-                        if (centralDirectoryIndexes.Remove(entryStart))
+                        if (localHeaderOffsets.Remove(entryStart))
                             nrFile--;
                         allFiles[Array.IndexOf(allFiles, file)] = null;
                     }
@@ -239,7 +236,7 @@ namespace WelneLix
                 #region pk12 file list begins here...
 
                 ///Offset where the central directory begins
-                long endcenteralDirectoryIndex = fileStream.Position;
+                long centralDirectoryStart = fileStream.Position;
 
                 ///These constants won't change, hence they are just written as byte constants
                 ///copied from hexeditor...
@@ -248,7 +245,7 @@ namespace WelneLix
                 ///Index of the saved local file header offset
                 int localCounter = 0;
                 // The second pass must visit allFiles in exactly the first pass's order. Otherwise
-                // the offsets in centralDirectoryIndexes would pair with the wrong names.
+                // the offsets in localHeaderOffsets would pair with the wrong names.
                 nrFile = 0;
                 // Each central record repeats the local header fields. It adds comment length,
                 // disk, attribute and offset fields, and a 24-byte ZIP64 extra field that carries
@@ -290,8 +287,8 @@ namespace WelneLix
                         try
                         {
                             // The time and date match the local header.
-                            byte[] zeroBuffer = { 35, 62, 0xa7, 76 };
-                            fileStream.Write(zeroBuffer, 0, 4);
+                            byte[] timeAndDate = { 35, 62, 0xa7, 76 };
+                            fileStream.Write(timeAndDate, 0, 4);
                         }
                         catch (Exception ex)
                         {
@@ -299,9 +296,6 @@ namespace WelneLix
                         }
 
                         #region CRC + file length
-
-                        ///For ZIP writing
-                        string fileContents = string.Empty;
 
                         int lenFile = 0;
                         try
@@ -314,16 +308,16 @@ namespace WelneLix
 
                                 string filePath = file;
                                 byte[] bytes = System.IO.File.ReadAllBytes(filePath);
-                                uint crcTemp = Resources.Checksum.Crc32(bytes);
-                                byte[] longbytes = new byte[4];
+                                uint crc = Resources.Checksum.Crc32(bytes);
+                                byte[] crcBytes = new byte[4];
 
-                                longbytes[3] = (byte)(((crcTemp) >> 24) & 0xFF);
-                                longbytes[2] = (byte)(((crcTemp) >> 16) & 0xFF);
-                                longbytes[1] = (byte)(((crcTemp) >> 8) & 0xFF);
-                                longbytes[0] = (byte)(((crcTemp) >> 0) & 0xFF);
-                                fileStream.Write(longbytes, 0, 4);
-                                lenFile = Convert.ToInt32(bytes.Length);
-                                fileContents = System.Text.Encoding.UTF8.GetString(bytes);
+                                crcBytes[3] = (byte)(((crc) >> 24) & 0xFF);
+                                crcBytes[2] = (byte)(((crc) >> 16) & 0xFF);
+                                crcBytes[1] = (byte)(((crc) >> 8) & 0xFF);
+                                crcBytes[0] = (byte)(((crc) >> 0) & 0xFF);
+                                fileStream.Write(crcBytes, 0, 4);
+                                lenFile = bytes.Length;
+                                System.Text.Encoding.UTF8.GetString(bytes);
 
                             }
                             else
@@ -357,25 +351,25 @@ namespace WelneLix
                         fileStream.WriteByte(hi);
 
                         ///Length of the ZIP64 extra field
-                        byte[] two = { 0x1C, 0x00 };
+                        byte[] extraFieldLength = { 0x1C, 0x00 };
                         // 28 is the 4-byte extra header plus 24 bytes: the two 8-byte sizes and
                         // the 8-byte local header offset.
-                        fileStream.Write(two, 0, 2);
+                        fileStream.Write(extraFieldLength, 0, 2);
 
 
 
                         //------------------------------
-                        byte[] four = new byte[8];
+                        byte[] commentDiskAndAttributes = new byte[8];
                         // In the central record layout, these 8 zero bytes cover the comment
                         // length, the disk number start, the internal attributes and the low two
                         // bytes of the external attributes.
-                        fileStream.Write(four, 0, 8);
+                        fileStream.Write(commentDiskAndAttributes, 0, 8);
 
                         // The first two bytes complete the external attributes and are the same
                         // for files and directories. The last four set the 32-bit local header
                         // offset to 0xFFFFFFFF, so readers take it from the extra field.
-                        byte[] five = { 0xEd, 0x41, 0xff, 0xff, 0xff, 0xff };
-                        fileStream.Write(five, 0, 6);
+                        byte[] attributesAndOffset = { 0xEd, 0x41, 0xff, 0xff, 0xff, 0xff };
+                        fileStream.Write(attributesAndOffset, 0, 6);
 
                         //------------------------------
 
@@ -385,11 +379,11 @@ namespace WelneLix
                         fileStream.Write(zipName, 0, zipName.Length);
 
                         ///ZIP64 extra field header: id 1, 24 bytes of data
-                        byte[] three = new byte[4];
-                        three[0] = 1;
+                        byte[] extraFieldHeader = new byte[4];
+                        extraFieldHeader[0] = 1;
                         // The data size is 24 (0x18), for three 8-byte values.
-                        three[2] = 0x18;
-                        fileStream.Write(three, 0, 4);
+                        extraFieldHeader[2] = 0x18;
+                        fileStream.Write(extraFieldHeader, 0, 4);
 
                         ///Next the uncompressed and the compressed length, which are the same...
                         byte[] comLen = new byte[4];
@@ -408,19 +402,19 @@ namespace WelneLix
 
 
                         //------------------------------
-                        byte[] four2 = new byte[8];
+                        byte[] localHeaderOffset = new byte[8];
                         // This is the saved offset of the matching local header, written in full
                         // 64 bits little-endian. For example, offset 0x100000000 sets only
-                        // four2[4] to 1. localCounter advances only after this write.
-                        four2[7] = (byte)((centralDirectoryIndexes[localCounter] >> 56) & 0xFF);
-                        four2[6] = (byte)((centralDirectoryIndexes[localCounter] >> 48) & 0xFF);
-                        four2[5] = (byte)((centralDirectoryIndexes[localCounter] >> 40) & 0xFF);
-                        four2[4] = (byte)((centralDirectoryIndexes[localCounter] >> 32) & 0xFF);
-                        four2[3] = (byte)((centralDirectoryIndexes[localCounter] >> 24) & 0xFF);
-                        four2[2] = (byte)((centralDirectoryIndexes[localCounter] >> 16) & 0xFF);
-                        four2[1] = (byte)((centralDirectoryIndexes[localCounter] >> 8) & 0xFF);
-                        four2[0] = (byte)((centralDirectoryIndexes[localCounter] >> 0) & 0xFF);
-                        fileStream.Write(four2, 0, 8);
+                        // localHeaderOffset[4] to 1. localCounter advances only after this write.
+                        localHeaderOffset[7] = (byte)((localHeaderOffsets[localCounter] >> 56) & 0xFF);
+                        localHeaderOffset[6] = (byte)((localHeaderOffsets[localCounter] >> 48) & 0xFF);
+                        localHeaderOffset[5] = (byte)((localHeaderOffsets[localCounter] >> 40) & 0xFF);
+                        localHeaderOffset[4] = (byte)((localHeaderOffsets[localCounter] >> 32) & 0xFF);
+                        localHeaderOffset[3] = (byte)((localHeaderOffsets[localCounter] >> 24) & 0xFF);
+                        localHeaderOffset[2] = (byte)((localHeaderOffsets[localCounter] >> 16) & 0xFF);
+                        localHeaderOffset[1] = (byte)((localHeaderOffsets[localCounter] >> 8) & 0xFF);
+                        localHeaderOffset[0] = (byte)((localHeaderOffsets[localCounter] >> 0) & 0xFF);
+                        fileStream.Write(localHeaderOffset, 0, 8);
 
                         //------------------------------
                         localCounter++;
@@ -435,7 +429,7 @@ namespace WelneLix
                         System.Windows.Forms.MessageBox.Show(ex.Message);
                         fileStream.Position = recordStart;
                         fileStream.SetLength(recordStart);
-                        centralDirectoryIndexes.RemoveAt(localCounter);
+                        localHeaderOffsets.RemoveAt(localCounter);
                     }
                 }//end foreach
 
@@ -463,10 +457,10 @@ namespace WelneLix
                 // The entry count is the number of saved local header offsets. It is written as 4
                 // bytes plus 4 zero bytes to form the 8-byte entries-on-this-disk value, and the
                 // next two writes repeat it as the 8-byte total.
-                count[3] = (byte)((centralDirectoryIndexes.Count >> 24) & 0xFF);
-                count[2] = (byte)((centralDirectoryIndexes.Count >> 16) & 0xFF);
-                count[1] = (byte)((centralDirectoryIndexes.Count >> 8) & 0xFF);
-                count[0] = (byte)((centralDirectoryIndexes.Count >> 0) & 0xFF);
+                count[3] = (byte)((localHeaderOffsets.Count >> 24) & 0xFF);
+                count[2] = (byte)((localHeaderOffsets.Count >> 16) & 0xFF);
+                count[1] = (byte)((localHeaderOffsets.Count >> 8) & 0xFF);
+                count[0] = (byte)((localHeaderOffsets.Count >> 0) & 0xFF);
                 fileStream.Write(count, 0, 4);
 
                 fileStream.Write(zero8, 0, 4);
@@ -474,43 +468,43 @@ namespace WelneLix
 
                 fileStream.Write(zero8, 0, 4);
 
-                byte[] pk12_len = new byte[8];
+                byte[] centralDirectorySize = new byte[8];
                 // The central directory size is the distance from its start to the start of this
                 // record. For example, a directory starting at 1000 with this record at 1250 gives
                 // 250.
-                pk12_len[7] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 56) & 0xFF);
-                pk12_len[6] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 48) & 0xFF);
-                pk12_len[5] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 40) & 0xFF);
-                pk12_len[4] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 32) & 0xFF);
-                pk12_len[3] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 24) & 0xFF);
-                pk12_len[2] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 16) & 0xFF);
-                pk12_len[1] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 8) & 0xFF);
-                pk12_len[0] = (byte)(((zip64EndIndex - endcenteralDirectoryIndex) >> 0) & 0xFF);
+                centralDirectorySize[7] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 56) & 0xFF);
+                centralDirectorySize[6] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 48) & 0xFF);
+                centralDirectorySize[5] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 40) & 0xFF);
+                centralDirectorySize[4] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 32) & 0xFF);
+                centralDirectorySize[3] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 24) & 0xFF);
+                centralDirectorySize[2] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 16) & 0xFF);
+                centralDirectorySize[1] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 8) & 0xFF);
+                centralDirectorySize[0] = (byte)(((zip64EndIndex - centralDirectoryStart) >> 0) & 0xFF);
 
-                fileStream.Write(pk12_len, 0, 8);
+                fileStream.Write(centralDirectorySize, 0, 8);
 
 
-                byte[] pk12_begining = new byte[8];
+                byte[] offsetBytes = new byte[8];
                 // This is the offset where the central directory begins, saved just after the last
                 // local entry was written.
-                pk12_begining[7] = (byte)((endcenteralDirectoryIndex >> 56) & 0xFF);
-                pk12_begining[6] = (byte)((endcenteralDirectoryIndex >> 48) & 0xFF);
-                pk12_begining[5] = (byte)((endcenteralDirectoryIndex >> 40) & 0xFF);
-                pk12_begining[4] = (byte)((endcenteralDirectoryIndex >> 32) & 0xFF);
-                pk12_begining[3] = (byte)((endcenteralDirectoryIndex >> 24) & 0xFF);
-                pk12_begining[2] = (byte)((endcenteralDirectoryIndex >> 16) & 0xFF);
-                pk12_begining[1] = (byte)((endcenteralDirectoryIndex >> 8) & 0xFF);
-                pk12_begining[0] = (byte)((endcenteralDirectoryIndex >> 0) & 0xFF);
+                offsetBytes[7] = (byte)((centralDirectoryStart >> 56) & 0xFF);
+                offsetBytes[6] = (byte)((centralDirectoryStart >> 48) & 0xFF);
+                offsetBytes[5] = (byte)((centralDirectoryStart >> 40) & 0xFF);
+                offsetBytes[4] = (byte)((centralDirectoryStart >> 32) & 0xFF);
+                offsetBytes[3] = (byte)((centralDirectoryStart >> 24) & 0xFF);
+                offsetBytes[2] = (byte)((centralDirectoryStart >> 16) & 0xFF);
+                offsetBytes[1] = (byte)((centralDirectoryStart >> 8) & 0xFF);
+                offsetBytes[0] = (byte)((centralDirectoryStart >> 0) & 0xFF);
 
-                fileStream.Write(pk12_begining, 0, 8);
+                fileStream.Write(offsetBytes, 0, 8);
 
 
                 // The ZIP64 end locator follows: the signature, a 4-byte disk number, the 8-byte
                 // offset of the ZIP64 end record and a 4-byte total disk count.
-                byte[] pk56_6_begin = { 80, 75, 6, 7 };
+                byte[] zip64LocatorSignature = { 80, 75, 6, 7 };
                 try
                 {
-                    fileStream.Write(pk56_6_begin, 0, pk56_6_begin.Length);
+                    fileStream.Write(zip64LocatorSignature, 0, zip64LocatorSignature.Length);
                 }
                 catch { }
 
@@ -518,37 +512,37 @@ namespace WelneLix
 
                 // The buffer is reused to hold the offset taken just before the ZIP64 end record
                 // was written, which readers use to find that record.
-                pk12_begining[7] = (byte)((zip64EndIndex >> 56) & 0xFF);
-                pk12_begining[6] = (byte)((zip64EndIndex >> 48) & 0xFF);
-                pk12_begining[5] = (byte)((zip64EndIndex >> 40) & 0xFF);
-                pk12_begining[4] = (byte)((zip64EndIndex >> 32) & 0xFF);
-                pk12_begining[3] = (byte)((zip64EndIndex >> 24) & 0xFF);
-                pk12_begining[2] = (byte)((zip64EndIndex >> 16) & 0xFF);
-                pk12_begining[1] = (byte)((zip64EndIndex >> 8) & 0xFF);
-                pk12_begining[0] = (byte)((zip64EndIndex >> 0) & 0xFF);
+                offsetBytes[7] = (byte)((zip64EndIndex >> 56) & 0xFF);
+                offsetBytes[6] = (byte)((zip64EndIndex >> 48) & 0xFF);
+                offsetBytes[5] = (byte)((zip64EndIndex >> 40) & 0xFF);
+                offsetBytes[4] = (byte)((zip64EndIndex >> 32) & 0xFF);
+                offsetBytes[3] = (byte)((zip64EndIndex >> 24) & 0xFF);
+                offsetBytes[2] = (byte)((zip64EndIndex >> 16) & 0xFF);
+                offsetBytes[1] = (byte)((zip64EndIndex >> 8) & 0xFF);
+                offsetBytes[0] = (byte)((zip64EndIndex >> 0) & 0xFF);
 
-                fileStream.Write(pk12_begining, 0, 8);
+                fileStream.Write(offsetBytes, 0, 8);
                 // The total disk count is 1, written as a 4-byte little-endian value: the byte 1
                 // and then three zero bytes.
                 fileStream.WriteByte(1);
 
                 fileStream.Write(zero8, 0, 3);
                 //---------------------------------------------------------------
-                byte[] pk56_5_begin = { 80, 75, 5, 6 };
+                byte[] endRecordSignature = { 80, 75, 5, 6 };
                 try
                 {
                     // The classic end of central directory record comes last, because readers
                     // search backwards from the end of the file for its signature.
-                    fileStream.Write(pk56_5_begin, 0, pk56_5_begin.Length);
+                    fileStream.Write(endRecordSignature, 0, endRecordSignature.Length);
                 }
                 catch { }
                 // After the signature come two 2-byte disk numbers, two 2-byte entry counts, a
                 // 4-byte size and a 4-byte offset, all 0xFF so readers use the ZIP64 values. The
                 // last two zero bytes are an empty comment length.
-                byte[] end_zeros = { 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 0, 0 };
+                byte[] endRecordFields = { 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 0, 0 };
                 try
                 {
-                    fileStream.Write(end_zeros, 0, end_zeros.Length);
+                    fileStream.Write(endRecordFields, 0, endRecordFields.Length);
                 }
                 catch { }
 
