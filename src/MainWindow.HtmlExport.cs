@@ -33,7 +33,7 @@ namespace WelneLix
                     {
                         if (!System.IO.Directory.Exists(strAttachmentPath))
                         {
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strAttachmentPath);
+                            System.IO.Directory.CreateDirectory(strAttachmentPath);
                         }
 
                         try
@@ -108,7 +108,7 @@ namespace WelneLix
                                     string filePath = string.Empty;
                                     string destinationAttachmentFilePath = attachmentSaveFile;
 
-                                    filePath = destinationAttachmentFilePath.Remove(0, outputPathBox.Text.ToString().Length + 1);
+                                    filePath = destinationAttachmentFilePath.Remove(0, outputPathBox.Text.Length + 1);
                                     filePath = filePath.Replace("\\", @"\");
 
                                     strEmbedImageCODE = strEmbedImageCODE + "Image or file path: " + strFieldQuote + filePath + strFieldQuote + "</IMG>" + "</P>" + "</CENTER>";
@@ -154,7 +154,7 @@ namespace WelneLix
 
                                 string destinationAttachmentFilePath = attachmentSaveFile;
 
-                                filePath = destinationAttachmentFilePath.Remove(0, outputPathBox.Text.ToString().Length + 1);
+                                filePath = destinationAttachmentFilePath.Remove(0, outputPathBox.Text.Length + 1);
                                 filePath = filePath.Replace("\\", @"\");
 
                                 strEmbedImageCODE = strEmbedImageCODE + "Image or file path: " + strFieldQuote + filePath + strFieldQuote + "</IMG>" + "</P>" + "</CENTER>";
@@ -227,34 +227,34 @@ namespace WelneLix
                 try
                 {
 
-                    string strInsertToNames = string.Empty;
+                    string strInsertCcNames = string.Empty;
 
                     if (msg.CC.Count > 0)
                     {
-                        strInsertToNames = "<BR/><BR/>";
+                        strInsertCcNames = "<BR/><BR/>";
                     }
 
-                    for (int toList = 0; toList < msg.CC.Count; toList++)
+                    for (int ccList = 0; ccList < msg.CC.Count; ccList++)
                     {
-                        string strToName = System.Net.WebUtility.HtmlEncode(msg.CC[toList].User);
-                        string strToEmail = System.Net.WebUtility.HtmlEncode(msg.CC[toList].Address);
+                        string strCcName = System.Net.WebUtility.HtmlEncode(msg.CC[ccList].User);
+                        string strCcEmail = System.Net.WebUtility.HtmlEncode(msg.CC[ccList].Address);
 
-                        strInsertToNames = strInsertToNames + @"<span class=""mailbox-ToEmail"">";
-                        strInsertToNames = strInsertToNames + StringResources.GetString(35428) + strFieldQuote + strToEmail + strFieldQuote + '\n';
-                        strInsertToNames = strInsertToNames + StringResources.GetString(37036) + strFieldQuote + strToName + strFieldQuote + '\n';
-                        strInsertToNames = strInsertToNames + @"</span>";
+                        strInsertCcNames = strInsertCcNames + @"<span class=""mailbox-ToEmail"">";
+                        strInsertCcNames = strInsertCcNames + StringResources.GetString(35428) + strFieldQuote + strCcEmail + strFieldQuote + '\n';
+                        strInsertCcNames = strInsertCcNames + StringResources.GetString(37036) + strFieldQuote + strCcName + strFieldQuote + '\n';
+                        strInsertCcNames = strInsertCcNames + @"</span>";
                     }
 
                     if (msg.CC.Count > 0)
                     {
-                        strInsertToNames = strInsertToNames + "<BR/><BR/><BR/>";
+                        strInsertCcNames = strInsertCcNames + "<BR/><BR/><BR/>";
                     }
                 
-                    if (msg.CC.Count > 0 && strInsertToNames.Length > 0)
+                    if (msg.CC.Count > 0 && strInsertCcNames.Length > 0)
                     {
                         string strFindToNames = StringResources.GetString(37241);
                         int intstartIndex = strFileContent.IndexOf(strFindToNames, 0);
-                        strFileContent = strFileContent.Insert(intstartIndex, strInsertToNames);
+                        strFileContent = strFileContent.Insert(intstartIndex, strInsertCcNames);
                     }
                 }
                 catch { }
