@@ -49,9 +49,9 @@ namespace WelneLix
             // Get Subject
             try
             {
-                if (mailMessage.Subject.ToString().Length > 0)
+                if (mailMessage.Subject.Length > 0)
                 {
-                    strSubject = mailMessage.Subject.ToString();
+                    strSubject = mailMessage.Subject;
                     // Replace illegals
                     strSubject = strSubject.Replace(':', '_');
                     strSubject = strSubject.Replace('*', '_');
@@ -254,8 +254,7 @@ namespace WelneLix
                 catch
                 {
                     strErrMsg = "Error: Could not load Lotus Software Context";
-                    System.Windows.Forms.DialogResult result;
-                    result = TopMostMessageBox.Show(strErrMsg, messageBoxTitle, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strErrMsg, messageBoxTitle, MessageBoxButtons.OK);
                     // Cleanup & Return
                     ResetUi();
                     return;
@@ -284,18 +283,18 @@ namespace WelneLix
                         }
 
                         // Null out object
-                        PersonalStorage _pstMailMessage_File = null;
+                        PersonalStorage srcPst = null;
 
                         string strPartialFileName = string.Empty;
 
                         // Get the file name without path and extension
                         int nPos;
-                        nPos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        nPos = srcPstFiles[i].LastIndexOf('\\');
 
                         if (nPos != -1)
                         {
                             // Get PST File Only
-                            strPartialFileName = srcPstFiles[i].ToString().Substring(nPos + 1);
+                            strPartialFileName = srcPstFiles[i].Substring(nPos + 1);
                             strPartialFileName = strPartialFileName.Substring(0, strPartialFileName.Length - 4);
                         }
 
@@ -316,17 +315,17 @@ namespace WelneLix
                             // Grant the system administrator Reader access.
                             newMailDatabase.GrantAccess("System Administrator", Domino.ACLLEVEL.ACLLEVEL_READER);
 
-                            // Create a pstMailMessage object for accessing the Pst file.
-                            _pstMailMessage_File = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                            // Open the Pst file.
+                            srcPst = PersonalStorage.FromFile(srcPstFiles[i]);
                             try
                             {
                                 // Transfer the PST folder structure.
                                 ReadFolderStructure(10,
-                                                      _pstMailMessage_File.RootFolder,
-                                                      _pstMailMessage_File,
+                                                      srcPst.RootFolder,
+                                                      srcPst,
                                                       null,
                                                       "",
-                                                      srcPstFiles[i].ToString(),
+                                                      srcPstFiles[i],
                                                       "",
                                                       null,
                                                       null,
@@ -336,7 +335,7 @@ namespace WelneLix
                             finally
                             {
                                 // Release the PST file
-                                _pstMailMessage_File.Dispose();
+                                srcPst.Dispose();
                             }
 
                             // Check to see if the user hit a Cancel button, if so abort.
@@ -353,8 +352,7 @@ namespace WelneLix
                         catch
                         {
                             strErrMsg = "Error: Could not open database, mail file in use";
-                            System.Windows.Forms.DialogResult result;
-                            result = TopMostMessageBox.Show(strErrMsg, messageBoxTitle, MessageBoxButtons.OK);
+                            TopMostMessageBox.Show(strErrMsg, messageBoxTitle, MessageBoxButtons.OK);
                             break;
                         }
                     }
@@ -394,8 +392,8 @@ namespace WelneLix
                     // Write last log info
                     try
                     {
-                        string temp = "Location: " + outputPathBox.Text.Trim();
-                        AppendLogLine(temp);
+                        string strLocationLine = "Location: " + outputPathBox.Text.Trim();
+                        AppendLogLine(strLocationLine);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -412,12 +410,11 @@ namespace WelneLix
 
                     string strOutputPath = outputPathBox.Text;
                     ResetUi();
-                    System.Windows.Forms.DialogResult result;
-                    result = TopMostMessageBox.Show(strMsg, messageBoxTitle);
+                    TopMostMessageBox.Show(strMsg, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         strMsg = StringResources.GetString(27576);
-                        result = TopMostMessageBox.Show(strMsg, messageBoxTitle);
+                        TopMostMessageBox.Show(strMsg, messageBoxTitle);
                     }
                     string path = @reportFolderPath + @"Administrator_Directory_Status.log";
                     if (File.Exists(path))
@@ -455,8 +452,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult result;
-                result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetUi();
             }
         }
