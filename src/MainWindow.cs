@@ -34,7 +34,7 @@ namespace WelneLix
                 mainTabs.SelectedTab.Text = StringResources.GetString(2640);
                 string msgSelectSource = StringResources.GetString(2772);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(msgSelectSource, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(msgSelectSource, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
             }
             else
             {
@@ -47,7 +47,7 @@ namespace WelneLix
                     {
                         string msgSelectSourcePath = StringResources.GetString(2863);
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result = MessageBox.Show(msgSelectSourcePath, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(msgSelectSourcePath, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                         return;
                     }
                     // Both lists are rebuilt from scratch, so pressing again on this step never
@@ -62,17 +62,17 @@ namespace WelneLix
                     {
                         string strPath = ListSelectedPath[i];
                         bool boolSourcePathFlag = true;
-                        bool boolFlag = false;
+                        bool fileFound = false;
                         // Checked paths can name something below a file, so trailing segments are
                         // stripped at each backslash until an existing file is found. For example,
                         // C:\data\box\A\B becomes C:\data\box\A and then C:\data\box; if that file
-                        // exists, boolFlag is set and strPath holds the file. If no backslash is
+                        // exists, fileFound is set and strPath holds the file. If no backslash is
                         // left before a match, the path is dropped.
                         while (boolSourcePathFlag)
                         {
                             if (IO.File.Exists(strPath))
                             {
-                                boolFlag = true;
+                                fileFound = true;
                                 break;
                             }
 
@@ -85,7 +85,7 @@ namespace WelneLix
                             strPath = strPath.Substring(0, length);
                         }
 
-                        if (boolFlag)
+                        if (fileFound)
                         {
                             // A linear search keeps srcPstFiles free of duplicates when several
                             // checked nodes resolve to the same file. The == comparison is ordinal
@@ -93,7 +93,7 @@ namespace WelneLix
                             bool boolFileExist = false;
                             for (int j = 0; j < srcPstFiles.Count; j++)
                             {
-                                if (strPath == srcPstFiles[j].ToString())
+                                if (strPath == srcPstFiles[j])
                                 {
                                     boolFileExist = true;
                                     break;
@@ -103,14 +103,14 @@ namespace WelneLix
                                 srcPstFiles.Add(strPath);
                             try
                             {
-                                string strFileFolder = string.Empty;
+                                string fileName = string.Empty;
                                 // The label is the text after the last backslash, which is the
                                 // file name. In this loop every strPath is an existing file and
                                 // therefore contains a backslash, so a label is normally produced.
-                                int strLengthForLabel = strPath.LastIndexOf('\\');
-                                if (strLengthForLabel != -1)
+                                int lastSlash = strPath.LastIndexOf('\\');
+                                if (lastSlash != -1)
                                 {
-                                    strFileFolder = strPath.Substring(strLengthForLabel + 1);
+                                    fileName = strPath.Substring(lastSlash + 1);
                                     bool boolLabelExist = false;
                                     for (int k = 0; k < mailboxNames.Count; k++)
                                     {
@@ -123,7 +123,7 @@ namespace WelneLix
                                             // depends on order: with "box" already stored, "Box2"
                                             // is skipped; but if "box2" comes first, "box" is
                                             // still added, because it does not start with "box2".
-                                            if (strFileFolder.IndexOf(mailboxNames[k], 0, strFileFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                            if (fileName.IndexOf(mailboxNames[k], 0, fileName.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                             {
                                                 boolLabelExist = true;
                                                 break;
@@ -136,7 +136,7 @@ namespace WelneLix
                                     }
                                     if (boolLabelExist == false)
                                     {
-                                        mailboxNames.Add(strFileFolder);
+                                        mailboxNames.Add(fileName);
                                     }
                                 }
                             }
@@ -162,9 +162,9 @@ namespace WelneLix
                             bool workerAlive = workerThread != null && workerThread.IsAlive;
                             if (workerAlive)
                                 workerThread.Suspend();
-                            string msgSelectDest = StringResources.GetString(3040);
+                            string msgConfirmStop = StringResources.GetString(3040);
                             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
-                            DialogResult result = MessageBox.Show(msgSelectDest, messageBoxTitle, buttons, MessageBoxIcon.Question);
+                            DialogResult result = MessageBox.Show(msgConfirmStop, messageBoxTitle, buttons, MessageBoxIcon.Question);
                             // Yes sets stopRequested to true and No sets it to false. The worker
                             // is resumed either way.
                             if (result == DialogResult.Yes)
@@ -182,9 +182,9 @@ namespace WelneLix
                             progressBar.Maximum = srcPstFiles.Count;
                             if (srcPstFiles.Count == 0)
                             {
-                                string msgSelectDest1 = StringResources.GetString(3103);
+                                string msgNoSourceFiles = StringResources.GetString(3103);
                                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                DialogResult result = MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(msgNoSourceFiles, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                 return;
                             }
                             // defaultFolderName starts as the resource default, and only a filled
@@ -201,9 +201,9 @@ namespace WelneLix
                                 {
                                     if (subjectTextBox.Text.Length == 0)
                                     {
-                                        string msgSelectDest1 = StringResources.GetString(3177);
+                                        string msgEmptySubject = StringResources.GetString(3177);
                                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                        DialogResult result = MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(msgEmptySubject, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                 }
@@ -211,9 +211,9 @@ namespace WelneLix
                                 {
                                     if (senderTextBox.Text.Length == 0)
                                     {
-                                        string msgSelectDest1 = StringResources.GetString(3252);
+                                        string msgEmptySender = StringResources.GetString(3252);
                                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                        DialogResult result = MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(msgEmptySender, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                 }
@@ -221,9 +221,9 @@ namespace WelneLix
                                 {
                                     if (recipientTextBox.Text.Length == 0)
                                     {
-                                        string msgSelectDest1 = StringResources.GetString(3321);
+                                        string msgEmptyRecipient = StringResources.GetString(3321);
                                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                        MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(msgEmptyRecipient, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                 }
@@ -231,9 +231,9 @@ namespace WelneLix
                                 {
                                     if (folderTextBox.Text.Length == 0)
                                     {
-                                        string msgSelectDest1 = StringResources.GetString(3386);
+                                        string msgEmptyFolder = StringResources.GetString(3386);
                                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                        DialogResult result = MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(msgEmptyFolder, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                     defaultFolderName = folderTextBox.Text;
@@ -246,8 +246,8 @@ namespace WelneLix
                             {
                                 // If the report file already exists, two empty lines are appended
                                 // first to separate this run's header from what came before.
-                                string csvpath1 = reportFolderPath + StringResources.GetString(3479);
-                                if (IO.File.Exists(csvpath1))
+                                string logFilename = reportFolderPath + StringResources.GetString(3479);
+                                if (IO.File.Exists(logFilename))
                                 {
                                     AppendLogLine("");
                                     AppendLogLine("");
@@ -255,10 +255,10 @@ namespace WelneLix
                                 // The header is a separator line, then a prefix plus the current
                                 // time in the resource date format, then the separator again.
                                 DateTime myDateTime = DateTime.Now;
-                                string sqlFromattedDate = myDateTime.ToString(StringResources.GetString(3508));
-                                string sqlFromattedDate1 = StringResources.GetString(3541) + sqlFromattedDate;
+                                string formattedDate = myDateTime.ToString(StringResources.GetString(3508));
+                                string dateLine = StringResources.GetString(3541) + formattedDate;
                                 AppendLogLine(StringResources.GetString(3582));
-                                AppendLogLine(sqlFromattedDate1);
+                                AppendLogLine(dateLine);
                                 AppendLogLine(StringResources.GetString(3582));
 
                                 // Entry n holds the resource id of the label logged for kind n.
@@ -290,11 +290,11 @@ namespace WelneLix
                             if (OutputKind >= 29 && OutputKind <= 38)
                             {
                                 DateTime myDateTime = DateTime.Now;
-                                string sqlFromattedDate = myDateTime.ToString(StringResources.GetString(3508));
+                                string formattedDate = myDateTime.ToString(StringResources.GetString(3508));
                                 if (defaultFolderName != StringResources.GetString(3156))
                                     outputPathBox.Text = defaultFolderName;
                                 else
-                                    outputPathBox.Text = defaultFolderName + StringResources.GetString(5487) + sqlFromattedDate;
+                                    outputPathBox.Text = defaultFolderName + StringResources.GetString(5487) + formattedDate;
                                 actionButton.Text = StringResources.GetString(3031);
                                 UserNameTextBox.Enabled = false;
                                 PasswordTextBox.Enabled = false;
@@ -329,7 +329,7 @@ namespace WelneLix
                                         // under profileFolderPath below.
                                         if (!IO.Directory.Exists(outputPathBox.Text) && OutputKind != 25 && OutputKind != 26)
                                         {
-                                            DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(outputPathBox.Text);
+                                            IO.Directory.CreateDirectory(outputPathBox.Text);
                                         }
 
                                         // Several kinds share a method: 1, 2 and 11 use
@@ -378,11 +378,11 @@ namespace WelneLix
                                             // yields archive P + separator + time + suffix, while
                                             // work goes into P plus the subfolder name.
                                             DateTime myDateTime = DateTime.Now;
-                                            string sqlFromattedDate = myDateTime.ToString(StringResources.GetString(5507));
+                                            string formattedDate = myDateTime.ToString(StringResources.GetString(5507));
                                             archiveFilePath = outputPathBox.Text;
-                                            archiveFilePath = archiveFilePath + StringResources.GetString(5528) + sqlFromattedDate + StringResources.GetString(5531);
+                                            archiveFilePath = archiveFilePath + StringResources.GetString(5528) + formattedDate + StringResources.GetString(5531);
                                             outputPathBox.Text = outputPathBox.Text + StringResources.GetString(5540);
-                                            DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(outputPathBox.Text);
+                                            IO.Directory.CreateDirectory(outputPathBox.Text);
                                             workerThread = new Thread(new ThreadStart(ConvertToTarGz));
                                         }
                                         else if (OutputKind == 24)
@@ -399,7 +399,7 @@ namespace WelneLix
                                             {
                                                 try
                                                 {
-                                                    DirectoryInfo rootInfo = IO.Directory.CreateDirectory(profileFolderPath);
+                                                    IO.Directory.CreateDirectory(profileFolderPath);
                                                 }
                                                 catch
                                                 {
@@ -407,16 +407,16 @@ namespace WelneLix
                                                 }
                                             }
                                             DateTime myDateTime = DateTime.Now;
-                                            string sqlFromattedDate = myDateTime.ToString(StringResources.GetString(3508));
+                                            string formattedDate = myDateTime.ToString(StringResources.GetString(3508));
                                             // The marker file is named root + separator + name +
                                             // timestamp and is closed at once by Dispose.
                                             // File.Create truncates a file that already has that
                                             // name. The working folder is the same name plus a
                                             // suffix, and it becomes the displayed output path.
-                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate;
+                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + formattedDate;
                                             IO.File.Create(currentOutputPath).Dispose();
-                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + sqlFromattedDate + StringResources.GetString(5574);
-                                            DirectoryInfo dirInfo3 = IO.Directory.CreateDirectory(currentOutputPath);
+                                            currentOutputPath = profileFolderPath + StringResources.GetString(5528) + StringResources.GetString(5555) + formattedDate + StringResources.GetString(5574);
+                                            IO.Directory.CreateDirectory(currentOutputPath);
                                             outputPathBox.Text = currentOutputPath;
                                             workerThread = new Thread(new ThreadStart(ConvertToMailProfile));
                                         }
@@ -457,9 +457,9 @@ namespace WelneLix
                                 }
                                 else
                                 {
-                                    string msgSelectDest1 = StringResources.GetString(5596);
+                                    string msgEmptyOutputPath = StringResources.GetString(5596);
                                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(msgSelectDest1, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(msgEmptyOutputPath, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                     ResetUi();
                                     return;
                                 }
@@ -470,7 +470,7 @@ namespace WelneLix
                     {
                         // The full exception text, including its stack trace, is shown in a plain
                         // message box.
-                        DialogResult res = System.Windows.Forms.MessageBox.Show(ex.ToString());
+                        System.Windows.Forms.MessageBox.Show(ex.ToString());
                     }
                     // Returning here keeps the counter from passing this step, so every later
                     // press comes back into this branch.
