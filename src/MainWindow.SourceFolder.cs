@@ -275,14 +275,14 @@ namespace WelneLix
         {
 
             // Same shell launch as OpenFirstLink, with a different resource entry.
-            Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Resources.StringResources.GetString(17776)));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Resources.StringResources.GetString(17776)));
 
         }
 
         private void OpenThirdLink(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Same launch with a third resource entry. Nothing here catches a failed launch.
-            Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Resources.StringResources.GetString(5926)));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Resources.StringResources.GetString(5926)));
           
         }
 
