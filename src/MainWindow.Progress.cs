@@ -155,7 +155,6 @@ namespace WelneLix
                                         }
 
                                         var strEmailAddress = objEmailAddress;
-                                        var currentValue = new ListViewItem();
 
                                         var arrSplitEmail = strEmailAddress.Split(',');
 
@@ -192,7 +191,7 @@ namespace WelneLix
 
                                 try
                                 {
-                                    int n = this.mailboxMapGrid.Rows.Add();
+                                    this.mailboxMapGrid.Rows.Add();
                                     this.mailboxMapGrid.Rows[i].Cells[0].Value = this.mailboxNames[i];
                                     this.mailboxMapGrid.Rows[i].Cells[1].Value = Resources.StringResources.GetString(6013);
                                     this.mailboxMapGrid.Rows[i].Cells[2].Value = "Cancel";
@@ -409,7 +408,7 @@ namespace WelneLix
         private void ShowCurrentPath(string strPSTValue)
         {
             CurrentPathHandler delSetProgressBar;
-            string strLabel, strLabel1;
+            string strLabel, displayLabel;
 
             try
             {
@@ -444,16 +443,16 @@ namespace WelneLix
                     this.currentPathLabel.Visible = true;
                     strLabel = string.Empty;
                     strLabel = "Currently Processing: " + strPSTValue + ". This is what you have selected on the previous screen.";
-                    strLabel1 = strLabel;
+                    displayLabel = strLabel;
                     // For example, a 130-character label loses its first 50 characters and then
                     // gets the resource 6013 text in front, so the final text can be longer than
                     // 80.
-                    if ((strLabel1.Length > 80))
+                    if ((displayLabel.Length > 80))
                     {
-                        strLabel1 = strLabel1.Remove(0, strLabel1.Length - 80);
-                        strLabel1 = Resources.StringResources.GetString(6013) + strLabel1;
+                        displayLabel = displayLabel.Remove(0, displayLabel.Length - 80);
+                        displayLabel = Resources.StringResources.GetString(6013) + displayLabel;
                     }
-                    this.currentPathLabel.Text = strLabel1;
+                    this.currentPathLabel.Text = displayLabel;
                 }
             }
             catch
