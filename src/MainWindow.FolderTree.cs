@@ -37,25 +37,25 @@ namespace WelneLix
             // The work directory is workFolderPath with the resource 6020 text appended; an
             // existing one is deleted with its contents and created again, so every load starts
             // with it empty.
-            String GridDestinatio = workFolderPath;
+            String workDirectory = workFolderPath;
             //Concatenate a string.
-            GridDestinatio = GridDestinatio + StringResources.GetString(6020);
+            workDirectory = workDirectory + StringResources.GetString(6020);
             // Any failure while creating or deleting the work directory is swallowed and loading
             // goes on.
             try
             {
                 //Determine whether the directory exists.
-                if (!Directory.Exists(GridDestinatio))
+                if (!Directory.Exists(workDirectory))
                 {
                     //Create the directory it does not exist.
-                    DirectoryInfo di = Directory.CreateDirectory(GridDestinatio);
+                    Directory.CreateDirectory(workDirectory);
                 }
                 else
                 {
                     //Delete the directory.
-                    Directory.Delete(GridDestinatio, true);
+                    Directory.Delete(workDirectory, true);
                     //Again Create the directory.
-                    Directory.CreateDirectory(GridDestinatio);
+                    Directory.CreateDirectory(workDirectory);
 
                 }
             }
@@ -71,8 +71,8 @@ namespace WelneLix
                     // 21) gets a source directory node (image 0) whose Tag holds the path, and
                     // LoadMailboxTree fills it from the text box path.
                     folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), null, Environment.MachineName, 21, 21);
-                    TreeNode myNode = lastTreeNode;
-                    folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), myNode, strSourceDirectory, 0, 0);
+                    TreeNode machineNode = lastTreeNode;
+                    folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), machineNode, strSourceDirectory, 0, 0);
                     TreeNode node = lastTreeNode;
                     node.Tag = strSourceDirectory;
                     //Loads a new items to a tree view.
@@ -93,50 +93,48 @@ namespace WelneLix
                     int flCount = strFiles.Length;
                     if (strFiles.Length > 0)
                     {
-                        string strFile = string.Empty;
                         // The source directory is the text before the last backslash of the first
                         // file, and all picked files are shown under that one node; for
                         // C:\Data\a.pst this gives C:\Data.
-                        int LastIndex = strFiles[0].ToString().LastIndexOf('\\');
+                        int LastIndex = strFiles[0].LastIndexOf('\\');
                         if (LastIndex != -1)
                         {
-                            strFile = strFiles[0].ToString().Substring(0, LastIndex + 1);
-                            strSourceDirectory = strFiles[0].ToString().Substring(0, LastIndex);
+                            strSourceDirectory = strFiles[0].Substring(0, LastIndex);
                             //Add the machine node and the source directory node.
                             folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), null, Environment.MachineName, 21, 21);
-                            TreeNode myNode = lastTreeNode;
-                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), myNode, strSourceDirectory, 0, 0);
+                            TreeNode machineNode = lastTreeNode;
+                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), machineNode, strSourceDirectory, 0, 0);
                             TreeNode node = lastTreeNode;
                             node.Tag = strSourceDirectory;
                             //Check for each file and the setting the values to a tree view node.
                             for (int i = 0; i < flCount; i++)
                             {
                                 FilePath = strFiles[i];
-                                int LastIndex1 = 0;
-                                string fileNames = string.Empty;
+                                int lastSlash = 0;
+                                string fileName = string.Empty;
                                 // The node text is the part after the last backslash; a path with
-                                // no backslash leaves fileNames empty and the node is still added
+                                // no backslash leaves fileName empty and the node is still added
                                 // with empty text.
-                                LastIndex1 = FilePath.ToString().LastIndexOf('\\');
-                                if (LastIndex1 != -1)
+                                lastSlash = FilePath.LastIndexOf('\\');
+                                if (lastSlash != -1)
                                 {
                                     //Setting the filename
-                                    fileNames = FilePath.ToString().Substring(LastIndex1 + 1);
+                                    fileName = FilePath.Substring(lastSlash + 1);
                                 }
                                 // Only names longer than five characters are checked; if their
                                 // last five characters equal resource 41646, Replace removes every
                                 // occurrence of that text, not only the trailing one.
-                                if (fileNames.Length > 5)
+                                if (fileName.Length > 5)
                                 {
-                                    string fileSubExt = fileNames.Substring(fileNames.Length - 5, 5);
+                                    string fileSubExt = fileName.Substring(fileName.Length - 5, 5);
                                     if (fileSubExt == StringResources.GetString(41646))
                                         //Remove the extension
-                                        fileNames = fileNames.Replace(StringResources.GetString(41646), "");
+                                        fileName = fileName.Replace(StringResources.GetString(41646), "");
                                 }
 
                                 // Each file gets its own node with image 23, and its full path is
                                 // kept in Tag.
-                                folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), node, fileNames, 23, 23);
+                                folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), node, fileName, 23, 23);
                                 TreeNode SubNode = lastTreeNode;
                                 //Setting the treeview contents in tag property.
                                 SubNode.Tag = FilePath;
@@ -168,7 +166,7 @@ namespace WelneLix
                                 {
 
                                     string strError = ex.Message + StringResources.GetString(50995);
-                                    DialogResult result = MessageBox.Show(strError, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                    MessageBox.Show(strError, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                                 }
 
@@ -179,11 +177,10 @@ namespace WelneLix
                     }
                 }
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
                 // Errors outside the per-file handler are caught here and no message is shown.
-                string strError = ex.Message;
             }
 
 
@@ -204,14 +201,14 @@ namespace WelneLix
                 if (skipPstSearch == true)
                     return;
                 //for testing name check -->Aspose Personal Storage Class Folder property
-                Object[] strContentCount = { folderInfo.DisplayName, StringResources.GetString(19932), folderInfo.ContentCount, StringResources.GetString(19937) };
+                Object[] labelParts = { folderInfo.DisplayName, StringResources.GetString(19932), folderInfo.ContentCount, StringResources.GetString(19937) };
                 // The node label joins the display name, resource 19932, the content count and
                 // resource 19937; an empty display name is replaced by resource 41782 both in the
                 // label and in the path name.
                 if (folderInfo.DisplayName.Length == 0)
                 {
                     //Changing a folder names
-                    strContentCount[0] = StringResources.GetString(41782);
+                    labelParts[0] = StringResources.GetString(41782);
 
                 }
                 string strFolderName = folderInfo.DisplayName;
@@ -250,7 +247,7 @@ namespace WelneLix
                     // folder named Inbox it becomes F\Inbox, and each child extends it one level.
                     strCurrentFolder += strFolderName;
                     //Calling an function
-                    LoadFolderTree(string.Concat(strContentCount), node, folderInfo, strCurrentFolder);
+                    LoadFolderTree(string.Concat(labelParts), node, folderInfo, strCurrentFolder);
                     // The children are hung under the node just added for this folder; when
                     // this folder is left out, they stay under the node passed in.
                     node = lastTreeNode;
@@ -318,7 +315,7 @@ namespace WelneLix
             try
             {
                 //a Identifiers for the Class
-                FolderInfoClass objFolderInfoClass, obj;
+                FolderInfoClass obj;
                 if (value.Length > 0)
                 {
                     // The rules run in order and stop at the first hit, so a name containing two
@@ -326,7 +323,7 @@ namespace WelneLix
                     // first rule also accepts a ContainerClass that starts with resource 33417,
                     // and the junk rule also accepts a ContainerClass equal to resource 33440. A
                     // name matching no rule gets no ImageIndex of its own.
-                    TreeNode tn = nodes.Add(ParentFolder, value);
+                    nodes.Add(ParentFolder, value);
                     //Find corresponding Folders with Inbox folder Container Class and Index Value
                     if (value.ToLower().Trim().Contains(StringResources.GetString(32019)) ||
                         folderInfo.ContainerClass.IndexOf(StringResources.GetString(33417), 0) == 0)
@@ -401,8 +398,7 @@ namespace WelneLix
                     // Parent holds the folder's full path from RetrieveFullPath; an entry is added
                     // on every call, and the list is emptied only in BrowseSourceFiles.
                     obj.Parent = folderInfo.RetrieveFullPath();
-                    objFolderInfoClass = obj;
-                    folders.Add(objFolderInfoClass);
+                    folders.Add(obj);
 
                 }
             }
@@ -516,14 +512,14 @@ namespace WelneLix
                     int flCount = strFiles.Length;
                     if (flCount > 0)
                     {
-                        int LastIndex = strFiles[0].ToString().LastIndexOf('\\');
+                        int LastIndex = strFiles[0].LastIndexOf('\\');
                         if (LastIndex != -1)
                         {
-                            string strFile;
+                            string folderPath;
                             //Extracting the selected file
-                            strFile = strFiles[0].Substring(0, LastIndex);
+                            folderPath = strFiles[0].Substring(0, LastIndex);
                             //Setting the selected file to text box
-                            pathTextBox.Text = strFile;
+                            pathTextBox.Text = folderPath;
                         }
 
                     }
@@ -697,7 +693,7 @@ namespace WelneLix
             {
                 string strmessage = StringResources.GetString(51349);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(strmessage, messageBoxTitle, buttons, MessageBoxIcon.Warning);
+                MessageBox.Show(strmessage, messageBoxTitle, buttons, MessageBoxIcon.Warning);
             }
             else
             {
