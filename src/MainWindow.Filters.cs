@@ -39,15 +39,15 @@ namespace WelneLix
         /// </summary>
         private bool MatchesFilter(MapiMessage message, string toEWS, DateTime deliveryTime)
         {
-            string fromVal = message.Subject;
-            string to;
+            string subject = message.Subject;
+            string senderAddress;
             try
             {
-                to = toEWS;
+                senderAddress = toEWS;
             }
             catch
             {
-                to = string.Empty;
+                senderAddress = string.Empty;
             }
             string displayTo = "";
             try
@@ -88,28 +88,28 @@ namespace WelneLix
                     // Only the message text is rewritten, not the search text, so a search
                     // containing one of these characters cannot match; for example, "Re: plan"
                     // becomes "Re_ plan", which "plan" matches and "re: p" does not.
-                    if (fromVal.Length > 0)
+                    if (subject.Length > 0)
                     {
-                        fromVal = fromVal.Replace(':', '_');
-                        fromVal = fromVal.Replace('*', '_');
-                        fromVal = fromVal.Replace('?', '_');
-                        fromVal = fromVal.Replace('>', '_');
-                        fromVal = fromVal.Replace('<', '_');
-                        fromVal = fromVal.Replace('|', '_');
-                        fromVal = fromVal.Replace('\"', '_');
-                        fromVal = fromVal.Replace('\\', '_');
-                        fromVal = fromVal.Replace('/', '_');
-                        fromVal = fromVal.Replace('\t', '_');
-                        fromVal = fromVal.Replace('\n', '_');
+                        subject = subject.Replace(':', '_');
+                        subject = subject.Replace('*', '_');
+                        subject = subject.Replace('?', '_');
+                        subject = subject.Replace('>', '_');
+                        subject = subject.Replace('<', '_');
+                        subject = subject.Replace('|', '_');
+                        subject = subject.Replace('\"', '_');
+                        subject = subject.Replace('\\', '_');
+                        subject = subject.Replace('/', '_');
+                        subject = subject.Replace('\t', '_');
+                        subject = subject.Replace('\n', '_');
                     }
 
-                    string matchString = subjectTextBox.Text.ToString();
+                    string matchString = subjectTextBox.Text;
 
                     // An empty subject or empty search box leaves the filter applied but
                     // unmatched, which rejects the message.
-                    if (fromVal.Length > 0 && matchString.Length > 0)
+                    if (subject.Length > 0 && matchString.Length > 0)
                     {
-                        if (fromVal.ToLower().IndexOf(matchString.ToLower(), 0) != -1)
+                        if (subject.ToLower().IndexOf(matchString.ToLower(), 0) != -1)
                         {
                             filtersMatched++;
                         }
@@ -131,26 +131,26 @@ namespace WelneLix
                 {
                     filtersApplied++;
 
-                    if (to.Length > 0)
+                    if (senderAddress.Length > 0)
                     {
-                        to = to.Replace(':', '_');
-                        to = to.Replace('*', '_');
-                        to = to.Replace('?', '_');
-                        to = to.Replace('>', '_');
-                        to = to.Replace('<', '_');
-                        to = to.Replace('|', '_');
-                        to = to.Replace('\"', '_');
-                        to = to.Replace('\\', '_');
-                        to = to.Replace('/', '_');
-                        to = to.Replace('\t', '_');
-                        to = to.Replace('\n', '_');
+                        senderAddress = senderAddress.Replace(':', '_');
+                        senderAddress = senderAddress.Replace('*', '_');
+                        senderAddress = senderAddress.Replace('?', '_');
+                        senderAddress = senderAddress.Replace('>', '_');
+                        senderAddress = senderAddress.Replace('<', '_');
+                        senderAddress = senderAddress.Replace('|', '_');
+                        senderAddress = senderAddress.Replace('\"', '_');
+                        senderAddress = senderAddress.Replace('\\', '_');
+                        senderAddress = senderAddress.Replace('/', '_');
+                        senderAddress = senderAddress.Replace('\t', '_');
+                        senderAddress = senderAddress.Replace('\n', '_');
                     }
 
-                    string matchString = senderTextBox.Text.ToString();
+                    string matchString = senderTextBox.Text;
 
-                    if (to.Length > 0 && matchString.Length > 0)
+                    if (senderAddress.Length > 0 && matchString.Length > 0)
                     {
-                        if (to.ToLower().IndexOf(matchString.ToLower(), 0) != -1)
+                        if (senderAddress.ToLower().IndexOf(matchString.ToLower(), 0) != -1)
                         {
                             filtersMatched++;
                         }
@@ -189,7 +189,7 @@ namespace WelneLix
                         displayTo = displayTo.Replace('\n', '_');
                     }
 
-                    string matchString = recipientTextBox.Text.ToString();
+                    string matchString = recipientTextBox.Text;
 
                     if (displayTo.Length > 0 && displayTo != null && matchString.Length > 0)
                     {
