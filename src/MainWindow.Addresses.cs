@@ -35,13 +35,13 @@ namespace WelneLix
             {
                 string sSeperator;
                 string sMail = string.Empty;
-                string sMail_1 = string.Empty;
-                string sSeperator_1;
-                int iAt_Loc;
-                string sMailAlias_1;
+                string firstWord = string.Empty;
+                string wrappedFirstWord;
+                int spacePos;
+                string seenAddress;
                 bool MailExistCheck;
                 int ii;
-                string sMail2;
+                string address;
                 int x;
                 List<String> emails;
                 if (headerCheckBox.Checked)
@@ -56,29 +56,29 @@ namespace WelneLix
                             sMail = sMail.Replace(StringResources.GetString(33478), "");
                             if (sMail.Length > 0 && !sMail.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                             {
-                                sMail_1 = string.Empty;
-                                iAt_Loc = sMail.IndexOf(' ');
-                                if (iAt_Loc != -1)
+                                firstWord = string.Empty;
+                                spacePos = sMail.IndexOf(' ');
+                                if (spacePos != -1)
                                 {
-                                    sMail_1 = sMail.Substring(0, iAt_Loc);
-                                    sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                    if (sMail.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    firstWord = sMail.Substring(0, spacePos);
+                                    wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                    if (sMail.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        sMail = sMail.Replace(sSeperator_1, "");
+                                        sMail = sMail.Replace(wrappedFirstWord, "");
                                     }
                                 }
                                 MailExistCheck = false;
                                 for (ii = 0; ii < seenAddresses.Count; ii++)
                                 {
-                                    sMailAlias_1 = seenAddresses[ii];
-                                    if (string.Equals(sMailAlias_1, sMail, StringComparison.OrdinalIgnoreCase))
+                                    seenAddress = seenAddresses[ii];
+                                    if (string.Equals(seenAddress, sMail, StringComparison.OrdinalIgnoreCase))
                                     {
                                         MailExistCheck = true;
                                         break;
                                     }
-                                    if (sMail_1.Length > 0)
+                                    if (firstWord.Length > 0)
                                     {
-                                        if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                        if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                         {
                                             MailExistCheck = true;
                                             break;
@@ -104,38 +104,38 @@ namespace WelneLix
                     {
                         if (toCheckBox.Checked)
                         {
-                            sMail2 = string.Empty;
+                            address = string.Empty;
                             for (x = 0; x < mailMessage.To.Count; x++)
                             {
                                 try
                                 {
-                                    sMail2 = mailMessage.To[x].ToString();
-                                    sMail2 = sMail2.Replace(StringResources.GetString(33478), "");
-                                    if (sMail2.Length > 0 && !sMail2.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
+                                    address = mailMessage.To[x].ToString();
+                                    address = address.Replace(StringResources.GetString(33478), "");
+                                    if (address.Length > 0 && !address.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                                     {
-                                        sMail_1 = string.Empty;
-                                        iAt_Loc = sMail2.IndexOf(' ');
-                                        if (iAt_Loc != -1)
+                                        firstWord = string.Empty;
+                                        spacePos = address.IndexOf(' ');
+                                        if (spacePos != -1)
                                         {
-                                            sMail_1 = sMail2.Substring(0, iAt_Loc);
-                                            sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                            if (sMail2.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = address.Substring(0, spacePos);
+                                            wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                            if (address.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                sMail2 = sMail2.Replace(sSeperator_1, "");
+                                                address = address.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         MailExistCheck = false;
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
-                                            sMailAlias_1 = seenAddresses[ii];
-                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
+                                            seenAddress = seenAddresses[ii];
+                                            if (string.Equals(seenAddress, address, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
-                                            if (sMail_1.Length > 0)
+                                            if (firstWord.Length > 0)
                                             {
-                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                                if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -144,8 +144,8 @@ namespace WelneLix
                                         }
                                         if (!MailExistCheck)
                                         {
-                                            seenAddresses.Add(sMail2);
-                                            sMailAddress = sMailAddress + sMail2 + sSeperator;
+                                            seenAddresses.Add(address);
+                                            sMailAddress = sMailAddress + address + sSeperator;
                                         }
                                     }
                                 }
@@ -166,38 +166,38 @@ namespace WelneLix
                     {
                         if (ccCheckBox.Checked)
                         {
-                            sMail2 = string.Empty;
+                            address = string.Empty;
                             for (x = 0; x < mailMessage.CC.Count; x++)
                             {
                                 try
                                 {
-                                    sMail2 = mailMessage.CC[x].ToString();
-                                    sMail2 = sMail2.Replace(StringResources.GetString(33478), "");
-                                    if (sMail2.Length > 0 && !sMail2.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
+                                    address = mailMessage.CC[x].ToString();
+                                    address = address.Replace(StringResources.GetString(33478), "");
+                                    if (address.Length > 0 && !address.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                                     {
-                                        sMail_1 = string.Empty;
-                                        iAt_Loc = sMail2.IndexOf(' ');
-                                        if (iAt_Loc != -1)
+                                        firstWord = string.Empty;
+                                        spacePos = address.IndexOf(' ');
+                                        if (spacePos != -1)
                                         {
-                                            sMail_1 = sMail2.Substring(0, iAt_Loc);
-                                            sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                            if (sMail2.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = address.Substring(0, spacePos);
+                                            wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                            if (address.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                sMail2 = sMail2.Replace(sSeperator_1, "");
+                                                address = address.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         MailExistCheck = false;
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
-                                            sMailAlias_1 = seenAddresses[ii];
-                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
+                                            seenAddress = seenAddresses[ii];
+                                            if (string.Equals(seenAddress, address, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
-                                            if (sMail_1.Length > 0)
+                                            if (firstWord.Length > 0)
                                             {
-                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                                if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -206,8 +206,8 @@ namespace WelneLix
                                         }
                                         if (!MailExistCheck)
                                         {
-                                            seenAddresses.Add(sMail2);
-                                            sMailAddress = sMailAddress + sMail2 + sSeperator;
+                                            seenAddresses.Add(address);
+                                            sMailAddress = sMailAddress + address + sSeperator;
                                         }
                                     }
                                 }
@@ -227,38 +227,38 @@ namespace WelneLix
                     {
                         if (bccCheckBox.Checked)
                         {
-                            sMail2 = string.Empty;
+                            address = string.Empty;
                             for (x = 0; x < mailMessage.Bcc.Count; x++)
                             {
                                 try
                                 {
-                                    sMail2 = mailMessage.Bcc[x].ToString();
-                                    sMail2 = sMail2.Replace(StringResources.GetString(33478), "");
-                                    if (sMail2.Length > 0 && !sMail2.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
+                                    address = mailMessage.Bcc[x].ToString();
+                                    address = address.Replace(StringResources.GetString(33478), "");
+                                    if (address.Length > 0 && !address.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                                     {
-                                        sMail_1 = string.Empty;
-                                        iAt_Loc = sMail2.IndexOf(' ');
-                                        if (iAt_Loc != -1)
+                                        firstWord = string.Empty;
+                                        spacePos = address.IndexOf(' ');
+                                        if (spacePos != -1)
                                         {
-                                            sMail_1 = sMail2.Substring(0, iAt_Loc);
-                                            sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                            if (sMail2.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = address.Substring(0, spacePos);
+                                            wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                            if (address.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                sMail2 = sMail2.Replace(sSeperator_1, "");
+                                                address = address.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         MailExistCheck = false;
                                         for (ii = 0; ii < seenAddresses.Count; ii++)
                                         {
-                                            sMailAlias_1 = seenAddresses[ii];
-                                            if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
+                                            seenAddress = seenAddresses[ii];
+                                            if (string.Equals(seenAddress, address, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
                                             }
-                                            if (sMail_1.Length > 0)
+                                            if (firstWord.Length > 0)
                                             {
-                                                if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                                if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
@@ -267,8 +267,8 @@ namespace WelneLix
                                         }
                                         if (!MailExistCheck)
                                         {
-                                            seenAddresses.Add(sMail2);
-                                            sMailAddress = sMailAddress + sMail2 + sSeperator;
+                                            seenAddresses.Add(address);
+                                            sMailAddress = sMailAddress + address + sSeperator;
                                         }
                                     }
                                 }
@@ -298,33 +298,33 @@ namespace WelneLix
                                 {
                                     try
                                     {
-                                        sMail2 = emails[x].ToString();
-                                        sMail2 = sMail2.Replace(StringResources.GetString(33478), "");
-                                        if (sMail2.Length > 0 && !sMail2.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
+                                        address = emails[x];
+                                        address = address.Replace(StringResources.GetString(33478), "");
+                                        if (address.Length > 0 && !address.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                                         {
-                                            sMail_1 = string.Empty;
-                                            iAt_Loc = sMail2.IndexOf(' ');
-                                            if (iAt_Loc != -1)
+                                            firstWord = string.Empty;
+                                            spacePos = address.IndexOf(' ');
+                                            if (spacePos != -1)
                                             {
-                                                sMail_1 = sMail2.Substring(0, iAt_Loc);
-                                                sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                                if (sMail2.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                firstWord = address.Substring(0, spacePos);
+                                                wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                                if (address.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
-                                                    sMail2 = sMail2.Replace(sSeperator_1, "");
+                                                    address = address.Replace(wrappedFirstWord, "");
                                                 }
                                             }
                                             MailExistCheck = false;
                                             for (ii = 0; ii < seenAddresses.Count; ii++)
                                             {
-                                                sMailAlias_1 = seenAddresses[ii];
-                                                if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
+                                                seenAddress = seenAddresses[ii];
+                                                if (string.Equals(seenAddress, address, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     MailExistCheck = true;
                                                     break;
                                                 }
-                                                if (sMail_1.Length > 0)
+                                                if (firstWord.Length > 0)
                                                 {
-                                                    if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                                    if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                                     {
                                                         MailExistCheck = true;
                                                         break;
@@ -333,8 +333,8 @@ namespace WelneLix
                                             }
                                             if (!MailExistCheck)
                                             {
-                                                seenAddresses.Add(sMail2);
-                                                sMailAddress = sMailAddress + sMail2 + sSeperator;
+                                                seenAddresses.Add(address);
+                                                sMailAddress = sMailAddress + address + sSeperator;
                                             }
                                         }
                                     }
@@ -371,45 +371,45 @@ namespace WelneLix
             {
                 string sBody;
                 DateTime dtConverted;
-                char cComma1, cComma2;
+                char cQuote, cComma;
                 try
                 {
 
-                    cComma1 = '"';
-                    cComma2 = ',';
+                    cQuote = '"';
+                    cComma = ',';
                     try
                     {
-                        sMailAddress = sMailAddress + cComma1 + task.Subject + cComma1 + cComma2; ;
+                        sMailAddress = sMailAddress + cQuote + task.Subject + cQuote + cComma; ;
                     }
                     catch
                     {
-                        sMailAddress = sMailAddress + cComma1 + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + cQuote + cComma;
                     }
                     #region start date
                     try
                     {
                         if (task.StartDate.ToString() == StringResources.GetString(33490))
-                            sMailAddress = sMailAddress + cComma1 + StringResources.GetString(33529) + cComma1 + cComma2;
+                            sMailAddress = sMailAddress + cQuote + StringResources.GetString(33529) + cQuote + cComma;
                         else
                         {
                             dtConverted = Convert.ToDateTime(task.StartDate);
-                            sMailAddress = sMailAddress + cComma1 + dtConverted + cComma1 + cComma2;
+                            sMailAddress = sMailAddress + cQuote + dtConverted + cQuote + cComma;
                         }
                     }
                     catch
                     {
-                        sMailAddress = sMailAddress + cComma1 + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + cQuote + cComma;
                     }
                     #endregion
                     #region due date
                     try
                     {
                         dtConverted = Convert.ToDateTime(task.DueDate);
-                        sMailAddress = sMailAddress + cComma1 + dtConverted + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + dtConverted + cQuote + cComma;
                     }
                     catch
                     {
-                        sMailAddress = sMailAddress + cComma1 + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + cQuote + cComma;
                     }
                     #endregion
                     #region body
@@ -418,11 +418,11 @@ namespace WelneLix
                         sBody = task.Body;
                         sBody = sBody.Replace(StringResources.GetString(33478), "");
                         if (sBody.Length > 32500) sBody = sBody.Remove(32500);
-                        sMailAddress = sMailAddress + cComma1 + sBody + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + sBody + cQuote + cComma;
                     }
                     catch
                     {
-                        sMailAddress = sMailAddress + cComma1 + cComma1 + cComma2;
+                        sMailAddress = sMailAddress + cQuote + cQuote + cComma;
                     }
                     #endregion
                 }
@@ -444,33 +444,33 @@ namespace WelneLix
                         {
                             try
                             {
-                                string sMail2 = emails[x].ToString();
-                                sMail2 = sMail2.Replace(StringResources.GetString(33478), "");
-                                if (sMail2.Length > 0 && !sMail2.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !sMail2.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
+                                string address = emails[x];
+                                address = address.Replace(StringResources.GetString(33478), "");
+                                if (address.Length > 0 && !address.EndsWith(StringResources.GetString(41739), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41748), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41757), StringComparison.OrdinalIgnoreCase) && !address.EndsWith(StringResources.GetString(41766), StringComparison.OrdinalIgnoreCase))
                                 {
-                                    string sMail_1 = string.Empty;
-                                    int iAt_Loc = sMail2.IndexOf(' ');
-                                    if (iAt_Loc != -1)
+                                    string firstWord = string.Empty;
+                                    int spacePos = address.IndexOf(' ');
+                                    if (spacePos != -1)
                                     {
-                                        sMail_1 = sMail2.Substring(0, iAt_Loc);
-                                        string sSeperator_1 = StringResources.GetString(41777) + sMail_1 + StringResources.GetString(33484);
-                                        if (sMail2.IndexOf(sSeperator_1, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                        firstWord = address.Substring(0, spacePos);
+                                        string wrappedFirstWord = StringResources.GetString(41777) + firstWord + StringResources.GetString(33484);
+                                        if (address.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            sMail2 = sMail2.Replace(sSeperator_1, "");
+                                            address = address.Replace(wrappedFirstWord, "");
                                         }
                                     }
                                     bool MailExistCheck = false;
                                     for (int ii = 0; ii < seenAddresses.Count; ii++)
                                     {
-                                        string sMailAlias_1 = seenAddresses[ii];
-                                        if (string.Equals(sMailAlias_1, sMail2, StringComparison.OrdinalIgnoreCase))
+                                        string seenAddress = seenAddresses[ii];
+                                        if (string.Equals(seenAddress, address, StringComparison.OrdinalIgnoreCase))
                                         {
                                             MailExistCheck = true;
                                             break;
                                         }
-                                        if (sMail_1.Length > 0)
+                                        if (firstWord.Length > 0)
                                         {
-                                            if (string.Equals(sMailAlias_1, sMail_1, StringComparison.OrdinalIgnoreCase))
+                                            if (string.Equals(seenAddress, firstWord, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 MailExistCheck = true;
                                                 break;
@@ -479,8 +479,8 @@ namespace WelneLix
                                     }
                                     if (!MailExistCheck)
                                     {
-                                        seenAddresses.Add(sMail2);
-                                        sMailAddress = sMailAddress + sMail2 + sSeperator;
+                                        seenAddresses.Add(address);
+                                        sMailAddress = sMailAddress + address + sSeperator;
                                     }
                                 }
                             }
