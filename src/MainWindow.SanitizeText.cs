@@ -9,10 +9,10 @@ namespace WelneLix
 		private void SanitizeText(ref string text) {
 			try {
 				Func<int, string> lookup = StringResources.GetString;
-				bool ifStatement = text.IndexOf(lookup(38207), 0, StringComparison.OrdinalIgnoreCase) < 0 && text.IndexOf(lookup(38228), 0, StringComparison.OrdinalIgnoreCase) < 0;
-				if (!ifStatement) {
-					ifStatement = text.IndexOf(lookup(38239), 0) < 0;
-					if (!ifStatement) {
+				bool notFound = text.IndexOf(lookup(38207), 0, StringComparison.OrdinalIgnoreCase) < 0 && text.IndexOf(lookup(38228), 0, StringComparison.OrdinalIgnoreCase) < 0;
+				if (!notFound) {
+					notFound = text.IndexOf(lookup(38239), 0) < 0;
+					if (!notFound) {
 						text = text.Replace(lookup(38242), "");
 						text = text.Replace(lookup(38255), lookup(38268));
 						text = text.Replace(lookup(38271), lookup(38284));
@@ -115,8 +115,8 @@ namespace WelneLix
 						text = text.Replace(lookup(5487), lookup(26843));
 					}
 				} else {
-					ifStatement = text.IndexOf(lookup(33713), 0) < 0;
-					if (!ifStatement) {
+					notFound = text.IndexOf(lookup(33713), 0) < 0;
+					if (!notFound) {
 						text = text.Replace(lookup(39813), lookup(39810));
 						text = text.Replace(lookup(39824), lookup(39033));
 						text = text.Replace(lookup(39835), lookup(39049));
