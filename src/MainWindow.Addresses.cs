@@ -392,7 +392,7 @@ namespace WelneLix
                             sMailAddress = sMailAddress + cQuote + StringResources.GetString(33529) + cQuote + cComma;
                         else
                         {
-                            dtConverted = Convert.ToDateTime(task.StartDate);
+                            dtConverted = task.StartDate;
                             sMailAddress = sMailAddress + cQuote + dtConverted + cQuote + cComma;
                         }
                     }
@@ -404,7 +404,7 @@ namespace WelneLix
                     #region due date
                     try
                     {
-                        dtConverted = Convert.ToDateTime(task.DueDate);
+                        dtConverted = task.DueDate;
                         sMailAddress = sMailAddress + cQuote + dtConverted + cQuote + cComma;
                     }
                     catch
