@@ -27,25 +27,25 @@ namespace WelneLix
                         if (stopRequested)
                             break;
 
-                        string lastPartMbox = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
 
-                        string emlNewPath = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
-                            emlNewPath = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         else
                         {
-                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
-                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            System.IO.Directory.CreateDirectory(outputFolder);
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(16, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(16, pst.RootFolder, pst, null, outputFolder, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -123,7 +123,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult rv = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -145,25 +145,25 @@ namespace WelneLix
                         if (stopRequested)
                             break;
 
-                        string lastPartMbox = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
 
-                        string emlNewPath = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
-                            emlNewPath = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         else
                         {
-                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
-                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            System.IO.Directory.CreateDirectory(outputFolder);
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(17, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(17, pst.RootFolder, pst, null, outputFolder, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -241,7 +241,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult rv = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -263,25 +263,25 @@ namespace WelneLix
                         if (stopRequested)
                             break;
 
-                        string lastPartMbox = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
 
-                        string emlNewPath = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
-                            emlNewPath = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         else
                         {
-                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
-                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            System.IO.Directory.CreateDirectory(outputFolder);
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(18, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(18, pst.RootFolder, pst, null, outputFolder, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -359,7 +359,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult rv = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -381,25 +381,25 @@ namespace WelneLix
                         if (stopRequested)
                             break;
 
-                        string lastPartMbox = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
 
-                        string emlNewPath = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
-                            emlNewPath = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         else
                         {
-                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
-                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            System.IO.Directory.CreateDirectory(outputFolder);
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(19, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(19, pst.RootFolder, pst, null, outputFolder, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -477,7 +477,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult rv = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -499,25 +499,25 @@ namespace WelneLix
                         if (stopRequested)
                             break;
 
-                        string lastPartMbox = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
-                            lastPartMbox = srcPstFiles[i].ToString().Substring(pos + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
 
-                        string emlNewPath = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
-                            emlNewPath = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         else
                         {
-                            emlNewPath = outputPathBox.Text + StringResources.GetString(5528) + lastPartMbox;
-                            DirectoryInfo di2 = System.IO.Directory.CreateDirectory(emlNewPath);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            System.IO.Directory.CreateDirectory(outputFolder);
                         }
 
                         PersonalStorage pst = null;
-                        pst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(2, pst.RootFolder, pst, null, emlNewPath, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(2, pst.RootFolder, pst, null, outputFolder, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -595,7 +595,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult rv = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
     }
