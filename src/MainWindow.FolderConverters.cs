@@ -13,14 +13,14 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
-                            AppendLogLine(s2);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -29,33 +29,33 @@ namespace WelneLix
                             break;
                         }
 
-                        string name3 = string.Empty;
+                        string sourceFileName = string.Empty;
 
-                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
 
-                        if ((length3) != -1)
+                        if (pos != -1)
                         {
-                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
                         }
 
-                        string ecDir6 = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
                         {
-                            ecDir6 = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         }
                         else
                         {
-                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
-                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            Directory.CreateDirectory(outputFolder);
                         }
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null,
-                                   ecDir6, srcPstFiles[m3].ToString(), String.Empty,
+                                   outputFolder, srcPstFiles[i], String.Empty,
                                     null, null, null, null);
                         }
                         finally
@@ -72,12 +72,12 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
-                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    string bodyText = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    bodyText += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
-                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(str1);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -89,14 +89,14 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string tmpStr = outputPathBox.Text;
+                    string destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped)
                     {
-                        string s2 = StringResources.GetString(27576);
+                        string skippedText = StringResources.GetString(27576);
 
-                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                        TopMostMessageBox.Show(skippedText, messageBoxTitle);
                     }
 
                     string logFileName = reportFolderPath + StringResources.GetString(3479);
@@ -105,9 +105,9 @@ namespace WelneLix
                         Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
                     }
 
-                    if (Directory.Exists(tmpStr))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                        Process.Start(StringResources.GetString(27816), "\"" + destinationFolder + "\"");
                     }
                 }
                 else
@@ -139,45 +139,45 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
-                            AppendLogLine(s2);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
                         if (stopRequested == true) break;
 
-                        string name3 = string.Empty;
-                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
-                        if ((length3) != -1)
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
+                        if (pos != -1)
                         {
-                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
                         }
 
 
-                        string ecDir6= string.Empty;
+                        string outputFolder= string.Empty;
                         if (noSubfolderCheckBox.Checked)
                         {
-                            ecDir6 = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         }
                         else
                         {
-                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
-                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            Directory.CreateDirectory(outputFolder);
                         }
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, 
-                               ecDir6, srcPstFiles[m3].ToString(), String.Empty,
+                               outputFolder, srcPstFiles[i], String.Empty,
                                 null, null, null, null);
                         }
                         finally
@@ -194,12 +194,12 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
-                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    string bodyText = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    bodyText += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
-                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(str1);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -211,14 +211,14 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string tmpStr = outputPathBox.Text;
+                    string destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped)
                     {
-                        string s2 = StringResources.GetString(27576);
+                        string skippedText = StringResources.GetString(27576);
 
-                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                        TopMostMessageBox.Show(skippedText, messageBoxTitle);
                     }
 
                     string logFileName = reportFolderPath + StringResources.GetString(3479);
@@ -227,9 +227,9 @@ namespace WelneLix
                         Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
                     }
 
-                    if (Directory.Exists(tmpStr))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                        Process.Start(StringResources.GetString(27816), "\"" + destinationFolder + "\"");
                     }
                 }
                 else
@@ -259,14 +259,14 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
-                            AppendLogLine(s2);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -275,32 +275,32 @@ namespace WelneLix
                             break;
                         }
 
-                        string name3 = string.Empty;
+                        string sourceFileName = string.Empty;
 
-                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
 
-                        if ((length3) != -1)
+                        if (pos != -1)
                         {
-                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
                         }
 
-                        string ecDir6 = string.Empty;
+                        string outputFolder = string.Empty;
                         if(noSubfolderCheckBox.Checked)
                         {
-                            ecDir6 = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         } else
                         {
-                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
-                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            Directory.CreateDirectory(outputFolder);
                         }
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, 
-                                ecDir6, srcPstFiles[m3].ToString(), String.Empty,
+                                outputFolder, srcPstFiles[i], String.Empty,
                                  null, null, null, null);
                         }
                         finally
@@ -317,12 +317,12 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
-                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    string bodyText = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    bodyText += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
-                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(str1);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -334,14 +334,14 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string tmpStr = outputPathBox.Text;
+                    string destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped)
                     {
-                        string s2 = StringResources.GetString(27576);
+                        string skippedText = StringResources.GetString(27576);
 
-                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                        TopMostMessageBox.Show(skippedText, messageBoxTitle);
                     }
 
                     string logFileName = reportFolderPath + StringResources.GetString(3479);
@@ -350,9 +350,9 @@ namespace WelneLix
                         Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
                     }
 
-                    if (Directory.Exists(tmpStr))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                        Process.Start(StringResources.GetString(27816), "\"" + destinationFolder + "\"");
                     }
                 } else
                 {
@@ -381,14 +381,14 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
-                            AppendLogLine(s2);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -397,32 +397,32 @@ namespace WelneLix
                             break;
                         }
 
-                        string name3 = string.Empty;
-                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
-                        if ((length3) != -1)
+                        string sourceFileName = string.Empty;
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
+                        if (pos != -1)
                         {
-                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
                         }
 
-                        string ecDir6 = string.Empty;
+                        string outputFolder = string.Empty;
 
                         if (noSubfolderCheckBox.Checked)
                         {
-                            ecDir6 = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         }
                         else
                         {
-                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
-                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            Directory.CreateDirectory(outputFolder);
                         }
                    
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null,
-                                ecDir6, srcPstFiles[m3].ToString(), String.Empty,
+                                outputFolder, srcPstFiles[i], String.Empty,
                                  null, null, null, null);
                         }
                         finally
@@ -440,12 +440,12 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
-                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    string bodyText = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    bodyText += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
-                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(str1);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -457,14 +457,14 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string tmpStr = outputPathBox.Text;
+                    string destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped)
                     {
-                        string s2 = StringResources.GetString(27576);
+                        string skippedText = StringResources.GetString(27576);
 
-                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                        TopMostMessageBox.Show(skippedText, messageBoxTitle);
                     }
 
                     string logFileName = reportFolderPath + StringResources.GetString(3479);
@@ -473,9 +473,9 @@ namespace WelneLix
                         Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
                     }
 
-                    if (Directory.Exists(tmpStr))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                        Process.Start(StringResources.GetString(27816), "\"" + destinationFolder + "\"");
                     }
                 }
                 else
@@ -507,14 +507,14 @@ namespace WelneLix
         {
             try
             {
-                for (int m3 = 0; m3 < srcPstFiles.Count; m3++)
+                for (int i = 0; i < srcPstFiles.Count; i++)
                 {
                     try
                     {
                         try
                         {
-                            string s2 = StringResources.GetString(27014) + srcPstFiles[m3];
-                            AppendLogLine(s2);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[i];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -523,33 +523,33 @@ namespace WelneLix
                             break;
                         }
 
-                        string name3 = string.Empty;
+                        string sourceFileName = string.Empty;
 
-                        int length3 = srcPstFiles[m3].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
 
-                        if ((length3) != -1)
+                        if (pos != -1)
                         {
-                            name3 = srcPstFiles[m3].ToString().Substring(length3 + 1);
+                            sourceFileName = srcPstFiles[i].Substring(pos + 1);
                         }
 
-                        string ecDir6 = string.Empty;
+                        string outputFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
                         {
-                            ecDir6 = outputPathBox.Text;
+                            outputFolder = outputPathBox.Text;
                         }
                         else
                         {
-                            ecDir6 = outputPathBox.Text + StringResources.GetString(5528) + name3;
-                            DirectoryInfo directory = Directory.CreateDirectory(ecDir6);
+                            outputFolder = outputPathBox.Text + StringResources.GetString(5528) + sourceFileName;
+                            Directory.CreateDirectory(outputFolder);
                         }
 
                         //Open the source file
                         PersonalStorage personalStorage = null;
-                        personalStorage = PersonalStorage.FromFile(srcPstFiles[m3].ToString());
+                        personalStorage = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             ReadFolderStructure(6, personalStorage.RootFolder, personalStorage, null,
-                                 ecDir6, srcPstFiles[m3].ToString(), String.Empty,
+                                 outputFolder, srcPstFiles[i], String.Empty,
                                   null, null, null, null);
                         }
                         finally
@@ -566,12 +566,12 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
-                    str += StringResources.GetString(27330) + outputPathBox.Text.Trim();
+                    string bodyText = stopRequested ? StringResources.GetString(27222) : StringResources.GetString(27261);
+                    bodyText += StringResources.GetString(27330) + outputPathBox.Text.Trim();
                     try
                     {
-                        string str1 = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(str1);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -583,14 +583,14 @@ namespace WelneLix
                     }
                     catch { }
 
-                    string tmpStr = outputPathBox.Text;
+                    string destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult res = TopMostMessageBox.Show(str, messageBoxTitle);
+                    TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped)
                     {
-                        string s2 = StringResources.GetString(27576);
+                        string skippedText = StringResources.GetString(27576);
 
-                        DialogResult res1 = TopMostMessageBox.Show(s2, messageBoxTitle);
+                        TopMostMessageBox.Show(skippedText, messageBoxTitle);
                     }
 
                     string logFileName = reportFolderPath + StringResources.GetString(3479);
@@ -599,9 +599,9 @@ namespace WelneLix
                         Process.Start(StringResources.GetString(27816), "\"" + logFileName + "\"");
                     }
 
-                    if (Directory.Exists(tmpStr))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        Process.Start(StringResources.GetString(27816), "\"" + tmpStr + "\"");
+                        Process.Start(StringResources.GetString(27816), "\"" + destinationFolder + "\"");
                     }
                 }
                 else
