@@ -33,8 +33,8 @@ namespace WelneLix
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
-                            AppendLogLine(ot);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[k];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -42,9 +42,9 @@ namespace WelneLix
 
                         string folderName = "";
 
-                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[k].LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
+                        if (pos != -1) folderName = srcPstFiles[k].Substring(pos + 1);
 
                         string destDir = "";
 
@@ -53,16 +53,16 @@ namespace WelneLix
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
 
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(destDir);
+                            System.IO.Directory.CreateDirectory(destDir);
                         }
 
-                        Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
+                        Aspose.Email.Storage.Pst.PersonalStorage pst = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
+                        pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k]);
                         try
                         {
                             ReadFolderStructure(7,
-                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
+                                pst.RootFolder, pst, null, destDir, srcPstFiles[k], "",
                                 null,
                                 null,
                                 null,
@@ -70,7 +70,7 @@ namespace WelneLix
                         }
                         finally
                         {
-                            p1.Dispose();
+                            pst.Dispose();
                         }
 
                         if (walkStopped == true) break;
@@ -90,8 +90,8 @@ namespace WelneLix
 
                     try
                     {
-                        string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(ot);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
 
                         if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
@@ -103,13 +103,13 @@ namespace WelneLix
                     ResetUi();
 
 
-                    DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
+                    TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
                     if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
-                        DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
+                        TopMostMessageBox.Show(msg, messageBoxTitle);
                     }
 
 
@@ -161,8 +161,8 @@ namespace WelneLix
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
-                            AppendLogLine(ot);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[k];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -170,9 +170,9 @@ namespace WelneLix
 
                         string folderName = "";
 
-                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[k].LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
+                        if (pos != -1) folderName = srcPstFiles[k].Substring(pos + 1);
 
                         string destDir = "";
 
@@ -181,16 +181,16 @@ namespace WelneLix
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
 
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(destDir);
+                            System.IO.Directory.CreateDirectory(destDir);
                         }
 
-                        Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
+                        Aspose.Email.Storage.Pst.PersonalStorage pst = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
+                        pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k]);
                         try
                         {
                             ReadFolderStructure(8,
-                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
+                                pst.RootFolder, pst, null, destDir, srcPstFiles[k], "",
                                 null,
                                 null,
                                 null,
@@ -198,7 +198,7 @@ namespace WelneLix
                         }
                         finally
                         {
-                            p1.Dispose();
+                            pst.Dispose();
                         }
 
                         if (walkStopped == true) break;
@@ -218,8 +218,8 @@ namespace WelneLix
 
                     try
                     {
-                        string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(ot);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
 
                         if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
@@ -231,13 +231,13 @@ namespace WelneLix
                     ResetUi();
 
 
-                    DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
+                    TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
                     if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
-                        DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
+                        TopMostMessageBox.Show(msg, messageBoxTitle);
                     }
 
 
@@ -268,7 +268,7 @@ namespace WelneLix
             }
             catch (Exception exp)
             {
-                DialogResult exp2 = MessageBox.Show(exp.Message);
+                MessageBox.Show(exp.Message);
             }
         }
 
@@ -285,8 +285,8 @@ namespace WelneLix
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
-                            AppendLogLine(ot);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[k];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -294,9 +294,9 @@ namespace WelneLix
 
                         string folderName = "";
 
-                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[k].LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
+                        if (pos != -1) folderName = srcPstFiles[k].Substring(pos + 1);
 
                         string destDir = "";
 
@@ -305,16 +305,16 @@ namespace WelneLix
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
 
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(destDir);
+                            System.IO.Directory.CreateDirectory(destDir);
                         }
 
-                        Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
+                        Aspose.Email.Storage.Pst.PersonalStorage pst = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
+                        pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k]);
                         try
                         {
                             ReadFolderStructure(20,
-                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
+                                pst.RootFolder, pst, null, destDir, srcPstFiles[k], "",
                                 null,
                                 null,
                                 null,
@@ -322,7 +322,7 @@ namespace WelneLix
                         }
                         finally
                         {
-                            p1.Dispose();
+                            pst.Dispose();
                         }
 
                         if (walkStopped == true) break;
@@ -342,8 +342,8 @@ namespace WelneLix
 
                     try
                     {
-                        string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(ot);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
 
                         if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
@@ -355,13 +355,13 @@ namespace WelneLix
                     ResetUi();
 
 
-                    DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
+                    TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
                     if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
-                        DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
+                        TopMostMessageBox.Show(msg, messageBoxTitle);
                     }
 
 
@@ -387,7 +387,7 @@ namespace WelneLix
             }
             catch (Exception exp)
             {
-                DialogResult exp2 = MessageBox.Show(exp.Message);
+                MessageBox.Show(exp.Message);
             }
         }
 
@@ -405,8 +405,8 @@ namespace WelneLix
                     {
                         try
                         {
-                            string ot = StringResources.GetString(27014) + srcPstFiles[k];
-                            AppendLogLine(ot);
+                            string logText = StringResources.GetString(27014) + srcPstFiles[k];
+                            AppendLogLine(logText);
                         }
                         catch { }
 
@@ -414,9 +414,9 @@ namespace WelneLix
 
                         string folderName = "";
 
-                        int idx1 = srcPstFiles[k].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[k].LastIndexOf('\\');
 
-                        if (idx1 != -1) folderName = srcPstFiles[k].ToString().Substring(idx1 + 1);
+                        if (pos != -1) folderName = srcPstFiles[k].Substring(pos + 1);
 
                         string destDir = "";
 
@@ -425,16 +425,16 @@ namespace WelneLix
                         {
                             destDir = outputPathBox.Text + StringResources.GetString(5528) + folderName;
 
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(destDir);
+                            System.IO.Directory.CreateDirectory(destDir);
                         }
 
-                        Aspose.Email.Storage.Pst.PersonalStorage p1 = null;
+                        Aspose.Email.Storage.Pst.PersonalStorage pst = null;
 
-                        p1 = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k].ToString());
+                        pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[k]);
                         try
                         {
                             ReadFolderStructure(4,
-                                p1.RootFolder, p1, null, destDir, srcPstFiles[k].ToString(), "",
+                                pst.RootFolder, pst, null, destDir, srcPstFiles[k], "",
                                 null,
                                 null,
                                 null,
@@ -442,7 +442,7 @@ namespace WelneLix
                         }
                         finally
                         {
-                            p1.Dispose();
+                            pst.Dispose();
                         }
 
                         if (walkStopped == true) break;
@@ -465,8 +465,8 @@ namespace WelneLix
 
                     try
                     {
-                        string ot = StringResources.GetString(27397) + outputPathBox.Text.Trim();
-                        AppendLogLine(ot);
+                        string logText = StringResources.GetString(27397) + outputPathBox.Text.Trim();
+                        AppendLogLine(logText);
 
                         if (this.stopRequested == true) AppendLogLine(StringResources.GetString(27436));
                         else AppendLogLine(StringResources.GetString(27491));
@@ -478,13 +478,13 @@ namespace WelneLix
 
                     ResetUi();
 
-                    DialogResult exc = TopMostMessageBox.Show(msg, messageBoxTitle);
+                    TopMostMessageBox.Show(msg, messageBoxTitle);
 
 
                     if (itemsSkipped == true)
                     {
                         msg = StringResources.GetString(27576);
-                        DialogResult exc2 = TopMostMessageBox.Show(msg, messageBoxTitle);
+                        TopMostMessageBox.Show(msg, messageBoxTitle);
                     }
 
 
@@ -518,7 +518,7 @@ namespace WelneLix
             }
             catch (Exception exp)
             {
-                DialogResult exp2 = MessageBox.Show(exp.Message);
+                MessageBox.Show(exp.Message);
             }
         }
     }
