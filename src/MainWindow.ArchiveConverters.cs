@@ -26,7 +26,7 @@ namespace WelneLix
                 dstOLMPath += StringResources.GetString(49652);
                 if (!Directory.Exists(dstOLMPath))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(dstOLMPath);
+                    Directory.CreateDirectory(dstOLMPath);
                     PackageIndex.WriteOPIM(dstOLMPath, OPIMType.Directory);
                 }
                 string thumbFileName = dstOLMPath + StringResources.GetString(5528) + StringResources.GetString(49671);
@@ -49,7 +49,7 @@ namespace WelneLix
                 dstOLMPath += StringResources.GetString(49732);
                 if (!Directory.Exists(dstOLMPath))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(dstOLMPath);
+                    Directory.CreateDirectory(dstOLMPath);
                     PackageIndex.WriteOPIM(dstOLMPath, OPIMType.Directory);
                 }
                 for (int i = 0; i < srcPstFiles.Count; i++)
@@ -67,10 +67,10 @@ namespace WelneLix
                         if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
@@ -80,21 +80,21 @@ namespace WelneLix
                             subDataFolder = dstOLMPath + StringResources.GetString(5528) + dstFileFolder;
                             if (!Directory.Exists(subDataFolder))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
+                                Directory.CreateDirectory(subDataFolder);
                                 PackageIndex.WriteOPIM(subDataFolder, OPIMType.Directory);
                             }
                         }
-                        PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
                             string fileName = subDataFolder + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(42969);
-                            ReadFolderStructure(22, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
+                            ReadFolderStructure(22, pst.RootFolder, pst, null, subDataFolder, srcPstFiles[i],
                                 "", null, null, null, null);
                         }
                         finally
                         {
-                            pstPath.Dispose();
+                            pst.Dispose();
                         }
                         if (walkStopped)
                             break;
@@ -143,7 +143,7 @@ namespace WelneLix
                     }
                     catch
                     {
-                        DialogResult dlgResult = System.Windows.Forms.MessageBox.Show(StringResources.GetString(49757));
+                        System.Windows.Forms.MessageBox.Show(StringResources.GetString(49757));
                     }
 
                     string conversionCompletedSuccessfully;
@@ -185,16 +185,16 @@ namespace WelneLix
                     }
 
                     ResetUi();
-                    DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
+                    MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
                     }
-                    string helpFile = reportFolderPath + StringResources.GetString(3479);
-                    if (File.Exists(helpFile))
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
                     {
-                        Process.Start(StringResources.GetString(27816), helpFile);
+                        Process.Start(StringResources.GetString(27816), reportFile);
                     }
 
                     if (Directory.Exists(pathOfConvertedData))
@@ -225,7 +225,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult dgr = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
         #endregion
@@ -250,10 +250,10 @@ namespace WelneLix
                         if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
                         if (noSubfolderCheckBox.Checked)
@@ -263,18 +263,18 @@ namespace WelneLix
 
                         if (!Directory.Exists(subDataFolder))
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
+                            Directory.CreateDirectory(subDataFolder);
                         }
-                        PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(23, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
+                            ReadFolderStructure(23, pst.RootFolder, pst, null, subDataFolder, srcPstFiles[i],
                                 "", null, null, null, null);
                         }
                         finally
                         {
-                            pstPath.Dispose();
+                            pst.Dispose();
                         }
                         if (walkStopped)
                             break;
@@ -301,15 +301,15 @@ namespace WelneLix
                         var timeStamp = DateTime.Now;
                         string formattedTimeStamp = timeStamp.ToString(StringResources.GetString(3508));
                         string fileReport = StringResources.GetString(50325) + formattedTimeStamp + StringResources.GetString(50374);
-                        string destinationFolder = this.outputPathBox.Text.ToString() + StringResources.GetString(5528) + fileReport;
-                        CopyFile(this.outputPathBox.Text.ToString(), destinationFolder);
+                        string destinationFolder = this.outputPathBox.Text + StringResources.GetString(5528) + fileReport;
+                        CopyFile(this.outputPathBox.Text, destinationFolder);
                     }
                     catch
                     {
                     }
                     try
                     {
-                        string dataFolder = this.outputPathBox.Text.ToString() + StringResources.GetString(5528) + StringResources.GetString(50383);
+                        string dataFolder = this.outputPathBox.Text + StringResources.GetString(5528) + StringResources.GetString(50383);
                         WriteToMainLog(-2);
                         Directory.Delete(dataFolder, true);
                     }
@@ -339,12 +339,12 @@ namespace WelneLix
                     if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
-                        DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
+                        MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
                     }
-                    string helpFile = reportFolderPath + StringResources.GetString(3479);
-                    if (File.Exists(helpFile))
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
                     {
-                        Process.Start(StringResources.GetString(27816), helpFile);
+                        Process.Start(StringResources.GetString(27816), reportFile);
                     }
                     if (Directory.Exists(pathOfConvertedData))
                     {
@@ -374,7 +374,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult dgr = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
         #endregion
@@ -399,24 +399,24 @@ namespace WelneLix
                         if (stopRequested)
                             break;
                         string dstFileFolder = string.Empty;
-                        int pos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        int pos = srcPstFiles[i].LastIndexOf('\\');
                         if (pos != -1)
                         {
-                            dstFileFolder = srcPstFiles[i].ToString().Substring(pos + 1);
+                            dstFileFolder = srcPstFiles[i].Substring(pos + 1);
                         }
                         string subDataFolder = string.Empty;
                         subDataFolder = this.outputPathBox.Text + StringResources.GetString(5528) + dstFileFolder;
-                        DirectoryInfo di = Directory.CreateDirectory(subDataFolder);
-                        PersonalStorage pstPath = null;
-                        pstPath = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        Directory.CreateDirectory(subDataFolder);
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(9, pstPath.RootFolder, pstPath, null, subDataFolder, srcPstFiles[i].ToString(),
+                            ReadFolderStructure(9, pst.RootFolder, pst, null, subDataFolder, srcPstFiles[i],
                                 "", null, null, null, null);
                         }
                         finally
                         {
-                            pstPath.Dispose();
+                            pst.Dispose();
                         }
                         if (walkStopped)
                             break;
@@ -431,9 +431,9 @@ namespace WelneLix
                                 success = tar.AddDirRoot(subDataFolder);
                                 if (success == true)
                                 {
-                                    int pos1 = dstFileFolder.LastIndexOf('.');
-                                    if (pos1 != -1)
-                                        dstFileFolder = dstFileFolder.Remove(pos1, dstFileFolder.Length - pos1);
+                                    int dotPos = dstFileFolder.LastIndexOf('.');
+                                    if (dotPos != -1)
+                                        dstFileFolder = dstFileFolder.Remove(dotPos, dstFileFolder.Length - dotPos);
                                     string tarGzFileName = this.outputPathBox.Text + StringResources.GetString(5528) + dstFileFolder + StringResources.GetString(5531);
                                     success = tar.WriteTarGz(tarGzFileName);
                                     if (success == true)
@@ -452,7 +452,7 @@ namespace WelneLix
                         }
                         catch
                         {
-                            DialogResult dgr = System.Windows.Forms.MessageBox.Show(StringResources.GetString(49757));
+                            System.Windows.Forms.MessageBox.Show(StringResources.GetString(49757));
                             Process.Start(new ProcessStartInfo(StringResources.GetString(50401)));
                         }
                     }
@@ -470,15 +470,15 @@ namespace WelneLix
                         conversionCompletedSuccessfully = StringResources.GetString(27261);
                     conversionCompletedSuccessfully += StringResources.GetString(27330) + this.outputPathBox.Text.Trim();
 
-                    string zipFile = outputPathBox.Text;
-                    int pos = zipFile.LastIndexOf('\\');
+                    string outputParentFolder = outputPathBox.Text;
+                    int pos = outputParentFolder.LastIndexOf('\\');
                     if (pos != -1)
                     {
-                        zipFile = zipFile.Substring(0, pos);
+                        outputParentFolder = outputParentFolder.Substring(0, pos);
                     }
                     try
                     {
-                        AppendLogLine(StringResources.GetString(27397) + zipFile);
+                        AppendLogLine(StringResources.GetString(27397) + outputParentFolder);
                         if (stopRequested)
                             AppendLogLine(StringResources.GetString(27436));
                         else
@@ -488,17 +488,17 @@ namespace WelneLix
                     {
                     }
                     ResetUi();
-                    DialogResult dgr = MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
+                    MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         conversionCompletedSuccessfully = StringResources.GetString(27576);
                         MainWindow.TopMostMessageBox.Show(conversionCompletedSuccessfully, messageBoxTitle);
                     }
-                    string pathOfConvertedData = zipFile;
-                    string helpFile = reportFolderPath + StringResources.GetString(3479);
-                    if (File.Exists(helpFile))
+                    string pathOfConvertedData = outputParentFolder;
+                    string reportFile = reportFolderPath + StringResources.GetString(3479);
+                    if (File.Exists(reportFile))
                     {
-                        Process.Start(StringResources.GetString(27816), helpFile);
+                        Process.Start(StringResources.GetString(27816), reportFile);
                     }
                     if (Directory.Exists(pathOfConvertedData))
                     {
@@ -526,7 +526,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult dgr = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
         #endregion
