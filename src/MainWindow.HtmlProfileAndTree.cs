@@ -43,18 +43,18 @@ namespace WelneLix
                             break;
 
                         string strFilename = string.Empty;
-                        int filePos = srcPstFiles[i].ToString().LastIndexOf('\\');
+                        int filePos = srcPstFiles[i].LastIndexOf('\\');
                         if (-1 != filePos)
                         {
-                            strFilename = srcPstFiles[i].ToString().Substring(filePos + 1);
+                            strFilename = srcPstFiles[i].Substring(filePos + 1);
                             currentFileName = strFilename;
                         }
                         string strDestDir = outputPathBox.Text + StringResources.GetString(5528) + strFilename;
-                        DirectoryInfo diPst2Nsf = Directory.CreateDirectory(strDestDir);
-                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        Directory.CreateDirectory(strDestDir);
+                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcPstFiles[i].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(3, personalStorage.RootFolder, personalStorage, null, strDestDir, srcPstFiles[i], "", null, null, null, null);
                         }
                         finally
                         {
@@ -86,9 +86,9 @@ namespace WelneLix
                     }
                     catch { }
 
-                    String lst = outputPathBox.Text;
+                    String destinationFolder = outputPathBox.Text;
                     ResetUi();
-                    DialogResult ds = MainWindow.TopMostMessageBox.Show(strEndOfPstProcessingMessage, messageBoxTitle);
+                    MainWindow.TopMostMessageBox.Show(strEndOfPstProcessingMessage, messageBoxTitle);
                     if (itemsSkipped == true)
                     {
                         strEndOfPstProcessingMessage = StringResources.GetString(27576);
@@ -99,9 +99,9 @@ namespace WelneLix
                     if (File.Exists(str))
                         Process.Start(StringResources.GetString(27816), str);
 
-                    if (Directory.Exists(lst))
+                    if (Directory.Exists(destinationFolder))
                     {
-                        System.Diagnostics.Process launchFolder = Process.Start(StringResources.GetString(27816), lst);
+                        Process.Start(StringResources.GetString(27816), destinationFolder);
                     }
                 }
                 else
@@ -123,9 +123,9 @@ namespace WelneLix
                     }
                 }
             }
-            catch (Exception exc1)
+            catch (Exception ex)
             {
-                MessageBox.Show(exc1.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -152,14 +152,14 @@ namespace WelneLix
 
                         string strFolderName = string.Empty;
                         string strFilename = string.Empty;
-                        int filePos = srcPstFiles[j].ToString().LastIndexOf('\\');
+                        int filePos = srcPstFiles[j].LastIndexOf('\\');
                         if (-1 != filePos)
                         {
-                            strFilename = srcPstFiles[j].ToString().Substring(filePos + 1);
+                            strFilename = srcPstFiles[j].Substring(filePos + 1);
                             strFolderName = outputPathBox.Text + '\\' + strFilename + StringResources.GetString(5574);
                             if (Directory.Exists(strFolderName) == false)
                             {
-                                DirectoryInfo diPst2Nsf = Directory.CreateDirectory(strFolderName);
+                                Directory.CreateDirectory(strFolderName);
                                 {
                                     currentOutputPath = outputPathBox.Text + '\\' + strFilename;
                                     FileStream fs = System.IO.File.Create(currentOutputPath);
@@ -168,10 +168,10 @@ namespace WelneLix
                             }
                         }
 
-                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[j].ToString());
+                        var personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcPstFiles[j]);
                         try
                         {
-                            ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcPstFiles[j].ToString(), "", null, null, null, null);
+                            ReadFolderStructure(12, personalStorage.RootFolder, personalStorage, null, strFolderName, srcPstFiles[j], "", null, null, null, null);
                         }
                         finally
                         {
@@ -188,17 +188,17 @@ namespace WelneLix
 
                 if (walkStopped == false)
                 {
-                    string str1;
+                    string bodyText;
                     if (stopRequested == true)
-                        str1 = StringResources.GetString(27222);
+                        bodyText = StringResources.GetString(27222);
                     else
-                        str1 = StringResources.GetString(27261);
+                        bodyText = StringResources.GetString(27261);
 
                     string strDestPath = outputPathBox.Text.Trim();
                     if (OutputKind == 25)
-                        str1 += StringResources.GetString(50470) + strDestPath;
+                        bodyText += StringResources.GetString(50470) + strDestPath;
                     else
-                        str1 += StringResources.GetString(50595) + strDestPath;
+                        bodyText += StringResources.GetString(50595) + strDestPath;
 
                     try
                     {
@@ -214,20 +214,20 @@ namespace WelneLix
                     String strDestCheckDir = outputPathBox.Text;
 
                     ResetUi();
-                    DialogResult dresult = MainWindow.TopMostMessageBox.Show(str1, messageBoxTitle);
+                    MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     if (itemsSkipped == true)
                     {
-                        str1 = StringResources.GetString(27576);
-                        MainWindow.TopMostMessageBox.Show(str1, messageBoxTitle);
+                        bodyText = StringResources.GetString(27576);
+                        MainWindow.TopMostMessageBox.Show(bodyText, messageBoxTitle);
                     }
                     string fileName = reportFolderPath + StringResources.GetString(3479);
                     if (File.Exists(fileName))
                     {
-                        System.Diagnostics.Process reportProcess = Process.Start(StringResources.GetString(27816), fileName);
+                        Process.Start(StringResources.GetString(27816), fileName);
                     }
                     if (Directory.Exists(strDestCheckDir))
                     {
-                        System.Diagnostics.Process p = System.Diagnostics.Process.Start(StringResources.GetString(27816), strDestCheckDir);
+                        System.Diagnostics.Process.Start(StringResources.GetString(27816), strDestCheckDir);
                     }
                 }
                 else
@@ -251,7 +251,7 @@ namespace WelneLix
             }
             catch (Exception e)
             {
-                DialogResult dresult = System.Windows.Forms.MessageBox.Show(e.Message);
+                System.Windows.Forms.MessageBox.Show(e.Message);
             }
         }
         /*
@@ -259,13 +259,13 @@ namespace WelneLix
         */
         private string GetParentPath(string strFileNameWithPath)
         {
-            string strFilename;
+            string strParentPath;
             int filePos = strFileNameWithPath.LastIndexOf(StringResources.GetString(5528));
             if ( -1 != filePos)
-                strFilename = strFileNameWithPath.Substring(0, filePos);
+                strParentPath = strFileNameWithPath.Substring(0, filePos);
             else
-                strFilename = strFileNameWithPath;
-            return strFilename;
+                strParentPath = strFileNameWithPath;
+            return strParentPath;
         }
 
         /*
@@ -353,7 +353,7 @@ namespace WelneLix
                 System.Diagnostics.Process p = System.Diagnostics.Process.Start(StringResources.GetString(50925), commandArguments);
                 p.WaitForExit();
                 ResetFormDefaults();
-                bool IsResumeSet = InitializeDefaults();
+                InitializeDefaults();
             }
         }
         
@@ -392,24 +392,24 @@ namespace WelneLix
             try
             {
                 string strFilePath = string.Empty;
-                string[] dirs = Directory.GetFiles(strPath, StringResources.GetString(6086), SearchOption.TopDirectoryOnly);
-                for (int i = 0; i < dirs.Length; i++)
+                string[] files = Directory.GetFiles(strPath, StringResources.GetString(6086), SearchOption.TopDirectoryOnly);
+                for (int i = 0; i < files.Length; i++)
                 {
                     if (skipPstSearch)
                         break;
-                    strFilePath = dirs[i];
+                    strFilePath = files[i];
                     if (strFilePath.ToLower().EndsWith(StringResources.GetString(6093)) ||
                         strFilePath.ToLower().EndsWith(StringResources.GetString(6100)) ||
                         strFilePath.ToLower().EndsWith(StringResources.GetString(6107)) ||
                         strFilePath.ToLower().EndsWith(StringResources.GetString(6114)))
                     {
-                        int intFilepos = strFilePath.ToString().LastIndexOf('\\');
-                        string RemName = string.Empty;
+                        int intFilepos = strFilePath.LastIndexOf('\\');
+                        string nodeName = string.Empty;
                         if (-1 != intFilepos)
                         {
-                            RemName = strFilePath.ToString().Substring(intFilepos + 1);
+                            nodeName = strFilePath.Substring(intFilepos + 1);
                         }
-                        folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, RemName, 23, 23);
+                        folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, nodeName, 23, 23);
                         TreeNode selNode = lastTreeNode;
                         selNode.Tag = strFilePath;
                         try
@@ -432,33 +432,33 @@ namespace WelneLix
                         {
                             String strErrMess;
                             strErrMess = ex.Message + StringResources.GetString(50995);
-                            DialogResult result = System.Windows.Forms.MessageBox.Show(strErrMess, messageBoxTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(strErrMess, messageBoxTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         }
                     }
                 }
-                string strFolderCounter = string.Empty;
+                string subdirPath = string.Empty;
                 string[] subdirs = Directory.GetDirectories(strPath, StringResources.GetString(6086), SearchOption.TopDirectoryOnly);
                 for (int i = 0; i < subdirs.Length; i++)
                 {
-                    strFolderCounter = subdirs[i];
-                    string RemName = string.Empty;
-                    int intFilepos = strFolderCounter.ToString().LastIndexOf('\\');
+                    subdirPath = subdirs[i];
+                    string nodeName = string.Empty;
+                    int intFilepos = subdirPath.LastIndexOf('\\');
                     if (-1 != intFilepos)
                     {
-                        RemName = strFolderCounter.ToString().Substring(intFilepos + 1);
+                        nodeName = subdirPath.Substring(intFilepos + 1);
                     }
 
-                    string[] tmpdirs = Directory.GetFiles(strFolderCounter, StringResources.GetString(6086), SearchOption.AllDirectories);
-                    if (tmpdirs.Length > 0)
+                    string[] nestedFiles = Directory.GetFiles(subdirPath, StringResources.GetString(6086), SearchOption.AllDirectories);
+                    if (nestedFiles.Length > 0)
                     {
                         bool flag = false;
-                        for (int j = 0; j < tmpdirs.Length; j++)
+                        for (int j = 0; j < nestedFiles.Length; j++)
                         {
-                            string tmpstr = tmpdirs[j];
-                            if (tmpstr.ToLower().EndsWith(StringResources.GetString(6093)) ||
-                                tmpstr.ToLower().EndsWith(StringResources.GetString(6100)) ||
-                                tmpstr.ToLower().EndsWith(StringResources.GetString(6107)) ||
-                                tmpstr.ToLower().EndsWith(StringResources.GetString(6114)))
+                            string nestedFile = nestedFiles[j];
+                            if (nestedFile.ToLower().EndsWith(StringResources.GetString(6093)) ||
+                                nestedFile.ToLower().EndsWith(StringResources.GetString(6100)) ||
+                                nestedFile.ToLower().EndsWith(StringResources.GetString(6107)) ||
+                                nestedFile.ToLower().EndsWith(StringResources.GetString(6114)))
                             {
                                 flag = true;
                                 break;
@@ -467,11 +467,11 @@ namespace WelneLix
 
                         if (flag)
                         {
-                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, RemName, 22, 22);
+                            folderTree.Invoke(new AddTreeNodeHandler(AddTreeNode), treeNodes, nodeName, 22, 22);
                             TreeNode selNode = lastTreeNode;
-                            selNode.Tag = strFolderCounter;
+                            selNode.Tag = subdirPath;
 
-                            LoadMailboxTree(strFolderCounter, selNode);
+                            LoadMailboxTree(subdirPath, selNode);
                         }
                     }
 
@@ -488,30 +488,29 @@ namespace WelneLix
             try
             {
                 int imageTypeEx = 22;
-                string tempstrFilePath = strFolderPath;
 
-                if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(51197)) ||
-                    tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(51222)) ||
-                    tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(51241)) ||
-                    tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(32019)) ||
+                if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(51197)) ||
+                    strFolderPath.ToLower().Trim().Contains(StringResources.GetString(51222)) ||
+                    strFolderPath.ToLower().Trim().Contains(StringResources.GetString(51241)) ||
+                    strFolderPath.ToLower().Trim().Contains(StringResources.GetString(32019)) ||
                     folder.ContainerClass.IndexOf(StringResources.GetString(33417), 0) == 0)
                 {
                     imageTypeEx = 3;
 
                 }
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(32036)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(32036)))
                     imageTypeEx = 2;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(31945)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(31945)))
                     imageTypeEx = 4;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(31985)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(31985)))
                     imageTypeEx = 5;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(26809)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(26809)))
                     imageTypeEx = 8;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(31998)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(31998)))
                     imageTypeEx = 17;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(32092)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(32092)))
                     imageTypeEx = 13;
-                else if (tempstrFilePath.ToLower().Trim().Contains(StringResources.GetString(32064)))
+                else if (strFolderPath.ToLower().Trim().Contains(StringResources.GetString(32064)))
                     imageTypeEx = 18;
 
                 TreeNode tNode = null;
