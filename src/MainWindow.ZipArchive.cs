@@ -139,7 +139,6 @@ namespace WelneLix
                                 crcBytes[0] = (byte)(((crc) >> 0) & 0xFF);
                                 fileStream.Write(crcBytes, 0, 4);
                                 lenFile = bytes.Length;
-                                System.Text.Encoding.UTF8.GetString(bytes);
                             }
                             else
                             {
@@ -317,7 +316,6 @@ namespace WelneLix
                                 crcBytes[0] = (byte)(((crc) >> 0) & 0xFF);
                                 fileStream.Write(crcBytes, 0, 4);
                                 lenFile = bytes.Length;
-                                System.Text.Encoding.UTF8.GetString(bytes);
 
                             }
                             else
