@@ -107,7 +107,7 @@ namespace WelneLix
             return ColumnValues;
         }
 
-        private string BuildTaskLine(MapiTask mapiMessage)
+        private string BuildTaskLine(MapiTask task)
         {
             string ColumnValues = string.Empty;
             string Quote = "\"";
@@ -120,7 +120,7 @@ namespace WelneLix
                 //Subject
                 try
                 {
-                    ColumnValues += Quote + mapiMessage.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
+                    ColumnValues += Quote + task.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -129,13 +129,13 @@ namespace WelneLix
 
                 try
                 {
-                    if (mapiMessage.StartDate.ToString() == "1/1/2080 4:00:00 AM")
+                    if (task.StartDate.ToString() == "1/1/2080 4:00:00 AM")
                     {
                         ColumnValues += Quote + "99/99/9999 12:00:00 AM" + Quote + Comma;
                     }
                     else
                     {
-                        DateTime StartDate = mapiMessage.StartDate;
+                        DateTime StartDate = task.StartDate;
                         ColumnValues += Quote + StartDate.ToString() + Quote + Comma;
                     }
                 }
@@ -147,7 +147,7 @@ namespace WelneLix
                 try
                 {
                     //DueDate
-                    DateTime DueDate = mapiMessage.DueDate;
+                    DateTime DueDate = task.DueDate;
                     ColumnValues += Quote + DueDate.ToString() + Quote + Comma;
                 }
                 catch
@@ -158,7 +158,7 @@ namespace WelneLix
                 try
                 {
                     //Body
-                    var strBody = mapiMessage.Body;
+                    var strBody = task.Body;
                     strBody = strBody.Replace(SkipText, "");
 
                     if (strBody.Length > 32500)
@@ -179,7 +179,7 @@ namespace WelneLix
             return ColumnValues;
         }
 
-        private string BuildCalendarLine(MapiCalendar mapiMessage)
+        private string BuildCalendarLine(MapiCalendar calendar)
         {
             string ColumnValues = string.Empty;
             string Quote = "\"";
@@ -190,7 +190,7 @@ namespace WelneLix
                 //Subject
                 try
                 {
-                    ColumnValues += Quote + mapiMessage.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
+                    ColumnValues += Quote + calendar.Subject.Replace(Quote, Quote + Quote) + Quote + Comma;
                 }
                 catch
                 {
@@ -200,7 +200,7 @@ namespace WelneLix
                 try
                 {
                     //StartDate
-                    DateTime StartDate = mapiMessage.StartDate;
+                    DateTime StartDate = calendar.StartDate;
                     ColumnValues += Quote + StartDate.ToString() + Quote + Comma;
                 }
                 catch
@@ -211,7 +211,7 @@ namespace WelneLix
                 try
                 {
                     //EndDate
-                    DateTime EndDate = mapiMessage.EndDate;
+                    DateTime EndDate = calendar.EndDate;
                     ColumnValues += Quote + EndDate.ToString() + Quote + Comma;
                 }
                 catch
@@ -222,7 +222,7 @@ namespace WelneLix
                 try
                 {
                     //IsAllDayEvent
-                    bool IsAllDayEvent = mapiMessage.IsAllDay;
+                    bool IsAllDayEvent = calendar.IsAllDay;
                     ColumnValues += Quote + IsAllDayEvent.ToString() + Quote + Comma;
                 }
                 catch
@@ -233,7 +233,7 @@ namespace WelneLix
                 try
                 {
                     //ReminderSet
-                    bool ReminderSet = mapiMessage.ReminderSet;
+                    bool ReminderSet = calendar.ReminderSet;
 
                     if (ReminderSet)
                     {
@@ -253,7 +253,7 @@ namespace WelneLix
                 try
                 {
                     //ReminderTime
-                    string ReminderFileParameter = mapiMessage.ReminderFileParameter;
+                    string ReminderFileParameter = calendar.ReminderFileParameter;
                     ColumnValues += Quote + ReminderFileParameter + Quote + Comma;
                 }
                 catch
@@ -268,7 +268,7 @@ namespace WelneLix
                 try
                 {
                     //Billing
-                    string strBilling = mapiMessage.Billing;
+                    string strBilling = calendar.Billing;
                     ColumnValues += Quote + strBilling + Quote + Comma;
                 }
                 catch
@@ -279,7 +279,7 @@ namespace WelneLix
                 try
                 {
                     //Categories
-                    var CategoryArray = mapiMessage.Categories;
+                    var CategoryArray = calendar.Categories;
                     ColumnValues += Quote + CategoryArray[0] + Quote + Comma;
                 }
                 catch
@@ -290,7 +290,7 @@ namespace WelneLix
                 try
                 {
                     //Location
-                    string strLocation = mapiMessage.Location;
+                    string strLocation = calendar.Location;
                     ColumnValues += Quote + strLocation + Quote + Comma;
                 }
                 catch
@@ -301,7 +301,7 @@ namespace WelneLix
                 try
                 {
                     //Mileage
-                    string strMileage = mapiMessage.Mileage;
+                    string strMileage = calendar.Mileage;
                     ColumnValues += Quote + strMileage + Quote + Comma;
                 }
                 catch

@@ -34,16 +34,16 @@ namespace WelneLix
 
         /// <summary>
         /// The subject filter is tested against message.Subject, the sender filter against the
-        /// toEWS argument, and the recipient filter against message.DisplayTo, each as a
+        /// fromAddress argument, and the recipient filter against message.DisplayTo, each as a
         /// case-insensitive substring search.
         /// </summary>
-        private bool MatchesFilter(MapiMessage message, string toEWS, DateTime deliveryTime)
+        private bool MatchesFilter(MapiMessage message, string fromAddress, DateTime deliveryTime)
         {
             string subject = message.Subject;
             string senderAddress;
             try
             {
-                senderAddress = toEWS;
+                senderAddress = fromAddress;
             }
             catch
             {
