@@ -46,8 +46,7 @@ namespace WelneLix
                                 Client.ImpersonateUser(Aspose.Email.Clients.Exchange.WebService.ItemChoice.SmtpAddress, mailboxAddress);
                             }
                             catch (Exception ex) { System.Windows.Forms.MessageBox.Show(ex.Message); return; }
-                            Aspose.Email.Clients.Exchange.ExchangeMailboxInfo impersonatedMailbox = Client.GetMailboxInfo(mailboxAddress);
-                            mailboxInfo = impersonatedMailbox;
+                            mailboxInfo = Client.GetMailboxInfo(mailboxAddress);
                         }
                         catch (Exception ex)
                         {
@@ -56,7 +55,6 @@ namespace WelneLix
                         }
                     }
                 }
-                Aspose.Email.Clients.Exchange.ExchangeFolderInfo defaultFolderInfo = new Aspose.Email.Clients.Exchange.ExchangeFolderInfo();
                 try
                 {
                     string relativePath = string.Empty;
@@ -329,7 +327,6 @@ namespace WelneLix
                                     {
                                         resolvedSegment = TranslateFolderName(ref segment);
                                     }
-                                    string originalSegment = segment;
                                     if (resolvedSegment.Length > 0)
                                         segment = resolvedSegment;
                                     if (level == 0 && this.noTargetFolderCheckBox.Checked)
@@ -353,7 +350,6 @@ namespace WelneLix
                                     {
                                         resolvedLeaf = TranslateFolderName(ref remainingPath);
                                     }
-                                    string originalLeaf = remainingPath;
                                     if (resolvedLeaf.Length > 0)
                                         remainingPath = resolvedLeaf;
                                     if (builtPath.Length == 0)
