@@ -36,16 +36,16 @@ namespace WelneLix
                         }
                         if (stopRequested)
                             break;
-                        string strMBFilefullpath1 = srcPstFiles[i].ToString();
-                        int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
+                        string sourceFilePath = srcPstFiles[i];
+                        int lastSlash = sourceFilePath.LastIndexOf('\\');
                         string sourcefoldername = string.Empty;
-                        if (lastslashasource != -1)
+                        if (lastSlash != -1)
                         {
-                            sourcefoldername = strMBFilefullpath1.Substring(lastslashasource + 1);
+                            sourcefoldername = sourceFilePath.Substring(lastSlash + 1);
                             currentFileName = sourcefoldername;
                             sourcefoldername = sourcefoldername.Substring(0, sourcefoldername.Length - 4);
                         }
-                        string DestinationFoldername = outputPathBox.Text.ToString() + "\\" + sourcefoldername;
+                        string DestinationFoldername = outputPathBox.Text + "\\" + sourcefoldername;
                         currentTargetPath = DestinationFoldername;
                         if (!perMailboxCheckBox.Checked)
                         {
@@ -70,19 +70,19 @@ namespace WelneLix
                             try
                             {
                                 string strmailbox = string.Empty;
-                                string mailboxnumaping = srcPstFiles[i].ToString();
-                                mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
-                                int slashindex = mailboxnumaping.IndexOf('\\');
+                                string mailboxName = srcPstFiles[i];
+                                mailboxName = mailboxName.Substring(strSourceDirectory.Length + 1);
+                                int slashindex = mailboxName.IndexOf('\\');
                                 if (slashindex != -1)
                                 {
-                                    mailboxnumaping = mailboxnumaping.Substring(0, slashindex);
+                                    mailboxName = mailboxName.Substring(0, slashindex);
                                 }
                                 for (int j = 0; j < mailboxNames.Count; j++)
                                 {
                                     try
                                     {
-                                        if (mailboxnumaping.IndexOf(mailboxNames[j], 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
-                                        mailboxNames[j].IndexOf(mailboxnumaping, 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                        if (mailboxName.IndexOf(mailboxNames[j], 0, mailboxName.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
+                                        mailboxNames[j].IndexOf(mailboxName, 0, mailboxName.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
                                             strmailbox = mailboxAddresses[j];
                                             break;
@@ -114,24 +114,23 @@ namespace WelneLix
                                         impersonatedMailbox = strmailbox;
                                     }
                                     mailboxInfo = Client.GetMailboxInfo(strmailbox);
-                                    string sfolder = strmailbox;
-                                    if (sfolder != strSourceEmail)
+                                    if (strmailbox != strSourceEmail)
                                     {
-                                        if (sfolder.Length > 0)
+                                        if (strmailbox.Length > 0)
                                         {
                                             try
                                             {
                                                 string strResult = string.Empty;
-                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxnumaping;
+                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxName;
                                                 AppendLogLine(strResult);
-                                                strResult = StringResources.GetString(30152) + StringResources.GetString(20173) + sfolder;
+                                                strResult = StringResources.GetString(30152) + StringResources.GetString(20173) + strmailbox;
                                                 AppendLogLine(strResult);
                                             }
                                             catch
                                             {
                                             }
                                         }
-                                        strSourceEmail = sfolder;
+                                        strSourceEmail = strmailbox;
                                     }
                                 }
                                 catch
@@ -167,11 +166,11 @@ namespace WelneLix
                                 continue;
                             }
                         }
-                        currentSourcePath = srcPstFiles[i].ToString();
-                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        currentSourcePath = srcPstFiles[i];
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                            ReadFolderStructure(11, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i], "", exchangeRootFolder, null, null, null);
                         }
                         finally
                         {
@@ -182,7 +181,7 @@ namespace WelneLix
                     }
                     catch (Exception ex)
                     {
-                        System.Windows.Forms.DialogResult res = MessageBox.Show(ex.Message);
+                        MessageBox.Show(ex.Message);
                         ResetUi();
                         return;
                     }
@@ -213,17 +212,17 @@ namespace WelneLix
                     {
                     }
                     ResetUi();
-                    System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    TopMostMessageBox.Show(strmessage, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
-                        System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                        TopMostMessageBox.Show(strmessage, messageBoxTitle);
                     }
                     // PLugins
                     string plugin = reportFolderPath + @"\Plugins\Mailbag\PSTMergeWizard_Plugin.dll";
                     if (File.Exists(plugin))
                     {
-                        Process Plugin = System.Diagnostics.Process.Start("PSTMergeWizard.exe", "\"" + plugin + "\"");
+                        System.Diagnostics.Process.Start("PSTMergeWizard.exe", "\"" + plugin + "\"");
                     }
                 }
                 else
@@ -266,16 +265,16 @@ namespace WelneLix
                         }
                         if (stopRequested)
                             break;
-                        string strMBFilefullpath1 = srcPstFiles[i].ToString();
-                        int lastslashasource = strMBFilefullpath1.LastIndexOf('\\');
+                        string sourceFilePath = srcPstFiles[i];
+                        int lastSlash = sourceFilePath.LastIndexOf('\\');
                         string sourcefoldername = string.Empty;
-                        if (lastslashasource != -1)
+                        if (lastSlash != -1)
                         {
-                            sourcefoldername = strMBFilefullpath1.Substring(lastslashasource + 1);
+                            sourcefoldername = sourceFilePath.Substring(lastSlash + 1);
                             currentFileName = sourcefoldername;
                             sourcefoldername = sourcefoldername.Substring(0, sourcefoldername.Length - 4);
                         }
-                        string DestinationFoldername = outputPathBox.Text.ToString() + "\\" + sourcefoldername;
+                        string DestinationFoldername = outputPathBox.Text + "\\" + sourcefoldername;
                         currentTargetPath = DestinationFoldername;
                         if (!perMailboxCheckBox.Checked)
                         {
@@ -300,19 +299,19 @@ namespace WelneLix
                             try
                             {
                                 string strmailbox = string.Empty;
-                                string mailboxnumaping = srcPstFiles[i].ToString();
-                                mailboxnumaping = mailboxnumaping.Substring(strSourceDirectory.Length + 1);
-                                int slashindex = mailboxnumaping.IndexOf('\\');
+                                string mailboxName = srcPstFiles[i];
+                                mailboxName = mailboxName.Substring(strSourceDirectory.Length + 1);
+                                int slashindex = mailboxName.IndexOf('\\');
                                 if (slashindex != -1)
                                 {
-                                    mailboxnumaping = mailboxnumaping.Substring(0, slashindex);
+                                    mailboxName = mailboxName.Substring(0, slashindex);
                                 }
                                 for (int j = 0; j < mailboxNames.Count; j++)
                                 {
                                     try
                                     {
-                                        if (mailboxnumaping.IndexOf(mailboxNames[j], 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
-                                                        mailboxNames[j].IndexOf(mailboxnumaping, 0, mailboxnumaping.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                        if (mailboxName.IndexOf(mailboxNames[j], 0, mailboxName.Length, StringComparison.OrdinalIgnoreCase) == 0 ||
+                                                        mailboxNames[j].IndexOf(mailboxName, 0, mailboxName.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
                                             strmailbox = mailboxAddresses[j];
                                             break;
@@ -337,24 +336,23 @@ namespace WelneLix
                                         continue;
                                     }
                                     mailboxInfo = Client.GetMailboxInfo(strmailbox);
-                                    string sfolder = strmailbox;
-                                    if (sfolder != strSourceEmail)
+                                    if (strmailbox != strSourceEmail)
                                     {
-                                        if (sfolder.Length > 0)
+                                        if (strmailbox.Length > 0)
                                         {
                                             try
                                             {
                                                 string strResult = string.Empty;
-                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxnumaping;
+                                                strResult = StringResources.GetString(30125) + StringResources.GetString(20173) + mailboxName;
                                                 AppendLogLine(strResult);
-                                                strResult = StringResources.GetString(30400) + StringResources.GetString(20173) + sfolder;
+                                                strResult = StringResources.GetString(30400) + StringResources.GetString(20173) + strmailbox;
                                                 AppendLogLine(strResult);
                                             }
                                             catch
                                             {
                                             }
                                         }
-                                        strSourceEmail = sfolder;
+                                        strSourceEmail = strmailbox;
                                     }
                                 }
                                 catch
@@ -390,11 +388,11 @@ namespace WelneLix
                                 continue;
                             }
                         }
-                        currentSourcePath = srcPstFiles[i].ToString();
-                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i].ToString());
+                        currentSourcePath = srcPstFiles[i];
+                        PersonalStorage sourcePst = PersonalStorage.FromFile(srcPstFiles[i]);
                         try
                         {
-                            ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i].ToString(), "", exchangeRootFolder, null, null, null);
+                            ReadFolderStructure(24, sourcePst.RootFolder, sourcePst, null, "", srcPstFiles[i], "", exchangeRootFolder, null, null, null);
                         }
                         finally
                         {
@@ -405,7 +403,7 @@ namespace WelneLix
                     }
                     catch (Exception ex)
                     {
-                        System.Windows.Forms.DialogResult res = MessageBox.Show(ex.Message);
+                        MessageBox.Show(ex.Message);
                         ResetUi();
                         return;
                     }
@@ -436,11 +434,11 @@ namespace WelneLix
                     {
                     }
                     ResetUi();
-                    System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                    TopMostMessageBox.Show(strmessage, messageBoxTitle);
                     if (itemsSkipped)
                     {
                         strmessage = @" Completed with some skipped files, to see log details please check !!!Logs/PSTMergeWizardLog_20180113_1033_R.txt";
-                        System.Windows.Forms.DialogResult select = TopMostMessageBox.Show(strmessage, messageBoxTitle);
+                        TopMostMessageBox.Show(strmessage, messageBoxTitle);
                     }
                     // PLugins
                     string plugin = reportFolderPath + @"\Plugins\Mailbag\PSTMergeWizard_Plugin.dll";
@@ -465,7 +463,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult select = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetUi();
             }
         }
