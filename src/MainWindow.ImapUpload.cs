@@ -68,10 +68,10 @@ namespace WelneLix
                             imap.Ssl = true;
                             imap.Port = ServerPort;
 
-                            bool success_pop3 = imap.Connect(this.Host);
+                            bool connected = imap.Connect(this.Host);
 
                             bool status = true;
-                            if (success_pop3 == true)
+                            if (connected == true)
                             {
                                 status = imap.Login(this.UserName, this.Password);
 
@@ -92,14 +92,14 @@ namespace WelneLix
                                         break;
 
                                     string sFolderName = string.Empty;
-                                    int pos = this.srcPstFiles[i].ToString().LastIndexOf('\\');
+                                    int pos = this.srcPstFiles[i].LastIndexOf('\\');
                                     if (pos != -1)
                                     {
-                                        sFolderName = this.srcPstFiles[i].ToString().Substring(pos + 1);
+                                        sFolderName = this.srcPstFiles[i].Substring(pos + 1);
                                         sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
                                     }
 
-                                    string IMAPfoldername = outputPathBox.Text.ToString();
+                                    string IMAPfoldername = outputPathBox.Text;
 
                                     try
                                     {
@@ -122,7 +122,7 @@ namespace WelneLix
                                                 status = imap.CreateMailbox(IMAPfoldername);
                                                 if (status == false)
                                                 {
-                                                    IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text.ToString();
+                                                    IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text;
                                                     status = imap.CreateMailbox(IMAPfoldername);
                                                     if (status == true)
                                                     {
@@ -155,7 +155,7 @@ namespace WelneLix
                                             status = imap.CreateMailbox(IMAPfoldername);
                                             if (status == false)
                                             {
-                                                IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text.ToString();
+                                                IMAPfoldername = StringResources.GetString(26739) + outputPathBox.Text;
                                                 status = imap.CreateMailbox(IMAPfoldername);
                                                 if (status == true)
                                                 {
@@ -176,11 +176,11 @@ namespace WelneLix
                                     if (status == true)
                                     {
                                         //open direct locally and upload
-                                        currentSourcePath = this.srcPstFiles[i].ToString();
+                                        currentSourcePath = this.srcPstFiles[i];
                                         chilkatImap = imap;
 
-                                        personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i].ToString());
-                                        ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i].ToString(), "", exchangeRootFolder, null, imap, null);
+                                        personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i]);
+                                        ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i], "", exchangeRootFolder, null, imap, null);
                                         personalStorage.Dispose();
 
                                         if (walkStopped)
@@ -188,7 +188,7 @@ namespace WelneLix
 
                                         try
                                         {
-                                            bool result = imap.Disconnect();
+                                            imap.Disconnect();
                                         }
                                         catch
                                         {
@@ -201,17 +201,17 @@ namespace WelneLix
                                         if (OutputKind == 29 || OutputKind == 35)
                                         {
                                             string msg = StringResources.GetString(25233);
-                                            DialogResult result = MessageBox.Show(msg, messageBoxTitle, button, MessageBoxIcon.Exclamation);
-                                            Process processId = Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
+                                            MessageBox.Show(msg, messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                            Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
                                         }
                                         else if (OutputKind == 31)
                                         {
-                                            DialogResult result = MessageBox.Show(StringResources.GetString(25798), messageBoxTitle, button, MessageBoxIcon.Exclamation);
-                                            Process processId = Process.Start(StringResources.GetString(26304));
+                                            MessageBox.Show(StringResources.GetString(25798), messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                            Process.Start(StringResources.GetString(26304));
                                         }
                                         else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                         {
-                                            DialogResult result = MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, button, MessageBoxIcon.Exclamation);
+                                            MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, button, MessageBoxIcon.Exclamation);
                                         }
 
                                         ResetUi();
@@ -220,7 +220,7 @@ namespace WelneLix
                                     }
                                 }
                             }
-                            if (!success_pop3 || !status)
+                            if (!connected || !status)
                             {
                                 MessageBox.Show(StringResources.GetString(26425), messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 ResetUi();
@@ -229,7 +229,7 @@ namespace WelneLix
                         }
                         else
                         {
-                            string IMAPfoldername = outputPathBox.Text.ToString();
+                            string IMAPfoldername = outputPathBox.Text;
                             PersonalStorage personalStorage = null;
                             ImapClient exIMAPClient = null;
                             Imap mailBeeImap = new Imap();
@@ -238,10 +238,10 @@ namespace WelneLix
                                 break;
 
                             string sFolderName = string.Empty;
-                            int pos = this.srcPstFiles[i].ToString().LastIndexOf('\\');
+                            int pos = this.srcPstFiles[i].LastIndexOf('\\');
                             if (pos != -1)
                             {
-                                sFolderName = this.srcPstFiles[i].ToString().Substring(pos + 1);
+                                sFolderName = this.srcPstFiles[i].Substring(pos + 1);
                                 sFolderName = sFolderName.Substring(0, sFolderName.Length - 4);
                             }
 
@@ -362,12 +362,12 @@ namespace WelneLix
                                                     }
                                                 }
 
-                                                var foldrs = mailBeeImap.DownloadFolders(false, null, IMAPfoldername);
-                                                if (foldrs.Count == 0)
+                                                var existingFolders = mailBeeImap.DownloadFolders(false, null, IMAPfoldername);
+                                                if (existingFolders.Count == 0)
                                                 {
                                                     try
                                                     {
-                                                        bool result = mailBeeImap.CreateFolder(IMAPfoldername);
+                                                        mailBeeImap.CreateFolder(IMAPfoldername);
                                                     }
                                                     catch (Exception ex)
                                                     {
@@ -377,14 +377,14 @@ namespace WelneLix
                                                             IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27958), "");
                                                             IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27961), "");
                                                             IMAPfoldername = IMAPfoldername.Replace(StringResources.GetString(27964), "");
-                                                            bool result = mailBeeImap.CreateFolder(IMAPfoldername);
+                                                            mailBeeImap.CreateFolder(IMAPfoldername);
                                                         }
                                                     }
                                                 }
                                             }
                                             else
                                             {
-                                                bool result = mailBeeImap.DeleteFolder(IMAPfoldername);
+                                                mailBeeImap.DeleteFolder(IMAPfoldername);
                                                 IMAPfoldername = string.Empty;
                                             }
 
@@ -426,10 +426,10 @@ namespace WelneLix
                             }
 
 
-                            currentSourcePath = this.srcPstFiles[i].ToString();
-                            personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i].ToString());
+                            currentSourcePath = this.srcPstFiles[i];
+                            personalStorage = PersonalStorage.FromFile(this.srcPstFiles[i]);
 
-                            ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i].ToString(), "", exchangeRootFolder, exIMAPClient, null, mailBeeImap);
+                            ReadFolderStructure(21, personalStorage.RootFolder, personalStorage, null, IMAPfoldername, this.srcPstFiles[i], "", exchangeRootFolder, exIMAPClient, null, mailBeeImap);
 
                             personalStorage.Dispose();
 
@@ -469,33 +469,33 @@ namespace WelneLix
                     {
                         msg = StringResources.GetString(27261);
                     }
-                    string server = outputPathBox.Text.Trim();
+                    string target = outputPathBox.Text.Trim();
                     if (noTargetFolderCheckBox.Checked)
                     {
-                        server = "";
+                        target = "";
                         if (OutputKind == 29)
                         {
-                            msg += StringResources.GetString(27967) + server;
+                            msg += StringResources.GetString(27967) + target;
                         }
                         else if (OutputKind == 35)
                         {
-                            msg += StringResources.GetString(28131) + server;
+                            msg += StringResources.GetString(28131) + target;
                         }
                         else if (OutputKind == 31)
                         {
-                            msg += StringResources.GetString(28299) + server;
+                            msg += StringResources.GetString(28299) + target;
                         }
                         else if (OutputKind == 36)
                         {
-                            msg += StringResources.GetString(28463) + server;
+                            msg += StringResources.GetString(28463) + target;
                         }
                         else if (OutputKind == 37)
                         {
-                            msg += StringResources.GetString(28635) + server;
+                            msg += StringResources.GetString(28635) + target;
                         }
                         else if (OutputKind == 38)
                         {
-                            msg += StringResources.GetString(28819) + server;
+                            msg += StringResources.GetString(28819) + target;
                         }
 
                     }
@@ -503,57 +503,57 @@ namespace WelneLix
                     {
                         if (OutputKind == 29)
                         {
-                            msg += StringResources.GetString(28971) + server;
+                            msg += StringResources.GetString(28971) + target;
                         }
                         else if (OutputKind == 35)
                         {
-                            msg += StringResources.GetString(29103) + server;
+                            msg += StringResources.GetString(29103) + target;
                         }
                         else if (OutputKind == 31)
                         {
-                            msg += StringResources.GetString(29239) + server;
+                            msg += StringResources.GetString(29239) + target;
                         }
                         else if (OutputKind == 36)
                         {
-                            msg += StringResources.GetString(29371) + server;
+                            msg += StringResources.GetString(29371) + target;
                         }
                         else if (OutputKind == 37)
                         {
-                            msg += StringResources.GetString(29511) + server;
+                            msg += StringResources.GetString(29511) + target;
                         }
                         else if (OutputKind == 38)
                         {
-                            msg += StringResources.GetString(29663) + server;
+                            msg += StringResources.GetString(29663) + target;
                         }
                     }
                     try
                     {
-                        string tmpLogFile = string.Empty;
+                        string logLine = string.Empty;
                         if (OutputKind == 29)
                         {
-                            tmpLogFile = StringResources.GetString(29782) + server;
+                            logLine = StringResources.GetString(29782) + target;
                         }
                         else if (OutputKind == 35)
                         {
-                            tmpLogFile = StringResources.GetString(29813) + server;
+                            logLine = StringResources.GetString(29813) + target;
                         }
                         else if (OutputKind == 31)
                         {
-                            tmpLogFile = StringResources.GetString(29848) + server;
+                            logLine = StringResources.GetString(29848) + target;
                         }
                         else if (OutputKind == 36)
                         {
-                            tmpLogFile = StringResources.GetString(29879) + server;
+                            logLine = StringResources.GetString(29879) + target;
                         }
                         else if (OutputKind == 37)
                         {
-                            tmpLogFile = StringResources.GetString(29918) + server;
+                            logLine = StringResources.GetString(29918) + target;
                         }
                         else if (OutputKind == 38)
                         {
-                            tmpLogFile = StringResources.GetString(29969) + server;
+                            logLine = StringResources.GetString(29969) + target;
                         }
-                        AppendLogLine(tmpLogFile);
+                        AppendLogLine(logLine);
                         if (stopRequested)
                         {
                             AppendLogLine(StringResources.GetString(27436));
@@ -573,12 +573,12 @@ namespace WelneLix
                     if (itemsSkipped)
                     {
                         msg = StringResources.GetString(27576);
-                        DialogResult result = MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
+                        MainWindow.TopMostMessageBox.Show(msg, messageBoxTitle);
                     }
                     string tmpF = reportFolderPath + StringResources.GetString(3479);
                     if (File.Exists(tmpF))
                     {
-                        Process processId1 = Process.Start(StringResources.GetString(27816), tmpF);
+                        Process.Start(StringResources.GetString(27816), tmpF);
                     }
                 }
                 else
@@ -598,7 +598,7 @@ namespace WelneLix
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetUi();
             }
         }
