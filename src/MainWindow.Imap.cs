@@ -98,7 +98,7 @@ namespace WelneLix
                                     }
 
                                     var buttons = MessageBoxButtons.OK;
-                                    var result = MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                     ResetUi();
                                     return;
                                     #endregion
@@ -130,7 +130,7 @@ namespace WelneLix
                             }
                             client.Timeout = 40000;
 
-                            ImapFolderInfo folderInfo = client.GetFolderInfo(StringResources.GetString(26809));
+                            client.GetFolderInfo(StringResources.GetString(26809));
                             #endregion
 
                             #region check & craete mailbox
@@ -204,15 +204,15 @@ namespace WelneLix
                                     if (OutputKind == 29 || OutputKind == 35)
                                     {
                                         string link = StringResources.GetString(25233);
-                                        var result = MessageBox.Show(link, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(link, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                                         Process.Start(new ProcessStartInfo(StringResources.GetString(25699)));
 
 
                                     }
                                     else if (OutputKind == 31)
                                     {
-                                        var result = MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
-                                        var url = Process.Start(StringResources.GetString(26304));
+                                        MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                                        Process.Start(StringResources.GetString(26304));
                                     }
                                     else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                     {
@@ -231,7 +231,7 @@ namespace WelneLix
                                     client.Dispose();
                                     client = new ImapClient(Host, ServerPort, UserName, Password);
                                     client.Timeout = 15000;
-                                    ImapFolderInfo folderInfo = client.GetFolderInfo(StringResources.GetString(26809));
+                                    client.GetFolderInfo(StringResources.GetString(26809));
                                     if (!client.ExistFolder(mailBox))
                                     {
                                         try
@@ -264,7 +264,7 @@ namespace WelneLix
                                     else if (OutputKind == 31)
                                     {
                                         MessageBox.Show(StringResources.GetString(25798), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
-                                        var url = Process.Start(StringResources.GetString(26304));
+                                        Process.Start(StringResources.GetString(26304));
                                     }
                                     else if (OutputKind == 36 || OutputKind == 37 || OutputKind == 38)
                                     {
@@ -311,7 +311,7 @@ namespace WelneLix
                         }
 
                         var buttons = MessageBoxButtons.OK;
-                        var result = MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                         ResetUi();
                     }
                 }
@@ -319,7 +319,7 @@ namespace WelneLix
                 {
                     string info = StringResources.GetString(23938);
                     var buttons = MessageBoxButtons.OK;
-                    var result = MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(info, this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                     ResetUi();
                 }
                 #endregion
@@ -386,7 +386,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    object result = this.Invoke(new StartConversionSafeHandler(StartConversionSafe), new object[0]);
+                    this.Invoke(new StartConversionSafeHandler(StartConversionSafe), new object[0]);
                 }
             }
             catch
@@ -441,7 +441,6 @@ namespace WelneLix
         private void BrowseOutputFolder(object sender, EventArgs e)
         {
             string folderDate;
-            DirectoryInfo folder;
 
             if (OutputKind != 4 && OutputKind != 22)
             {
@@ -449,25 +448,25 @@ namespace WelneLix
                 {
                     DateTime myDateTime = DateTime.Now;
                     folderDate = myDateTime.ToString(StringResources.GetString(3508));
-                    string seleccionado = destFolderDialog.SelectedPath;
+                    string targetPath = destFolderDialog.SelectedPath;
                     if (defaultFolderName != StringResources.GetString(3156))
-                        seleccionado += StringResources.GetString(5528) + defaultFolderName;
+                        targetPath += StringResources.GetString(5528) + defaultFolderName;
                     else
-                        seleccionado += StringResources.GetString(5528) + defaultFolderName + StringResources.GetString(5487) + folderDate;
+                        targetPath += StringResources.GetString(5528) + defaultFolderName + StringResources.GetString(5487) + folderDate;
 
                     if (OutputKind == 25 || OutputKind == 26)
                     {
-                        currentOutputPath = seleccionado;
-                        FileStream folderd = File.Create(currentOutputPath);
-                        folderd.Dispose();
-                        currentOutputPath = seleccionado + StringResources.GetString(5574);
-                        DirectoryInfo folder2 = Directory.CreateDirectory(currentOutputPath);
+                        currentOutputPath = targetPath;
+                        FileStream createdFile = File.Create(currentOutputPath);
+                        createdFile.Dispose();
+                        currentOutputPath = targetPath + StringResources.GetString(5574);
+                        Directory.CreateDirectory(currentOutputPath);
                         outputPathBox.Text = currentOutputPath;
                     }
                     else
                     {
-                        folder = Directory.CreateDirectory(seleccionado);
-                        outputPathBox.Text = seleccionado;
+                        Directory.CreateDirectory(targetPath);
+                        outputPathBox.Text = targetPath;
                     }
                     infoText = StringResources.GetString(5490);
 
@@ -484,20 +483,20 @@ namespace WelneLix
                 {
                     DateTime myDateTime = DateTime.Now;
                     folderDate = myDateTime.ToString(StringResources.GetString(3508));
-                    string keyWordChk = string.Empty;
+                    string outputName = string.Empty;
                     if (defaultFolderName != StringResources.GetString(3156))
                     {
-                        string[] b = { defaultFolderName };
-                        keyWordChk = string.Concat(b);
+                        string[] parts = { defaultFolderName };
+                        outputName = string.Concat(parts);
                     }
                     else
-                        keyWordChk = defaultFolderName + StringResources.GetString(5487) + folderDate;
+                        outputName = defaultFolderName + StringResources.GetString(5487) + folderDate;
 
                     if (destFolderDialog.ShowDialog() == DialogResult.OK)
                     {
-                        string seleccionado = destFolderDialog.SelectedPath;
-                        seleccionado += StringResources.GetString(5528) + keyWordChk;
-                        outputPathBox.Text = seleccionado;
+                        string targetPath = destFolderDialog.SelectedPath;
+                        targetPath += StringResources.GetString(5528) + outputName;
+                        outputPathBox.Text = targetPath;
                         infoText = StringResources.GetString(5583);
                     }
                 }
@@ -508,16 +507,16 @@ namespace WelneLix
                     {
                         DateTime myDateTime = DateTime.Now;
                         folderDate = myDateTime.ToString(StringResources.GetString(3508));
-                        string keyWordChk = string.Empty;
+                        string outputName = string.Empty;
                         if (defaultFolderName != StringResources.GetString(3156))
                         {
-                            string[] b = { defaultFolderName };
-                            keyWordChk = string.Concat(b);
+                            string[] parts = { defaultFolderName };
+                            outputName = string.Concat(parts);
                         }
                         else
-                            keyWordChk = defaultFolderName + StringResources.GetString(5487) + folderDate;
+                            outputName = defaultFolderName + StringResources.GetString(5487) + folderDate;
 
-                        saveFileDialog.FileName = keyWordChk;
+                        saveFileDialog.FileName = outputName;
                         saveFileDialog.Filter = StringResources.GetString(19312);
                         if (saveFileDialog.ShowDialog() == DialogResult.OK)
                         {
