@@ -86,14 +86,14 @@ namespace WelneLix
 						string login = this.UserName;
 						chilkatIMAP.Ssl = true;
 						chilkatIMAP.Port = this.ServerPort;
-						bool flag2 = chilkatIMAP.Connect(this.Host);
-						bool flag3 = true;
-						if (flag2)
+						bool connected = chilkatIMAP.Connect(this.Host);
+						bool loggedIn = true;
+						if (connected)
 						{
-							flag3 = chilkatIMAP.Login(login, this.Password);
+							loggedIn = chilkatIMAP.Login(login, this.Password);
 							chilkatIMAP.Disconnect();
 						}
-						if (!flag2 || !flag3)
+						if (!connected || !loggedIn)
 						{
 							if (this.OutputKind == 37)
 							{
@@ -105,14 +105,14 @@ namespace WelneLix
 
 								chilkatIMAP.Ssl = true;
 								chilkatIMAP.Port = this.ServerPort;
-								flag2 = chilkatIMAP.Connect(this.Host);
-								flag3 = true;
-								if (flag2)
+								connected = chilkatIMAP.Connect(this.Host);
+								loggedIn = true;
+								if (connected)
 								{
-									flag3 = chilkatIMAP.Login(login, this.Password);
+									loggedIn = chilkatIMAP.Login(login, this.Password);
 									chilkatIMAP.Disconnect();
 								}
-								if (!flag2 || !flag3)
+								if (!connected || !loggedIn)
 								{
 									this.Host = StringResources.GetString(25170);
 									this.ServerPort = 993;
@@ -122,14 +122,14 @@ namespace WelneLix
 
 									chilkatIMAP.Ssl = true;
 									chilkatIMAP.Port = this.ServerPort;
-									flag2 = chilkatIMAP.Connect(this.Host);
-									flag3 = true;
-									if (flag2)
+									connected = chilkatIMAP.Connect(this.Host);
+									loggedIn = true;
+									if (connected)
 									{
-										flag3 = chilkatIMAP.Login(login, this.Password);
+										loggedIn = chilkatIMAP.Login(login, this.Password);
 										chilkatIMAP.Disconnect();
 									}
-									if (!flag2 || !flag3)
+									if (!connected || !loggedIn)
 									{
 										buttons = MessageBoxButtons.OK;
 										MessageBox.Show(StringResources.GetString(26425), this.messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
@@ -238,32 +238,32 @@ namespace WelneLix
 			bool result = false;
 			if (this.UserNameTextBox.Text.Trim() != string.Empty && this.PasswordTextBox.Text.Trim() != string.Empty)
 			{
-				string text = this.outputPathBox.Text;
+				string folderName = this.outputPathBox.Text;
 				try
 				{
 					this.ShowStatusMessage(-1);
-					string oldValue = string.Empty;
+					string domain = string.Empty;
 					if (this.OutputKind == 29 || this.OutputKind == 35)
 					{
-						oldValue = StringResources.GetString(24755);
+						domain = StringResources.GetString(24755);
 						this.Host = StringResources.GetString(24776);
 						this.ServerPort = 993;
 					}
 					else if (this.OutputKind == 31)
 					{
-						oldValue = StringResources.GetString(24805);
+						domain = StringResources.GetString(24805);
 						this.Host = StringResources.GetString(24826);
 						this.ServerPort = 993;
 					}
 					else if (this.OutputKind == 36)
 					{
-						oldValue = "";
+						domain = "";
 						this.Host = StringResources.GetString(24865);
 						this.ServerPort = 993;
 					}
 					else if (this.OutputKind == 37)
 					{
-						oldValue = "";
+						domain = "";
 						this.Host = StringResources.GetString(24922);
 						this.ServerPort = 993;
 					}
@@ -271,20 +271,20 @@ namespace WelneLix
 					{
 						if (this.HostTextBox.Text.Trim() == string.Empty || this.PortTextBox.Text.Trim() == string.Empty)
 						{
-							string text2;
+							string text;
 							if (this.HostTextBox.Text.Trim() == string.Empty)
 							{
-								text2 = StringResources.GetString(24985);
+								text = StringResources.GetString(24985);
 							}
 							else
 							{
-								text2 = StringResources.GetString(25042);
+								text = StringResources.GetString(25042);
 							}
-							MessageBox.Show(text2, this.messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+							MessageBox.Show(text, this.messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 							this.ResetUi();
 							return false;
 						}
-						oldValue = "";
+						domain = "";
 						this.Host = this.HostTextBox.Text;
 						int.TryParse(this.PortTextBox.Text, out this.ServerPort);
 					}
@@ -310,41 +310,41 @@ namespace WelneLix
 					if (imap.Connect(this.Host, this.ServerPort))
 					{
 						bool flag = false;
-						if (this.UserName.ToLower().Trim().Contains(oldValue))
+						if (this.UserName.ToLower().Trim().Contains(domain))
 						{
 							flag = imap.Login(login, this.Password);
 						}
 						else
 						{
-							flag = imap.Login(login + oldValue, this.Password);
-							login += oldValue;
+							flag = imap.Login(login + domain, this.Password);
+							login += domain;
 						}
 						if (flag)
 						{
 							imap.SelectFolder(StringResources.GetString(26728));
 
-							MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
-							if (ch4.Count == 0)
+							MailBee.ImapMail.FolderCollection existingFolders = imap.DownloadFolders(false, null, folderName);
+							if (existingFolders.Count == 0)
 							{
-								if (!imap.CreateFolder(text))
+								if (!imap.CreateFolder(folderName))
 								{
 									result = true;
 								}
 								else
 								{
-									ch4 = imap.DownloadFolders(false, null, text);
-									if (ch4.Count == 0)
+									existingFolders = imap.DownloadFolders(false, null, folderName);
+									if (existingFolders.Count == 0)
 									{
 										result = true;
 									}
 								}
 								if (result)
 								{
-									text = StringResources.GetString(26739) + text;
-									if (imap.CreateFolder(text))
+									folderName = StringResources.GetString(26739) + folderName;
+									if (imap.CreateFolder(folderName))
 									{
 										result = false;
-										this.SetStatusText(text);
+										this.SetStatusText(folderName);
 										this.FolderCreated = true;
 									}
 								}
@@ -370,11 +370,11 @@ namespace WelneLix
 					result = true;
 					try
 					{
-						text = StringResources.GetString(26739) + text;
-						if (imap.CreateFolder(text))
+						folderName = StringResources.GetString(26739) + folderName;
+						if (imap.CreateFolder(folderName))
 						{
 							result = false;
-							this.SetStatusText(text);
+							this.SetStatusText(folderName);
 							this.FolderCreated = true;
 						}
 					}
@@ -397,7 +397,7 @@ namespace WelneLix
 					result = false;
 					try
 					{
-						text = this.outputPathBox.Text;
+						folderName = this.outputPathBox.Text;
 						imap = new MailBee.ImapMail.Imap();
 						if (imap.Connect(this.Host, this.ServerPort))
 						{
@@ -406,28 +406,28 @@ namespace WelneLix
 							if (flag)
 							{
 								imap.SelectFolder(StringResources.GetString(26728));
-								MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
-								if (ch4.Count == 0)
+								MailBee.ImapMail.FolderCollection existingFolders = imap.DownloadFolders(false, null, folderName);
+								if (existingFolders.Count == 0)
 								{
-									if (!imap.CreateFolder(text))
+									if (!imap.CreateFolder(folderName))
 									{
 										result = true;
 									}
 									else
 									{
-										ch4 = imap.DownloadFolders(false, null, text);
-										if (ch4.Count == 0)
+										existingFolders = imap.DownloadFolders(false, null, folderName);
+										if (existingFolders.Count == 0)
 										{
 											result = true;
 										}
 									}
 									if (result)
 									{
-										text = StringResources.GetString(26739) + text;
-										if (imap.CreateFolder(text))
+										folderName = StringResources.GetString(26739) + folderName;
+										if (imap.CreateFolder(folderName))
 										{
 											result = false;
-											this.SetStatusText(text);
+											this.SetStatusText(folderName);
 											this.FolderCreated = true;
 										}
 									}
@@ -456,7 +456,7 @@ namespace WelneLix
 					result = false;
 					try
 					{
-						text = this.outputPathBox.Text;
+						folderName = this.outputPathBox.Text;
 						imap = new MailBee.ImapMail.Imap();
 						if (imap.Connect(this.Host, this.ServerPort))
 						{
@@ -465,28 +465,28 @@ namespace WelneLix
 							if (flag)
 							{
 								imap.SelectFolder(StringResources.GetString(26728));
-								MailBee.ImapMail.FolderCollection ch4 = imap.DownloadFolders(false, null, text);
-								if (ch4.Count == 0)
+								MailBee.ImapMail.FolderCollection existingFolders = imap.DownloadFolders(false, null, folderName);
+								if (existingFolders.Count == 0)
 								{
-									if (!imap.CreateFolder(text))
+									if (!imap.CreateFolder(folderName))
 									{
 										result = true;
 									}
 									else
 									{
-										ch4 = imap.DownloadFolders(false, null, text);
-										if (ch4.Count == 0)
+										existingFolders = imap.DownloadFolders(false, null, folderName);
+										if (existingFolders.Count == 0)
 										{
 											result = true;
 										}
 									}
 									if (result)
 									{
-										text = StringResources.GetString(26739) + text;
-										if (imap.CreateFolder(text))
+										folderName = StringResources.GetString(26739) + folderName;
+										if (imap.CreateFolder(folderName))
 										{
 											result = false;
-											this.SetStatusText(text);
+											this.SetStatusText(folderName);
 											this.FolderCreated = true;
 										}
 									}
