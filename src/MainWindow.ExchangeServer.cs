@@ -148,7 +148,7 @@ namespace WelneLix
             {
                 strMessage = "Please complete all fields to start conversion";
                 buttons = MessageBoxButtons.OK;
-                DialogResult result = System.Windows.Forms.MessageBox.Show(strMessage, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                System.Windows.Forms.MessageBox.Show(strMessage, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                 this.ResetUi();
                 return;
             }
@@ -161,10 +161,10 @@ namespace WelneLix
                     else ShowStatusMessage(-1);
 
                     
-                    int sp = (int)ServicePointManager.SecurityProtocol;
+                    int securityProtocol = (int)ServicePointManager.SecurityProtocol;
                     try
                     {
-                        if (sp != 0)
+                        if (securityProtocol != 0)
                         {
 
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -176,19 +176,19 @@ namespace WelneLix
 
                     string loginUrl = "https://" + HostTextBox.Text + "/EWS/Exchange.asmx";
 
-                    int spaceposition = UserNameTextBox.Text.IndexOf("\\");
-                    if (spaceposition == -1)
+                    int separatorPosition = UserNameTextBox.Text.IndexOf("\\");
+                    if (separatorPosition == -1)
                     {
-                        spaceposition = UserNameTextBox.Text.IndexOf("@");
+                        separatorPosition = UserNameTextBox.Text.IndexOf("@");
                     }
 
                     string domain = string.Empty;
                     string username = "";
 
-                    if (spaceposition != -1)
+                    if (separatorPosition != -1)
                     {
-                        username = UserNameTextBox.Text.Substring(0, spaceposition);
-                        domain = UserNameTextBox.Text.Substring(spaceposition + 1);
+                        username = UserNameTextBox.Text.Substring(0, separatorPosition);
+                        domain = UserNameTextBox.Text.Substring(separatorPosition + 1);
                     }
                     else
                     {
@@ -213,7 +213,7 @@ namespace WelneLix
                     if (this.Client == null)
                     {
                         string sMsg = "Please verify all data is correct to connect to the Exchange Server.";
-                        DialogResult dru = System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         this.ResetUi();
                         return;
                     }
@@ -238,19 +238,19 @@ namespace WelneLix
                     else this.hasMailboxes = false;
 
                 }
-                catch (System.Exception ex3)
+                catch (System.Exception)
                 {
                     string sMsg = "Please verify all data is correct to connect to the Exchange Server.";
-                    DialogResult dru = System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     this.ResetUi();
                     return;
                 }
                 StartMailboxThread();
             }
-            catch (System.Exception ex3)
+            catch (System.Exception)
             {
-                string sMsg2 = StringResources.GetString(23938);
-                DialogResult perm = System.Windows.Forms.MessageBox.Show(sMsg2, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                string sMsg = StringResources.GetString(23938);
+                System.Windows.Forms.MessageBox.Show(sMsg, messageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 this.ResetUi();
             }
         }
@@ -277,8 +277,8 @@ namespace WelneLix
                 else
                 {
 
-                    ResetHandler cney = new ResetHandler(StartMailboxThread); // Creating the delegate instead
-                    object o = this.Invoke(cney);
+                    ResetHandler handler = new ResetHandler(StartMailboxThread); // Creating the delegate instead
+                    this.Invoke(handler);
                 }
             }
             catch
@@ -309,8 +309,8 @@ namespace WelneLix
                 else
                 {
 
-                    CompletedHandler cney = new CompletedHandler(StartExportThread); // Creating the delegate instead
-                    this.Invoke(cney);
+                    CompletedHandler handler = new CompletedHandler(StartExportThread); // Creating the delegate instead
+                    this.Invoke(handler);
                 }
             }
             catch

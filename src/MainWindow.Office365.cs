@@ -35,14 +35,14 @@ namespace WelneLix
             {
                 string text = StringResources.GetString(56981);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                 ResetUi();
             }
             else if (OutputKind != 32 && (UserNameTextBox.Text.Trim() == string.Empty || PasswordTextBox.Text.Trim() == string.Empty))
             {
                 string text = StringResources.GetString(57034);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                 ResetUi();
             }
             else
@@ -110,7 +110,7 @@ namespace WelneLix
                         {
                             string text = StringResources.GetString(57616);
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
-                            DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                             ResetUi();
                             return;
                         }
@@ -152,7 +152,7 @@ namespace WelneLix
                 {
                     string text = StringResources.GetString(23938);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult topMostMessageBox = MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(text, messageBoxTitle, buttons, MessageBoxIcon.Exclamation);
                     ResetUi();
                 }
             }
