@@ -344,7 +344,7 @@ namespace WelneLix
 									if (imap.CreateFolder(folderName))
 									{
 										result = false;
-										this.SetStatusText(folderName);
+										this.SetOutputPathText(folderName);
 										this.FolderCreated = true;
 									}
 								}
@@ -374,7 +374,7 @@ namespace WelneLix
 						if (imap.CreateFolder(folderName))
 						{
 							result = false;
-							this.SetStatusText(folderName);
+							this.SetOutputPathText(folderName);
 							this.FolderCreated = true;
 						}
 					}
@@ -427,7 +427,7 @@ namespace WelneLix
 										if (imap.CreateFolder(folderName))
 										{
 											result = false;
-											this.SetStatusText(folderName);
+											this.SetOutputPathText(folderName);
 											this.FolderCreated = true;
 										}
 									}
@@ -486,7 +486,7 @@ namespace WelneLix
 										if (imap.CreateFolder(folderName))
 										{
 											result = false;
-											this.SetStatusText(folderName);
+											this.SetOutputPathText(folderName);
 											this.FolderCreated = true;
 										}
 									}

@@ -398,7 +398,7 @@ namespace WelneLix
             this.nameFormatComboBox.Location = new System.Drawing.Point(12, 80);
             this.nameFormatComboBox.Name = "nameFormatComboBox";
             this.nameFormatComboBox.Size = new System.Drawing.Size(420, 21);
-            this.nameFormatComboBox.SelectedIndexChanged += new System.EventHandler(this.OnAccountSelectionChanged);
+            this.nameFormatComboBox.SelectedIndexChanged += new System.EventHandler(this.OnNameFormatChanged);
             // pathLabel
             this.pathLabel.AutoSize = true;
             this.pathLabel.Location = new System.Drawing.Point(12, 114);
@@ -574,7 +574,7 @@ namespace WelneLix
             this.perMailboxCheckBox.Size = new System.Drawing.Size(410, 20);
             this.perMailboxCheckBox.Text = "Map each source file to a mailbox";
             this.perMailboxCheckBox.Visible = false;
-            this.perMailboxCheckBox.CheckedChanged += new System.EventHandler(this.UpdateStatusText);
+            this.perMailboxCheckBox.CheckedChanged += new System.EventHandler(this.UpdateActionCaption);
             // perMailboxNoteLabel
             this.perMailboxNoteLabel.Location = new System.Drawing.Point(26, 126);
             this.perMailboxNoteLabel.Name = "perMailboxNoteLabel";

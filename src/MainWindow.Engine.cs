@@ -1,7 +1,7 @@
 /*
  * The per-message engine behind every converter. ReadFolderStructure handles one folder of a
  * source storage and then calls itself for each subfolder, so one call from a converter walks a
- * whole file. A folder's items are read only when its tree path (the Tag that MakeTreeViewMenu
+ * whole file. A folder's items are read only when its tree path (the Tag that AddStorageFolderNodes
  * gave its node: file path, backslash, root name, and a backslash before each folder below the
  * root) is among the paths checked in the tree (ListSelectedPath); its subfolders are always
  * walked, since a child can be checked under an unchecked parent. Each item passes the message

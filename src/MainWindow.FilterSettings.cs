@@ -66,7 +66,7 @@ namespace WelneLix
         /// Makes the same per-mailbox caption choice as ValidateSelections but without the
         /// OutputKind test, and its fallback caption is 2698 rather than 2742.
         /// </summary>
-        private void UpdateStatusText(object sender, EventArgs e)
+        private void UpdateActionCaption(object sender, EventArgs e)
         {
             if (perMailboxCheckBox.Checked)
                 actionButton.Text = StringResources.GetString(2755);

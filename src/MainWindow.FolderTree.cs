@@ -2,7 +2,7 @@
  * Fills a folder tree from either a whole source directory or a set of picked data files, and
  * drives the wizard controls around it. FillTree runs on the background worker: it recreates a
  * work directory, adds a machine node and a source node, then opens each picked file with
- * PersonalStorage and hands its root folder to MakeTreeViewMenu, which walks the subfolders
+ * PersonalStorage and hands its root folder to AddStorageFolderNodes, which walks the subfolders
  * recursively and adds nodes. FinishLoading moves itself onto the UI thread to sort, expand and
  * select the tree. The shared flags filesPicked (files picked or directory chosen) and
  * skipPstSearch (stop request) steer the load. ValidateAndStartConversion gathers the grid
@@ -153,11 +153,11 @@ namespace WelneLix
                                         else
                                             rootFolderName = clsPersonalStorage.RootFolder.DisplayName;
                                         //Call to sub routine
-                                        MakeTreeViewMenu(clsPersonalStorage.RootFolder, clsPersonalStorage, SubNode, 6, FilePath);
+                                        AddStorageFolderNodes(clsPersonalStorage.RootFolder, clsPersonalStorage, SubNode, 6, FilePath);
                                     }
                                     finally
                                     {
-                                        // The storage is disposed only after MakeTreeViewMenu returns,
+                                        // The storage is disposed only after AddStorageFolderNodes returns,
                                         // because the walk reads folders from it.
                                         clsPersonalStorage.Dispose();
                                     }
@@ -189,7 +189,7 @@ namespace WelneLix
         /// <summary>
         /// Recursively adds the folders of a personal storage file to the tree view.
         /// </summary>
-        public void MakeTreeViewMenu(FolderInfo folderInfo, PersonalStorage pst, TreeNode node, int nodepos, string strCurrentFolder)
+        public void AddStorageFolderNodes(FolderInfo folderInfo, PersonalStorage pst, TreeNode node, int nodepos, string strCurrentFolder)
         {
             // Each call adds at most one folder node and then recurses into its subfolders with
             // the same nodepos and the path built so far; the walk is depth-first, so a deep tree
@@ -282,12 +282,12 @@ namespace WelneLix
                                 //Call to GetSubFolder method of Aspose.Email.Storage.Pst.PersonalStorage Class
                                 FolderInfo childFolder = folderInfo.GetSubFolder(childFolderInfo.DisplayName);
                                 //Calling an subroutine
-                                MakeTreeViewMenu(childFolder, pst, node, nodepos, strCurrentFolder);
+                                AddStorageFolderNodes(childFolder, pst, node, nodepos, strCurrentFolder);
                             }
                             catch
                             {
                                 //Calling an subroutine.
-                                MakeTreeViewMenu(childFolderInfo, pst, node, nodepos, strCurrentFolder);
+                                AddStorageFolderNodes(childFolderInfo, pst, node, nodepos, strCurrentFolder);
                             }
                         }
                         catch

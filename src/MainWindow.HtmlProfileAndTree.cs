@@ -421,7 +421,7 @@ namespace WelneLix
                                     rootFolderName = StringResources.GetString(41782);
                                 else
                                     rootFolderName = personalStorage.RootFolder.DisplayName;
-                                MakeTreeViewMenu(personalStorage.RootFolder, personalStorage, selNode, 22, strFilePath); 
+                                AddStorageFolderNodes(personalStorage.RootFolder, personalStorage, selNode, 22, strFilePath); 
                             }
                             finally
                             {

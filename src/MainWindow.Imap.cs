@@ -144,7 +144,7 @@ namespace WelneLix
                                 {
                                     mailBox = StringResources.GetString(26739) + mailBox;
                                     client.CreateFolder(mailBox);
-                                    SetStatusText(mailBox);
+                                    SetOutputPathText(mailBox);
                                     FolderCreated = true;
                                 }
                             }
@@ -187,7 +187,7 @@ namespace WelneLix
                                     {
                                         mailBox = StringResources.GetString(26739) + mailBox;
                                         client.CreateFolder(mailBox);
-                                        SetStatusText(mailBox);
+                                        SetOutputPathText(mailBox);
                                         FolderCreated = true;
                                     }
                                 }
@@ -242,7 +242,7 @@ namespace WelneLix
                                         {
                                             mailBox = StringResources.GetString(26739) + mailBox;
                                             client.CreateFolder(mailBox);
-                                            SetStatusText(mailBox);
+                                            SetOutputPathText(mailBox);
                                             FolderCreated = true;
                                         }
                                     }

@@ -126,7 +126,7 @@ namespace WelneLix
                                                     status = imap.CreateMailbox(IMAPfoldername);
                                                     if (status == true)
                                                     {
-                                                        SetStatusText(IMAPfoldername);
+                                                        SetOutputPathText(IMAPfoldername);
                                                         FolderCreated = true;
                                                         if (FolderCreated == true)
                                                         {
@@ -159,7 +159,7 @@ namespace WelneLix
                                                 status = imap.CreateMailbox(IMAPfoldername);
                                                 if (status == true)
                                                 {
-                                                    SetStatusText(IMAPfoldername);
+                                                    SetOutputPathText(IMAPfoldername);
                                                     FolderCreated = true;
                                                     IMAPfoldername = IMAPfoldername + StringResources.GetString(26863) + sFolderName;
                                                     status = imap.CreateMailbox(IMAPfoldername);

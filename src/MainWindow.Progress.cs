@@ -29,7 +29,7 @@ namespace WelneLix
 {
     public partial class MainWindow : Form
     {
-        private void OnAccountSelectionChanged(object sender, EventArgs e)
+        private void OnNameFormatChanged(object sender, EventArgs e)
         {
             // The combo box index is stored as is, so nameFormat becomes -1 when nothing is
             // selected.
@@ -645,7 +645,7 @@ namespace WelneLix
         /// Writes the given text into outputPathBox, calling itself again on the UI thread through
         /// PathHandler when needed; any error is swallowed.
         /// </summary>
-        private void SetStatusText(string strText)
+        private void SetOutputPathText(string strText)
         {
             try
             {
@@ -655,7 +655,7 @@ namespace WelneLix
                 }
                 else
                 {
-                    PathHandler delSetText = new PathHandler(this.SetStatusText);
+                    PathHandler delSetText = new PathHandler(this.SetOutputPathText);
                     object[] args = { strText };
                     this.Invoke(delSetText, args);
                 }
